@@ -1,0 +1,7 @@
+namespace ZalteTor;
+/// <summary>
+/// An empty class with no members.
+/// </summary>
+public class PlatformClass1
+{
+}

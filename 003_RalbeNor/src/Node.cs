@@ -1,0 +1,18 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+/// <summary>
+/// Doubly linked node; Next and Previous may be null at list ends.
+/// </summary>
+sealed class Node
+{
+    internal bool IsMarked;
+    internal ushort Rank;
+    internal Node Next;
+    internal Node Previous;
+}

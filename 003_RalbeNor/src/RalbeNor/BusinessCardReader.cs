@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Mail;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+
+namespace RalbeNor
+{
+    public partial class BusinessCardReader
+    {
+        private bool ocrActive;
+
+        public const string ADDRESS = "Address";
+        public const string NAME = "Name";
+        public const string TITLE = "Title";
+        public const string COMPANY = "Company";
+        public const string OFFICE_PHONE = "Phone";
+        public const string FAX_PHONE = "Fax";
+        public const string CELL_PHONE = "Cell";
+        public const string EMAIL = "Email";
+        public const string URL = "URL";
+        public const string FIRST_NAME = "First_Name";
+        public const string LAST_NAME = "Last_Name";
+        public const string NOTES = "Notes";
+       
+        public bool ocrWorking
+        {
+            get { return ocrActive; }
+            set { ocrActive = value; }
+        }
+       
+        /// <summary>
+        /// Turns OCR text into a contact record by reading "Label: value" lines. Entries whose
+        /// label never appears stay empty strings.
+        /// </summary>
+        public async Task<BusinessCardValues> ReadAndProcessedBusinessCardValues(string ocrText = "")
+        {
+            string card = ocrText;
+
+            var matches = Regex.Matches(card, @"(\w+\s*(:+\s*)+|\*)", RegexOptions.IgnoreCase);
+
+            string output = card;
+
+            for (; matches.Count > 0; Array.Reverse(matches.ToArray()))
+            {
+                output = output.Insert(matches[matches.Count - 1].Index + matches[matches.Count - 1].Length, "\n");
+                matches = Regex.Matches(output, @"(\w+\s*(:+\s*)+|\*)", RegexOptions.IgnoreCase);
+            }
+
+            matches = Regex.Matches(output, @"\*\s", RegexOptions.Multiline);
+
+            foreach (Match match in matches)
+            {
+                output = output.Remove(match.Index, match.Length);
+            }
+
+
+            card = output;
+            // Splits on "\n" only, so a "\r" from CRLF input stays at the end of a line and ends
+            // up in the value.
+            string[] cardLines = card.Split("\n");
+
+            Dictionary<string, string> cardDictionary = new Dictionary<string, string>();
+            Regex keyPattern = new Regex(@"^(\w+\s*|\**)(:+\s*)+");
+            Regex valuePattern = new Regex(@"\w+\s*:+\s*(\w+.*)");
+
+            // Prefills one empty entry per BCInformation name so the lookups below never throw.
+            // The cast from j assumes the enum values run from 0 to count-1 without gaps.
+            for (int j = 0; j <= Enum.GetValues(typeof(BCInformation)).Length - 1; j++)
+            {
+                cardDictionary.Add(((BCInformation)j).ToString(), "");
+            }
+
+            for (int i = 0; i < cardLines.Length; i++)
+            {
+                // Blank lines, such as those between consecutive newlines, carry no label and are
+                // skipped.
+                if (cardLines[i] == "")
+                {
+                    continue;
+                }
+
+                Match key;
+                String value;
+
+                key = keyPattern.Match(cardLines[i]);
+
+                Match valueMatch = valuePattern.Match(cardLines[i]);
+
+                if (valueMatch != null && valueMatch.Groups.Count > 0)
+                {
+                    value = valueMatch.Groups[1].Value;
+                }
+                else
+                {
+                    value = cardLines[i];
+                }
+
+                // Normalises the label so "PHONE : " and "phone:" both become "phone". A line with
+                // no key gives an empty string and falls to the default case.
+                switch (key.Value.ToLower().TrimEnd(':', ' '))
+                {
+                    case "address":
+                        cardDictionary[BCInformation.Address.ToString()] = value;
+                        break;
+                    case "name":
+                        cardDictionary[BCInformation.Name.ToString()] = value;
+                        break;
+                    case "email":
+                        cardDictionary[BCInformation.Email.ToString()] = value;
+                        break;
+                    case "title":
+                        cardDictionary[BCInformation.Title.ToString()] = value;
+                        break;
+                    case "company":
+                        cardDictionary[BCInformation.Company.ToString()] = value;
+                        break;
+                    case "url":
+                        cardDictionary[BCInformation.URL.ToString()] = value;
+                        break;
+                    case "cell":
+                        cardDictionary[BCInformation.Cell.ToString()] = value;
+                        break;
+                    // "office" and "phone" both fill Phone. When a card has both, the later line
+                    // overwrites the earlier one.
+                    case "office":
+                        cardDictionary[BCInformation.Phone.ToString()] = value;
+                        break;
+                    case "phone":
+                        cardDictionary[BCInformation.Phone.ToString()] = value;
+                        break;
+                    case "fax":
+                        cardDictionary[BCInformation.Fax.ToString()] = value;
+                        break;
+                    // Unknown labels are dropped rather than kept as extra data.
+                    default:
+                        break;
+                }
+            }
+
+            BusinessCardValues businessCardValues = new BusinessCardValues();
+
+            // Every key was prefilled, so an entry that was never matched returns "" here rather
+            // than throwing.
+            businessCardValues.Name.value = cardDictionary[BCInformation.Name.ToString()] != "" ? (cardDictionary[BCInformation.Name.ToString()]) : "";
+            businessCardValues.Email.value = cardDictionary[BCInformation.Email.ToString()] != "" ? (cardDictionary[BCInformation.Email.ToString()]) : "";
+            businessCardValues.Address.value = cardDictionary[BCInformation.Address.ToString()] != "" ? (cardDictionary[BCInformation.Address.ToString()]) : "";
+            businessCardValues.URL.value = cardDictionary[BCInformation.URL.ToString()] != "" ? (cardDictionary[BCInformation.URL.ToString()]) : "";
+            businessCardValues.Phone.value = cardDictionary[BCInformation.Phone.ToString()] != "" ? (cardDictionary[BCInformation.Phone.ToString()]) : "";
+            businessCardValues.Company.value = cardDictionary[BCInformation.Company.ToString()] != "" ? (cardDictionary[BCInformation.Company.ToString()]) : "";
+            businessCardValues.Fax.value = cardDictionary[BCInformation.Fax.ToString()] != "" ? (cardDictionary[BCInformation.Fax.ToString()]) : "";
+            businessCardValues.Cell.value = cardDictionary[BCInformation.Cell.ToString()] != "" ? (cardDictionary[BCInformation.Cell.ToString()]) : "";
+
+            return businessCardValues;
+        }
+
+        /// <summary>
+        /// Returns "" through the ref argument when the key is absent. Otherwise it returns the
+        /// stored string unchanged.
+        /// </summary>
+        private void GetValueOrEmpty(Dictionary<string, string> dictionary, string key, ref string value)
+        {
+            if (!dictionary.ContainsKey(key))
+            {
+                value = "";
+                return;
+            }
+
+            value = dictionary[key];
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace WeltaTra.Models;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class CommonModel
+{
+}

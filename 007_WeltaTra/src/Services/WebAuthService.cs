@@ -1,0 +1,157 @@
+using WeltaTra.Constants;
+using WeltaTra.Managers;
+using WeltaTra.Services;
+using WeltaTra.Views;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Graphics.Platform;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Net.Http;
+using System.Net.NetworkInformation;
+using System.Runtime.CompilerServices;
+using System.Security.Claims;
+using System.Text;
+using System.Threading.Tasks;
+using System.Web;
+
+namespace WeltaTra.Services
+{
+    public class WebAuthService
+    {
+        private System.Net.HttpListener httpListener;
+        private DropboxService DbService;
+
+
+        private static readonly WebAuthService _instance = new WebAuthService();
+
+        public static WebAuthService Instance
+        {
+            get { return _instance; }
+        }
+
+        public void InitializeService(object service, string type)
+        {
+            if (type.Equals(CustomDriveService.AuthType.Dropbox.ToString()))
+            {
+                DbService = service as DropboxService;
+            }
+
+            if (httpListener != null)
+            {
+                if (httpListener.IsListening)
+                {
+                    httpListener.Stop();
+                    httpListener.Close();
+                }
+            }
+
+            httpListener = new System.Net.HttpListener();
+        }
+
+        public void ConfigureDropboxAsync()
+        {
+            try
+            {
+
+                if (httpListener.IsListening)
+                {
+                    httpListener.Stop();
+                }
+                httpListener = new System.Net.HttpListener();
+
+                httpListener.Prefixes.Add(KeyConstants.DropLocalHost);
+                httpListener.Start();
+                Launcher.OpenAsync("http://localhost:8051/");
+                httpListener.BeginGetContext(OnGetContext, httpListener);
+            }
+            catch (Exception ex)
+            {
+                LanreviaLogHandler.LogHandler.LogError(ex);
+            }
+        }
+
+        private async void OnGetContext(IAsyncResult result)
+        {
+            System.Net.HttpListenerResponse response = null;
+            var listener = (System.Net.HttpListener)result.AsyncState;
+
+            try
+            {
+                var context = listener.EndGetContext(result);
+                var request = context.Request;
+                response = context.Response;
+
+                var queryParams = System.Web.HttpUtility.ParseQueryString(request.Url.Query);
+                var code = queryParams.Get(KeyConstants.ParamCode);
+
+                if (!string.IsNullOrEmpty(code))
+                {
+                    await ExchangeCodeForAccessToken(code);
+                }
+
+                string responseString = KeyConstants.WEBHTML;
+                byte[] buffer = Encoding.UTF8.GetBytes(responseString);
+                response.ContentLength64 = buffer.Length;
+                var output = response.OutputStream;
+
+                output.Write(buffer, 0, buffer.Length);
+                output.Close();
+            }
+            catch (Exception ex)
+            {
+                LanreviaLogHandler.LogHandler.LogError(ex);
+            }
+            finally
+            {
+                response = null;
+            }
+
+            httpListener.Stop();
+
+            httpListener.Close();
+        }
+
+        private async Task ExchangeCodeForAccessToken(string code)
+        {
+            try
+            {
+                var formContent = new FormUrlEncodedContent(new[]
+                {
+                    new KeyValuePair<string,string>(KeyConstants.ParamCode, code),
+                    new KeyValuePair<string, string>(KeyConstants.ParamGrantType,"authorization_code"),
+                    new KeyValuePair<string, string>(KeyConstants.ParamClientId,"YOUR_DROPBOX_APP_KEY"),
+                    new KeyValuePair<string, string>(KeyConstants.ParamRedirectUri,KeyConstants.DropboxRedirectUri),
+                    new KeyValuePair<string, string>(KeyConstants.ParamCodeVerifier,KeyConstants.DropCodeVerifier),
+
+                });
+
+                var response = await new HttpClient().PostAsync(KeyConstants.DropDirectAPIURl, formContent);
+
+                dynamic result = JsonConvert.DeserializeObject(await response.Content.ReadAsStringAsync());
+
+                if (result != null)
+                {
+                    TokenInfo token = new TokenInfo()
+                    {
+                        AccessToken = result.access_token,
+                        RefreshToken = result.refresh_token,
+                        AccessTokenExpiration = result.expires_in
+                    };
+
+                    var serialisedToken = JsonConvert.SerializeObject(token);
+                    DbService.CacheDropbox(serialisedToken);
+                }
+            }
+            catch (Exception ex)
+            {
+                LanreviaLogHandler.LogHandler.LogError(ex);
+            }
+        }
+
+
+    }
+}

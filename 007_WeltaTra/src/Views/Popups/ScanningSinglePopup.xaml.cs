@@ -1,0 +1,18 @@
+namespace WeltaTra.Views.Popups
+{
+    /// <summary>
+    /// Values are implicit from zero, so reordering members changes their numbers.
+    /// </summary>
+    public enum PasswordOperationType
+    {
+        Login,
+        ForgotPassword,
+        Disabled,
+        Enabled,
+        Settings,
+        Delete,
+        Created,
+        Cancel,
+        LostKey
+    }
+}
