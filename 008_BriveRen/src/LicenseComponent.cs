@@ -6,6 +6,7 @@ using System.Net.NetworkInformation;
 using System.Text;
 using LogicNP.CryptoLicensing;
 using System.Reflection;
+using System.Security.Cryptography;
 using LanreviaLogHandler;
 
 namespace BriveRen;
@@ -46,7 +47,7 @@ public class LicenseComponent
     /// when it is not valid. Returns true only when the license is OK or the activation succeeded.
     /// Any exception is logged and gives false.
     /// </summary>
-    public static bool ValidateLicense(string strSerialKeyFilePath, string defSerialNumber = null, bool registry = false)
+    public static bool ValidateLicense(string strSerialKeyFilePath, LicenseType licenseType, string defSerialNumber = null, bool registry = false)
     {
         try
         {
@@ -357,8 +358,8 @@ public class LicenseComponent
 
     /// <summary>
     /// Each storage mode keeps one cached instance. Only the first call sets the key, the URL and
-    /// the path and then loads. Later calls return the cached object, ignoring the current URL and
-    /// path. Asking for file storage drops the registry instance. On an exception, a new,
+    /// the path and then loads. Later calls return the cached object, ignoring the current URL; file
+    /// storage builds a new one for another path. Asking for file storage drops the registry instance. On an exception, a new,
     /// unconfigured license is returned.
     /// </summary>
     private static CryptoLicense CreateLicense(bool registry, string strSerialKeyFilePath)
@@ -386,7 +387,7 @@ public class LicenseComponent
             {
                 RegistryLicense = null;
 
-                if (FileLicense == null)
+                if (FileLicense == null || FileLicense.FileStoragePath != strSerialKeyFilePath)
                 {
                     FileLicense = new CryptoLicense();
                 }
@@ -518,7 +519,7 @@ public class LicenseComponent
     /// Removes the stored license, deactivates it, and deletes the deactivation record, in that
     /// order. The result comes from Remove alone.
     /// </summary>
-    public static bool ResetLicense(bool registry, string strSerialKeyFilePath)
+    public static bool ResetLicense(bool registry, string strSerialKeyFilePath, LicenseType licenseType)
     {
         try
         {
@@ -582,7 +583,7 @@ public class LicenseComponent
     /// Always uses file storage. The code is saved and the feature flags are set only when the
     /// library reports an OK status for it.
     /// </summary>
-    public static bool RegisterLicenseManually(string keyFilePath, string registrationKey)
+    public static bool RegisterLicenseManually(string keyFilePath, LicenseType licenseType, string registrationKey, bool checkOnly)
     {
         try
         {
@@ -611,6 +612,54 @@ public class LicenseComponent
     public static string ValidateHardware()
     {
         return new CryptoLicense().GetLocalMachineCodeAsString();
+    }
+
+    /// <summary>
+    /// Accepts the key only when it validates as the licence code stored at the path and was issued
+    /// for machineCode.
+    /// </summary>
+    public static bool ValidateIDLicenceKey(string strSerialKeyFilePath, string licenseKey, string machineIp, string machineCode)
+    {
+        try
+        {
+            CryptoLicense license = CreateLicense(false, strSerialKeyFilePath);
+            license.LicenseCode = licenseKey;
+
+            return license.Status == LicenseStatus.OK && license.MachineCodeAsString == machineCode;
+        }
+        catch (Exception ex)
+        {
+            LogHandler.LogError(ex);
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// AES with a key made from this machine's code; the random IV leads the Base64 text. With
+    /// encrypt false, undoes encrypt true. A text that doesn't decrypt gives an empty string.
+    /// </summary>
+    public static string EncryptString(string text, bool encrypt)
+    {
+        try
+        {
+            using Aes aes = Aes.Create();
+            aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(ValidateHardware()));
+
+            if (encrypt)
+            {
+                return Convert.ToBase64String([.. aes.IV, .. aes.EncryptCbc(Encoding.UTF8.GetBytes(text), aes.IV)]);
+            }
+
+            byte[] data = Convert.FromBase64String(text);
+            return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
+        }
+        catch (Exception ex)
+        {
+            LogHandler.LogError(ex);
+        }
+
+        return string.Empty;
     }
 
     #endregion Methods

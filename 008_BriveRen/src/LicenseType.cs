@@ -1,0 +1,15 @@
+namespace BriveRen;
+
+public enum LicenseType
+{
+    BizCard,
+    ID,
+    BCS,
+    WeltaTra,
+    Business,
+    Driver,
+    DriverLicense,
+    BusinessScan,
+    IdCardScan,
+    Enterprise,
+}
