@@ -359,8 +359,8 @@ public class LicenseComponent
     /// <summary>
     /// Each storage mode keeps one cached instance. Only the first call sets the key, the URL and
     /// the path and then loads. Later calls return the cached object, ignoring the current URL; file
-    /// storage builds a new one for another path. Asking for file storage drops the registry instance. On an exception, a new,
-    /// unconfigured license is returned.
+    /// storage builds a new one for another path. Asking for file storage drops the registry
+    /// instance. On an exception, a new, unconfigured license is returned.
     /// </summary>
     private static CryptoLicense CreateLicense(bool registry, string strSerialKeyFilePath)
     {
