@@ -1,11 +1,4 @@
 using System;
-using Android.App;
-using Android.Content;
-using Android.Content.PM;
-using Android.OS;
-using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 
 class IntList4
 {

@@ -1,11 +1,3 @@
-using Android.App;
-using Android.Content;
-using Android.Content.PM;
-using Android.OS;
-using Android.Runtime;
-using Android.Views;
-using Android.Widget;
-
 /// <summary>
 /// Doubly linked node; Next and Previous may be null at list ends.
 /// </summary>

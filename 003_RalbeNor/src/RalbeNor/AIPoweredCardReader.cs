@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using LanreviaLogHandler;
 using RalbeNor.Helpers;
-using RalbeNor.Helpers.Db;
 using RalbeNor.Models;
 using RalbeNor.Platforms.Windows;
 using LLama;
@@ -47,9 +46,9 @@ public class AIPoweredCardReader
 
             var libraryLlama = AppDomain.CurrentDomain.BaseDirectory;
 
-            if (backendType == BackendType.Cuda)
+            if (backendType == BackendType.LLM_CUDA)
                 libraryLlama = System.IO.Path.Combine(llmGPUFolder, "libllama.dll");
-            else if (backendType == BackendType.Vulkon)
+            else if (backendType == BackendType.LLM_VULKAN)
                 libraryLlama = System.IO.Path.Combine(llmGPUFolder, "VULKAN_SUBFOLDER", "libllama.dll");
             else
                 libraryLlama = System.IO.Path.Combine(libraryLlama, "CPU_SUBFOLDER_1", "CPU_SUBFOLDER_2", "CPU_SUBFOLDER_3", "libllama.dll");
@@ -62,10 +61,10 @@ public class AIPoweredCardReader
                 NativeLibraryConfig.LLama.WithAvx(AvxLevel.Avx2);
                 NativeLibraryConfig.LLama.WithLibrary(libraryLlama);
 
-                if (backendType == BackendType.Cuda || backendType == BackendType.Vulkon)
+                if (backendType == BackendType.LLM_CUDA || backendType == BackendType.LLM_VULKAN)
                 {
-                    NativeLibraryConfig.All.WithCuda(backendType == BackendType.Cuda);
-                    NativeLibraryConfig.All.WithVulkan(backendType == BackendType.Vulkon);
+                    NativeLibraryConfig.All.WithCuda(backendType == BackendType.LLM_CUDA);
+                    NativeLibraryConfig.All.WithVulkan(backendType == BackendType.LLM_VULKAN);
                 }
             }
 
@@ -220,7 +219,7 @@ public class AIPoweredCardReader
         {
             var libraryLlama = string.Empty;
 
-            if (backendType == BackendType.Cuda)
+            if (backendType == BackendType.LLM_CUDA)
                 libraryLlama = System.IO.Path.Combine(llmGPUFolder, "libllama.dll");
             else
                 libraryLlama = System.IO.Path.Combine(llmGPUFolder, "CPU", "libllama.dll");
@@ -234,7 +233,7 @@ public class AIPoweredCardReader
                 {
                     FileName = exePath,
                     Arguments = $"--list-devices --library \"{libraryLlama}\" --backend " +
-                                (backendType == BackendType.Cuda ? "BACKEND_CUDA_ARGS" : "BACKEND_OTHER_ARGS"),
+                                (backendType == BackendType.LLM_CUDA ? "BACKEND_CUDA_ARGS" : "BACKEND_OTHER_ARGS"),
                     RedirectStandardOutput = true,
                     UseShellExecute = false,
                     WorkingDirectory = System.IO.Path.GetDirectoryName(exePath)

@@ -1,6 +1,7 @@
 namespace RalbeNor
 {
-    public enum BackendType { Cuda, Vulkon, Cpu }
+    public enum BackendType { LLM_CUDA, LLM_VULKAN, CPU }
+    public enum BCInformation { Address, Name, Title, Company, Phone, Fax, Cell, Email, URL }
     /// <summary>
     /// Members follow Vulkan's physical device type numbering, so keep their order.
     /// </summary>

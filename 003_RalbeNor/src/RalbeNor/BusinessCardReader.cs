@@ -43,24 +43,24 @@ namespace RalbeNor
 
             string output = card;
 
-            for (; matches.Count > 0; Array.Reverse(matches.ToArray()))
+            // Starts each label and bullet on its own line; from the last match back, so earlier
+            // indexes stay valid.
+            for (int m = matches.Count - 1; m >= 0; m--)
             {
-                output = output.Insert(matches[matches.Count - 1].Index + matches[matches.Count - 1].Length, "\n");
-                matches = Regex.Matches(output, @"(\w+\s*(:+\s*)+|\*)", RegexOptions.IgnoreCase);
+                output = output.Insert(matches[m].Index, "\n");
             }
 
             matches = Regex.Matches(output, @"\*\s", RegexOptions.Multiline);
 
-            foreach (Match match in matches)
+            foreach (Match match in matches.Reverse())
             {
                 output = output.Remove(match.Index, match.Length);
             }
 
 
             card = output;
-            // Splits on "\n" only, so a "\r" from CRLF input stays at the end of a line and ends
-            // up in the value.
-            string[] cardLines = card.Split("\n");
+            // Splits on "\r" and "\n", so CRLF input leaves blank lines, which are skipped below.
+            string[] cardLines = card.Split('\r', '\n');
 
             Dictionary<string, string> cardDictionary = new Dictionary<string, string>();
             Regex keyPattern = new Regex(@"^(\w+\s*|\**)(:+\s*)+");
@@ -144,14 +144,19 @@ namespace RalbeNor
 
             // Every key was prefilled, so an entry that was never matched returns "" here rather
             // than throwing.
-            businessCardValues.Name.value = cardDictionary[BCInformation.Name.ToString()] != "" ? (cardDictionary[BCInformation.Name.ToString()]) : "";
-            businessCardValues.Email.value = cardDictionary[BCInformation.Email.ToString()] != "" ? (cardDictionary[BCInformation.Email.ToString()]) : "";
-            businessCardValues.Address.value = cardDictionary[BCInformation.Address.ToString()] != "" ? (cardDictionary[BCInformation.Address.ToString()]) : "";
-            businessCardValues.URL.value = cardDictionary[BCInformation.URL.ToString()] != "" ? (cardDictionary[BCInformation.URL.ToString()]) : "";
-            businessCardValues.Phone.value = cardDictionary[BCInformation.Phone.ToString()] != "" ? (cardDictionary[BCInformation.Phone.ToString()]) : "";
-            businessCardValues.Company.value = cardDictionary[BCInformation.Company.ToString()] != "" ? (cardDictionary[BCInformation.Company.ToString()]) : "";
-            businessCardValues.Fax.value = cardDictionary[BCInformation.Fax.ToString()] != "" ? (cardDictionary[BCInformation.Fax.ToString()]) : "";
-            businessCardValues.Cell.value = cardDictionary[BCInformation.Cell.ToString()] != "" ? (cardDictionary[BCInformation.Cell.ToString()]) : "";
+            businessCardValues.Name = cardDictionary[BCInformation.Name.ToString()] != "" ? (cardDictionary[BCInformation.Name.ToString()]) : "";
+            businessCardValues.Email = cardDictionary[BCInformation.Email.ToString()] != "" ? (cardDictionary[BCInformation.Email.ToString()]) : "";
+            businessCardValues.Address = cardDictionary[BCInformation.Address.ToString()] != "" ? (cardDictionary[BCInformation.Address.ToString()]) : "";
+            businessCardValues.URL = cardDictionary[BCInformation.URL.ToString()] != "" ? (cardDictionary[BCInformation.URL.ToString()]) : "";
+            businessCardValues.OfficePhone = cardDictionary[BCInformation.Phone.ToString()] != "" ? (cardDictionary[BCInformation.Phone.ToString()]) : "";
+            businessCardValues.Company = cardDictionary[BCInformation.Company.ToString()] != "" ? (cardDictionary[BCInformation.Company.ToString()]) : "";
+            businessCardValues.FaxPhone = cardDictionary[BCInformation.Fax.ToString()] != "" ? (cardDictionary[BCInformation.Fax.ToString()]) : "";
+            businessCardValues.CellPhone = cardDictionary[BCInformation.Cell.ToString()] != "" ? (cardDictionary[BCInformation.Cell.ToString()]) : "";
+            businessCardValues.Title = cardDictionary[BCInformation.Title.ToString()];
+            // The first word of the name is the first name, the rest the last name.
+            string[] nameParts = businessCardValues.Name.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            businessCardValues.FirstName = nameParts.Length > 0 ? nameParts[0] : "";
+            businessCardValues.LastName = nameParts.Length > 1 ? nameParts[1] : "";
 
             return businessCardValues;
         }

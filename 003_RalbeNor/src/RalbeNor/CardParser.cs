@@ -92,7 +92,7 @@ public static class CardParser
         // fall inside a word.
         card.Company = ExtractByKeyword(remaining, "Ltd", "Inc", "GmbH", "Corp", "LLC", "AG", "SA", "AB", "SRL", "Group", "Company");
 
-        card.FullName = FindPersonName(remaining);
+        card.FullName = FindPersonName(remaining.Where(l => l != card.Company).ToList());
 
         foreach (var line in remaining)
         {

@@ -59,12 +59,12 @@ namespace RalbeNor
                 if (!IsVulkanLibraryLoadable())
                     return "";
 
-                nint vulkanModule = u("vulkan-1.dll");
+                nint vulkanModule = LoadLibrary("vulkan-1.dll");
                 if (vulkanModule != nint.Zero)
                 {
                     try
                     {
-                        nint getVersionProc = q(vulkanModule, "vkGetInstanceProcAddr");
+                        nint getVersionProc = GetProcAddress(vulkanModule, "vkGetInstanceProcAddr");
                         if (getVersionProc != nint.Zero)
                         {
                             // Finding the entry point proves only that some loader exists, not
@@ -74,9 +74,9 @@ namespace RalbeNor
                     }
                     finally
                     {
-                        // Runs even on the early return, so the module handle from u is always
-                        // passed to v once it is non-zero.
-                        v(vulkanModule);
+                        // Runs even on the early return, so the module handle from LoadLibrary is
+                        // always passed to FreeLibrary once it is non-zero.
+                        FreeLibrary(vulkanModule);
                     }
                 }
             }
@@ -116,7 +116,7 @@ namespace RalbeNor
 
                 if (!devices.Any())
                 {
-                    var registryDevices = DetectVulkanDevicesFromRegistry();
+                    var registryDevices = DetectVulkanFallback();
                     devices.AddRange(registryDevices);
                 }
 
@@ -141,7 +141,7 @@ namespace RalbeNor
                 if (string.IsNullOrEmpty(vulkanInfo))
                     return devices;
 
-                devices = ParseVulkanInfoOutput(vulkanInfo);
+                devices = ParseVulkanInfoConsole(vulkanInfo);
 
             }
             catch (Exception ex)

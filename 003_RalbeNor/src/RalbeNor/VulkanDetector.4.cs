@@ -66,8 +66,8 @@ public partial class VulkanDetector
                 // A single name match decides the type; every other accepted adapter counts as
                 // discrete.
                 device.DeviceType = name.Contains(global::p.a(24078), StringComparison.OrdinalIgnoreCase)
-                    ? VulkanDeviceType.INTEGRATED_GPU
-                    : VulkanDeviceType.DISCRETE_GPU;
+                    ? VulkanDeviceType.IntegratedGpu
+                    : VulkanDeviceType.DiscreteGpu;
 
                 results.Add(device);
             }

@@ -12,12 +12,6 @@ namespace RalbeNor
     {
         #region Win32 API 및 Native Interop 선언
 
-        /// <summary>
-        /// vkEnumerateInstanceVersion
-        /// </summary>
-        [DllImport("vulkan-1.dll", CallingConvention = CallingConvention.StdCall)]
-        private static extern VkResult vkEnumerateInstanceVersion(out uint pApiVersion);
-
         #endregion
 
 

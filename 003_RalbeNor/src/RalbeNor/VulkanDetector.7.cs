@@ -68,11 +68,11 @@ namespace RalbeNor
         public static List<string> DetectVulkanMLFrameworks()
         {
             var results = new List<string>();
-            if (w(@"C:\Windows\System32\vulkan-1.dll")) results.Add("Vulkan_API_Native");
+            if (IsLibraryAvailable(@"C:\Windows\System32\vulkan-1.dll")) results.Add("Vulkan_API_Native");
             if (File.Exists(@"C:\Windows\System32\VkLayer_khronos_validation.dll") || 
-                w(@"C:\Windows\System32\VkLayer_khronos_validation.dll"))
+                IsLibraryAvailable(@"C:\Windows\System32\VkLayer_khronos_validation.dll"))
                 results.Add("Vulkan_Validation_Layers");
-            if (w(@"C:\Windows\System32\arm_compute_library.dll")) results.Add("ArmNN_Compute_Library");
+            if (IsLibraryAvailable(@"C:\Windows\System32\arm_compute_library.dll")) results.Add("ArmNN_Compute_Library");
             return results;
         }
     }

@@ -38,9 +38,8 @@ namespace RalbeNor;
 
         public ocrText()
         {
-            // Sized by FIRST_NAME, so ranks holds ten slots, indexed 0 to 9, covering ADDRESS
-            // through URL.
-            ranks = new int[FIRST_NAME];
+            // One slot per field, ADDRESS through LAST_NAME.
+            ranks = new int[LAST_NAME + 1];
             for (int i = 0; i < ranks.Length; i++)
             {
                 ranks[i] = 0;
