@@ -1,12 +1,3 @@
-using Microsoft.Maui;
-using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Handlers;
-using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.StyleSheets;
-using Microsoft.Maui.Devices;
-using Microsoft.Maui.Dispatching;
-using Microsoft.Maui.Controls.Xaml;
-using Microsoft.Maui.Storage;
 namespace ZenmeRen;
 
 /// <summary>

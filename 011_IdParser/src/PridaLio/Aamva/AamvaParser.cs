@@ -82,7 +82,7 @@ namespace PridaLio.Aamva
             // Fall back: if DAC is absent, check DCT (it may be encoded that way)
             result.FirstName = CleanName(GetElement(dl, ElementCodes.FirstName) ?? GetElement(dl, "DCT"));
             result.MiddleName = CleanName(GetElement(dl, ElementCodes.MiddleName));
-            result.LastName = CleanName(GetElement(dl, ElementCodes.LastName) ?? GetElement(dl, ElementCodes.LastName));
+            result.LastName = CleanName(GetElement(dl, ElementCodes.LastName) ?? GetElement(dl, "DAB"));
             result.NameSuffix = CleanName(GetElement(dl, ElementCodes.NameSuffix));
 
             // When neither a first nor a last name was found, split the combined
@@ -99,20 +99,20 @@ namespace PridaLio.Aamva
                 }
             }
 
-            // Compliance (raw — needed for Country inference fallback)
-            string rawCompliance = (GetElement(dl, ElementCodes.ComplianceType) ?? string.Empty).ToUpperInvariant();
-            // An empty compliance value leaves Country null rather than set to an empty string.
-            result.Country = string.IsNullOrEmpty(rawCompliance) ? null : rawCompliance;
+            // Country (DCG: USA or CAN)
+            string rawCountry = (GetElement(dl, "DCG") ?? string.Empty).ToUpperInvariant();
+            // An empty country value leaves Country null rather than set to an empty string.
+            result.Country = string.IsNullOrEmpty(rawCountry) ? null : rawCountry;
 
-            // The compliance value decides the date layout for every date below. "USA" selects
-            // year-first parsing, and any other value, including an empty one, selects
-            // month-first.
-            bool isUs = rawCompliance == "USA";
+            // The country decides the date layout for every date below. "CAN" selects
+            // year-first parsing (CCYYMMDD), and any other value, including an empty one, selects
+            // month-first (MMDDCCYY, as US cards write dates).
+            bool isCanada = rawCountry == "CAN";
 
-            result.ExpirationDate = ParseDate(GetElement(dl, ElementCodes.ExpirationDate), isUs);
-            result.IssueDate = ParseDate(GetElement(dl, ElementCodes.IssueDate), isUs);
+            result.ExpirationDate = ParseDate(GetElement(dl, ElementCodes.ExpirationDate), isCanada);
+            result.IssueDate = ParseDate(GetElement(dl, ElementCodes.IssueDate), isCanada);
 
-            result.DateOfBirth = ParseDate(GetElement(dl, ElementCodes.BirthDate), isUs);
+            result.DateOfBirth = ParseDate(GetElement(dl, ElementCodes.BirthDate), isCanada);
 
             // ── Derived date fields ─────────────────────────────────────────
             var today = DateTime.Today;
@@ -167,7 +167,7 @@ namespace PridaLio.Aamva
 
             // ── Real ID indicator ────────────────────────────────────────
             if (!string.IsNullOrEmpty(result.ComplianceType))
-                result.IsRealId = result.ComplianceType.StartsWith("REAL ID", StringComparison.OrdinalIgnoreCase);
+                result.IsRealId = result.ComplianceType == "F";
 
             // ── Veteran / Organ Donor ────────────────────────────────────
             result.OrganDonor = dl.TryGetValue("DDK", out var organDonor)

@@ -9,6 +9,29 @@ namespace PridaLio.Aamva;
 /// </summary>
 public static class ElementCodes
 {
+    public const string FirstName = "DAC";
+    public const string MiddleName = "DAD";
+    public const string LastName = "DCS";
+    public const string NameSuffix = "DCU";
+    public const string FullName = "DAA";
+    public const string ComplianceType = "DDA";
+    public const string ExpirationDate = "DBA";
+    public const string IssueDate = "DBD";
+    public const string BirthDate = "DBB";
+    public const string Height = "DAU";
+    public const string WeightLbs = "DAW";
+    public const string LicenseNumber = "DAQ";
+    public const string AddressLine1 = "DAG";
+    public const string AddressLine2 = "DAH";
+    public const string AddressZip = "DAK";
+    public const string AddressState = "DAJ";
+    public const string InventoryControlNumber = "DCK";
+    public const string AddressCity = "DAI";
+    public const string DocumentDiscriminator = "DCF";
+    public const string VehicleClass = "DCA";
+    public const string Restrictions = "DCB";
+    public const string Endorsements = "DCD";
+
     /// <summary>
     /// Lookups use ordinal comparison, so they are case-sensitive: "dac" will not find "DAC". A
     /// code with no entry throws when used with the indexer, so use TryGetValue for codes that may
@@ -65,7 +88,15 @@ public static class ElementCodes
             ["DDX"] = "Last Name (alt)",
             ["DDY"] = "First Name (alt)",
             ["DDZ"] = "Middle Name (alt)",
-            ["DDD"] = "Current Country Code"
+            ["DDD"] = "Current Country Code",
+            ["DAA"] = "Full Name",
+            ["DAB"] = "Last Name (version 1)",
+            ["DCT"] = "Given Names (version 2)",
+            ["DCU"] = "Name Suffix",
+            ["DCK"] = "Inventory Control Number",
+            ["DCA"] = "Vehicle Class",
+            ["DCB"] = "Restrictions",
+            ["DCD"] = "Endorsements"
         };
 
     /// <summary>
@@ -81,16 +112,15 @@ public static class ElementCodes
             ["DBD"] = (8, new Regex(@"^\d{8}$", RegexOptions.Compiled)),
             ["DBB"] = (8, new Regex(@"^\d{8}$", RegexOptions.Compiled)),
             ["DCL"] = (1, new Regex(@"^[0-5]$", RegexOptions.Compiled)),
-            ["DAK"] = (8, new Regex(@"^\d{5}(\d{4})?$", RegexOptions.Compiled)),
-            ["DAU"] = (3, new Regex(@"^(\d{1}\'\d{1,2}\"")$", RegexOptions.Compiled)),
+            ["DAK"] = (11, new Regex(@"^\d{5}(\d{4})?\s*$", RegexOptions.Compiled)),
             ["DAW"] = (3, new Regex(@"^\d{2,3}$", RegexOptions.Compiled)),
             ["DBC"] = (1, new Regex(@"^[1-3]$", RegexOptions.Compiled)),
             ["DDA"] = (1, new Regex(@"^[FN]$", RegexOptions.Compiled)),
-            ["DDH"] = (1, new Regex(@"^[TF]$", RegexOptions.Compiled)),
-            ["DDI"] = (1, new Regex(@"^[TF]$", RegexOptions.Compiled)),
-            ["DDJ"] = (1, new Regex(@"^[TF]$", RegexOptions.Compiled)),
-            ["DDK"] = (1, new Regex(@"^[TF]$", RegexOptions.Compiled)),
-            ["DDL"] = (1, new Regex(@"^[TF]$", RegexOptions.Compiled))
+            ["DDH"] = (8, new Regex(@"^\d{8}$", RegexOptions.Compiled)),
+            ["DDI"] = (8, new Regex(@"^\d{8}$", RegexOptions.Compiled)),
+            ["DDJ"] = (8, new Regex(@"^\d{8}$", RegexOptions.Compiled)),
+            ["DDK"] = (1, new Regex(@"^[01]$", RegexOptions.Compiled)),
+            ["DDL"] = (1, new Regex(@"^[01]$", RegexOptions.Compiled))
         };
 
     /// <summary>
