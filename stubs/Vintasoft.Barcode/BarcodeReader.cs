@@ -60,7 +60,6 @@ namespace Vintasoft.Barcode
         /// </summary>
         public IBarcodeInfo[] ReadBarcodes(SKBitmap bitmap)
         {
-            var values = new List<string>();
             if (!Settings.ScanBarcodeTypes.HasFlag(BarcodeType.PDF417))
                 return [];
 
@@ -70,6 +69,7 @@ namespace Vintasoft.Barcode
                 gray[i] = (byte)((pixels[i].Red * 299 + pixels[i].Green * 587 + pixels[i].Blue * 114) / 1000);
             LuminanceSource source = new RGBLuminanceSource(gray, bitmap.Width, bitmap.Height, RGBLuminanceSource.BitmapFormat.Gray8);
 
+            var values = new List<string>();
             var hints = new Dictionary<DecodeHintType, object> { [DecodeHintType.TRY_HARDER] = true };
             var reader = new PDF417Reader();
             if (Settings.ScanDirection.HasFlag(ScanDirection.LeftToRight))
