@@ -9,7 +9,6 @@ using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
 using Lucene.Net.Store;
 using Lucene.Net.Util;
-using Microsoft.Maui.Storage;
 namespace PelneBex
 {
     /// <summary>
@@ -31,8 +30,8 @@ namespace PelneBex
         {
             try
             {
-                if (!Directory.Exists(indexDirectory))
-                    Directory.CreateDirectory(indexDirectory);
+                if (!System.IO.Directory.Exists(indexDirectory))
+                    System.IO.Directory.CreateDirectory(indexDirectory);
 
                 _indexDirectoryInfo = new DirectoryInfo(indexDirectory);
                 _lockFactory = new SimpleFSLockFactory();
@@ -306,7 +305,7 @@ namespace PelneBex
                 {
                     contactDocument.Add(new TextField(field.Name, field.Value != null ? field.Value : string.Empty, field.FieldStore == true ? Field.Store.YES : Field.Store.NO));
                     if (field.Name == "FirstName")
-                        contactDocument.Add(new SortedDocValuesField(field.Name, new BytesRef(field.Value)));
+                        contactDocument.Add(new SortedDocValuesField(field.Name, new BytesRef(field.Value ?? string.Empty)));
                 }
 
 
@@ -356,7 +355,7 @@ namespace PelneBex
                     contactDocument.Add(new TextField(field.Name, field.Value != null ? field.Value : "", field.FieldStore == true ? Field.Store.YES : Field.Store.NO));
                     // The doc-values copy lets results be sorted by FirstName.
                     if (field.Name == "FirstName")
-                        contactDocument.Add(new SortedDocValuesField(field.Name, new BytesRef(field.Value)));
+                        contactDocument.Add(new SortedDocValuesField(field.Name, new BytesRef(field.Value ?? string.Empty)));
                 }
 
 
@@ -620,7 +619,7 @@ namespace PelneBex
 
             // Define search fields and query parser
             var parser = new MultiFieldQueryParser(
-                LuceneVersion.LUCENE_48, fields, new KeywordAnalyzer())
+                LuceneVersion.LUCENE_48, fields, new StandardAnalyzer(LuceneVersion.LUCENE_48))
             {
                 DefaultOperator = Lucene.Net.QueryParsers.Classic.Operator.AND,
                 AllowLeadingWildcard = true,
@@ -674,7 +673,7 @@ namespace PelneBex
 
                     // FileName gets a doc-values copy so scan history can be sorted by name.
                     if (field.Name == "FileName")
-                        contactDocument.Add(new SortedDocValuesField(field.Name, new BytesRef(field.Value)));
+                        contactDocument.Add(new SortedDocValuesField(field.Name, new BytesRef(field.Value ?? string.Empty)));
 
                 }
 

@@ -21,7 +21,22 @@ namespace PelneBex
         Location,
         DateRange,
         NameZToA,
-        NameAToZ
+        NameAToZ,
+        Ascending,
+        Date,
+        SortById
+    }
+
+    /// <summary>
+    /// Index searches filter on a record's category as this enum's number in text form.
+    /// </summary>
+    public enum SearchType
+    {
+        BizCardContact,
+        ScanHistory,
+        IDCard,
+        IDVerificationActivity,
+        LogEntry
     }
 
     /// <summary>
@@ -31,10 +46,10 @@ namespace PelneBex
     {
         public string Id { get; set; } = string.Empty;
         /// <summary>
-        /// Fixed to the enum name so index queries can filter on this category; the private setter
+        /// Fixed to the category's number, the term index queries filter on; the private setter
         /// keeps callers from retagging it.
         /// </summary>
-        public string SearchType { private set; get; } = IndexSearchType.ScanHistory.ToString();
+        public string SearchType { private set; get; } = ((int)PelneBex.SearchType.ScanHistory).ToString();
         public DateTime CreationDate { get; set; }
         public string FileName { get; set; } = string.Empty;
         public string FileContent { get; set; } = string.Empty;
@@ -54,9 +69,9 @@ namespace PelneBex
     {
         public string IDActivityGuid { get; set; } = string.Empty;
         /// <summary>
-        /// Tags every activity record with the IDCardActivity category name when indexed.
+        /// Tags every activity record with the activity category's number when indexed.
         /// </summary>
-        public string SearchType { private set; get; } = IndexSearchType.IDCardActivity.ToString();
+        public string SearchType { private set; get; } = ((int)PelneBex.SearchType.IDVerificationActivity).ToString();
         /// <summary>
         /// Dates are held as text, so they sort and compare as strings, not as dates.
         /// </summary>
@@ -89,6 +104,68 @@ namespace PelneBex
         /// <summary>
         /// Unlike the other models this setter is public, so a caller can overwrite the category.
         /// </summary>
-        public string SearchType { get; set; } = IndexSearchType.IDCardEntries.ToString();
+        public string SearchType { get; set; } = ((int)PelneBex.SearchType.LogEntry).ToString();
+    }
+
+    /// <summary>
+    /// Business-card contact as indexed and found again
+    /// </summary>
+    public class SearchModelBizCardContact
+    {
+        public string Id { get; set; } = string.Empty;
+        public string SearchType { private set; get; } = ((int)PelneBex.SearchType.BizCardContact).ToString();
+        public string FirstName { get; set; } = string.Empty;
+        public string LastName { get; set; } = string.Empty;
+        public string CreatedDate { get; set; } = string.Empty;
+        public string MobilePhone { get; set; } = string.Empty;
+        public string Company { get; set; } = string.Empty;
+        public string Notes { get; set; } = string.Empty;
+        public string Address { get; set; } = string.Empty;
+        public string PathFront { get; set; } = string.Empty;
+        public string PathBack { get; set; } = string.Empty;
+        public string Fax { get; set; } = string.Empty;
+        public string Email { get; set; } = string.Empty;
+        public string Website { get; set; } = string.Empty;
+        public string OfficePhone { get; set; } = string.Empty;
+        public string Title { get; set; } = string.Empty;
+    }
+
+    /// <summary>
+    /// ID card as indexed and found again; DD is its key
+    /// </summary>
+    public class SearchModelIDCard
+    {
+        public string SearchType { private set; get; } = ((int)PelneBex.SearchType.IDCard).ToString();
+        public string FirstName { get; set; } = string.Empty;
+        public string LastName { get; set; } = string.Empty;
+        public string Status { get; set; } = string.Empty;
+        public string DOB { get; set; } = string.Empty;
+        public string Address { get; set; } = string.Empty;
+        public string State { get; set; } = string.Empty;
+        public string Zip { get; set; } = string.Empty;
+        public string LIC { get; set; } = string.Empty;
+        public string Expiration { get; set; } = string.Empty;
+        public string PortraitImagePath { get; set; } = string.Empty;
+        public string FullIDImageFrontPath { get; set; } = string.Empty;
+        public string FullIDImageBackPath { get; set; } = string.Empty;
+        public string Sex { get; set; } = string.Empty;
+        public string Height { get; set; } = string.Empty;
+        public string Weight { get; set; } = string.Empty;
+        public string Eyes { get; set; } = string.Empty;
+        public string HairColor { get; set; } = string.Empty;
+        public string Class { get; set; } = string.Empty;
+        public string ClassEnd { get; set; } = string.Empty;
+        public string Rest { get; set; } = string.Empty;
+        public string Iss { get; set; } = string.Empty;
+        public string City { get; set; } = string.Empty;
+        public string DD { get; set; } = string.Empty;
+        public string Scans { get; set; } = string.Empty;
+        public string Incidents { get; set; } = string.Empty;
+        public string LastVisit { get; set; } = string.Empty;
+        public string ReasonForBan { get; set; } = string.Empty;
+        public string BanDuration { get; set; } = string.Empty;
+        public string CreatedDate { get; set; } = string.Empty;
+        public string AdditionalNotes { get; set; } = string.Empty;
+        public string CustomAlertMessage { get; set; } = string.Empty;
     }
 }

@@ -1278,10 +1278,10 @@ namespace WeltaTra.Utilities
         {
             // An empty term becomes "*", so this returns every log entry with the newest created
             // first.
-            return SearchLogEntries(string.Empty, SortOption.LastCreated);
+            return SearchLogEntries(string.Empty, SortOption.MostRecent);
         }
 
-        public static List<VerificationEntry> GetAllVerificationEntries(SortOption sortOption = SortOption.LastCreated, int? dayRange = default, string? result = default)
+        public static List<VerificationEntry> GetAllVerificationEntries(SortOption sortOption = SortOption.MostRecent, int? dayRange = default, string? result = default)
         {
             // Always searches with an empty term, so every log entry matching the day range and
             // result filter is mapped to a VerificationEntry.
