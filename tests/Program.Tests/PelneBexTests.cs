@@ -129,7 +129,8 @@ public class PelneBexTests : IDisposable
         AddScan("s2", "letter.pdf", "dear sir", 10);
 
         var found = Assert.Single(_engine.SearchScanHistories("invoice~", ScanFields));
-        Assert.Equal(("s1", 2, DateTime.Today), (found.Id, found.Pages, found.CreationDate.Date));
+        Assert.Equal(("s1", 2), (found.Id, found.Pages));
+        Assert.InRange(found.CreationDate, DateTime.Now.AddMinutes(-1), DateTime.Now);
         Assert.Equal(["s1", "s2"], _engine.SearchScanHistories("*", ScanFields).Select(e => e.Id));
         Assert.Equal("s1", Assert.Single(_engine.SearchScanHistoriesByDateRange("*", ScanFields, 7)).Id);
         Assert.Equal("s2", Assert.Single(_engine.SearchScanHistoriesByCustomDate("dear*", ScanFields, DateTime.Now.AddDays(-12), DateTime.Now.AddDays(-9))).Id);
