@@ -105,11 +105,11 @@ public class BadgeRenderer
         int? age = data.GetAge();
         if (age.HasValue && ageRules != null)
         {
-            // Rules are visited in ascending threshold order, and each match overwrites the last
-            // one. The enabled rule with the highest threshold above the age therefore wins. For
-            // thresholds 18 and 21 and an age of 17, both match and the 21 rule is kept. With no
+            // Rules are visited in descending threshold order, and each match overwrites the last
+            // one. The enabled rule with the lowest threshold above the age therefore wins. For
+            // thresholds 18 and 21 and an age of 17, both match and the 18 rule is kept. With no
             // age or no rules, nothing matches.
-            foreach (var rule in ageRules.OrderBy(r => r.AgeThreshold))
+            foreach (var rule in ageRules.OrderByDescending(r => r.AgeThreshold))
             {
                 if (rule.Enabled && age.Value < rule.AgeThreshold)
                     matchedRule = rule;
@@ -447,9 +447,9 @@ public class BadgeRenderer
         int? age = data.GetAge();
         if (age.HasValue && ageRules != null)
         {
-            // This uses the same selection as the visitor badge: the enabled rule with the highest
+            // This uses the same selection as the visitor badge: the enabled rule with the lowest
             // threshold above the age wins.
-            foreach (var rule in ageRules.OrderBy(r => r.AgeThreshold))
+            foreach (var rule in ageRules.OrderByDescending(r => r.AgeThreshold))
             {
                 if (rule.Enabled && age.Value < rule.AgeThreshold)
                     matchedRule = rule;
@@ -670,8 +670,8 @@ public class BadgeRenderer
     }
 
     /// <summary>
-    /// The mapping's bold setting overrides defaultBold. Its size category scales the base size: S
-    /// is 0.8, L is 1.25, XL is 1.5, and anything else is 1.0. For example, an 11-unit base at
+    /// The mapping's bold setting overrides defaultBold. Its size category scales the base size:
+    /// Small is 0.8, Large is 1.25, XL is 1.5, and anything else is 1.0. For example, an 11-unit base at
     /// print dpi in XL gives 11 * 3.125 * 1.5 ≈ 51.6 pixels.
     /// </summary>
     private static TextStyle CreateTextPaint(float baseTextSize, float scale, PrintFieldMapping? mapping,
@@ -682,8 +682,8 @@ public class BadgeRenderer
 
         float multiplier = (mapping?.FontSizeCategory ?? "M") switch
         {
-            "S" => 0.8f,
-            "L" => 1.25f,
+            "Small" => 0.8f,
+            "Large" => 1.25f,
             "XL" => 1.5f,
             _ => 1.0f
         };
