@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SkiaSharp;
 using System.Threading;
-using Microsoft.Maui.Graphics;
 
 namespace PrinoDex
 {
@@ -32,5 +31,8 @@ namespace PrinoDex
         List<ScanPageSize> GetSupportedPaperSizes(string scannerName);
         List<string> GetSupportedDPI();
         bool IsDuplexSupported();
+        void RefreshSources();
+        SCANNER_STATE GetCurrentState();
+        void SetCurrentState();
     }
 }

@@ -1,8 +1,5 @@
 using System;
-using PrinoDex.Services;
 using RalteRia;
-using RalteRia.Types;
-using Microsoft.Maui.Dispatching;
 
 namespace PrinoDex
 {

@@ -5,7 +5,6 @@ namespace PrinoDex
 {
     public partial class ScannerService : IScannerService
     {
-        private SCANNER_STATE scannerState;
 
         /// <summary>
         /// Returns false rather than throwing: a scanner that is not ready or a failed status query

@@ -1,10 +1,5 @@
 using System;
 using RalteRia;
-using RalteRia.Events;
-using Valnodor.TwainAPI;
-using Microsoft.Maui.ApplicationModel;
-using Microsoft.Maui.ApplicationModel.Communication;
-using Microsoft.Maui.Controls;
 namespace PrinoDex;
 public partial class ScannerService : IScannerService
 {

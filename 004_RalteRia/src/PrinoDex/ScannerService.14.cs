@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using PrinoDex;
-using PrinoDex.Utils;
 
 namespace PrinoDex
 {

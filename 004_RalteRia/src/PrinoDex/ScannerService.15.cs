@@ -38,7 +38,7 @@ namespace PrinoDex
                     return scannedBitmaps;
                 }
 
-                ApplyScanSettings(mode, dpi, layout, isDuplex, isAutoCrop, autoDeskew, blankPageRemoval, autoRotate, showTwainUI);
+                ApplyScanSettings(mode, dpi, layout, isDuplex, isAutoCrop, autoDeskew, autoRotate, blankPageRemoval, showTwainUI);
 
                 var scanResult = twainApi.Scan();
 

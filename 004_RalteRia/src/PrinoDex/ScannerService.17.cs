@@ -1,35 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Windows.Media.Protection.PlayReady;
 using static System.Runtime.InteropServices.JavaScript.JSType;
 using RalteRia;
 using static System.Net.Mime.MediaTypeNames;
 using SkiaSharp;
-using SkiaSharp.Views.Windows;
-using Microsoft.Maui;
-using Microsoft.Maui.Graphics.Platform;
-using static PrinoDex.ScannerAPI;
 
 namespace PrinoDex
 {
 	// Scanner Service class for Windows platform - Using a Universal TWAIN driver
 	public partial class ScannerService : IScannerService
 	{
-		/// <summary>
-		/// Read only by GetStateResult; nothing shown assigns it, so it holds its default value
-		/// unless other code sets it.
-		/// </summary>
-		private SCANNER_STATE scannerState;
-		private List<string> messages ; 
-        private List<ScannerSourceInfo> discoveredSources;
-        private RalteRiaAPI twainApi;
         
         // check scanner state
         public SiScannerState GetScannerState()
 		{
-			// Fixed result: always reports an internal error, never a connected state.
-			return SiScannerState.StateInternalError;
+			ActionResult<bool> available = twainApi.IsAvailable();
+			return available.Success && available.Data ? SiScannerState.StateConnected : SiScannerState.StateDisconnected;
 		}
 
 		public bool IsScannerMalf()
@@ -51,8 +38,7 @@ namespace PrinoDex
 			try
 			{
 				SiScannerState stateResult = GetScannerState();
-				// Only a connected state counts as available, so with GetScannerState as written
-				// this always returns false.
+				// Only a connected state counts as available.
 				if (stateResult != SiScannerState.StateConnected)
 				{
 					return false;

@@ -28,10 +28,10 @@ namespace PrinoDex
         private delegate uint CloseHandleCallback(nint handle);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        private delegate uint GetPropertyCallback(ref _SIProperty property);
+        private delegate uint GetPropertyCallback(ref SIProperty property);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        private delegate uint SetPropertyCallback(ref _SIProperty property);
+        private delegate uint SetPropertyCallback(ref SIProperty property);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         private delegate uint InitializeCallback();

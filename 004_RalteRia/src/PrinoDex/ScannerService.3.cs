@@ -5,13 +5,6 @@ namespace PrinoDex
 {
     public partial class ScannerService : IScannerService
     {
-        private nint deviceHandle;
-        private List<ScannerSourceInfo> availableSources;
-        private USBDeviceWatcher usbWatcher;
-        private SCANNER_STATE scannerState;
-        private string statusMessage;
-        private List<string> messages;
-        private List<ScannerSourceInfo> discoveredSources;
         public ScannerService()
         {
             // Zero marks no device opened yet.
@@ -20,7 +13,6 @@ namespace PrinoDex
             this.statusMessage = string.Empty;
             this.messages = new List<string>();
             this.discoveredSources = new List<ScannerSourceInfo>();
-            this.usbWatcher = new USBDeviceWatcher();
             this.scannerState = SCANNER_STATE.SCANNER_IDLE;
             // Runs last so every list, the watcher and the idle state already exist; discovery
             // that reads or fills them would otherwise hit null fields.

@@ -5,9 +5,6 @@ namespace PrinoDex
 {
     public partial class ScannerService : IScannerService
     {
-        SCANNER_STATE scannerState;
-        String statusMessage;
-        RalteRia.RalteRiaAPI twainApi;
 
         public SiResult CloseInterface()
         {

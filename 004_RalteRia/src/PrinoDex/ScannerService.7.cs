@@ -5,7 +5,6 @@ namespace PrinoDex
 {
     public partial class ScannerService : IScannerService
     {
-        private RalteRiaAPI twainApi; //Lanrevia TWAIN об'єкт 
 
         private SIPaperStatus GetPaperStatus() // перевірка наявності паперу у датчику
         {

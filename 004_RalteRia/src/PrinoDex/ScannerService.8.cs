@@ -4,14 +4,8 @@ using System;
 using System.Drawing.Imaging;
 #endregion SS
 using System.Collections.Concurrent;
-using PrinoDex.Models;
-using PrinoDex.Utilities;
 using RalteRia;
 using SkiaSharp;
-using Microsoft.Maui.Devices;
-using Microsoft.Maui.Storage;
-using Windows.Devices.Usb;              // Usb probing
-using PridaLioService.Common;
 
 namespace PrinoDex
 {

@@ -1,20 +1,18 @@
 using RalteRia;
-using RalteRia.Types;
 
 namespace PrinoDex
 {
     public partial class ScannerService: IScannerService
     {
-        RalteRiaAPI twainApi = null!;
 
         public bool IsCalibrated()
         {
             try
             {
                 var needsCalibration = twainApi.NeedsCalibration();
-                // Answers true only when the driver query succeeds and its flag is true; a false
-                // or missing flag gives false.
-                if (needsCalibration.Success && needsCalibration.Data == true)
+                // Answers true only when the driver query succeeds and reports that no calibration
+                // is needed.
+                if (needsCalibration.Success && needsCalibration.Data == false)
                 {
                     return true;
                 }

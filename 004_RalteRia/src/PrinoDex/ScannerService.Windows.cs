@@ -1,5 +1,4 @@
 using RalteRia;
-using RalteRia.DeviceInfo;
 using Valnodor.TwainDSM.Net;
 using System;
 namespace PrinoDex;

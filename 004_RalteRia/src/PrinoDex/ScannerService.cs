@@ -32,7 +32,6 @@ namespace PrinoDex
         private bool isBusy;
         private List<string> messages;
         private List<ScannerSourceInfo> discoveredSources;
-        private USBDeviceWatcher usbWatcher;
         private RalteRia.RalteRiaAPI twainApi;
     }
 }

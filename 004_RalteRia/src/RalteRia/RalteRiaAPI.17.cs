@@ -1,7 +1,5 @@
 using System;using System.Collections.Generic;using System.Runtime.InteropServices;using System.Threading.Tasks;
-using Windows.Media.Capture;
 using System.Security.Cryptography;
-using System.Windows;
 using Valnodor;
 using System.Collections.Concurrent;
 using System.Numerics;

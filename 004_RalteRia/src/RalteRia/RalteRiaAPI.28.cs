@@ -1,5 +1,4 @@
 using System;
-using MauiAppImage = Microsoft.Maui.Controls.Image;
 
 namespace RalteRia
 {

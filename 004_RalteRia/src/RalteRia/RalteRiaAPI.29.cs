@@ -69,7 +69,7 @@ namespace RalteRia
         private sealed partial class SessionState
         {
             public string Title;
-            public RalteRiaAPI Api;
+            public RalteRiaAPI Owner;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace RalteRia
             {
                 // A null name is stored as empty; with an empty name the dialog path below is
                 // taken.
-                _selectedSourceName = source ?? "";
+                currentSourceName = source ?? "";
                 // The whole open sequence runs under one lock so the state fields below change
                 // together and no other caller sees a half-switched source.
                 lock (_lockObject)
@@ -37,9 +37,9 @@ namespace RalteRia
                             WriteLog($"[RalteRiaAPI] User cancelled data source selection: {GetTwainStatus(conditionCode)} {selectResult.msg}");
                             return ActionResult<bool>.Fail(selectResult.msg, selectResult.rc, selectResult.cc);
                         }
-                        // After the dialog the name is read back from _selectedSourceName rather
+                        // After the dialog the name is read back from currentSourceName rather
                         // than from the argument, which is still empty here.
-                        source = _selectedSourceName ?? "";
+                        source = currentSourceName ?? "";
                         if (string.IsNullOrEmpty(source))
                         {
                             conditionCode = Condition.OPERATIONERROR;
@@ -109,7 +109,7 @@ namespace RalteRia
                     // succeed.
                     _sourceOpen = true;
                     WriteLog($"[RalteRiaAPI] Successfully opened source: {source}");
-                    return ActionResult<bool>.Success(true);
+                    return new ActionResult<bool>(true);
                 }
             });
         }

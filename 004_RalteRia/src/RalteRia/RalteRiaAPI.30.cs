@@ -2,7 +2,6 @@ using Valnodor;
 using System;
 using PrinoDex;
 using static Valnodor.TwainAPI;
-using static PrinoDex.Scanner;
 
 namespace RalteRia
 {

@@ -61,13 +61,13 @@ namespace RalteRia
 
         /// <summary>
         /// Runs on the dispatcher's worker thread, so later toolkit calls stay on that one thread.
-        /// The result is the delegate's return value, here always true.
+        /// The result is whether the DTWAIN session started.
         /// </summary>
         public bool InitilizeToolKit()
         {
             return this.dispatcher.Execute(() =>
             {
-                return true;
+                return ToolkitState.Instance.TryStartSession();
             });
         }
 

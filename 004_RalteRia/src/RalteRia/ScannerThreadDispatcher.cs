@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace RalteRia
@@ -41,8 +42,12 @@ namespace RalteRia
 
             _workQueue.Add(() => func());
             // Results come back through one shared queue, so each caller takes whichever result
-            // the worker adds next, in the order work finishes.
-            return (T)_resultQueue.Take();
+            // the worker adds next, in the order work finishes. A work item's exception comes
+            // back the same way and is thrown here, on the caller's thread.
+            var result = _resultQueue.Take();
+            if (result is ExceptionDispatchInfo error)
+                error.Throw();
+            return (T)result;
         }
 
         public void Dispose()
@@ -62,7 +67,15 @@ namespace RalteRia
                 // alone would let the queue drain first.
                 foreach (var work in _workQueue.GetConsumingEnumerable(_cts.Token))
                 {
-                    var result = work();
+                    object result;
+                    try
+                    {
+                        result = work();
+                    }
+                    catch (Exception ex)
+                    {
+                        result = ExceptionDispatchInfo.Capture(ex);
+                    }
                     _resultQueue.Add(result);
                 }
             }
