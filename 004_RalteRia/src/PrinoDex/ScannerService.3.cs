@@ -14,7 +14,7 @@ namespace PrinoDex
             this.messages = new List<string>();
             this.discoveredSources = new List<ScannerSourceInfo>();
             this.scannerState = SCANNER_STATE.SCANNER_IDLE;
-            // Runs last so every list, the watcher and the idle state already exist; discovery
+            // Runs last so every list and the idle state already exist; discovery
             // that reads or fills them would otherwise hit null fields.
             this.DiscoverSources();
         }
