@@ -58,6 +58,8 @@ public interface IImageEditingService
     Task<int> CreatePDF(List<SKBitmap> bmps, string outputPath, bool searchablePdf = false);
     Task<string> OCRImage(SKBitmap sKBitmap);
     string GetTextFromPDF(string path);
+    string GetTextFromPDF(string path, out int pageCount);
+    string GenerateTsvFromMat(SKBitmap bitmap);
     SKBitmap Merge2Bitmap(SKBitmap frontBitmap, SKBitmap backBitmap);
     SKBitmap AutoCropAndDeskew(SKBitmap sKBitmap);
 }

@@ -5,8 +5,6 @@ using System.IO;
 using System.Net.Mail;
 using System.Text.Json;
 using static PDFiumCore.fpdfview;
-using Microsoft.Maui.Platform;
-using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Graphics.Platform;
 using System.Runtime.CompilerServices;
 using ZalteTor;

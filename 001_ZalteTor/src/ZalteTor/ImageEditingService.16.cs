@@ -2,8 +2,6 @@ using Emgu.CV;
 using Emgu.CV.Structure;
 using SkiaSharp;
 using Emgu.CV.CvEnum;
-using Emgu.CV.Reg;
-using Emgu.CV.Cuda;
 using System.Reflection.Emit;
 using Microsoft.Maui.Graphics.Platform;
 using Microsoft.Maui.Graphics;

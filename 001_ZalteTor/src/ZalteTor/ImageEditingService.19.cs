@@ -24,15 +24,15 @@ public partial class ImageEditingService : IImageEditingService
                 {
                     if (color == 0)
                     {
-                        gammaValue = greenv;
+                        gammaValue = bluev;
                     }
                     else if (color == 1)
                     {
-                        gammaValue = redv;
+                        gammaValue = greenv;
                     }
                     else if (color == 2)
                     {
-                        gammaValue = bluev;
+                        gammaValue = redv;
                     }
 
                     ApplyGammaLut(ref channels[color], gammaValue);

@@ -5,8 +5,6 @@ using Emgu.CV.Util;
 using System.Drawing;
 using System.Net.Mail;
 using Emgu.CV.OCR;
-using Emgu.CV.Shape;
-using Emgu.CV.Aruco;
 using SkiaSharp;
 using Microsoft.Maui.Graphics.Platform;
 using System.Text.Json;
@@ -15,9 +13,6 @@ using System.Net.WebSockets;
 using LanreviaLogHandler;
 using System;
 using System.Collections.Immutable;
-using Microsoft.Maui.Dispatching;
-using SkiaSharp.Views.Maui;
-using SkiaSharp.Views.Maui.Controls;
 using System.Drawing.Printing;
 
 namespace ZalteTor

@@ -2,13 +2,11 @@ using Emgu.CV;
 using Emgu.CV.CvEnum;
 using Emgu.CV.Structure;
 using Emgu.CV.XImgproc;
-using Microsoft.Maui.Controls.Shapes;
 using SkiaSharp;
 using System.Drawing;
 using Microsoft.Maui.Graphics;
 using System;
 using Image = Emgu.CV.Image<Emgu.CV.Structure.Bgr, byte>;
-using Microsoft.Maui.Controls;
 
 namespace ZalteTor
 
@@ -71,7 +69,7 @@ namespace ZalteTor
                     thickness = 0;
                 }
             }
-
+            imgTemp.Mat.CopyTo(img);
         }
 
         public SKBitmap GetResizedBitmap(SKBitmap originalBitmap, double desiredHeightInPixels, double desiredWidthInPixels, string unitType)
@@ -80,7 +78,7 @@ namespace ZalteTor
             try
             {
                 // The casts truncate, so a width of 99.9 becomes 99.
-                return originalBitmap.Resize(new SKImageInfo((int)desiredWidthInPixels, (int)desiredHeightInPixels), SKFilterQuality.High);
+                return originalBitmap.Resize(new SKImageInfo((int)desiredWidthInPixels, (int)desiredHeightInPixels), new SKSamplingOptions(SKCubicResampler.Mitchell));
             }
             catch (Exception)
             {

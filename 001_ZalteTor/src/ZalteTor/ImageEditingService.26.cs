@@ -18,21 +18,23 @@ namespace ZalteTor
     public partial class ImageEditingService : IImageEditingService
     {
         /// <summary>
-        /// Passes the bitmap straight to OcrText.OCRImage and returns its text unchanged; this
+        /// Starts the engine, then reads the bitmap's text through BitmapTextExtractor; this
         /// method neither copies nor disposes the bitmap.
         /// </summary>
         public async Task<string> OCRImage(SKBitmap sKBitmap)
         {
-            return await OcrText.OCRImage(sKBitmap);
+            await RunAsync();
+            BitmapTextExtractor extractor = new BitmapTextExtractor { Bitmap = sKBitmap, Owner = this };
+            return await Task.Run(extractor.ExtractText);
         }
 
         /// <summary>
         /// Forwards pages, path and flag unchanged; the int result comes from
-        /// MyFileWriter.CreatePdfFromBitmaps. Omitting searchablePdf requests no text layer.
+        /// CreateSearchablePdf. Omitting searchablePdf requests no text layer.
         /// </summary>
         public async Task<int> CreatePDF(List<SKBitmap> bmps, string outputPath, bool searchablePdf = false)
         {
-            return await MyFileWriter.CreatePdfFromBitmaps(bmps, outputPath, searchablePdf);
+            return await CreateSearchablePdf(searchablePdf, bmps, outputPath);
         }
     }
 }

@@ -21,9 +21,10 @@ namespace ZalteTor
         /// Returns empty when the file does not exist; if an exception occurs, it is logged and
         /// whatever text was gathered so far is returned.
         /// </summary>
-        public string GetTextFromPDF(string path)
+        public string GetTextFromPDF(string path, out int pageCount)
         {
             string resultText = string.Empty;
+            pageCount = 0;
 
             try
             {
@@ -32,7 +33,7 @@ namespace ZalteTor
                     fpdfview.FPDF_InitLibrary();
 
                     FpdfDocumentT doc = fpdfview.FPDF_LoadDocument(path, null);
-                    int pageCount = fpdfview.FPDF_GetPageCount(doc);
+                    pageCount = fpdfview.FPDF_GetPageCount(doc);
                     int pageIndex = 0;
 
                     for (; pageIndex < pageCount; pageIndex = pageIndex+1)

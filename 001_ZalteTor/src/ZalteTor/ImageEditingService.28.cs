@@ -17,7 +17,7 @@ public partial class ImageEditingService : IImageEditingService
 	/// <param name="page">Page number of the document (used for the data struct)</param>
 	/// <param name="clone">Defines whether the recognized words are added to <paramref name="ocrTexts"/></param>
 	/// <returns>A complete string that contains the full content of a characters element</returns>
-	private static string RecognizeWordsIntoList(Tesseract tesseract, Mat image, List<OcrText> ocrTexts, int page, bool clone)
+	private static string RecognizeWordsIntoList(Tesseract tesseract, Mat image, List<OcrText> ocrTexts, int page, bool clone, List<int> pageRotations = null)
 	{
 		//Deal with color conversion: gray input is expanded to three channels, color input is reduced to gray
 		Mat color = new Mat();
@@ -34,6 +34,7 @@ public partial class ImageEditingService : IImageEditingService
 
 		tesseract.SetImage(color);
 		bool rotated = false;
+		int degrees = 0;
 
 		using (PageIterator pageIterator = tesseract.AnalyseLayout(false))
 		{
@@ -48,6 +49,7 @@ public partial class ImageEditingService : IImageEditingService
 				{
 					CvInvoke.Rotate(color, modifiedImage, RotateFlags.Rotate90Clockwise);
 					rotated = true;
+					degrees = 90;
 				}
 				else if (
 						orientation.PageOrientation == PageOrientation.Right ||
@@ -56,11 +58,13 @@ public partial class ImageEditingService : IImageEditingService
 				{
 					CvInvoke.Rotate(color, modifiedImage, RotateFlags.Rotate90CounterClockwise);
 					rotated = true;
+					degrees = 270;
 				}
 				else if (orientation.PageOrientation == PageOrientation.Down)
 				{
 					CvInvoke.Rotate(color, modifiedImage, RotateFlags.Rotate180);
 					rotated = true;
+					degrees = 180;
 				}
 
 				if (rotated)
@@ -70,6 +74,9 @@ public partial class ImageEditingService : IImageEditingService
 				}
 			}
 		}
+
+		// The PDF page is turned the same way, so its text layer matches the word boxes.
+		pageRotations?.Add(degrees);
 
 		//Actual ocr operation
 		if (rotated)
@@ -132,9 +139,9 @@ public partial class ImageEditingService : IImageEditingService
 					ocr.width = w.Region.Width;
 					ocr.height = w.Region.Height;
 					// Word regions use a top-left origin, so this measures y upward from the
-					// bottom edge of the unrotated input. For a 1000-pixel-high image, a word
-					// whose bottom is at 899 gives y = 100.
-					ocr.y = image.Height - w.Region.Bottom - 1; //Inverting Y-Axis from BL to TL
+					// bottom edge of the image that was read, turned as it was. For a
+					// 1000-pixel-high image, a word whose bottom is at 899 gives y = 100.
+					ocr.y = color.Height - w.Region.Bottom - 1; //Inverting Y-Axis from BL to TL
 					ocrTexts.Add(ocr);
 				}
 				

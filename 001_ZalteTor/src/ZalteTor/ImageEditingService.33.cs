@@ -50,7 +50,7 @@ namespace ZalteTor
                                 // The Mat wraps the bitmap's pixel buffer directly using its row
                                 // stride, so it must be disposed before the bitmap is.
                                 Mat mat = new(new Size(bitmap.Width, bitmap.Height), Emgu.CV.CvEnum.DepthType.Cv8U, bitmap.BytesPerPixel, bitmap.GetPixels(), bitmap.RowBytes);
-                                RecognizeWordsIntoList(_ocr, mat, ocrTexts, pageIndex, true);
+                                RecognizeWordsIntoList(_ocr, mat, ocrTexts, pageIndex, true, pageRotations);
                                 mat.Dispose();
                             }
                             count++;

@@ -4,7 +4,6 @@ using Emgu.CV.Structure;
 using SkiaSharp;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using Microsoft.Maui.Controls;
 using Point = System.Drawing.Point;
 using Rectangle = System.Drawing.Rectangle;
 
@@ -43,7 +42,7 @@ namespace ZalteTor {
 
         // Метод для распознавания текста на изображении
         public async Task<string> RecognizeTextAsync(SKBitmap skBitmap) {
-            // A null bitmap yields empty text, not the error message.
+            // A null bitmap yields empty text.
             if (skBitmap == null) return string.Empty;
 
             // Awaited again because the constructor does not wait for setup; if setup failed, the
@@ -62,8 +61,8 @@ namespace ZalteTor {
                 }
                 catch (Exception ex) {
                     LogHandler.LogError(ex);
-                    // Failures come back as text rather than as an exception.
-                    return $"Ошибка распознавания текста: {ex.Message}";
+                    // Failures come back as empty text rather than as an exception.
+                    return string.Empty;
                 }
             });
         }

@@ -7,7 +7,7 @@ namespace ZalteTor
     /// Each edit overwrites the source file in place with a 100-quality JPEG and returns the same
     /// path.
     /// </summary>
-    public class ImageEditingService
+    public class ImageRotation
     {
         public static string EditImage(string path, string message, int orientation)
         {
@@ -39,10 +39,9 @@ namespace ZalteTor
                     tempCanvas.DrawBitmap(bitmap, 0, 0);
 
                     // Draw the message on the temporary canvas
-                    tempCanvas.DrawText(message, new SKPoint(50, 2000), new SKPaint
+                    tempCanvas.DrawText(message, new SKPoint(50, 2000), new SKFont { Size = 30 }, new SKPaint
                     {
                         Color = SKColors.Black,
-                        TextSize = 30,
                         IsAntialias = true
                     });
 
@@ -101,10 +100,9 @@ namespace ZalteTor
                     tempCanvas.DrawBitmap(bitmap, 0, 0);
 
                     // Draw the message on the temporary canvas
-                    tempCanvas.DrawText(message, new SKPoint(50, 2000), new SKPaint
+                    tempCanvas.DrawText(message, new SKPoint(50, 2000), new SKFont { Size = 30 }, new SKPaint
                     {
                         Color = SKColors.Black,
-                        TextSize = 30,
                         IsAntialias = true
                     });
 
@@ -251,7 +249,7 @@ namespace ZalteTor
         {
             var cosRadians = Math.Cos(radians);
             var sinRadians = Math.Sin(radians);
-            float width2 = (float)((Math.Abs(cosRadians) * width) + (Math.Abs(sinRadians) * input));
+            float width2 = (float)((Math.Abs(cosRadians) * input) + (Math.Abs(sinRadians) * width));
             return width2;
         }
 
@@ -259,7 +257,7 @@ namespace ZalteTor
         {
             var cosRadians = Math.Cos(radians);
             var sinRadians = Math.Sin(radians);
-            float height2 = (float)((Math.Abs(sinRadians) * height) + (Math.Abs(cosRadians) * input));
+            float height2 = (float)((Math.Abs(sinRadians) * input) + (Math.Abs(cosRadians) * height));
             return height2;
         }
     }

@@ -49,10 +49,10 @@ namespace ZalteTor
                 // The ratio is the fraction of pixels flagged as specks; with a 1000x1000 image,
                 // 50,000 or more flagged pixels means no inpainting and the image is returned
                 // unchanged with false.
+                CvInvoke.CvtColor(diff, diff, ColorConversion.Rgb2Gray);
                 if ((float)CvInvoke.CountNonZero(diff) / (float)total < 0.05)
                 {
                     //No strong stains have been found, apply soft InPaint
-                    CvInvoke.CvtColor(diff, diff, ColorConversion.Rgb2Gray);
                     success = true;
                     CvInvoke.Inpaint(image, diff, image, 1, InpaintType.NS);
                 }

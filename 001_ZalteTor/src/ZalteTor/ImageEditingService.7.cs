@@ -4,7 +4,7 @@ using System;
 
 namespace ZalteTor
 {
-    public class ImageEditingService : IImageEditingService
+    public partial class ImageEditingService : IImageEditingService
     {
         public SKBitmap RotateBitmap(SKBitmap originalBitmap, float angleInDegrees)
         {

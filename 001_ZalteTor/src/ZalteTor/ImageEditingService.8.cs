@@ -6,7 +6,6 @@ using Emgu.CV.CvEnum;
 using Emgu.CV.Structure;
 using Emgu.CV.XPhoto;
 using SkiaSharp;
-using static Emgu.CV.Reg.MapTypeProjection;
 using static System.Net.Mime.MediaTypeNames;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;

@@ -16,9 +16,6 @@ public partial class ImageEditingService : IImageEditingService
         get { return OCRMode.FullPage; }
     }
 
-    private Tesseract ocrEngine;
-    bool ocrReady;
-    private string ocrLanguage = "eng";
     
     private float scaleFactor = 1.0f;
 
