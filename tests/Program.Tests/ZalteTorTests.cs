@@ -128,6 +128,7 @@ public class ZalteTorTests
         Assert.Equal(red.GetPixel(1, 1), service.DoWhiteBalance(0, red).GetPixel(1, 1));
         var hue = service.DoWhiteBalance(120, red).GetPixel(1, 1);
         Assert.True(hue.Green > hue.Red, hue.ToString());
+        Assert.Equal(new SKColor(0, 20, 0), service.DoHue(0.5f, red).GetPixel(1, 1));
         var grey = service.DoSaturation(-1, red).GetPixel(1, 1);
         Assert.InRange(grey.Red - grey.Blue, -1, 1);
         Assert.Equal(new SKColor(84, 0, 0), service.DoTint(0.3f, 0, 0, Filled(1, 1, new SKColor(100, 100, 80))).GetPixel(0, 0));
@@ -187,14 +188,16 @@ public class ZalteTorTests
     }
 
     [Fact, Trait("Native", "OpenCv")]
-    public void DoDestreak_RemovesVerticalStreak()
+    public void DoDestreak_RemovesFullHeightStreak_KeepsShortMark()
     {
-        var page = Filled(120, 200, new SKColor(200, 200, 200));
-        for (int y = 0; y < 200; y++) page.SetPixel(60, y, SKColors.Black);
+        var page = Filled(200, 1000, new SKColor(200, 200, 200));
+        for (int y = 0; y < 1000; y++) page.SetPixel(100, y, SKColors.Black);
+        for (int y = 400; y < 440; y++) page.SetPixel(40, y, SKColors.Black);
 
         var result = new ImageEditingService().DoDestreak(page);
 
-        Assert.True(result.GetPixel(60, 100).Red > 150, result.GetPixel(60, 100).ToString());
+        Assert.True(result.GetPixel(100, 500).Red > 150, result.GetPixel(100, 500).ToString());
+        Assert.True(result.GetPixel(40, 420).Red < 100, result.GetPixel(40, 420).ToString());
     }
 
     [Fact, Trait("Native", "OpenCv")]
