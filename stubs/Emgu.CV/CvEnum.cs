@@ -57,4 +57,6 @@ namespace Emgu.CV.CvEnum
     }
 
     public enum DistType { L1 = (int)Cv.DistanceTypes.L1 }
+
+    public enum ImreadModes { Unchanged = (int)Cv.ImreadModes.Unchanged }
 }

@@ -109,6 +109,12 @@ namespace Emgu.CV
         public static Mat GetStructuringElement(ElementShape shape, Size ksize, Point anchor) =>
             new(Cv2.GetStructuringElement((Cv.MorphShapes)shape, S(ksize), P(anchor)));
 
+        public static void Imdecode(byte[] buf, ImreadModes loadType, Mat dst)
+        {
+            using Cv.Mat m = Cv2.ImDecode(buf, (Cv.ImreadModes)loadType);
+            m.CopyTo(dst.M);
+        }
+
         public static byte[] Imencode(string ext, Mat image)
         {
             Cv2.ImEncode(ext, image.M, out byte[] buf);
