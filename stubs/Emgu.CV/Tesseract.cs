@@ -17,7 +17,6 @@ namespace Emgu.CV.OCR
     {
         public PageOrientation PageOrientation;
         public WritingDirection WritingDirection;
-        public float DeskewAngle;
     }
 
     public class PageIterator : DisposableObject
@@ -30,8 +29,8 @@ namespace Emgu.CV.OCR
         {
             get
             {
-                Native.TessPageIteratorOrientation(Ptr, out int orientation, out int direction, out _, out float deskew);
-                return new Orientation { PageOrientation = (PageOrientation)orientation, WritingDirection = (WritingDirection)direction, DeskewAngle = deskew };
+                Native.TessPageIteratorOrientation(Ptr, out int orientation, out int direction, out _, out _);
+                return new Orientation { PageOrientation = (PageOrientation)orientation, WritingDirection = (WritingDirection)direction };
             }
         }
 
@@ -46,7 +45,6 @@ namespace Emgu.CV.OCR
         public struct Word
         {
             public string Text;
-            public float Confident;
             public Rectangle Region;
         }
 
@@ -96,7 +94,7 @@ namespace Emgu.CV.OCR
                 string text = TakeText(Native.TessResultIteratorGetUTF8Text(it, word));
                 if (text == null) continue;
                 Native.TessPageIteratorBoundingBox(Native.TessResultIteratorGetPageIteratorConst(it), word, out int l, out int t, out int r, out int b);
-                words.Add(new Word { Text = text, Confident = Native.TessResultIteratorConfidence(it, word), Region = Rectangle.FromLTRB(l, t, r, b) });
+                words.Add(new Word { Text = text, Region = Rectangle.FromLTRB(l, t, r, b) });
             }
             while (Native.TessResultIteratorNext(it, word) != 0);
             Native.TessResultIteratorDelete(it);
@@ -137,7 +135,6 @@ namespace Emgu.CV.OCR
         [DllImport(Lib)] internal static extern void TessDeleteText(IntPtr text);
         [DllImport(Lib)] internal static extern IntPtr TessBaseAPIGetIterator(IntPtr api);
         [DllImport(Lib)] internal static extern IntPtr TessResultIteratorGetUTF8Text(IntPtr it, int level);
-        [DllImport(Lib)] internal static extern float TessResultIteratorConfidence(IntPtr it, int level);
         [DllImport(Lib)] internal static extern IntPtr TessResultIteratorGetPageIteratorConst(IntPtr it);
         [DllImport(Lib)] internal static extern int TessResultIteratorNext(IntPtr it, int level);
         [DllImport(Lib)] internal static extern void TessResultIteratorDelete(IntPtr it);
