@@ -12,9 +12,6 @@ public class SelriNoTests : IDisposable
 {
     private readonly string _file = Path.Combine(Path.GetTempPath(), "selrino-" + Guid.NewGuid().ToString("N") + ".db");
 
-    // A program printing on Linux sets this in its runtimeconfig; the test host gets it here.
-    static SelriNoTests() => AppContext.SetSwitch("System.Drawing.EnableUnixSupport", true);
-
     public SelriNoTests() => SqliteConnection.ClearAllPools();
 
     private List<PrintTemplate> SeededTemplates()
