@@ -17,6 +17,8 @@ public partial class App : Application
     /// </summary>
     public static bool AppIsMinimized { get; private set; } = false;
 
+    public static int LanguageSelectedIndex { get; set; }
+
     private static IServiceProvider? serviceProvider;
     private static Mutex? mutex = new(true, "WeltaTra.SingleInstance");
     private static MainPage? mainPage;

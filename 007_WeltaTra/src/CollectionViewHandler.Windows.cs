@@ -364,4 +364,15 @@ internal static partial class ListViewFocusHelper
 
     #endregion
 }
+#else
+
+// Off Windows there are no WinUI list views to hook: registration does nothing and no item is requested.
+internal static partial class ListViewFocusHelper
+{
+    public static event Action<object, int> ItemRequested;
+
+    public static void RegisterHandlers()
+    {
+    }
+}
 #endif

@@ -10,7 +10,7 @@ using System.Text.Json.Serialization;
         private System.Collections.Generic.List<PhoneNumber> phoneNumbers;
         private System.Collections.Generic.List<Organization> organizations;
         private System.Collections.Generic.List<Address> addresses;
-        private System.Collections.Generic.List<Website> websites;
+        private System.Collections.Generic.List<GoogleWebsite> websites;
         private System.Collections.Generic.List<Biography> biographies;
         /// <summary>
         /// Each JSON name here is set explicitly, so renaming a C# property leaves the wire format
@@ -66,7 +66,7 @@ using System.Text.Json.Serialization;
         /// breaks the round trip with the service even though the C# name looks unrelated.
         /// </summary>
         [System.Text.Json.Serialization.JsonPropertyName("urls")]
-        public System.Collections.Generic.List<Website> Websites {
+        public System.Collections.Generic.List<GoogleWebsite> Websites {
                 get {
                     return this.websites;
                 }
@@ -213,7 +213,7 @@ using System.Text.Json.Serialization;
     /// <summary>
     /// Type is sent as given and is never checked against any fixed set here.
     /// </summary>
-    public class Website {
+    public class GoogleWebsite {
         private string value;
         private string type;
         [System.Text.Json.Serialization.JsonPropertyName("value")]

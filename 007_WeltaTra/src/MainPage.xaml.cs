@@ -21,6 +21,8 @@ public partial class MainPage : ContentPage
 
     public static MainPage MainPage2 => mainPage;
 
+    public void ClearNavigationPages(bool animated) => GlobalUtility.ClearNavigationPages(animated);
+
     public static CustomViews.ContextPopup popupViewer => MainPage2?.viewPopup ?? null;
     public static CustomViews.ContextAIPopup popupAIViewer => MainPage2?.viewAIPopup ?? null;
 
@@ -68,7 +70,7 @@ public partial class MainPage : ContentPage
             // without the file it always runs.
             if (File.Exists(Path.Combine(GlobalUtility.GetRootFolderPath(string.Empty), "emailsync.db")))
             {
-                if (GlobalUtility.GetSettingsValue(SystemSettings.LastEmailSynced).Equals("Sync"))
+                if (GlobalUtility.GetSettingsValue(nameof(SettingModel.LastEmailSynced)).Equals("Sync"))
                     await RegisterProductAsync();
             }
             else

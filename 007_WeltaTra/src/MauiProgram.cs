@@ -11,8 +11,6 @@ using SelriNo;
 using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.Handlers;
-using WeltaTra.Platforms.Windows;
-using WeltaTra.Platforms.Windows.Handlers;
 using WeltaTra.Services;
 using WeltaTra.Utilities;
 using WeltaTra.Views;
@@ -26,13 +24,11 @@ using static WeltaTra.Constants.CustomFont;
 using WeltaTra.ViewModels;
 using System.Runtime.Versioning;
 using Microsoft.Maui.Handlers;
-using Windows.UI.Popups;
 using QualaNor;
 using Microsoft.Maui.Hosting;
+using Microsoft.Maui.LifecycleEvents;
 using System.Collections.Concurrent;
 using WeltaTra.Views.Popups;
-using WeltaTra.Custom_Controls;
-using Microsoft.UI.Xaml.Shapes;
 
 namespace WeltaTra;
 
@@ -73,7 +69,6 @@ public static class MauiProgram
             .ConfigureMauiHandlers(collection =>
             {
                 collection.AddHandler<SearchBar, SearchBarCustomHandler>();
-                collection.AddHandler<WebView, ASWebViewHandler>();
                 ListViewFocusHelper.RegisterHandlers();
             })
             .ConfigureLifecycleEvents(life =>
@@ -100,7 +95,6 @@ public static class MauiProgram
 
         GlobalUtility.InitializeDatabase();
 
-        builder.Services.AddTransient<IFolderPickerService, Platforms.Windows.FolderPicker>();
         builder.Services.AddSingleton<IFolderPicker>(CommunityToolkit.Maui.Storage.FolderPicker.Default);
         builder.Services.AddSingleton<IImageEditingService, ImageEditingService>();
         builder.Services.AddSingleton<IAMLImageService, AMLImageService>();

@@ -256,6 +256,8 @@ public class TextConstants
     public const string LBL_SCAN_GOOGLE_CONTACT = "Scan to Google Contacts";
     public const string LBL_SCAN_SALESFORCE = "Scan to Salesforce";
     public const string LBL_SCAN_ID_CARD_LOCAL = "ID Card Scan to a local database";
+    public const string ProductStatusUrl = URLConstants.REGISTRATION_URL;
+    public const string UrlSuccessText = "success";
 }
 
 public class ColorConstants
@@ -304,6 +306,10 @@ public class CustomFont
     public static readonly string FF_PROMPT_REGULAR = nameof(FF_PROMPT_REGULAR);
     public static readonly string FF_PROMPT_SEMIBOLD = nameof(FF_PROMPT_SEMIBOLD);
     public static readonly string FF_PROMPT_THIN = nameof(FF_PROMPT_THIN);
+    public static readonly string FF_LICENSE_PLATE_EXTENDED_FILE = nameof(FF_LICENSE_PLATE_EXTENDED_FILE);
+    public static readonly string FF_LICENSE_PLATE_EXTENDED = nameof(FF_LICENSE_PLATE_EXTENDED);
+    public static readonly string FF_WINGDING_FILE = nameof(FF_WINGDING_FILE);
+    public static readonly string FF_WINGDING = nameof(FF_WINGDING);
 }
 
 public class URLConstants
@@ -330,6 +336,24 @@ public class RegexConstants
 {
     public const string REGEX_PHONE_NO = @"^(?:\(\d+\) )?\+?(\d[\d-. ]+)?(?:\(\d+\)|\d+)[\d-. ]*$";
     public const string REGEX_EMAIL = @"^[a-zA-Z0-9._%+-]+@[a-zA-Z0-9.-]+\.[a-zA-Z]{2,}$";
+    public const string IDDataRetainStationNameSetting = nameof(IDDataRetainStationNameSetting);
+    public const string IDDataRetainOperatorSetting = nameof(IDDataRetainOperatorSetting);
+    public const string IDDatRetainAgeRequirementSetting = nameof(IDDatRetainAgeRequirementSetting);
+    public const string IDDataRetainTimeSetting = nameof(IDDataRetainTimeSetting);
+    public const string IDDataRetainEnableSetting = nameof(IDDataRetainEnableSetting);
+    public const string IDCompareBeforeUpdateSetting = nameof(IDCompareBeforeUpdateSetting);
+    public const string AutomaticIdCreationSetting = nameof(AutomaticIdCreationSetting);
+    public const string EnableInstrumentedBuildSetting = nameof(EnableInstrumentedBuildSetting);
+    public const string OutputOCRDataSetting = nameof(OutputOCRDataSetting);
+    public const string LastConnectedScannerSetting = nameof(LastConnectedScannerSetting);
+    public const string VisibilitySettings = nameof(VisibilitySettings);
+    // Column 12 of a Tesseract TSV row is the word text.
+    public const string TEXT_TSV = @"(?m)^(?:[^\t\n]*\t){11}([^\t\r\n]*)\r?$";
+    public const string ALPHA_NUM_WITH_BRACKETS = @"^[a-zA-Z0-9()\[\]]*$";
+    public const string AllowedCharactersPattern = @"^[a-zA-Z0-9_\-]*$";
+    public const string ONLY_NUMBER_PATTERN = @"^[0-9]*$";
+    public const string COLON = ":";
+    public const string SPACE_STRING = " ";
 }
 
 public class CloudConstants

@@ -1,8 +1,5 @@
 using WeltaTra.Constants;
-using WeltaTra.Interface;
-using WeltaTra.Interface.Implementation;
 using WeltaTra.Models;
-using WeltaTra.Webview;
 using SkiaSharp;
 using System.Collections.Concurrent;
 using static System.Collections.Specialized.BitVector32;

@@ -17,6 +17,8 @@ namespace WeltaTra.Core
         public static string UpdateNotes { get; private set; } = string.Empty;
         public static string PurchaseUrl { get; private set; } = string.Empty;
         public static string IDPurchaseUrl { get; private set; } = string.Empty;
+        public static string PurchaseText => PurchaseUrl;
+        public static string IDPurchaseText => IDPurchaseUrl;
         public static string BCSUrl { get; private set; } = string.Empty;
         public static string LLMGPUUrl { get; private set; } = string.Empty;
         public static string LLMGPUFolder { get; private set; } = string.Empty;

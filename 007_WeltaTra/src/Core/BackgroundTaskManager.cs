@@ -2,6 +2,7 @@ using PrinoDex;
 using QualaNor;
 using ZalteTor;
 using WeltaTra.BindingConverters;
+using WeltaTra.Constants;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
 using WeltaTra.ViewModels;
@@ -88,7 +89,7 @@ namespace WeltaTra.Core
                                 (ScanMode)(scanType == ScanType.BusinessScan ? (int)ScanMode.Color : cardScanning.Color),
                                 scanType == ScanType.BusinessScan ? ScanDPI.DPI_300 : scanDPI,
                                 CancellationToken.None,
-                                scanType == ScanType.BusinessScan || scanType == ScanType.IDScan ? PageSize.A4 : (PageSize)cardScanning.PageSize,
+                                scanType == ScanType.BusinessScan || scanType == ScanType.IDScan ? PageSize.LAYOUT_A4 : (PageSize)cardScanning.PageSize,
                                 scanType == ScanType.IDScan ? _scannerService.IsDuplexSupported() : cardScanning.IsScanBothSides,
                                 scanType == ScanType.IDScan || cardScanning.IsAutoCrop,
                                 cardScanning.IsAutoDeskew,

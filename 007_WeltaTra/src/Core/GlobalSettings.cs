@@ -53,6 +53,13 @@ namespace WeltaTra.Core
 
         public static List<VerificationEntry> SessionOnlyVerificationEntries { get; set; } = new();
 
+        public static PageNavigationService PageNavigationService { get; } = new PageNavigationService();
+
+        // Zoho Analytics: token refresh, row upload and the authorisation header prefix.
+        public static string refreshTokenURL { get; } = ZohoConstants.ZOHO_TOKEN_API;
+        public static string postAnalyticsURL { get; } = ZohoConstants.ZOHO_ADD_ROW_API;
+        public static string postAPIConfigs { get; } = "Zoho-oauthtoken ";
+
         /// <summary>
         /// Reads every setting from the local store on each call and overwrites the static values.
         /// Any exception stops loading at that step, so later fields keep their previous values and

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Globalization;
 using LanreviaLogHandler;
 using WeltaTra.Models;
+using WeltaTra.Constants;
 
 namespace WeltaTra.Core
 {
@@ -7398,6 +7399,525 @@ namespace WeltaTra.Core
                 // The keys for this property and the one above differ only by "SCAN" versus
                 // "SCANNED". Swapping them returns the other text with no error.
                 return LanguageResourceManager.GetString("LBL_ID_LOG_SCAN_DEFAULT");
+            }
+        }
+        #endregion
+
+        #region >>> Keys named by callers <<<
+
+        /// <summary>
+        /// Gets the DAYS_FILTER.
+        /// </summary>
+        /// <value>The DAYS_FILTER.</value>
+        public static string DAYS_FILTER
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("DAYS_FILTER");
+            }
+        }
+
+        /// <summary>
+        /// Gets the DROPBOX.
+        /// </summary>
+        /// <value>The DROPBOX.</value>
+        public static string DROPBOX
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("DROPBOX");
+            }
+        }
+
+        /// <summary>
+        /// Gets the EMAIL.
+        /// </summary>
+        /// <value>The EMAIL.</value>
+        public static string EMAIL
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("EMAIL");
+            }
+        }
+
+        /// <summary>
+        /// Gets the FORMATS_FILTER.
+        /// </summary>
+        /// <value>The FORMATS_FILTER.</value>
+        public static string FORMATS_FILTER
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("FORMATS_FILTER");
+            }
+        }
+
+        /// <summary>
+        /// Gets the GOOGLE_DRIVE.
+        /// </summary>
+        /// <value>The GOOGLE_DRIVE.</value>
+        public static string GOOGLE_DRIVE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("GOOGLE_DRIVE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the ICLOUD.
+        /// </summary>
+        /// <value>The ICLOUD.</value>
+        public static string ICLOUD
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("ICLOUD");
+            }
+        }
+
+        /// <summary>
+        /// Gets the KEY_AUTO_SCAN_SELECTED_PROFILE.
+        /// </summary>
+        /// <value>The KEY_AUTO_SCAN_SELECTED_PROFILE.</value>
+        public static string KEY_AUTO_SCAN_SELECTED_PROFILE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("KEY_AUTO_SCAN_SELECTED_PROFILE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_AUTO_PRINT_SOLO.
+        /// </summary>
+        /// <value>The LBL_AUTO_PRINT_SOLO.</value>
+        public static string LBL_AUTO_PRINT_SOLO
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_AUTO_PRINT_SOLO");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_BACK_CAP.
+        /// </summary>
+        /// <value>The LBL_BACK_CAP.</value>
+        public static string LBL_BACK_CAP
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_BACK_CAP");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_BASE.
+        /// </summary>
+        /// <value>The LBL_BASE.</value>
+        public static string LBL_BASE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_BASE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_CONNECT_SCANIREFOLDER.
+        /// </summary>
+        /// <value>The LBL_CONNECT_SCANIREFOLDER.</value>
+        public static string LBL_CONNECT_SCANIREFOLDER
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_CONNECT_SCANIREFOLDER");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_DROPBOX.
+        /// </summary>
+        /// <value>The LBL_DROPBOX.</value>
+        public static string LBL_DROPBOX
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_DROPBOX");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_FORBIDDEN_BY_AGE.
+        /// </summary>
+        /// <value>The LBL_FORBIDDEN_BY_AGE.</value>
+        public static string LBL_FORBIDDEN_BY_AGE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_FORBIDDEN_BY_AGE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_GENERATING_X_SCAN.
+        /// </summary>
+        /// <value>The LBL_GENERATING_X_SCAN.</value>
+        public static string LBL_GENERATING_X_SCAN
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_GENERATING_X_SCAN");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_GOOGLE_DRIVE.
+        /// </summary>
+        /// <value>The LBL_GOOGLE_DRIVE.</value>
+        public static string LBL_GOOGLE_DRIVE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_GOOGLE_DRIVE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_HEADER_VISIBLE.
+        /// </summary>
+        /// <value>The LBL_HEADER_VISIBLE.</value>
+        public static string LBL_HEADER_VISIBLE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_HEADER_VISIBLE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_ICLOUD.
+        /// </summary>
+        /// <value>The LBL_ICLOUD.</value>
+        public static string LBL_ICLOUD
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_ICLOUD");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_LOCAL_FILE.
+        /// </summary>
+        /// <value>The LBL_LOCAL_FILE.</value>
+        public static string LBL_LOCAL_FILE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_LOCAL_FILE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_NO.
+        /// </summary>
+        /// <value>The LBL_NO.</value>
+        public static string LBL_NO
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_NO");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_ONE_DRIVE.
+        /// </summary>
+        /// <value>The LBL_ONE_DRIVE.</value>
+        public static string LBL_ONE_DRIVE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_ONE_DRIVE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_SHAREPOINT.
+        /// </summary>
+        /// <value>The LBL_SHAREPOINT.</value>
+        public static string LBL_SHAREPOINT
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_SHAREPOINT");
+            }
+        }
+
+        /// <summary>
+        /// Gets the LBL_URL_POSTFIX.
+        /// </summary>
+        /// <value>The LBL_URL_POSTFIX.</value>
+        public static string LBL_URL_POSTFIX
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("LBL_URL_POSTFIX");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_ACTIVE_APPLICATION_NOT_FOUND.
+        /// </summary>
+        /// <value>The MSG_ACTIVE_APPLICATION_NOT_FOUND.</value>
+        public static string MSG_ACTIVE_APPLICATION_NOT_FOUND
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_ACTIVE_APPLICATION_NOT_FOUND");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_BUSINESS_LICENSE.
+        /// </summary>
+        /// <value>The MSG_BUSINESS_LICENSE.</value>
+        public static string MSG_BUSINESS_LICENSE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_BUSINESS_LICENSE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_BUSINESS_LICENSE_SUCCESSFULLY_DEACTIVATED.
+        /// </summary>
+        /// <value>The MSG_BUSINESS_LICENSE_SUCCESSFULLY_DEACTIVATED.</value>
+        public static string MSG_BUSINESS_LICENSE_SUCCESSFULLY_DEACTIVATED
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_BUSINESS_LICENSE_SUCCESSFULLY_DEACTIVATED");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_CSV_EXCEL.
+        /// </summary>
+        /// <value>The MSG_CSV_EXCEL.</value>
+        public static string MSG_CSV_EXCEL
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_CSV_EXCEL");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_DOC_HISTORY_SKIP_NON_SEARCHABLE.
+        /// </summary>
+        /// <value>The MSG_DOC_HISTORY_SKIP_NON_SEARCHABLE.</value>
+        public static string MSG_DOC_HISTORY_SKIP_NON_SEARCHABLE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_DOC_HISTORY_SKIP_NON_SEARCHABLE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_DRIVER_LICENSE.
+        /// </summary>
+        /// <value>The MSG_DRIVER_LICENSE.</value>
+        public static string MSG_DRIVER_LICENSE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_DRIVER_LICENSE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_DRIVER_LICENSE_SUCCESSFULLY_DEACTIVATED.
+        /// </summary>
+        /// <value>The MSG_DRIVER_LICENSE_SUCCESSFULLY_DEACTIVATED.</value>
+        public static string MSG_DRIVER_LICENSE_SUCCESSFULLY_DEACTIVATED
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_DRIVER_LICENSE_SUCCESSFULLY_DEACTIVATED");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_GDRIVE_AUTH_FAIL.
+        /// </summary>
+        /// <value>The MSG_GDRIVE_AUTH_FAIL.</value>
+        public static string MSG_GDRIVE_AUTH_FAIL
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_GDRIVE_AUTH_FAIL");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_LOADING.
+        /// </summary>
+        /// <value>The MSG_LOADING.</value>
+        public static string MSG_LOADING
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_LOADING");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_OP_FAILURE.
+        /// </summary>
+        /// <value>The MSG_OP_FAILURE.</value>
+        public static string MSG_OP_FAILURE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_OP_FAILURE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_PLEASE_WAIT.
+        /// </summary>
+        /// <value>The MSG_PLEASE_WAIT.</value>
+        public static string MSG_PLEASE_WAIT
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_PLEASE_WAIT");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_REALLY_WANNA_DEACTIVATE_BUSINESS_LICENSE.
+        /// </summary>
+        /// <value>The MSG_REALLY_WANNA_DEACTIVATE_BUSINESS_LICENSE.</value>
+        public static string MSG_REALLY_WANNA_DEACTIVATE_BUSINESS_LICENSE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_REALLY_WANNA_DEACTIVATE_BUSINESS_LICENSE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_REALLY_WANNA_DEACTIVATE_DRIVER_LICENSE.
+        /// </summary>
+        /// <value>The MSG_REALLY_WANNA_DEACTIVATE_DRIVER_LICENSE.</value>
+        public static string MSG_REALLY_WANNA_DEACTIVATE_DRIVER_LICENSE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_REALLY_WANNA_DEACTIVATE_DRIVER_LICENSE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the MSG_RESET_SETTINGS.
+        /// </summary>
+        /// <value>The MSG_RESET_SETTINGS.</value>
+        public static string MSG_RESET_SETTINGS
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("MSG_RESET_SETTINGS");
+            }
+        }
+
+        /// <summary>
+        /// Gets the ONE_DRIVE.
+        /// </summary>
+        /// <value>The ONE_DRIVE.</value>
+        public static string ONE_DRIVE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("ONE_DRIVE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the RES_NO_LINKED_SCANIREFOLDER_CONFIRM_MESSAGE.
+        /// </summary>
+        /// <value>The RES_NO_LINKED_SCANIREFOLDER_CONFIRM_MESSAGE.</value>
+        public static string RES_NO_LINKED_SCANIREFOLDER_CONFIRM_MESSAGE
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("RES_NO_LINKED_SCANIREFOLDER_CONFIRM_MESSAGE");
+            }
+        }
+
+        /// <summary>
+        /// Gets the SC_ALERT.
+        /// </summary>
+        /// <value>The SC_ALERT.</value>
+        public static string SC_ALERT
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("SC_ALERT");
+            }
+        }
+
+        /// <summary>
+        /// Gets the SC_OK.
+        /// </summary>
+        /// <value>The SC_OK.</value>
+        public static string SC_OK
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("SC_OK");
+            }
+        }
+
+        /// <summary>
+        /// Gets the SHAREPOINT.
+        /// </summary>
+        /// <value>The SHAREPOINT.</value>
+        public static string SHAREPOINT
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("SHAREPOINT");
+            }
+        }
+
+        /// <summary>
+        /// Gets the TIME_PERIOD_COMPACT_FILTER.
+        /// </summary>
+        /// <value>The TIME_PERIOD_COMPACT_FILTER.</value>
+        public static string TIME_PERIOD_COMPACT_FILTER
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("TIME_PERIOD_COMPACT_FILTER");
+            }
+        }
+
+        /// <summary>
+        /// Gets the TIME_PERIOD_FILTER.
+        /// </summary>
+        /// <value>The TIME_PERIOD_FILTER.</value>
+        public static string TIME_PERIOD_FILTER
+        {
+            get
+            {
+                return LanguageResourceManager.GetString("TIME_PERIOD_FILTER");
             }
         }
         #endregion

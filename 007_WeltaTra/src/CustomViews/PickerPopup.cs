@@ -603,13 +603,22 @@ namespace WeltaTra.CustomViews
             if (parent == null)
                 return Rect.Zero;
 
-            var nativeView = view.ToPlatform(parent);
-            var nativeChild = child.ToPlatform(parent);
+            // Summing X/Y up the MAUI parent chain maps the view's position into child's
+            // coordinates, so the result is relative to the container that holds the overlay.
+            var viewOrigin = GetPositionInRoot(view);
+            var childOrigin = GetPositionInRoot(child);
+            return new Rect(viewOrigin.X - childOrigin.X, viewOrigin.Y - childOrigin.Y, view.Width, view.Height);
+        }
 
-            // TransformToVisual maps the view's local rectangle into nativeChild's coordinates, so
-            // the result is relative to the container that holds the overlay.
-            var bounds = nativeView.TransformToVisual(nativeChild).TransformBounds(new global::Windows.Foundation.Rect(0, 0, nativeView.ActualWidth, nativeView.ActualHeight));
-            return new Rect(bounds.X, bounds.Y, bounds.Width, bounds.Height);
+        private static Point GetPositionInRoot(VisualElement element)
+        {
+            double x = 0, y = 0;
+            for (Element? current = element; current is VisualElement visual; current = visual.Parent)
+            {
+                x += visual.X;
+                y += visual.Y;
+            }
+            return new Point(x, y);
         }
 
         /// <summary>

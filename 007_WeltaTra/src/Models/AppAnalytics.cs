@@ -33,6 +33,8 @@ namespace WeltaTra.Models
 
         public bool BusinessCardLicenseActive { get; set; }
         public bool IdLicenseActive { get; set; }
+        public string LicenseExpiryDate { get; set; }
+        public string DocumentLicenseExpiryDate { get; set; }
 
         public int ScanSessions { get; set; }
         public int TotalScans { get; set; }

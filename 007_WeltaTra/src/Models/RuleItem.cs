@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Text.Json.Serialization;
 using WeltaTra.Core;
-using WeltaTra.Services.SearchService;
 using Microsoft.Maui.Graphics;
 
 namespace WeltaTra.Models

@@ -297,7 +297,7 @@ namespace WeltaTra.Services
                                 await ZapierService.Instance.SendDocumentData(webhookUrl,documentData);
                                 // Recorded only when a webhook URL was given, and once per
                                 // uploaded file.
-                                WeltaTra.Core.GlobalSettings.ZohoService.UpdateZapierData(AutoProcessStatus: 0, ProcessEmailReport: 0, ProcessFTP: 0, ProcessPrint: 0, ProcessCloud: 0, ProcessWebHook: 1);
+                                WeltaTra.Core.GlobalSettings.ZohoService.UpdateZapierData(zapierDropboxWebhookUsed: 1);
                             }
                         }
                     }

@@ -36,6 +36,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
 using File = Google.Apis.Drive.v3.Data.File;
+using Path = System.IO.Path;
 
 namespace WeltaTra.Services
 {
@@ -300,7 +301,7 @@ namespace WeltaTra.Services
         /// hour old is kept as is; an older token, or one with no issue time, is renewed. It
         /// returns false when renewal fails or the stored time cannot be parsed.
         /// </summary>
-        private bool IsGDCredentialOld(GDCredential PSGDCredential)
+        internal bool IsGDCredentialOld(GDCredential PSGDCredential)
         {
             bool Return = false;
             try

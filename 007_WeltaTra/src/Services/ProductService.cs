@@ -3,6 +3,7 @@ using WeltaTra.Constants;
 using WeltaTra.Views;
 using WeltaTra.Views.Popups;
 using QualaNor;
+using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls.Shapes;

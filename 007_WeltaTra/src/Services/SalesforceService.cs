@@ -25,6 +25,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
 using Environment = System.Environment;
+using SalesforceCredential = WeltaTra.Models.AccessCodes;
 
 namespace WeltaTra.Services;
 public partial class SalesforceService
@@ -171,7 +172,7 @@ public partial class SalesforceService
             salesforceCredential.TokenType = queryString["token_type"] ?? "";
             // The expiry is set to two hours from the time of parsing. issued_at is not used for
             // it.
-            salesforceCredential.AccessTokenExpiration = DateTime.UtcNow.AddHours(2);
+            salesforceCredential.AccessTokenExpiryTime = DateTime.UtcNow.AddHours(2);
             if (queryString["id"] != null)
             {
                 // The id value is a path, and only its last segment is kept. For example, "a/b/c"
@@ -209,7 +210,7 @@ public partial class SalesforceService
             var tokens = JsonConvert.DeserializeObject<dynamic>(jsonString);
             salesforceCredential.AccessToken = tokens.access_token;
             salesforceCredential.InstanceUrl = tokens.instance_url;
-            salesforceCredential.AccessTokenExpiration = DateTime.UtcNow.AddHours(2);
+            salesforceCredential.AccessTokenExpiryTime = DateTime.UtcNow.AddHours(2);
             var strjsonString = JsonConvert.SerializeObject(salesforceCredential);
             // The serialized credential is returned so IsAuthenticated can re-read the refreshed
             // values. It is stored as well, replacing the saved settings.
@@ -240,7 +241,7 @@ public partial class SalesforceService
             // A credential with no expiry time is treated as expired, so the refresh token is
             // tried first. If the refresh fails or returns nothing, the stored access token is
             // still used as it is.
-            if (!salesforceCredential.AccessTokenExpiration.HasValue || DateTime.UtcNow > salesforceCredential.AccessTokenExpiration)
+            if (DateTime.UtcNow > salesforceCredential.AccessTokenExpiryTime)
             {
                 var content = await GetAccessTokenFromRefreshToken(salesforceCredential.RefreshToken, salesforceCredential);
                 if (!string.IsNullOrWhiteSpace(content))

@@ -1,5 +1,4 @@
 using WeltaTra.Constants;
-using WeltaTra.Managers;
 using WeltaTra.Services;
 using WeltaTra.Views;
 using Microsoft.Maui.ApplicationModel;

@@ -3,19 +3,15 @@ using LanreviaLogHandler;
 using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.Platforms.Windows.Services;
 using WeltaTra.Services;
 using PelneBex;
 using QualaNor;
-using Microsoft.Graphics.Canvas;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using SkiaSharp;
 using System.Diagnostics;
-using System.Runtime.InteropServices.WindowsRuntime;
 using System.Text;
 using System.Text.RegularExpressions;
-using Windows.Graphics.Imaging;
 
 namespace WeltaTra.Utilities
 {
@@ -299,7 +295,7 @@ namespace WeltaTra.Utilities
             {
                 // ScanType decides which enum the Destination int is read as. The same number
                 // means a different destination for each scan type.
-                if (profileSettings.ScanType == (int)AccountType.Document)
+                if (profileSettings.ScanType == (int)ScanType.DocumentScan)
                 {
                     switch ((DocumentDestinationType)profileSettings.Destination)
                     {
@@ -407,7 +403,7 @@ namespace WeltaTra.Utilities
                             break;
                     }
                 }
-                else if (profileSettings.ScanType == (int)AccountType.Business)
+                else if (profileSettings.ScanType == (int)ScanType.BusinessScan)
                 {
                     switch ((BusinessDestinationType)profileSettings.Destination)
                     {
@@ -492,7 +488,7 @@ namespace WeltaTra.Utilities
                             break;
                     }
                 }
-                else if (profileSettings.ScanType == (int)AccountType.Id)
+                else if (profileSettings.ScanType == (int)ScanType.IDScan)
                 {
                     // ID destinations read only the folder and always set saveLocalFile. The open
                     // flags stay false.
@@ -525,7 +521,7 @@ namespace WeltaTra.Utilities
                 // back to the root folder path.
                 if (string.IsNullOrWhiteSpace(destinationFolder))
                 {
-                    destinationFolder = GlobalUtility.GetRootFolderPath();
+                    destinationFolder = GlobalUtility.GetRootFolderPath(string.Empty);
                 }
             }
             catch (Exception ex)
@@ -559,26 +555,17 @@ namespace WeltaTra.Utilities
             {
                 if (bitmap != null)
                 {
-                    // BMP and TIFF are written through Win2D. The Skia encoder switch below never
+                    // BMP and TIFF are written through System.Drawing (libgdiplus off Windows),
+                    // from a PNG encoding of the bitmap. The Skia encoder switch below never
                     // sees TIFF.
                     if (fileFormat == FileType.BMP || fileFormat == FileType.TIFF)
                     {
-                        // The pixel bytes are read as Bgra8 with premultiplied alpha. The bitmap's
-                        // color type and alpha must match that layout, or the saved colors and
-                        // transparency will differ.
-                        byte[] byteArray = bitmap.Bytes;
-
-                        // Wrap the byte array into Windows Runtime IBuffer and create a SoftwareBitmap from it
-                        var device = CanvasDevice.GetSharedDevice();
-                        var softwareBitmap = SoftwareBitmap.CreateCopyFromBuffer(byteArray.AsBuffer(), Windows.Graphics.Imaging.BitmapPixelFormat.Bgra8, bitmap.Width, bitmap.Height, BitmapAlphaMode.Premultiplied);
-
-                        // Create a CanvasBitmap from the SoftwareBitmap
-                        using (var canvasBitmap = CanvasBitmap.CreateFromSoftwareBitmap(device, softwareBitmap))
+                        using (var skImage = SKImage.FromBitmap(bitmap))
+                        using (var pngData = skImage.Encode(SKEncodedImageFormat.Png, 100))
+                        using (var pngStream = pngData.AsStream())
+                        using (var image = System.Drawing.Image.FromStream(pngStream))
                         {
-                            var fileFormatEnum = fileFormat == FileType.BMP ? CanvasBitmapFileFormat.Bmp : CanvasBitmapFileFormat.Tiff;
-                            await canvasBitmap.SaveAsync(saveImagePath, fileFormatEnum);
-
-                            softwareBitmap?.Dispose();
+                            image.Save(saveImagePath, fileFormat == FileType.BMP ? System.Drawing.Imaging.ImageFormat.Bmp : System.Drawing.Imaging.ImageFormat.Tiff);
                             // The source bitmap is disposed inside this path too, before
                             // SaveImage's own dispose.
                             bitmap?.Dispose();
@@ -601,7 +588,7 @@ namespace WeltaTra.Utilities
                     }
                     else if (fileFormat == FileType.SearchablePDF)
                     {
-                        var document = App.GetService<IImageEditingService>().CreatePDF(new List<SKBitmap>() { bitmap }, saveImagePath, true);
+                        var document = await App.GetService<IImageEditingService>().CreatePDF(new List<SKBitmap>() { bitmap }, saveImagePath, true);
                         // Success is taken as a return value greater than 5 from CreatePDF.
                         return document > 5;
                     }
@@ -700,6 +687,11 @@ namespace WeltaTra.Utilities
                         dpi = 100;
                         break;
                     }
+                case DPI.DPI_150:
+                    {
+                        dpi = 150;
+                        break;
+                    }
                 case DPI.DPI_200:
                     {
                         dpi = 200;
@@ -713,6 +705,11 @@ namespace WeltaTra.Utilities
                 case DPI.DPI_600:
                     {
                         dpi = 600;
+                        break;
+                    }
+                case DPI.DPI_1200:
+                    {
+                        dpi = 1200;
                         break;
                     }
             }
@@ -1006,7 +1003,7 @@ namespace WeltaTra.Utilities
                 SearchUtility.AddScanHistory(history);
 
                 // copy file to the selected destination
-                if ((AccountType)profile.ScanType == AccountType.Document)
+                if ((ScanType)profile.ScanType == ScanType.DocumentScan)
                 {
                     // check the destination separately
                     if ((DocumentDestinationType)profile.Destination == DocumentDestinationType.GoogleDrive)
@@ -1016,11 +1013,10 @@ namespace WeltaTra.Utilities
 
                         if (!string.IsNullOrWhiteSpace(gsettingsString))
                         {
-                            var defaultGoogleCredKey = string.Empty;
                             var gCred = Newtonsoft.Json.JsonConvert.DeserializeObject<Services.GDCredential>(gsettingsString);
                             var googleDriveFolderName = DatabaseUtility.GetProfileSettings(OutputAttributeType.GOOGLEDRIVE_FOLDER_NAME.ToString(), profile.ProfileId);
 
-                            await GoogleDriveService.Instance.AuthorizeAndUpload(gCred, filePath, AppFormsConstant.GOOGLE_DRIVE_GENERAL_SETTINGS_ACCESS_TOKEN, defaultGoogleCredKey, profile.IsPromptOverwrite, googleDriveFolderName, pageCount);
+                            await GoogleDriveService.Instance.AuthorizeAndUpload(gCred, filePath, GlobalUtility.GetMimeType(filePath), googleDriveFolderName, profile.IsPromptOverwrite, string.Empty, pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.GoogleDrive);
                         }
                         else
@@ -1033,11 +1029,8 @@ namespace WeltaTra.Utilities
                         var dropboxkey = QualaNor.DatabaseUtility.GetSystemSettings(GeneralSettingType.DROPBOX_ACCESS_TOKEN.ToString());
                         if (!string.IsNullOrWhiteSpace(dropboxkey))
                         {
-                            // Reads the same token setting a second time and passes it as a
-                            // separate argument.
-                            string key = QualaNor.DatabaseUtility.GetSystemSettings(GeneralSettingType.DROPBOX_ACCESS_TOKEN.ToString());
                             var dropboxfoldername = DatabaseUtility.GetProfileSettings(OutputAttributeType.DROPBOX_FOLDER_NAME.ToString(), profile.ProfileId);
-                            await WeltaTra.Services.DropboxService.Instance.UploadFileAsync(dropboxkey, [filePath], key, profile.IsPromptOverwrite, dropboxfoldername, pageCount);
+                            await WeltaTra.Services.DropboxService.Instance.UploadFileAsync(dropboxkey, [filePath], dropboxfoldername, profile.IsPromptOverwrite, string.Empty, pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.Dropbox);
                         }
                         else
@@ -1050,9 +1043,8 @@ namespace WeltaTra.Utilities
                         var cloudkey = QualaNor.DatabaseUtility.GetSystemSettings(GeneralSettingType.ONEDRIVE_ACCESS_TOKEN.ToString());
                         if (!string.IsNullOrWhiteSpace(cloudkey))
                         {
-                            string key = QualaNor.DatabaseUtility.GetSystemSettings(GeneralSettingType.ONEDRIVE_ACCESS_TOKEN.ToString());
                             var onedrivefoldername = DatabaseUtility.GetProfileSettings(OutputAttributeType.ONEDRIVE_FOLDER_NAME.ToString(), profile.ProfileId);
-                            await WeltaTra.Services.OneDriveService.Instance.UploadFileAsync(cloudkey, [filePath], key, profile.IsPromptOverwrite, onedrivefoldername, pageCount);
+                            await WeltaTra.Services.OneDriveService.Instance.UploadFileAsync(cloudkey, [filePath], onedrivefoldername, profile.IsPromptOverwrite, string.Empty, pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.OneDrive);
                         }
                         else
@@ -1069,9 +1061,9 @@ namespace WeltaTra.Utilities
                             var siteName = DatabaseUtility.GetSystemSettings(GeneralSettingType.SHAREPOINT_SITE.ToString());
                             var sharepointfoldername = DatabaseUtility.GetProfileSettings(OutputAttributeType.SHAREPOINT_FOLDER_NAME.ToString(), profile.ProfileId);
 
-                            // The site name fills two arguments, and the document library setting
-                            // is passed as the folder.
-                            await WeltaTra.Services.SharePointService.Instance.UploadFileAsync(siteName, [filePath], folderName, siteName, profile.IsPromptOverwrite, sharepointfoldername, pageCount);
+                            // SharePoint signs in with the OneDrive (Microsoft) token; the document
+                            // library setting is the drive the file goes to.
+                            await WeltaTra.Services.SharePointService.Instance.UploadFileAsync(QualaNor.DatabaseUtility.GetSystemSettings(GeneralSettingType.ONEDRIVE_ACCESS_TOKEN.ToString()), [filePath], folderName, siteName, profile.IsPromptOverwrite, sharepointfoldername, pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.SharePoint);
                         }
                         else
@@ -1147,7 +1139,7 @@ namespace WeltaTra.Utilities
                         Notes = newBizCardContact.Notes,
                         Website = newBizCardContact.Website,
                         Title = newBizCardContact.Title,
-                        CreatedDate = GlobalUtility.GetTickValueFromDateTime(),
+                        CreatedDate = GlobalUtility.GetTickValueFromDateTime(string.Empty),
                     };
 
                     // The index add assigns the Id. It is copied back so the contact model matches
@@ -1187,7 +1179,7 @@ namespace WeltaTra.Utilities
 
                             if (string.IsNullOrWhiteSpace(csvFileName))
                             {
-                                csvFileName = GlobalUtility.GetRootFolderPath();
+                                csvFileName = GlobalUtility.GetRootFolderPath(string.Empty);
                             }
                             // The CSV always lives in the profile folder, or in the root folder,
                             // under the fixed default name.
@@ -1358,7 +1350,7 @@ namespace WeltaTra.Utilities
 
                 // Guarantees a usable folder even if the settings lookup failed partway.
                 currentProfileDestinationfolder = string.IsNullOrWhiteSpace(currentProfileDestinationfolder)
-                    ? GlobalUtility.GetRootFolderPath()
+                    ? GlobalUtility.GetRootFolderPath(string.Empty)
                     : currentProfileDestinationfolder;
 
                 FileType format = FileType.JPG;
@@ -1564,7 +1556,7 @@ namespace WeltaTra.Utilities
                 var history = new IDActivity
                 {
                     ActivityLog = LanguageResourceManager.LBL_ID_SCAN,
-                    ActivityType = ((int)Constants.EnActivityType.ID_SCAN).ToString(),
+                    ActivityType = ((int)ActivityType.ID_SCAN).ToString(),
                     IDActivityDD = searchModelIDCard.DD,
                     ActivityCreatedDate = DateTime.Now.Ticks.ToString(),
                     ActivityNote = LanguageResourceManager.LBL_ID_SCANNED,
@@ -1613,7 +1605,7 @@ namespace WeltaTra.Utilities
                     var defaultIDCsvName = DatabaseUtility.GetProfileSettings(IDAttributeType.CSV_EXCEL_LOCAL_FOLDER.ToString(), profile.ProfileId);
                     if (string.IsNullOrWhiteSpace(defaultIDCsvName))
                     {
-                        defaultIDCsvName = GlobalUtility.GetRootFolderPath();
+                        defaultIDCsvName = GlobalUtility.GetRootFolderPath(string.Empty);
                     }
                     // The ID CSV file name is fixed inside the chosen folder, or inside the root
                     // folder when none is set.
@@ -1679,7 +1671,7 @@ namespace WeltaTra.Utilities
                         out currentProfileToSaveLocalFile);
 
                     currentProfileDestinationfolder = string.IsNullOrWhiteSpace(currentProfileDestinationfolder)
-                        ? GlobalUtility.GetRootFolderPath()
+                        ? GlobalUtility.GetRootFolderPath(string.Empty)
                         : currentProfileDestinationfolder;
 
                     NameFormatType currentNameFormatType = int.TryParse(DatabaseUtility.GetProfileSettings(OutputAttributeType.ID_NAMEFORMAT.ToString(), profile.ProfileId), out int idNameFormat) ? (NameFormatType)idNameFormat : NameFormatType.FIRST_LAST;

@@ -12,6 +12,9 @@ using WeltaTra.Views.Popups;
 using PelneBex;
 using IdParser.Core;
 using Microsoft.Maui.Controls;
+using CommunityToolkit.Maui;
+using CommunityToolkit.Maui.Extensions;
+using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Storage;
 using System;
 using System.Collections.Generic;
@@ -150,7 +153,7 @@ namespace WeltaTra.Utilities
             var sources = scanner.GetSources();
             foreach (var source in sources)
             {
-                if (scanner.OpenInterface(source.Source) == SiResult.SANED_STATUS_GOOD)
+                if (scanner.OpenInterface(source.Source) == SiResult.SirSuccess)
                 {
                     break;
                 }
@@ -788,7 +791,7 @@ namespace WeltaTra.Utilities
         public static string GetDestinationIcon(int destinationType, int scanType)
         {
             var destinationIcon = string.Empty;
-            if (scanType == (int)ProfileType.Document)
+            if (scanType == (int)ScanType.DocumentScan)
             {
                 switch ((DocumentDestinationType)destinationType)
                 {
@@ -821,7 +824,7 @@ namespace WeltaTra.Utilities
                         break;
                 }
             }
-            else if (scanType == (int)ProfileType.Business)
+            else if (scanType == (int)ScanType.BusinessScan)
             {
                 switch ((BusinessDestinationType)destinationType)
                 {
@@ -854,7 +857,7 @@ namespace WeltaTra.Utilities
                         break;
                 }
             }
-            else if (scanType == (int)ProfileType.ID)
+            else if (scanType == (int)ScanType.IDScan)
             {
                 switch ((IDDestinationType)destinationType)
                 {
@@ -1058,7 +1061,7 @@ namespace WeltaTra.Utilities
                                     var isAntiPassNotification = false;
                                     var antiPassTimeFrame = int.Parse(customNotificationRules[i].AntiTimeFrame);
                                     var timeDifference = currentDate - createDate;
-                                    if (customNotificationRules[i].AntiPassTimeFrameDuration == TimeFormatDurationType.Minutes)
+                                    if (customNotificationRules[i].AntiPassTimeFrameDuration == AntiPassTimeFrameType.Minute)
                                     {
                                         if (timeDifference.TotalMinutes <= antiPassTimeFrame)
                                         {
@@ -1130,7 +1133,7 @@ namespace WeltaTra.Utilities
 
                 foreach (var (Title, Message) in messages)
                 {
-                    await UIUtility.ShowNotificationMessage(Title, Message);
+                    await UIUtility.ShowNotificationMessage(Title, Message, MessageType.Information);
                     await Task.Delay(500);
                 }
             }
@@ -1384,6 +1387,168 @@ namespace WeltaTra.Utilities
             {
                 LanreviaLogHandler.LogHandler.LogError(ex);
             }
+        }
+
+        public static Application Current => Application.Current;
+
+        /// <summary>
+        /// The popup ShowPopupAsync showed last; it keeps that popup after it closes.
+        /// </summary>
+        public static Popup? MainPopup { get; private set; }
+
+        public static bool IsLicenseUpdated { get; set; }
+
+        public static bool IsLanguageChanged { get; set; }
+
+        // The app kind is the scan type of the active profile: 0 document, 1 business card, 2 ID card.
+        public static bool IsCurrentAppDocument => GlobalSettings.ActiveProfile?.ScanType == (int)ScanType.DocumentScan;
+
+        public static bool IsCurrentAppBusinessCard => GlobalSettings.ActiveProfile?.ScanType == (int)ScanType.BusinessScan;
+
+        public static bool IsCurrentAppIDCard => GlobalSettings.ActiveProfile?.ScanType == (int)ScanType.IDScan;
+
+        /// <summary>
+        /// A plain delegate field rather than an event, because callers outside this class raise it.
+        /// </summary>
+        public static EventHandler ScanCompleted;
+
+        /// <summary>
+        /// Shows the popup on the main page and returns once it is on its way, not when it closes;
+        /// MainPopup refers to it from then on.
+        /// </summary>
+        public static Task ShowPopupAsync(View popup)
+        {
+            MainPopup = popup as Popup;
+            return MainThread.InvokeOnMainThreadAsync(() => ShowPopup(popup));
+        }
+
+        private static async void ShowPopup(View popup)
+        {
+            try
+            {
+                await App.MainPage.ShowPopupAsync(popup, new PopupOptions { Shape = null });
+            }
+            catch (Exception ex)
+            {
+                LogHandler.LogError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Popups are shown as modal pages, so closing them all pops the main page's modal stack.
+        /// </summary>
+        public static async Task CloseAllPopupsAsync()
+        {
+            var navigation = App.MainPage.Navigation;
+            while (navigation.ModalStack.Count > 0)
+            {
+                await navigation.PopModalAsync(false);
+            }
+        }
+
+        public static async void ClearNavigationPages(bool animated)
+        {
+            try
+            {
+                await App.MainPage.Navigation.PopToRootAsync(animated);
+            }
+            catch (Exception ex)
+            {
+                LogHandler.LogError(ex);
+            }
+        }
+
+        // The app has no sign-in page: its start screen is the main page's Scan view.
+        public static Task ShowLoginPage()
+        {
+            ActionSingleton.Instance.NavigateMenuFromSideBarAction?.Invoke(NavigationMenu.Scan);
+            return Task.CompletedTask;
+        }
+
+        public static bool CheckInternetConnection() => Connectivity.Current.NetworkAccess == NetworkAccess.Internet;
+
+        public static Task OpenUri(string uri) => Launcher.Default.OpenAsync(new Uri(uri));
+
+        public static Task UpdateCurrentLanguage()
+        {
+            LanguageResourceManager.SetCurrentUICulture();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// True when the language is one the app defines; SetCurrentUICulture shows any other number as English.
+        /// </summary>
+        public static bool CheckForInvalidLanguage(Language language) => Enum.IsDefined(language);
+
+        /// <summary>
+        /// The app has one look: its colours are fixed resources, so the light theme is set again.
+        /// </summary>
+        public static void ChangeApplicationTheme()
+        {
+            if (Application.Current is not null)
+            {
+                Application.Current.UserAppTheme = AppTheme.Light;
+            }
+        }
+
+        /// <summary>
+        /// Deactivates the business-card licence through the licence component; false when it was not removed.
+        /// </summary>
+        public static Task<bool> RemoveBizLicenseAsync()
+        {
+            return Task.Run(() => LicenseComponent.ResetLicense(false, GlobalFunctions.GetLicenseCodePath(WeltaTraBizzCardConstants.BIZ_SERIAL_KEY_FILE_NAME), LicenseType.BizCard));
+        }
+
+        public static Task<bool> RemoveIdLicenseAsync()
+        {
+            return Task.Run(() => LicenseComponent.ResetLicense(false, GlobalFunctions.GetLicenseCodePath(WeltaTraBizzCardConstants.ID_SERIAL_KEY_FILE_NAME), LicenseType.ID));
+        }
+
+        /// <summary>
+        /// Clears the stored state of each licence whose licence file is gone; only ever marks a licence not valid.
+        /// </summary>
+        public static void ClearLicenseSettings()
+        {
+            if (!File.Exists(GlobalFunctions.GetLicenseCodePath(WeltaTraBizzCardConstants.BIZ_SERIAL_KEY_FILE_NAME)))
+            {
+                GlobalSettings.IsBizLicenseValid = false;
+                QualaNor.DatabaseUtility.SetSystemSettings(StringConstants.BcsLicense, string.Empty);
+            }
+
+            if (!File.Exists(GlobalFunctions.GetLicenseCodePath(WeltaTraBizzCardConstants.ID_SERIAL_KEY_FILE_NAME)))
+            {
+                GlobalSettings.IsIdLicenseValid = false;
+                QualaNor.DatabaseUtility.SetSystemSettings(StringConstants.IdCardLicense, string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the local copy of the last imported settings file (AuthenticationAndSettingsHandler.LoadCSVSettingsAsync).
+        /// </summary>
+        public static void CloseLocalBackUpFile()
+        {
+            if (File.Exists(AuthenticationAndSettingsHandler.LocalBackUpFilePath))
+            {
+                File.Delete(AuthenticationAndSettingsHandler.LocalBackUpFilePath);
+            }
+        }
+
+        /// <summary>
+        /// Scans with the active profile's colour and resolution through the registered scanner, as the ID-card scan
+        /// does: the scanner's own page size, auto-crop on, duplex when the scanner supports it.
+        /// </summary>
+        public static List<SkiaSharp.SKBitmap> DoScanProcess()
+        {
+            var scanner = App.GetService<IScannerService>();
+            var profile = GlobalSettings.ActiveProfile;
+            var dpi = (DPI)profile.DPI switch
+            {
+                DPI.DPI_100 => ScanDPI.DPI_100,
+                DPI.DPI_200 => ScanDPI.DPI_200,
+                DPI.DPI_600 => ScanDPI.DPI_600,
+                _ => ScanDPI.DPI_300,
+            };
+            return scanner.ScanDocument((ScanMode)profile.Color, dpi, System.Threading.CancellationToken.None, PageSize.LAYOUT_NONE, scanner.IsDuplexSupported(), true, false, false, false, false);
         }
     }
 }

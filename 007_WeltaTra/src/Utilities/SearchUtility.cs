@@ -1,5 +1,4 @@
 using LanreviaLogHandler;
-using PrinoDex.Models;
 using WeltaTra.BindingConverters;
 using WeltaTra.Models;
 using PelneBex;

@@ -370,7 +370,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
                 ScanMode.Duplex,
                 ScanDPI.DPI_600,
                 default,
-                PageSize.A4,
+                PageSize.LAYOUT_A4,
                 activeProfile.IsScanBothSides,
                 activeProfile.IsAutoCrop,
                 activeProfile.IsAutoDeskew,

@@ -4,13 +4,13 @@ using System.Windows.Input;
 using RalbeNor;
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.Platforms.Windows.Services;
 using WeltaTra.Services;
 using WeltaTra.Utilities;
 using WeltaTra.Views.Popups;
 using PelneBex;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Extensions;
+using static WeltaTra.Constants.ContactSortIcons;
 using CommunityToolkit.Maui.Storage;
 using Newtonsoft.Json;
 using SkiaSharp;
@@ -867,7 +867,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
 
     private void CallSearchFunction()
     {
-        var searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+        var searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
         SearchQueryFunctionOnSortASC(searchResult);
     }
 
@@ -910,7 +910,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
 
         if (DateRange == "All Fields")
         {
-            searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+            searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
         }
         else if (DateRange == "Last 30 Days")
         {
@@ -925,7 +925,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
             var pageResult = await UIUtility.ShowCustomSearchFilterForContactsPopup(new Action<object>((x) =>
             {
                 SearchUtility.BizCardSearchFields = CustomFilterPopup.SearchFilterOptions;
-                searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+                searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
             }));
 
             // A popup result of 0 also hides the shared popup viewer, if one exists.
@@ -939,7 +939,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
         }
         else
         {
-            searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+            searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
         }
 
         if (searchResult != null)
@@ -1188,7 +1188,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
                 return;
             }
 
-            var credentialsString = QualaNor.DatabaseUtility.GetSystemSettings(SystemSettings.GdGoogleCredentials);
+            var credentialsString = QualaNor.DatabaseUtility.GetSystemSettings(Website.SGDriveCredentials);
             if (!string.IsNullOrWhiteSpace(credentialsString))
             {
                 var credential = JsonConvert.DeserializeObject<GDCredential>(credentialsString);
@@ -1285,7 +1285,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
             string DateRange = FilterSelectedItem.Text;
             if (DateRange == "All Fields")
             {
-                searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+                searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
             }
 
             else if (DateRange == "Last 30 Days")
@@ -1299,11 +1299,11 @@ public partial class ContactViewModel : INotifyPropertyChanged
             else if (DateRange == "Custom Filter")
             {
                 SearchUtility.BizCardSearchFields = CustomFilterPopup.SearchFilterOptions;
-                searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+                searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
             }
             else
             {
-                searchResult = SearchUtility.SearchBizCardContacts(SearchText);
+                searchResult = SearchUtility.SearchBizCardContacts(SearchText, SortOption.MostRecent);
             }
 
             if (searchResult != null)

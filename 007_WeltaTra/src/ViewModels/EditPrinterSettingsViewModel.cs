@@ -322,16 +322,16 @@ namespace WeltaTra.ViewModels
                     // stored "M" resolves to when "M" sits second in AllFontSizes.
                     item.SelectedFontSizeIndex = fontSizeIdx >= 0 ? fontSizeIdx : 1;
 
-                    if (slotDef.Kind == SlotKind.BarcodeData)
+                    if (slotDef.Kind == SlotKind.Barcode)
                     {
                         item.SelectedBarcodeTypeIndex = BadgeSlotDefinitions.FindMatchingBarcodeTypeIndex(mapping.BarcodeType);
                         item.SelectedBarcodeDataIndex = BadgeSlotDefinitions.FindMatchingOptionIndex(mapping, slotDef.Options);
-                        item.IsCustomValueVisible = mapping.Source == FieldSource.CustomValue;
+                        item.IsCustomValueVisible = mapping.Source == DataSource.Literal;
                     }
-                    else if (slotDef.Kind == SlotKind.Text)
+                    else if (slotDef.Kind == SlotKind.Dropdown)
                     {
                         item.SelectedOptionIndex = BadgeSlotDefinitions.FindMatchingOptionIndex(mapping, slotDef.Options);
-                        item.IsCustomValueVisible = mapping.Source == FieldSource.CustomValue;
+                        item.IsCustomValueVisible = mapping.Source == DataSource.Literal;
                     }
 
                     // Each edit re-serializes all mappings into the active template and

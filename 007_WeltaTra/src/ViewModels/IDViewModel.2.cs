@@ -1,11 +1,8 @@
 using PelneBex;
 using LanreviaLogHandler;
 using WeltaTra.Constants;
-using WeltaTra.CustomCollections;
-using WeltaTra.Extensions;
 using WeltaTra.BindingConverters;
 using WeltaTra.Models;
-using WeltaTra.Controllers;
 using WeltaTra.Core;
 using Microsoft.Maui.Controls;
 using Microsoft.Extensions.DependencyInjection;
@@ -576,7 +573,7 @@ namespace WeltaTra.ViewModels
             // two different instances.
             get
             {
-                return new Command(ReprintAsync);
+                return new Command(ExportCsvAsync);
             }
         }
 
@@ -585,7 +582,7 @@ namespace WeltaTra.ViewModels
         {
             get
             {
-                return new Command(ValidateAsync);
+                return new Command(OpenFolder);
             }
         }
 
@@ -594,7 +591,7 @@ namespace WeltaTra.ViewModels
         {
             get
             {
-                return new Command(ExportAsync);
+                return new Command(() => ImportCsv_Clicked(this, EventArgs.Empty));
             }
         }
 
@@ -605,14 +602,14 @@ namespace WeltaTra.ViewModels
         public ICommand FilterItemSelectCommand => new Command<object>(ReloadOnSearch);
 
         // Sort IDs Command
-        public ICommand SortIDCommand => new Command<object>(HandleSearchAsync);
+        public ICommand SortIDCommand => new Command<object>(async sortKey => await HandleSortGroup(sortKey as string));
 
         // Export To CSV from Pop-up
-        public ICommand ExportToCSVCommand => new Command(RefreshFilterAsync);
+        public ICommand ExportToCSVCommand => new Command<object>(sender => OpenFolder_Clicked(sender, EventArgs.Empty));
 
         // History
-        public ICommand EditIdCommand => new Command<object>(SyncCardsAsync);
-        public ICommand UpdateIdStatusCommand => new Command<object>(RefreshIDListAsync);
+        public ICommand EditIdCommand => new Command<object>(RemoveSelectedCardsAsync);
+        public ICommand UpdateIdStatusCommand => new Command<object>(sender => OpenExportFolder_Clicked(sender, EventArgs.Empty));
 
         #endregion
 

@@ -34,14 +34,14 @@ namespace WeltaTra.ViewModels
             { IDHeader.LIC,         m => m.LIC },
             { IDHeader.Expiration,  m => m.Expiration },
             { IDHeader.Portrait,    m => m.PathPortrait },
-            { IDHeader.FullIDImage, m => m.PathFullIDImage },
+            { IDHeader.FullIDImage, m => m.PathFront },
             { IDHeader.Sex,         m => m.Sex },
             { IDHeader.Height,      m => m.Height },
             { IDHeader.Weight,      m => m.Weight },
             { IDHeader.Eyes,        m => m.Eyes },
             { IDHeader.Class,       m => m.Class },
             { IDHeader.ClassEnd,    m => m.ClassEnd },
-            { IDHeader.Rest,        m => m.Restriction },
+            { IDHeader.Rest,        m => m.Rest },
             { IDHeader.Iss,         m => m.Iss },
             { IDHeader.DD,          m => m.DD }
         };
@@ -51,7 +51,7 @@ namespace WeltaTra.ViewModels
         /// the property gets a fresh instance.
         /// </summary>
         public ICommand DelteIdCommand => new Command(ConfirmAndDeleteAsync);
-        public ICommand ReprintBadgeCommand => new Command<object>(ReprintBadgeAsync);
+        public ICommand ReprintBadgeCommand => new Command<object>(ReprintBadge);
 
         // ── Detail Popup state ──────────────────────────────────────────────
         public bool IsDetailPanelVisible
@@ -211,8 +211,8 @@ namespace WeltaTra.ViewModels
             // Does nothing until a card has been viewed through the detail panel.
             if (selectedCard == null) return;
             IsDetailPanelVisible = false;
-            // Started without awaiting; exceptions from ProcessCardAsync are not observed here.
-            _ = ProcessCardAsync(selectedCard);
+            // Started without awaiting; exceptions from EditIDCard are not observed here.
+            _ = EditIDCard(selectedCard);
         }
 
         public void LoadVerificationEntries(SortOption sortOption = default)
@@ -230,7 +230,7 @@ namespace WeltaTra.ViewModels
             OnPropertyChanged(nameof(VerificationEntries));
         }
 
-        protected virtual void OnPropertyChanged(string propertyName) => propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        protected virtual void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
         private void SearchCards(object obj)
         {
@@ -284,7 +284,7 @@ namespace WeltaTra.ViewModels
 
         private void ReloadOnSearch(object obj)
         {
-            RefreshIDsAsync();
+            ApplyFilter();
         }
     }
 }

@@ -20,11 +20,11 @@ namespace WeltaTra.ViewModels
         #region Private methods
 
         /// <summary>
-        /// Loads the ID cards.
+        /// Reprints the badge of the card shown in the detail panel.
         /// </summary>
         private async void LoadIDCardsAsync()
         {
-            await LoadDataAsync();
+            await ReprintBadge();
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace WeltaTra.ViewModels
                         // Checked cards take priority over the card whose button was pressed, so
                         // pressing delete on one row removes the whole checked set when any card
                         // is checked.
-                        List<IDCardModel>? idCards = IDLists.Where(x => x.IsChecked).ToList();
+                        List<IDCardModel>? idCards = IDLists.Where(x => x.IsSelected).ToList();
                         if (idCards is not null && idCards.Count > 0)
                         {
                             // Cards leave the bound list before the storage delete runs, so if
@@ -132,14 +132,14 @@ namespace WeltaTra.ViewModels
                     {
                         // Like delete, this acts on every checked card first and falls back to the
                         // pressed card only when none is checked.
-                        List<IDCardModel>? idCards = IDLists.Where(x => x.IsChecked).ToList();
+                        List<IDCardModel>? idCards = IDLists.Where(x => x.IsSelected).ToList();
                         if (idCards is not null && idCards.Count > 0)
                         {
-                            await SaveIDsAsync(idCards);
+                            await EditIDCards(idCards);
                         }
                         else
                         {
-                            await SaveIDsAsync([model]);
+                            await EditIDCards([model]);
                         }
                     }
                 }

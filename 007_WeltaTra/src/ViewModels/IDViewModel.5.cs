@@ -160,9 +160,9 @@ namespace WeltaTra.ViewModels
                     var selectedIdCards = IDLists.Where(x => x.IsSelected == true).ToList();
 
                     if (selectedIdCards != null && selectedIdCards.Count > 0)
-                        await UpdateIDsAsync(selectedIdCards);
+                        await UpdateNextEvent(selectedIdCards);
                     else
-                        await UpdateIDsAsync(new List<IDCardModel>() { idModel });
+                        await UpdateNextEvent(new List<IDCardModel>() { idModel });
                 }
             }
             catch (Exception err)

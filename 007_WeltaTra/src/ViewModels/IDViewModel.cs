@@ -3,7 +3,6 @@ using PelneBex;
 using QualaNor;
 using ZalteTor;
 using WeltaTra.Core;
-using WeltaTra.Messaging.Constants;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Utilities;
@@ -20,8 +19,6 @@ using DocumentFormat.OpenXml.Packaging;
 using WeltaTra.Views.Popups;
 using Document = DocumentFormat.OpenXml.Wordprocessing.Document;
 using SearchOption = System.IO.SearchOption;
-using SearchViewModel = PelneBex.SearchViewModel;
-using ViewScanModel = PelneBex.ViewScanModel;
 namespace WeltaTra.ViewModels;
 
 public partial class IDViewModel : INotifyPropertyChanged
@@ -168,7 +165,7 @@ public partial class IDViewModel : INotifyPropertyChanged
                 searchText = value;
                 if (string.IsNullOrWhiteSpace(searchText))
                 {
-                    RefreshIDsAsync();
+                    ApplyFilter();
                 }
                 // Notifies with the field name "searchText", so bindings on SearchText get no
                 // change event from here. Only an empty or whitespace value reloads the cards; a

@@ -150,6 +150,17 @@ public class MainPageViewModel : INotifyPropertyChanged
     }
 
     /// <summary>
+    /// After the settings were replaced: reloads the profiles, lets the scan screen pick them up and shows the
+    /// start view again.
+    /// </summary>
+    public static void ResetAll()
+    {
+        GlobalSettings.LoadProfiles(true);
+        ActionSingleton.Instance.RefreshProfile?.Invoke();
+        CurrentInstance?.NavigateView(NavigationMenu.Scan);
+    }
+
+    /// <summary>
     /// Shows the view for the given menu, records it as active and returns it. A value with no
     /// matching case, such as None, leaves every flag unchanged but is still recorded and returned.
     /// None is returned only when an exception is logged.
@@ -288,7 +299,7 @@ public class MainPageViewModel : INotifyPropertyChanged
         {
             // The interface is closed only when the scanner is connected; in any other state the
             // request does nothing.
-            if (App.GetService<IScannerService>().GetCurrentState() == SCANNER_STATE.CONNECTED)
+            if (App.GetService<IScannerService>().GetCurrentState() == SCANNER_STATE.SCANNER_READY)
             {
                 // Runs CloseInterface on a thread-pool thread so the invoking thread is not
                 // blocked while the interface closes.

@@ -1,8 +1,6 @@
 using WeltaTra.Constants;
 using WeltaTra.Core;
-using WeltaTra.Pages.Menus;
 using WeltaTra.Views.Popups;
-using CommunityToolkit.Maui.Core.Primitives;
 using System.ComponentModel;
 using System.Windows.Input;
 

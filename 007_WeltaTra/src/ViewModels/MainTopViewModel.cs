@@ -1,9 +1,7 @@
 using WeltaTra.Constants;
 using WeltaTra.Core;
-using WeltaTra.Pages.Menus;
 using WeltaTra.Utilities;
 using QualaNor;
-using CommunityToolkit.Maui.Core.Primitives;
 using Microsoft.Maui.ApplicationModel;
 using SkiaSharp;
 using System.ComponentModel;
@@ -81,7 +79,7 @@ public class MainTopViewModel : INotifyPropertyChanged
         {
             // The saved setting is converted with true as the fallback, so automatic scanning
             // defaults to on when nothing usable is stored.
-            IsAutoScanEnable = QualaNor.DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE).StringToBool(true);            
+            IsAutoScanEnable = GlobalUtility.StringToBool(QualaNor.DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE), true);            
         }
         catch (Exception ex)
         {

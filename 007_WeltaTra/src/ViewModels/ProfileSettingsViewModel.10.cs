@@ -7,17 +7,13 @@ using System.ComponentModel;
 using WeltaTra.Constants;
 using PrinoDex;
 using static QualaNor.DatabaseUtility;
-using WeltaTra.Resources.Languages;
 using System.Linq;
 using Microsoft.Maui.Graphics;
 using RalbeNor;
 using static System.Net.Mime.MediaTypeNames;
 using WeltaTra.Views.Popups;
-using SelriNo.Models;
-using BriveRen.Data;
 using Google.Apis.Drive.v3.Data;
 using Google.Apis.Drive.v3;
-using WeltaTra.Library;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -29,7 +25,6 @@ namespace WeltaTra.ViewModels
     {
         #region Fields
 
-        List<BadgePrinterInfo> Printers = new List<BadgePrinterInfo>();
 
         #endregion
 
@@ -170,8 +165,8 @@ namespace WeltaTra.ViewModels
                     {
                         scanProfile.ScanType = (int)ScanType.IDScan;
                         // ID scans always force colour and A4, whatever was picked above.
-                        scanProfile.Color = (int)ScanColor.Colour;
-                        scanProfile.PageSize = (int)PageSize.A4;
+                        scanProfile.Color = (int)ScanColor.Color;
+                        scanProfile.PageSize = (int)PageSize.LAYOUT_A4;
                         // The option flags are reset on the view model here, so the checkbox copy
                         // below saves these fixed values for ID profiles.
                         StatusAutoCrop = true;
@@ -196,8 +191,8 @@ namespace WeltaTra.ViewModels
                         // Any scan type other than document or ID is saved as a business scan,
                         // with colour, A4 and 1200 DPI forced.
                         scanProfile.ScanType = (int)ScanType.BusinessScan;
-                        scanProfile.Color = (int)ScanColor.Colour;
-                        scanProfile.PageSize = (int)PageSize.A4;
+                        scanProfile.Color = (int)ScanColor.Color;
+                        scanProfile.PageSize = (int)PageSize.LAYOUT_A4;
                         scanProfile.DPI = (int)DPI.DPI_1200;
                         if (BusinessDestinationSelectedItem != null)
                             scanProfile.Destination = (int)BusinessDestinationSelectedItem.Value;
@@ -231,7 +226,7 @@ namespace WeltaTra.ViewModels
                         if (IDCardDestinationSelectedItem != null)
                             scanProfile.FileNameType = (int)IDCardFileNameTypeSelectedItem.Value;
                         else
-                            scanProfile.FileNameType = (int)NameFormatType.Numbering;
+                            scanProfile.FileNameType = (int)FileNameType.Numeric;
                     }
                     else
                     {
@@ -239,17 +234,17 @@ namespace WeltaTra.ViewModels
                         // string naming is the fallback.
                         if (StatusEnableStamp)
                         {
-                            scanProfile.FileNameType = (int)NameFormatType.DateTime;
+                            scanProfile.FileNameType = (int)FileNameType.DATE_TIME;
                         }
                         else
                         {
                             if (StatusNumeric)
                             {
-                                scanProfile.FileNameType = (int)NameFormatType.Numbering;
+                                scanProfile.FileNameType = (int)FileNameType.Numeric;
                             }
                             else
                             {
-                                scanProfile.FileNameType = (int)NameFormatType.String;
+                                scanProfile.FileNameType = (int)FileNameType.None;
                             }
                         }
                     }

@@ -1,25 +1,14 @@
 using WeltaTra.Constants;
 using WeltaTra.Core;
-using WeltaTra.Core.Services;
-using WeltaTra.Core.IDCard;
-using WeltaTra.Helpers;
 using WeltaTra.Models;
-using WeltaTra.Resources.I18N;
-using PelneBex.Models;
 using QualaNor;
 using Google;
 using Microsoft.Maui.Storage;
-using OutlookApi.Services;
-using OutlookApi.UIHelpers;
 using System;
 using System.Threading.Tasks;
 using System.ComponentModel;
 using System.Net.Mail;
-using Windows.Media.Ocr;
-using Windows.Media.Capture;
-using static WeltaTra.Core.GlobalConstants;
 using WeltaTra.BindingConverters;
-using static Microsoft.UI.Xaml.Controls.AnimatedVisualPlayer;
 using Task = System.Threading.Tasks.Task;
 
 namespace WeltaTra.ViewModels

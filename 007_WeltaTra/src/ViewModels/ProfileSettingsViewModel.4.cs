@@ -305,9 +305,9 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
             new PickerOption<string, FileNameType>()
             {
                 Text = BindingConverters.FileNameTypeToLocalizedStringConverter.Convert(
-                    FileNameType.EnableStamp
+                    FileNameType.DATE_TIME
                 ),
-                Value = FileNameType.EnableStamp
+                Value = FileNameType.DATE_TIME
             },
             new PickerOption<string, FileNameType>()
             {
@@ -522,7 +522,7 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
         // The label comes from the same converter as the NamingConventionOptions texts, so it
         // matches the EnableStamp entry exactly.
         NamingConventionLabel = BindingConverters.FileNameTypeToLocalizedStringConverter.Convert(
-            FileNameType.EnableStamp
+            FileNameType.DATE_TIME
         );
         // Built with the same converter as NameFormatOptions, so it matches the FIRST_LAST entry's
         // Text.
@@ -591,9 +591,9 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
     /// whichever instance it read, so comparing command references between reads never finds them
     /// equal.
     /// </summary>
-    public ICommand AIGpuAccelerationCommand => new Command<object>(InitializeAsync);
+    public ICommand AIGpuAccelerationCommand => new Command<object>(OnGPUAIAccelerationToggled);
 
-    public ICommand AIPoweredCardReadingCommand => new Command<object>(ApplyDefaultsAsync);
+    public ICommand AIPoweredCardReadingCommand => new Command<object>(OnAIAutofillToggled);
 
     public ICommand DataRetentionPeriodItemSelectCommand => new Command<object>(SaveRetentionPeriod);
     
@@ -608,7 +608,7 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
         {
             // A stored value that is not a valid enum member would later match no option, and the
             // selection would become null.
-            DatabaseUtility.SaveSystemSettings(DBSettingConstants.Age_Requirement,
+            DatabaseUtility.SetSystemSettings(DBSettingConstants.Age_Requirement,
                 ((int)selection.Value).ToString());
         }
     });
@@ -646,38 +646,37 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
     #region Bizcard Settings
 
     /// <summary>
-    /// The non-generic Command receives the binding's CommandParameter as the object passed to the
-    /// wrapped action.
+    /// Opens AddProfilePopup in rename mode for the selected profile.
     /// </summary>
-    public ICommand EditProfileCommand => new Command(new Action<object>(ApplyPrintSettingsAsync));
+    public ICommand EditProfileCommand => new Command(OnProfileAdd);
 
     #endregion
 
     #region Document Settings
 
-    public ICommand AddProfileCommand => new Command(new Action<object>(RefreshVisibilityAsync));
+    public ICommand AddProfileCommand => new Command(ShowAddProfilePopup);
 
-    public ICommand DeleteProfileCommand => new Command(new Action<object>(ResolveImageSourceAsync));
+    public ICommand DeleteProfileCommand => new Command(OnProfileDelete);
 
-    public ICommand DocumentScanCommand => new Command(new Action<object>(ShowProcessingPopupAsync));
+    public ICommand DocumentScanCommand => new Command(OnDocumentModeToggled);
 
     #endregion
 
     #region ID Card Settings
-    public ICommand IDCardScanCommand => new Command(new Action<object>(ResetPrintAfterScanAsync));
+    public ICommand IDCardScanCommand => new Command(OnIDModeToggled);
     #endregion
 
     #region BusinessCard Settings
 
-    public ICommand BusinessCardScanCommand => new Command(new Action<object>(LoadPrintTemplatesAsync));
+    public ICommand BusinessCardScanCommand => new Command(OnBusinessModeToggled);
     
-    public ICommand BtnCloseClicked => new Command(new Action<object>(LoadDateFormatsAsync));
+    public ICommand BtnCloseClicked => new Command(DeleteProfile);
 
     #endregion
 
     public ICommand BtnSaveCommand => new Command(new Action<object>(OnPrintSettingsChanged));
 
-    public ICommand BtnIDDataSettingsCommand => new Command(new Action<object>(SaveRetentionAsync));
+    public ICommand BtnIDDataSettingsCommand => new Command(IndCardSettingsPopup);
 
     #endregion
 }

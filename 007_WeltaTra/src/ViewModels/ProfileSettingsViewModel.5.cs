@@ -16,23 +16,6 @@ namespace WeltaTra.ViewModels
 {
     public partial class ProfileSettingsViewModel : INotifyPropertyChanged
     {
-        public ObservableCollection<PickerItem<string>> ScanProfiles { get; set; }
-        public bool IsEnableDeleteProfile { get; set; }
-        public bool IsEnableAddProfile { get; set; }
-        public bool IsVisibleDestinationPoupUp { get; set; } = false;
-        public bool IsVisibleAllDestinationPoupUp { get; set; } = false;
-        public bool IsEnableManualPageSize { get; set; }
-        public bool IsEnableDPI { get; set; }
-        public bool StatusEnableStamp { get; set; }
-        public bool StatusNumeric { get; set; }
-        public bool StatusNone { get; set; }
-        public string ProfileSelectedItemText { get; set; }
-        public ImageSource ProfileSelectedItemIcon { get; set; }
-        public ImageSource ProfileTypeSelectedItemIcon { get; set; }
-        public int ProfileSelectedItemIndex { get; set; }
-        public PickerItem<string> ProfileSelectedItem { get; set; }
-        private Profile currentProfile;
-        public PickerOption<string, FileType> FileTypeSelectedItem { get; set; }
 
         /// <summary>
         /// Rebuilds FileTypes for the given scan type and picks a selection. With isIntialSetting
@@ -45,7 +28,7 @@ namespace WeltaTra.ViewModels
             // Cleared first so that switching scan type never leaves formats from the previous
             // type in the list.
             FileTypes.Clear();
-            if (scanType == ScanType.ZohoScan)
+            if (scanType == ScanType.DocumentScan)
             {
 
                 // With no loaded profile the filename option falls back to Numeric. A stored value
@@ -53,7 +36,7 @@ namespace WeltaTra.ViewModels
                 var fileNameType = currentProfile?.FileNameType ?? (int)FileNameType.Numeric;
                 switch (fileNameType)
                     {
-                    case (int)FileNameType.EnableStamp:
+                    case (int)FileNameType.DATE_TIME:
                         StatusEnableStamp = true;
                         StatusNumeric = false;
                         StatusNone = false;
@@ -118,7 +101,7 @@ namespace WeltaTra.ViewModels
                         var fileNameType = currentProfile?.FileNameType ?? (int)FileNameType.Numeric;
                         switch (fileNameType)
                         {
-                            case (int)FileNameType.EnableStamp:
+                            case (int)FileNameType.DATE_TIME:
                                 StatusEnableStamp = true;
                                 StatusNumeric = false;
                                 StatusNone = false;
@@ -167,9 +150,6 @@ namespace WeltaTra.ViewModels
 
         #region IS VISIBLE EVENTS
 
-        public bool IsVisibleNotificationPoupUp { get; set; }
-        public bool IsBusinessCardScanVisible { get; set; }
-        public bool IsIDCardScanVisible { get; set; }
         /// <summary>
         /// Closes every popup the screen can show.
         /// </summary>
@@ -403,6 +383,74 @@ namespace WeltaTra.ViewModels
                 LogHandler.LogError(ex);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Loads the chosen profile (profileId is ProfileSelectedItem's value) into the editor: the
+        /// destination, colour, page size, DPI, date, name and file settings and the switches come
+        /// from the stored Profile, and ApplyScanTypeSettings shows its scan type (and, for ID
+        /// profiles, loads the print settings).
+        /// </summary>
+        private void OnProfileSelectedItemChanged(string profileId)
+        {
+            try
+            {
+                var profile = GetSelectedProfile();
+                if (profile == null) return;
+                // UpdateFileTypes, reached through ApplyScanTypeSettings, reads the file type and
+                // file name type from currentProfile.
+                currentProfile = profile;
+
+                var documentDestination = DocumentDestinations.FirstOrDefault(x => (int)x.Value == profile.Destination);
+                if (profile.ScanType == (int)ScanType.DocumentScan && documentDestination != null) DocumentDestinationSelectedItem = documentDestination;
+                var businessDestination = BusinessCardDestinations.FirstOrDefault(x => (int)x.Value == profile.Destination);
+                if (profile.ScanType == (int)ScanType.BusinessScan && businessDestination != null) BusinessDestinationSelectedItem = businessDestination;
+                var idDestination = IDCardDestinations.FirstOrDefault(x => (int)x.Value == profile.Destination);
+                if (profile.ScanType == (int)ScanType.IDScan && idDestination != null) IDCardDestinationSelectedItem = idDestination;
+
+                ApplyScanTypeSettings((ScanType)profile.ScanType);
+
+                var color = ScanColors.FirstOrDefault(x => (int)x.Value == profile.Color);
+                if (color != null) ColorSelectedItem = color;
+                var pageSize = ScanPageSizes.FirstOrDefault(x => (int)x.Value == profile.PageSize);
+                if (pageSize != null) ManualPageSizeSelectedItem = pageSize;
+                // ApplyScanTypeSettings rebuilds DpiSources, so the DPI is picked afterwards.
+                var dpi = DpiSources.FirstOrDefault(x => (int)x.Value == profile.DPI);
+                if (dpi != null) DPISelectedItem = dpi;
+
+                if (profile.ScanType == (int)ScanType.IDScan)
+                {
+                    var idDateFormat = IDCardDateFormats.FirstOrDefault(x => (int)x.Value == profile.DateFormat);
+                    if (idDateFormat != null) IDDateFormatSelectedItem = idDateFormat;
+                    var namingType = IDCardNamingTypes.FirstOrDefault(x => (int)x.Value == profile.FileNameType);
+                    if (namingType != null) IDCardFileNameTypeSelectedItem = namingType;
+                    var nameFormat = int.TryParse(DatabaseUtility.GetProfileSettings(SystemKey.PROFILE_NAME_FORMAT_TYPE, profile.ProfileId), out var nameFormatValue)
+                        ? NameFormats.FirstOrDefault(x => (int)x.Value == nameFormatValue) : null;
+                    NameFormatSelectedItem = nameFormat ?? NameFormats[0];
+                }
+                else
+                {
+                    var dateFormat = DateFormats.FirstOrDefault(x => (int)x.Value == profile.DateFormat);
+                    if (dateFormat != null) DateFormatSelectedItem = dateFormat;
+                }
+
+                StatusScanBothSide = profile.IsScanBothSides;
+                StatusShowTWAIN = profile.IsShowTWAINInterface;
+                StatusAutoCrop = profile.IsAutoCrop;
+                StatusAutoDeskew = profile.IsAutoDeskew;
+                StatusAutoRotate = profile.IsAutoRotate;
+                StatusMergeDuplexImages = profile.IsMergeDuplexImages;
+                StatusBlankPageRemoval = profile.IsBlankPageRemoval;
+                StatusSinglePage = profile.PageType == (int)PageType.SinglePage;
+                StatusMultiPage = profile.PageType == (int)PageType.MultiPage;
+                StatusEnableTagging = profile.IsEnableTagging;
+                StatusPromptOverwrite = profile.IsPromptOverwrite;
+                StatusPromptForFileName = profile.IsPromptForFileName;
+            }
+            catch (Exception ex)
+            {
+                LogHandler.LogError(ex);
+            }
         }
         #endregion
     }

@@ -2,17 +2,13 @@ using LanreviaLogHandler;
 using SelriNo;
 using PrinoDex;
 using QualaNor;
-using WeltaTra.Config;
 using WeltaTra.CustomViews;
 using WeltaTra.Models;
 using System.ComponentModel;
 using Microsoft.Maui.Graphics;
 using Font = Microsoft.Maui.Font;
 using Task = System.Threading.Tasks.Task;
-using WeltaTra.Controllers;
 using WeltaTra.Core;
-using WeltaTra.Helper.ScanProcess;
-using WeltaTra.Utils;
 
 #if WINDOWS
 using Microsoft.UI.Xaml;
@@ -245,6 +241,20 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
     }
 
     /// <summary>
+    /// The language chosen on the settings screen; SettingsViewModel sets these and then calls
+    /// RefreshSettings, which reloads the editor.
+    /// </summary>
+    public PickerOption<string, Language>? LanguageSelectedItem { get; set; }
+
+    public string LanguageSelectedItemText { get; set; }
+
+    public Task RefreshSettings()
+    {
+        LoadGlobalSettings();
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
     /// Create scan profile using current settings
     /// </summary>
     /// <returns></returns>
@@ -474,6 +484,11 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
             LogHandler.LogError(e);
         }
     }
+    /// <summary>
+    /// The template picker entry whose text is the saved template's name.
+    /// </summary>
+    private bool TemplateTextMatches(PickerOption<string, string> option) => option.Text == PrintTemplateName;
+
     private void LoadPrintTemplates()
     {
         try
@@ -505,6 +520,6 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
     }
     protected virtual void OnPropertyChanged(string propertyName)
     {
-        propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 }

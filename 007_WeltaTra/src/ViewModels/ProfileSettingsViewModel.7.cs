@@ -5,14 +5,8 @@ using WeltaTra.BindingConverters;
 using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.CustomViews;
-using WeltaTra.Help;
 using WeltaTra.Models;
 using WeltaTra.Services;
-using WeltaTra.Services.FileManagerService;
-using WeltaTra.Services.MessangerService.MassangerMessages;
-using WeltaTra.Services.MessangerService.MassangerMessages.ProfilePageManagerMessages;
-using WeltaTra.Services.NavigationService;
-using WeltaTra.Services.ScanType;
 using WeltaTra.Views.Popups;
 using System.Runtime.CompilerServices;
 
@@ -152,7 +146,7 @@ namespace WeltaTra.ViewModels
 
                 // The profile value is passed on only after ProfileSelectedItem has been assigned,
                 // so the handler sees the new selection.
-                HandleProfilePageManagerMessegeService(ProfileSelectedItem.Value);
+                OnProfileSelectedItemChanged(ProfileSelectedItem.Value);
             }
             catch (Exception ex)
             {
@@ -229,17 +223,17 @@ namespace WeltaTra.ViewModels
         }
 
         /// <summary>
-        /// Scan and print setting changes both refresh the document processing view; the argument
-        /// is ignored.
+        /// Both save the selected profile (the save-changes prompt and the save button); the
+        /// argument is ignored.
         /// </summary>
         private void OnScanSettingsChanged(object obj)
         {
-            ShowDocumentProcessing();
+            SaveProfileSettings();
         }
 
         private void OnPrintSettingsChanged(object obj)
         {
-            ShowDocumentProcessing();
+            SaveProfileSettings();
         }
     }
 }

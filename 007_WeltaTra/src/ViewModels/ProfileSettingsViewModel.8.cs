@@ -6,7 +6,6 @@ using System.Text.Json;
 using LanreviaLogHandler;
 using RalbeNor;
 using WeltaTra.Core;
-using WeltaTra.Handler;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
 using WeltaTra.Views;
@@ -16,7 +15,6 @@ using QualaNor;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Extensions;
 using Microsoft.Maui.Controls;
-using Microsoft.Windows.AppLifecycle;
 
 namespace WeltaTra.ViewModels;
 
@@ -63,13 +61,13 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
                     string nameFormatSetting = DatabaseUtility.GetProfileSettings(GlobalStringConstants.NameFormatTypeCommand, currentProfile.ProfileId);
                     if (nameFormatSetting is null)
                     {
-                        nameFormatSetting = NameFormatType.FirstNameLastName.ToString();
+                        nameFormatSetting = NameFormatType.FIRST_LAST.ToString();
                     }
 
                     // A stored value that is not an integer falls back to FirstNameLastName. The
                     // null fallback above stores the enum name, which int.TryParse also rejects,
                     // so it takes the same default.
-                    NameFormatType nameFormatType = int.TryParse(nameFormatSetting, out int nameFormatValue) ? (NameFormatType)nameFormatValue : NameFormatType.FirstNameLastName;
+                    NameFormatType nameFormatType = int.TryParse(nameFormatSetting, out int nameFormatValue) ? (NameFormatType)nameFormatValue : NameFormatType.FIRST_LAST;
 
                     // Name format is only compared for scan type 2. Other scan types compare the
                     // profile fields only.
@@ -211,7 +209,8 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
                     // the saved state.
                     IsGPUAIAccelerationEnabled = isChecked;
                     DatabaseUtility.SetSystemSettings(GlobalStringConstants.LLMGPURAMCommand, IsGPUAIAccelerationEnabled.ToString());
-                    AppInstance.Restart("");
+                    Process.Start(Environment.ProcessPath ?? string.Empty);
+                    Process.GetCurrentProcess().Kill();
                     reader = null;
                 }
             }

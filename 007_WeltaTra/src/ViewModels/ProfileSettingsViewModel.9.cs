@@ -27,7 +27,7 @@ namespace WeltaTra.ViewModels
 
         static bool MatchesAgeRequirement(PickerOption<string, AgeRequirement> option, AgeRequirement ageRequirement) => option.Value == ageRequirement;
 
-        static bool MatchesEnableStamp(PickerOption<string, FileNameType> option) => option.Value == FileNameType.EnableStamp;
+        static bool MatchesEnableStamp(PickerOption<string, FileNameType> option) => option.Value == FileNameType.DATE_TIME;
 
         static bool MatchesIdName(PickerOption<string, FileNameType> option) => option.Value == FileNameType.ID_NAME;
 
@@ -90,7 +90,7 @@ namespace WeltaTra.ViewModels
                     // Profiles are reloaded before the refresh actions run so that listeners read
                     // the updated list. Index 0 is passed to InitializeSettings because the
                     // deleted profile no longer exists.
-                    GlobalSettings.LoadProfiles(suppressEvent: false);
+                    GlobalSettings.LoadProfiles(false);
                     ActionSingleton.Instance.RefreshProfile?.Invoke();
                     InitializeSettings(0);
                     ActionSingleton.Instance.UpdateProfilePickerAction?.Invoke();
@@ -106,7 +106,7 @@ namespace WeltaTra.ViewModels
         {
             try
             {
-                var popup = new AddProfilePopup(isRenameRequirement: false, selectedProfileValue: Convert.ToInt32(ProfileSelectedItem.Value));
+                var popup = new AddProfilePopup(isNewProfile: false, profileId: Convert.ToInt32(ProfileSelectedItem.Value));
 
                 var result = await App.MainPage.ShowPopupAsync<int>(popup, new PopupOptions
                 {
@@ -118,7 +118,7 @@ namespace WeltaTra.ViewModels
                 // A result of zero or below means no profile was created, so nothing is reloaded.
                 if (LastProfileId > 0)
                 {
-                    GlobalSettings.LoadProfiles(suppressEvent: false);
+                    GlobalSettings.LoadProfiles(false);
                     ActionSingleton.Instance.RefreshProfile?.Invoke();
                     // The settings screen moves to the profile id returned by the popup.
                     InitializeSettings(LastProfileId);

@@ -4,7 +4,6 @@ using WeltaTra.CustomViews;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Views;
-using WeltaTra.Views.Scan;
 using Microsoft.Maui.Controls.Shapes;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -184,7 +183,7 @@ namespace WeltaTra.ViewModels
         private bool fileSettingsEnabled;
         private bool IsSettingsLocked;
         private bool IsSearchablePdfEnabled;
-        private List<BadgePrinterInfo>? badgePrinters;
+        private List<BadgePrinterInfo>? badgePrinters = new();
         #endregion
 
         #region Properties

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using AmbirLogHandler;
 using PrinoDex;
 using QualaNor;
+using LanreviaLogHandler;
 using WeltaTra.Core;
 using WeltaTra.CustomViews;
 using WeltaTra.Models;
@@ -43,12 +43,12 @@ public partial class ScanViewModel : INotifyPropertyChanged
             {
                 // Card profiles are kept only while their licence is valid, so the picker never
                 // offers a card type that cannot be scanned; every other scan type is always kept.
-                if (profiles[i].ScanType == (int)ScanDocumentType.BizCard)
+                if (profiles[i].ScanType == (int)ScanType.BusinessScan)
                 {
                     if (GlobalSettings.IsBizLicenseValid)
                         filteredProfiles.Add(profiles[i]);
                 }
-                else if (profiles[i].ScanType == (int)ScanDocumentType.IDCard)
+                else if (profiles[i].ScanType == (int)ScanType.IDScan)
                 {
                     if (GlobalSettings.IsIdLicenseValid)
                         filteredProfiles.Add(profiles[i]);
@@ -205,7 +205,7 @@ public partial class ScanViewModel : INotifyPropertyChanged
         if (isAIBusinessScan)
         {
             var activeProfile = GlobalSettings.ActiveProfile;
-            if (activeProfile != null && activeProfile.ScanType == (int)ScanDocumentType.BizCard)
+            if (activeProfile != null && activeProfile.ScanType == (int)ScanType.BusinessScan)
             {
                 IsScanUIVisible = false;
                 IsBusinessCardQueueViewVisible = true;
@@ -259,7 +259,7 @@ public partial class ScanViewModel : INotifyPropertyChanged
 
     protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = "")
     {
-        propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
     private void SetDocumentFeedSource()

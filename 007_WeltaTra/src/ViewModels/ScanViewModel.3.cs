@@ -22,10 +22,8 @@ using WeltaTra.Views;
 using WeltaTra.Core;
 using BriveRen;
 using WeltaTra.BindingConverters;
-using WeltaTra.Application;
 using System.Collections.Concurrent;
 using Microsoft.Maui.ApplicationModel;
-using WeltaTra.ViewModels.BizCard;
 using QualaNor;
 using WeltaTra.Views.Popups;
 using CommunityToolkit.Maui;
@@ -63,12 +61,12 @@ namespace WeltaTra.ViewModels
                     string filePath;
                     bool overwriteExisting;
                     List<SKBitmap> bitmapList;
-                    string zipCode;
+                    bool zipCode;
                     bool destinationFlag;
 
                     var profile = GlobalSettings.ActiveProfile;
 
-                    if (profile.ScanType == (int)ScanType.DOCUMENT)
+                    if (profile.ScanType == (int)ScanType.DocumentScan)
                     {
                         // Duplex capability is read here because it decides whether the front and
                         // back pages arrive as separate images that must be paired by hand.
@@ -119,7 +117,7 @@ namespace WeltaTra.ViewModels
 
                         // An empty or whitespace destination falls back to the application root
                         // folder.
-                        filePath = string.IsNullOrWhiteSpace(filePath) ? GlobalUtility.GetRootFolderPath() : filePath;
+                        filePath = string.IsNullOrWhiteSpace(filePath) ? GlobalUtility.GetRootFolderPath(string.Empty) : filePath;
 
                         // Without a configured name the default is the app name plus a local
                         // timestamp, for example "App_2024.01.05_14.30.00".
@@ -130,10 +128,10 @@ namespace WeltaTra.ViewModels
                         // Only the PDF, Word and Excel types with multiple-page output write every
                         // page into one file. Every other combination takes the per-page branch
                         // below.
-                        if ((profile.FileType == (int)FileType.MULTIPLE_PDF || 
-                             profile.FileType == (int)FileType.SINGLE_PDF || 
-                             profile.FileType == (int)FileType.SINGLE_WORD || 
-                             profile.FileType == (int)FileType.SINGLE_EXCEL) && (profile.PageType == (int)PageType.Multiple))
+                        if ((profile.FileType == (int)FileType.PDF || 
+                             profile.FileType == (int)FileType.SearchablePDF || 
+                             profile.FileType == (int)FileType.DOC || 
+                             profile.FileType == (int)FileType.XLSX) && (profile.PageType == (int)PageType.MultiPage))
                         {
                             string scanFileName = FileUtility.GetFileName((FileType)profile.FileType, (FileNameType)profile.FileNameType, (DateFormatType)profile.DateFormat, initialScanFileName, filePath);
                             string name = Path.GetFileName(scanFileName);
@@ -195,7 +193,7 @@ namespace WeltaTra.ViewModels
 
                                 // Cancel returns before the catch and before the clear at the end,
                                 // so scanBatches keeps its pages and no usage counts are recorded.
-                                if (comment == DocumentProcessingPopup.ActionType.CANCEL)
+                                if (string.IsNullOrEmpty(comment))
                                 {
                                     MainPageViewModel.CurrentInstance.IsLoading = false;
                                     return;
@@ -213,24 +211,24 @@ namespace WeltaTra.ViewModels
                                     scanFileName = Path.Combine(Path.GetDirectoryName(scanFileName), comment + Path.GetExtension(scanFileName));
                                 }
 
-                                if (profile.FileType == (int)FileType.SINGLE_PDF)
+                                if (profile.FileType == (int)FileType.SearchablePDF)
                                 {
-                                    int pdfPagesCount = App.GetService<IImageEditingService>().CreatePDF(bitmapList, scanFileName, true);
-                                    // For single PDFs, the scan data is recorded only when
-                                    // CreatePDF reports more than five pages. The other file types
-                                    // record it whenever creation succeeds.
+                                    int pdfPagesCount = await App.GetService<IImageEditingService>().CreatePDF(bitmapList, scanFileName, true);
+                                    // CreatePDF returns how many of its steps ran (6 when the
+                                    // searchable PDF is complete), so the scan data is recorded
+                                    // only for a finished file, as for the other file types.
                                     if (pdfPagesCount > 5)
                                     {
                                         await FileUtility.SaveScanData(profile, scanFileName, overwriteExisting, zipCode, destinationFlag, bitmapList.Count);
                                     }
                                 }
 
-                                if (profile.FileType == (int)FileType.MULTIPLE_PDF && FileUtility.CreatePdfFromBitmaps(bitmapList, scanFileName))
+                                if (profile.FileType == (int)FileType.PDF && FileUtility.CreatePdfFromBitmaps(bitmapList, scanFileName))
                                 {
                                     await FileUtility.SaveScanData(profile, scanFileName, overwriteExisting, zipCode, destinationFlag, bitmapList.Count);
                                 }
 
-                                if (profile.FileType == (int)FileType.SINGLE_WORD)
+                                if (profile.FileType == (int)FileType.DOC)
                                 {
                                     if (FileUtility.CreateWordFile(bitmapList, scanFileName, out string text))
                                     {
@@ -238,7 +236,7 @@ namespace WeltaTra.ViewModels
                                     }
                                 }
 
-                                if (profile.FileType == (int)FileType.SINGLE_EXCEL)
+                                if (profile.FileType == (int)FileType.XLSX)
                                 {
                                     if (FileUtility.CreateExcelFile(bitmapList, scanFileName, out string text))
                                     {
@@ -249,7 +247,7 @@ namespace WeltaTra.ViewModels
                                 // E-mail shares the file and counts the destination. Otherwise,
                                 // when the destination settings say not to keep existing files,
                                 // the local copy is deleted after SaveScanData.
-                                if (profile.Destination == (int)DestinationFolder.EMAIL)
+                                if (profile.Destination == (int)DocumentDestinationType.Email)
                                 {
                                     await EmailService.Default.ShareFilesInEmailWin(new List<string> { scanFileName });
                                     GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.Email);
@@ -321,7 +319,7 @@ namespace WeltaTra.ViewModels
                                 // The quality is fixed at 100. The last flag tells SaveImage
                                 // whether the profile is set for multiple-page output, and the
                                 // text builder collects any extracted text for SaveScanData.
-                                bool success = await FileUtility.SaveImage(bitmapObject, (FileType)profile.FileType, 100, scanFileName, profile.PageType == (int)PageType.Multiple, text);
+                                bool success = await FileUtility.SaveImage(bitmapObject, (FileType)profile.FileType, 100, scanFileName, profile.PageType == (int)PageType.MultiPage, text);
 
                                 if (success)
                                 {
@@ -336,7 +334,7 @@ namespace WeltaTra.ViewModels
                                 text = null;
                             }
 
-                            if (profile.Destination == (int)DestinationFolder.EMAIL)
+                            if (profile.Destination == (int)DocumentDestinationType.Email)
                             {
                                 await EmailService.Default.ShareFilesInEmailWin(finalFiles);
                                 GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.Email);
@@ -362,7 +360,7 @@ namespace WeltaTra.ViewModels
                         filePath = null;
                         initialScanFileName = null;
                     }
-                    else if (profile.ScanType == (int)ScanType.IDCARD)
+                    else if (profile.ScanType == (int)ScanType.IDScan)
                     {
                         if (scanBatches.Any())
                         {
@@ -476,7 +474,7 @@ namespace WeltaTra.ViewModels
                                         };
 
                                         // The portrait is copied before the popup is shown, so
-                                        // ProcessIdCardBackAsync gets its own bitmap instead of
+                                        // HandlePrintAsync gets its own bitmap instead of
                                         // the one passed to AddIDPopup.
                                         SKBitmap portraitCopy = null;
                                         if (idCardExist == false)
@@ -498,19 +496,19 @@ namespace WeltaTra.ViewModels
                                         {
                                             await Task.Delay(500);
 
-                                            await ProcessIdCardBackAsync(idCardData, portraitCopy);
+                                            await HandlePrintAsync(idCardData, portraitCopy);
                                         }
                                     }
                                     else
                                     {
                                         await FileUtility.SaveIDCardData(profile, frontImage, backImage, portraitImg, idCardData);
 
-                                        await ProcessIdCardFrontAsync(idCardData, portraitImg);
+                                        await TriggerAutoPrintIfEnabledAsync(idCardData, portraitImg);
                                         
                                         // Forwarding happens only when the profile's destination
                                         // is Zapier and a URL key is stored for that profile. Each
                                         // card sent adds one to the Zapier counters.
-                                        if (profile.Destination == (int)DestinationFolder.ZAPIER)
+                                        if (profile.Destination == (int)IDDestinationType.Zapier)
                                         {
                                             var appKey = DatabaseUtility.GetProfileSettings(AppKey.ZAPIER_URL_KEY, profile.ProfileId);
                                             if (string.IsNullOrWhiteSpace(appKey) == false)

@@ -58,13 +58,15 @@ namespace WeltaTra.ViewModels;
                             break;
                     }
 
+                var scanContext = new ScanContext { Profile = bizProfile, Dpi = ScanDPIVal, Owner = this };
+
                 //For DOCUMENT Category
-                if (bizProfile.ScanType == (int)ScanType.EStandard)
+                if (bizProfile.ScanType == (int)ScanType.DocumentScan)
                     {
                     this.IsScanDoneButtonEnabled = true;
 
                     // The scan runs on a worker thread. UI updates after it go through MainThread.
-                    List<SKBitmap> bitmaps = await Task.Run(() => PridaLio.IndiaScan.OTIScan.ScanEStandard(GlobalSettings.SelectedScanner, bizProfile.IsMultiSheetsEnabled, bizProfile.IsMergeDuplexImages, bizProfile.ADBackMode, bizProfile.IsscanPrintEnabled, bizProfile.IsDespeckleEnabled, bizProfile.IsItLandscape, bizProfile.IsScanBothSides, bizProfile.IsScanBothSides && bizProfile.IsDuplexMirrorImage, bizProfile.IsColorDropOut, bizProfile.IsColorDetectionEnabled, bizProfile.IsImageAnalyzer, bizProfile.IsImageStitcherEnabled, (Brightness)bizProfile.BrightnessValue, (Contrast)bizProfile.ContrastValue));
+                    List<SKBitmap> bitmaps = await Task.Run(scanContext.ScanWithProfileSettings);
 
                     if (bitmaps.Any())
                         {
@@ -92,10 +94,10 @@ namespace WeltaTra.ViewModels;
                         }
                     }
                 //For BIZCARD Category
-                else if (bizProfile.ScanType == (int)ScanType.BizCard)
+                else if (bizProfile.ScanType == (int)ScanType.BusinessScan)
                     { 
                     this.IsScanDoneButtonEnabled = true;
-                    List<SKBitmap> bitmaps = await Task.Run(() => PridaLio.IndiaScan.OTIScan.ScanIDCard(GlobalSettings.SelectedScanner, this.IsAutoScanEnabled, this.IsBizCardScanDuplex, bizProfile.ADBackMode, bizProfile.IsscanPrintEnabled, bizProfile.IsColorDropOut, bizProfile.IsColorDetectionEnabled, bizProfile.IsImageAnalyzer, bizProfile.IsScanBothSides && bizProfile.IsDuplexMirrorImage, (Brightness)bizProfile.BrightnessValue, (Contrast)bizProfile.ContrastValue));
+                    List<SKBitmap> bitmaps = await Task.Run(scanContext.ScanBizCardDuplex);
 
                     if (bitmaps.Any())
                     {
@@ -124,7 +126,7 @@ namespace WeltaTra.ViewModels;
                 //For All Other Scan Categories - Businesscard, Photo, Receipt, Larger formats
                 else
                 {
-                    List<SKBitmap> bitmaps = await Task.Run(() => PridaLio.IndiaScan.OTIScan.ScanCustomerFormat(GlobalSettings.SelectedScanner, bizProfile.IsMultiSheetsEnabled, bizProfile.IsMergeDuplexImages, bizProfile.ADBackMode, bizProfile.IsscanPrintEnabled, bizProfile.IsDespeckleEnabled, bizProfile.IsItLandscape, bizProfile.IsScanBothSides, bizProfile.IsScanBothSides && bizProfile.IsDuplexMirrorImage,  bizProfile.IsColorDropOut, bizProfile.IsColorDetectionEnabled, bizProfile.IsImageAnalyzer, bizProfile.IsImageStitcherEnabled, (Brightness)bizProfile.BrightnessValue, (Contrast)bizProfile.ContrastValue));
+                    List<SKBitmap> bitmaps = await Task.Run(scanContext.ScanFixedColor);
 
                     if (bitmaps.Count > 0)
                     {

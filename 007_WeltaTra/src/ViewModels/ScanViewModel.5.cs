@@ -39,7 +39,7 @@ namespace WeltaTra.ViewModels
         {
             try
             {
-                ProfileManagerModel? activeProfile = GlobalSettings.ActiveProfile;
+                Profile? activeProfile = GlobalSettings.ActiveProfile;
 
                 // ******************************* Check if Valid License is avaialble to Proceed ********************************
 
@@ -102,12 +102,13 @@ namespace WeltaTra.ViewModels
 
                     bool IsDuplexSupported = scannerService.IsDuplexSupported();
                     bool IsDataRetainEnabled = GlobalSettings.IsIDDataRetainEnabled;
+                    var profileScanCapture = new ProfileScanCapture { Profile = activeProfile, Dpi = scanResolution, IsScanBothSides = IsDuplexSupported, Owner = this };
 
                     #region Scanner Collection Process
 
                     // With ID data retention on, the scan bypasses the review screens and counters
                     // entirely and goes straight to the verification popup.
-                    if (IsDataRetainEnabled && activeProfile.ScanType == (int)ScanModeType.IdCard)
+                    if (IsDataRetainEnabled && activeProfile.ScanType == (int)ScanType.IDScan)
                     {
                         GlobalSettings.AppStateIsBusy = true;
                         try
@@ -134,8 +135,8 @@ namespace WeltaTra.ViewModels
 
                     // An unparsable setting defaults to true; the built-in scan UI is shown only
                     // when this is false.
-                    bool isShowTWAINInterface = bool.TryParse(QualaNor.DatabaseUtility.GetSystemSettings(DefinedTWAINInterfaceKey), out isShowTWAINInterface) ? isShowTWAINInterface : true;
-                    isBusinessCardMode = (activeProfile!=null && activeProfile.ScanType == (int)ScanModeType.BusinessCard) ? true : false;
+                    bool isShowTWAINInterface = bool.TryParse(QualaNor.DatabaseUtility.GetSystemSettings("isAutoScanModeEnabled"), out isShowTWAINInterface) ? isShowTWAINInterface : true;
+                    isBusinessCardMode = (activeProfile!=null && activeProfile.ScanType == (int)ScanType.BusinessScan) ? true : false;
 
                     if (isBusinessCardMode)
                     {
@@ -166,7 +167,7 @@ namespace WeltaTra.ViewModels
                     }
                     else
                     {
-                        if (activeProfile is not null && activeProfile.ScanType == (int)ScanModeType.IdCard)
+                        if (activeProfile is not null && activeProfile.ScanType == (int)ScanType.IDScan)
                         {
                             IsBizCardScanVisible = false;
                             IsDocumentScanVisible = false;
@@ -192,7 +193,7 @@ namespace WeltaTra.ViewModels
                     if (activeProfile is not null && activeProfile.ScanType == 0)
                     {
                         IsScanDoneButtonEnabled = true;
-                        List<SKBitmap> images = await Task.Run(DoImageScanProcess);
+                        List<SKBitmap> images = await Task.Run(profileScanCapture.DoImageScanProcess);
                         if (images.Any())
                         {
                             if (activeProfile is not null && activeProfile.IsScanBothSides && images.Count > 1)
@@ -224,10 +225,10 @@ namespace WeltaTra.ViewModels
                         }
                     }
                     // ******************************** ID Card Scan Process *********************************
-                    else if (activeProfile is not null && activeProfile.ScanType == (int)ScanModeType.IdCard)
+                    else if (activeProfile is not null && activeProfile.ScanType == (int)ScanType.IDScan)
                     {
                         this.IsScanDoneButtonEnabled = true;
-                        List<SKBitmap> images = await Task.Run(DocumentScanProcese);
+                        List<SKBitmap> images = await Task.Run(profileScanCapture.DocumentScanProcese);
                         if (images.Any())
                         {
                             // With duplex hardware each scan brings both sides, so the images go
@@ -267,7 +268,8 @@ namespace WeltaTra.ViewModels
                         var ispostiveEndoresement = (isShowTWAINInterface == false || IsDuplexSupported) ? activeProfile.IsScanBothSides : false;
 
                         IsScanDoneButtonEnabled = true;
-                        List<SKBitmap> images = await Task.Run(DoBizCardScanProcess);
+                        var fixedScanCapture = new FixedScanCapture { IsBizCardDuplex = ispostiveEndoresement, IsShowTwainInterface = isScannerTwainShown, ParentCapture = profileScanCapture };
+                        List<SKBitmap> images = await Task.Run(fixedScanCapture.DoBizCardScanProcess);
 
                         if (images.Count > 0)
                             MainPageViewModel.CurrentInstance.IsLoading = false;

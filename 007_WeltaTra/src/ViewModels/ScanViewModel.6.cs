@@ -94,25 +94,25 @@ namespace WeltaTra.ViewModels
             public ScanViewModel Owner;
 
             /// <summary>
-            /// Uses only the profile's colour mode. Page size is Auto, auto-crop is on, all other
+            /// Uses only the profile's colour mode. Page size is the scanner's own (LAYOUT_NONE), auto-crop is on, all other
             /// processing is off, and duplex comes from IsScanBothSides instead of the profile.
             /// </summary>
-            internal List<SKBitmap> ScanWithProfileColor()
+            internal List<SKBitmap> DocumentScanProcese()
             {
-                return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, PageSize.Auto, IsScanBothSides, true, false, false, false, false);
+                return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, PageSize.LAYOUT_NONE, IsScanBothSides, true, false, false, false, false);
             }
 
             /// <summary>
             /// Every scan option comes from the profile except the DPI, which is taken from Dpi.
             /// </summary>
-            internal List<SKBitmap> ScanWithProfileSettings()
+            internal List<SKBitmap> DoImageScanProcess()
             {
                 return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, (PageSize)Profile.PageSize, Profile.IsScanBothSides, Profile.IsAutoCrop, Profile.IsAutoDeskew, Profile.IsBlankPageRemoval, Profile.IsAutoRotate, Profile.IsShowTWAINInterface);
             }
 
             internal List<SKBitmap> ScanWithProfileColorCopy()
             {
-                return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, PageSize.Auto, IsScanBothSides, true, false, false, false, false);
+                return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, PageSize.LAYOUT_NONE, IsScanBothSides, true, false, false, false, false);
             }
         }
 
@@ -127,10 +127,10 @@ namespace WeltaTra.ViewModels
             /// come from this object, and the crop, deskew, blank-page and rotate options come from
             /// the parent profile.
             /// </summary>
-            internal List<SKBitmap> ScanFixedSettings()
+            internal List<SKBitmap> DoBizCardScanProcess()
             {
                 Profile profile = ParentCapture.Profile;
-                return ParentCapture.Owner.scannerService.ScanDocument(ScanMode.Color, ScanDPI.DPI300, CancellationToken.None, PageSize.Auto, IsBizCardDuplex, profile.IsAutoCrop, profile.IsAutoDeskew, profile.IsBlankPageRemoval, profile.IsAutoRotate, IsShowTwainInterface);
+                return ParentCapture.Owner.scannerService.ScanDocument(ScanMode.Color, ScanDPI.DPI_300, CancellationToken.None, PageSize.LAYOUT_NONE, IsBizCardDuplex, profile.IsAutoCrop, profile.IsAutoDeskew, profile.IsBlankPageRemoval, profile.IsAutoRotate, IsShowTwainInterface);
             }
         }
 
@@ -148,7 +148,7 @@ namespace WeltaTra.ViewModels
             internal List<SKBitmap> ScanBizCardDuplex()
             {
                 // Duplex follows the owner's IsBizCardScanDuplex instead of the profile.
-                return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, PageSize.Auto, Owner.IsBizCardScanDuplex, true, false, false, false, false);
+                return Owner.scannerService.ScanDocument((ScanMode)Profile.Color, Dpi, CancellationToken.None, PageSize.LAYOUT_NONE, Owner.IsBizCardScanDuplex, true, false, false, false, false);
             }
 
             /// <summary>
@@ -157,7 +157,7 @@ namespace WeltaTra.ViewModels
             /// </summary>
             internal List<SKBitmap> ScanFixedColor()
             {
-                return Owner.scannerService.ScanDocument(ScanMode.Color, ScanDPI.DPI300, CancellationToken.None, PageSize.Auto, Profile.IsScanBothSides, Profile.IsAutoCrop, Profile.IsAutoDeskew, Profile.IsBlankPageRemoval, Profile.IsAutoRotate, Profile.IsShowTWAINInterface);
+                return Owner.scannerService.ScanDocument(ScanMode.Color, ScanDPI.DPI_300, CancellationToken.None, PageSize.LAYOUT_NONE, Profile.IsScanBothSides, Profile.IsAutoCrop, Profile.IsAutoDeskew, Profile.IsBlankPageRemoval, Profile.IsAutoRotate, Profile.IsShowTWAINInterface);
             }
         }
 

@@ -1,10 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using WeltaTra.Common;
-using WeltaTra.Helpers;
 using WeltaTra.Models;
-using WeltaTra.Services.ThirdParties;
-using WeltaTra.Services.ThirdParties.GoogleDrive;
 using WeltaTra.Utilities;
 using WeltaTra.Views.Popups;
 using CommunityToolkit.Maui.Core;
@@ -133,7 +129,7 @@ namespace WeltaTra.ViewModels
                 // The popup has to run on the UI thread. The caller waits here until the user
                 // either cancels or lets the countdown run out.
                 var action = await Microsoft.Maui.ApplicationModel.MainThread.InvokeOnMainThreadAsync<WeltaTra.Views.Popups.AutoPrintCountdownAction>(
-                    () => WeltaTra.Views.Popups.AutoPrintCountdownPopup.ShowAsync());
+                    () => new ClosedEventCache().ShowAutoPrintCountdownAsync());
 
                 if (action == WeltaTra.Views.Popups.AutoPrintCountdownAction.Cancel)
                 {
@@ -159,7 +155,7 @@ namespace WeltaTra.ViewModels
                     {
                         LogHandler.LogInfo("TriggerAutoPrintIfEnabledAsync: printer '" + activePrinterName + "' is offline or not found - firing callback for user prompt");
                         var errorResult = await Microsoft.Maui.ApplicationModel.MainThread.InvokeOnMainThreadAsync<PrinterErrorResult>(
-                            () => PrinterErrorPopup.ShowAsync(activePrinterName, copyNameForPrint));
+                            () => new PrintContext { PrinterName = activePrinterName, ErrorDetails = copyNameForPrint }.ShowPrinterErrorAsync());
                         if (errorResult.Action == PrinterErrorAction.Retry)
                             continue;
                         // If ChooseAnother comes back with an empty printer name, it falls through
@@ -180,7 +176,7 @@ namespace WeltaTra.ViewModels
                     {
                         LogHandler.LogInfo("TriggerAutoPrintIfEnabledAsync: auto-print failed or aborted - firing callback for user prompt");
                         var errorResult = await Microsoft.Maui.ApplicationModel.MainThread.InvokeOnMainThreadAsync<PrinterErrorResult>(
-                            () => PrinterErrorPopup.ShowAsync(activePrinterName, copyNameForPrint));
+                            () => new PrintContext { PrinterName = activePrinterName, ErrorDetails = copyNameForPrint }.ShowPrinterErrorWithRetryAsync());
                         if (errorResult.Action == PrinterErrorAction.Retry)
                             continue;
                         if (errorResult.Action == PrinterErrorAction.ChooseAnother &&

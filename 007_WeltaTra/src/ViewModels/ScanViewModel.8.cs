@@ -1,10 +1,7 @@
 using ZalteTor;
 using LanreviaLogHandler;
-using ZenmeRen.Core;
 using PrinoDex;
-using PrinoDex.Interface;
 using WeltaTra.Core;
-using WeltaTra.Core.Services;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Views;
@@ -43,7 +40,7 @@ namespace WeltaTra.ViewModels
                     if (activeProfile != null)
                     {
                         // Handle scanned image for ID scan
-                        if (GlobalSettings.IsIDDataRetainEnabled&& activeProfile.ScanType == (int)ScanType.IDCard)
+                        if (GlobalSettings.IsIDDataRetainEnabled&& activeProfile.ScanType == (int)ScanType.IDScan)
                         {
                             GlobalSettings.AppStateIsBusy = true;
                             try
@@ -77,7 +74,7 @@ namespace WeltaTra.ViewModels
                             if (!IsScanUIVisible)
                             {
                                 // Update UI visibility based on scan type
-                                isBusinessCardMode = activeProfile.ScanType == (int)ScanType.BusinessCard;
+                                isBusinessCardMode = activeProfile.ScanType == (int)ScanType.BusinessScan;
                                 if (isBusinessCardMode)
                                 {
                                     IsIDScanVisible = false;
@@ -109,7 +106,7 @@ namespace WeltaTra.ViewModels
                                 }
                                 else
                                 {
-                                    if (activeProfile.ScanType == (int)ScanType.IDCard)
+                                    if (activeProfile.ScanType == (int)ScanType.IDScan)
                                     {
                                         IsBizCardScanVisible = false;
                                         IsBizCardScanDuplex = isDuplexSupported;
@@ -132,7 +129,7 @@ namespace WeltaTra.ViewModels
                                 scanBatches.Clear();// Clear the list to avoid duplication
                             }
                             // Handle different scan types
-                            if (activeProfile.ScanType == (int)ScanType.Document)
+                            if (activeProfile.ScanType == (int)ScanType.DocumentScan)
                             {
                                 IsScanUIVisible = true;
                                 IsScanDoneButtonEnabled = true;
@@ -162,7 +159,7 @@ namespace WeltaTra.ViewModels
                                 // may run off the UI thread.
                                 MainThread.BeginInvokeOnMainThread(SetDocumentSourceDefault);
                             }
-                            else if (activeProfile.ScanType == (int)ScanType.IDCard)
+                            else if (activeProfile.ScanType == (int)ScanType.IDScan)
                             {
                                 IsScanUIVisible = true;
                                 if (images.Any())

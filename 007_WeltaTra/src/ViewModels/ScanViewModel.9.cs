@@ -17,7 +17,6 @@ using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using Microsoft.Maui.Controls;
 using SkiaSharp;
-using SearchModelBizCard = PelneBex.SearchModelBizCard;
 using Microsoft.Maui.Storage;
 using Microsoft.Maui.Networking;
 using LanreviaLogHandler;
@@ -25,7 +24,6 @@ using CommunityToolkit.Maui.Extensions;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Views.Popups;
-using LicenseType = WeltaTra.Core.AppLicenseFeatureManager.LicenseType;
 using Microsoft.Maui.Platform;
 using ZalteTor;
 

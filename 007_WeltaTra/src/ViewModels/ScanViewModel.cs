@@ -1,10 +1,6 @@
 using PrinoDex;
 using ZalteTor;
 using PrinoDex;
-using WeltaTra.Domain.Models;
-using WeltaTra.Resource;
-using WeltaTra.Views.Document;
-using WeltaTra.Views.MainScanViews;
 using WeltaTra.Views.Popups;
 using PelneBex;
 using QualaNor;
@@ -25,6 +21,29 @@ namespace WeltaTra.ViewModels
         AIBusinessScanView businessScanPopup;
         IScannerService scannerService;
         IImageEditingService imageEditingService;
+
+        /// <summary>
+        /// Prefix of the card id sent to Zapier for a business card (AddContactPopup.4 uses the same).
+        /// </summary>
+        public static string ZapierCardidOcr = "Robin_BizScanX_";
+
+        public static FileNameTemplate GetFRomTemplateInstance() => new();
+
+        public sealed class FileNameTemplate
+        {
+            /// <summary>
+            /// The file name (no folder, no extension) the active profile's naming template makes of
+            /// fileName in its destination folder; fileName itself without an active profile.
+            /// </summary>
+            public async Task<string> FormatWithTemplateAsync(string fileName)
+            {
+                var profile = WeltaTra.Core.GlobalSettings.ActiveProfile;
+                if (profile is null)
+                    return fileName;
+                WeltaTra.Utilities.FileUtility.GetDestinationSettings(profile, out string destinationFolder, out _, out _, out _);
+                return Path.GetFileNameWithoutExtension(await WeltaTra.Utilities.FileUtility.GetFileNameAsync(profile, string.Empty, fileName, destinationFolder));
+            }
+        }
 
         private bool isFeedReady;
         private bool isBusinessCardMode;
@@ -392,7 +411,7 @@ namespace WeltaTra.ViewModels
 
             WeltaTra.Core.ActionSingleton.Instance.ScannerStatusChangeAction += ScannerStatusChange;
 
-            WeltaTra.Core.ActionSingleton.Instance.AutoScanProcessAction += AutoScanProcess;
+            WeltaTra.Core.ActionSingleton.Instance.AutoScanProcessAction += HandleScannedImage;
 
             WeltaTra.Core.ActionSingleton.Instance.AutoScanStatusChangeAction += RefreshScanMode;
             WeltaTra.Core.ActionSingleton.Instance.ShowBusinessCardQueuePopupAction += UpdateBusinessCardPopup;
@@ -411,18 +430,18 @@ namespace WeltaTra.ViewModels
         /// Each read of these properties builds a new Command, so a binding that reads one twice
         /// gets two different instances.
         /// </summary>
-        public System.Windows.Input.ICommand ScanStartCommand => new Microsoft.Maui.Controls.Command(HandleScanStateAsync);
+        public System.Windows.Input.ICommand ScanStartCommand => new Microsoft.Maui.Controls.Command(OnScanDone);
 
         /// <summary>
-        /// The "Next" button runs the ID card scan step.
+        /// The "Next" button scans the next batch with the active profile.
         /// </summary>
-        public System.Windows.Input.ICommand ScanNextCommand => new Microsoft.Maui.Controls.Command(RunIdCardScanAsync);
+        public System.Windows.Input.ICommand ScanNextCommand => new Microsoft.Maui.Controls.Command(OnBtnScanClicked);
 
         /// <summary>
-        /// The "Done" button runs the business card feed step and does not touch document or ID
-        /// scans.
+        /// The "Done" button processes and saves what was scanned (documents, ID cards or business
+        /// cards).
         /// </summary>
-        public System.Windows.Input.ICommand ScanDoneCommand => new Microsoft.Maui.Controls.Command(RunBizCardFeedAsync);
+        public System.Windows.Input.ICommand ScanDoneCommand => new Microsoft.Maui.Controls.Command(async () => await AfterScanSuccess());
 
         public System.Windows.Input.ICommand SelectScannerItemSelectCommand => new Microsoft.Maui.Controls.Command<object>(SelectScanner);
     }

@@ -9,7 +9,6 @@ using PrinoDex;
 using QualaNor;
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;
-using Constants;
 using SkiaSharp;
 using System.ComponentModel;
 using System.IO;
@@ -123,10 +122,6 @@ public partial class SettingsViewModel : INotifyPropertyChanged
         }
     }
 
-    public async Task ImportPdfFilesAsync(List<string> pdfFiles, IProgress<double> progress)
-    {
-    }
-
     /// <summary>
     /// Reports the processed/max fraction, for example 3 of 12 gives 0.25. Nothing is reported when
     /// max is 0 or negative, which avoids dividing by zero.
@@ -183,7 +178,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 
     protected virtual void OnPropertyChanged(string propertyName)
     {
-        var handler = propertyChangedHandler;
+        var handler = PropertyChanged;
         if (handler == null)
         {
             return;
@@ -201,7 +196,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
         {
             // The profile view model is held weakly, so it is updated only if it is still alive
             // when it is reached.
-            var profile = new WeakReference<ProfileSettingsViewModel>(MainPageViewModel.CurrentInstance);
+            var profile = new WeakReference<ProfileSettingsViewModel>(profileSettingsPopup?.BindingContext as ProfileSettingsViewModel);
             // The picker index is restored at the end on every path that does not navigate to the
             // login page.
             int backupIndex = LanguageSelectedItemIndex;
@@ -224,15 +219,13 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                             languages.Insert(0, item);
                         }
                     }
-                    // Looks up the option by its display text, then saves its value both to system
-                    // settings and to the logged-in user's profile.
+                    // Looks up the option by its display text, then saves its value to system settings.
                     foreach (var processItem in languages)
                     {
                         if (LanguageSelectedItemText == processItem.Text)
                         {
                             LanguageSelectedItem = processItem ?? languages[0];
                             DatabaseUtility.SetSystemSettings(SettingConstants.LANGUAGE, LanguageSelectedItem.Value.ToString());
-                            DatabaseUtility.SetProfile(GlobalSettings.LoggedInUserID, LanreviaConstants.GENERAL_SECTION, SettingConstants.LANGUAGE, LanguageSelectedItem.Value.ToString());
                             break;
                         }
                         selectedIndex++;
@@ -270,15 +263,13 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                             GlobalUtility.ChangeApplicationTheme();
                             GlobalUtility.IsLanguageChanged = true;
                             // A language that fails the check restarts the UI: navigation pages
-                            // are cleared, the login route is registered, popups are closed and
-                            // the login page is shown. Both outcomes return before the index is
-                            // restored.
+                            // are cleared, popups are closed and the start screen is shown. Both
+                            // outcomes return before the index is restored.
                             if (!GlobalUtility.CheckForInvalidLanguage(LanguageSelectedItem.Value))
                             {
                                 try
                                 {
                                     GlobalUtility.ClearNavigationPages(true);
-                                    Routing.RegisterRoute(nameof(LoginPage), typeof(LoginPage));
                                     await GlobalUtility.CloseAllPopupsAsync();
                                     await GlobalUtility.ShowLoginPage();
                                     return;
@@ -299,6 +290,20 @@ public partial class SettingsViewModel : INotifyPropertyChanged
         {
             LogHandler.LogError(ex);
         }
+    }
+
+    /// <summary>
+    /// Asks for a language from LanguagePickerOptions and returns the chosen text, or an empty
+    /// string when the sheet is cancelled.
+    /// </summary>
+    private async Task<string> DisplayLanguageChangedWarningMessage()
+    {
+        string? choice = await App.MainPage.DisplayActionSheetAsync(
+            LanguageResourceManager.LBL_LANGUAGE,
+            LanguageResourceManager.LBL_CANCEL,
+            null,
+            LanguagePickerOptions.Select(x => x.Text).ToArray());
+        return string.IsNullOrEmpty(choice) || choice == LanguageResourceManager.LBL_CANCEL ? string.Empty : choice;
     }
 
     private void OnScannerSelected(object? parameter)

@@ -2,18 +2,17 @@ using System.ComponentModel;
 using System.Web;
 using ZalteTor;
 using BriveRen;
-using BriveRen.Models;
 using LanreviaLogHandler;
 using NorroBex;
 using PelneBex;
 using QualaNor;
 using WeltaTra.Constants;
 using WeltaTra.Core;
-using WeltaTra.Core.Models;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
 using WeltaTra.Views.Popups;
 using CommunityToolkit.Maui.Views;
+using CommunityToolkit.Maui.Extensions;
 using Microsoft.Maui.Platform;
 
 namespace WeltaTra.ViewModels;
@@ -22,6 +21,9 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 {
 	private sealed partial class PathListClosure
 	{
+		internal SettingsViewModel Owner;
+		internal List<string> PathList;
+
 		/// <summary>
 		/// This is async void, so the caller cannot await it. Every exception has to be caught
 		/// here, or it would crash the process.
@@ -52,6 +54,14 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 		}
 	}
 
+	/// <summary>
+	/// Imports the PDFs into the search history, reporting progress to the popup's callback.
+	/// </summary>
+	private static void AddPDFFilesToSearch(List<string> pathList, SettingsViewModel owner, object callback)
+	{
+		new PathListClosure { Owner = owner, PathList = pathList }.ProcessPathsAsync(callback);
+	}
+
 	public async Task ImportPdfFilesAsync(List<string> filesList, IProgress<double> onProgress)
 	{
 		// Use the ActiveProfile property from GlobalSettings
@@ -70,7 +80,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 					// Add this file to the search history
 					int pageCount = 0; 
 					string extractedText =
-						App.GetService<IImageEditingService>().GetTextFromPDF(filePath, ref pageCount);
+						App.GetService<IImageEditingService>().GetTextFromPDF(filePath, out pageCount);
 
 					if (string.IsNullOrWhiteSpace(extractedText))
 					{
@@ -82,7 +92,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 						// Searching with an empty query pulls the whole history, and it is scanned
 						// once per file. A path already in the history is skipped, not added
 						// again.
-						var existingItem = SearchUtility.SearchScanHistory(string.Empty).FirstOrDefault(x => x.FilePath == filePath);
+						var existingItem = SearchUtility.SearchScanHistory(string.Empty, SortOption.MostRecent).FirstOrDefault(x => x.FilePath == filePath);
 						if (existingItem != null)
 						{
 							LanreviaLogHandler.LogHandler.LogInfo(LanguageResourceManager.MSG_DOC_HISTORY_SKIP_NON_SEARCHABLE + filePath);
@@ -138,7 +148,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 
 			await MainThread.InvokeOnMainThreadAsync(async () =>
 			{
-				if (await Shell.Current.ShowPopupAsync(promptPopup) is LicenseResult result)
+				if ((await App.MainPage.ShowPopupAsync<LicenseResult>(promptPopup)).Result is LicenseResult result)
 				{
 					licenseResult = result;
 				}
@@ -159,7 +169,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 					// profile can become the active one.
 					GlobalUtility.DefaultBCSProfiles();					
 					var profiles = DatabaseUtility.GetScanProfiles()
-						.Where(item => item.Category.ToEnum(Category.General) == Category.BCS).ToList();
+						.Where(item => item.ScanType == (int)ScanType.BusinessScan).ToList();
 					
                     if (profiles.Count > 0)
                     {
@@ -191,7 +201,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 					GlobalUtility.DefaultIDProfiles();
 
 					var profiles = DatabaseUtility.GetScanProfiles()
-						.Where(item => item.Category.ToEnum(Category.General) == Category.ID).ToList();
+						.Where(item => item.ScanType == (int)ScanType.IDScan).ToList();
 					
                     if (profiles.Count > 0)
                     {

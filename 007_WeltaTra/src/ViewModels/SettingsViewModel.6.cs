@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using BriveRen;
-using NorroBex.Core;
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.Views;
@@ -12,7 +11,6 @@ using QualaNor;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
-using Microsoft.UI.Windowing;
 using CommunityToolkit.Maui.Storage;
 using System.ComponentModel;
 using System.Collections.Concurrent;
@@ -20,7 +18,6 @@ using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Linq;
-using WinRT.Interop;
 using Dropbox.Api;
 using Dropbox.Api.Files;
 
@@ -41,7 +38,7 @@ namespace WeltaTra.ViewModels
 
 			await MainThread.InvokeOnMainThreadAsync(async () =>
 			{
-				result = await activatePopup.ShowAsync();
+				result = await ShowLicensePopupAsync(activatePopup);
 			});
 
 			// Retry is handled the same as Success, so both go on to key activation.
@@ -61,7 +58,7 @@ namespace WeltaTra.ViewModels
 
 				await MainThread.InvokeOnMainThreadAsync(async () =>
 				{
-					result = await activatePopup.ShowAsync();
+					result = await OpenActivateLicensePopup(activatePopup);
 				});
 
 				// The result of the manual popup is not read; the outcome is taken from

@@ -4,7 +4,6 @@ using System.Text.Json;
 using System.Windows.Input;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using WeltaTra.Core;
-using WeltaTra.Managers;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Views.Popups;
@@ -14,12 +13,9 @@ using CommunityToolkit.Maui.Storage;
 using BriveRen;
 using SkiaSharp;
 using Microsoft.Maui.Storage;
-using WeltaTra.Models.FilterModel;
 using LanreviaIDCard = ZenmeRen.Models.LanreviaIDCard;
 using static WeltaTra.Models.CustomFilterModel;
 using WeltaTra.Constants;
-using ZalteTor.Models;
-using LanreviaHelper;
 
 namespace WeltaTra.ViewModels;
 
@@ -100,8 +96,8 @@ public partial class SettingsViewModel : INotifyPropertyChanged
     /// Each get creates a new Command instance; bindings that read the property again get a fresh
     /// object.
     /// </summary>
-    public ICommand PridaLioSetUpCommand => new Command(OpenPridaLioSetUpCommand);
-    public ICommand OpenProfileSettingCommand => new Command(ApplySettingsAsync);
+    public ICommand PridaLioSetUpCommand => new Command(ApplySettingsAsync);
+    public ICommand OpenProfileSettingCommand => new Command(LoadPopUpPage);
     public ICommand BCSLicenseCommand => new Command(ReloadScannerAsync);
     public ICommand DriverLicenseCommand => new Command(ValidateLicensesAsync);
     /// <summary>
@@ -120,7 +116,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                 // shows Deactivate, nothing happens and isSuccess stays false.
                 if (DriverLicenseActiveButtonText == LanguageResourceManager.LBL_ACTIVATE)
                 {
-                    LanreviaIDCard.PdfPath = await QualaNor.DatabaseUtility.GetSystemSettingsAsync(StringConstants.PdfPathForCamera);
+                    LanreviaIDCard.PdfPath = QualaNor.DatabaseUtility.GetSystemSettings(StringConstants.PdfPathForCamera);
                     // Runs environment preparation on a worker thread and waits at least two
                     // seconds, whichever finishes later, before checking the environment and
                     // activating.
@@ -134,7 +130,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                         isSuccess = true;
                         // Persists "1" locally before changing the button text, so the stored flag
                         // is set even if the later sync post fails.
-                        await QualaNor.DatabaseUtility.SetSystemSettingsAsync(StringConstants.IdCardLicense, "1");
+                        QualaNor.DatabaseUtility.SetSystemSettings(StringConstants.IdCardLicense, "1");
                         DriverLicenseActiveButtonText = LanguageResourceManager.LBL_DEACTIVATE;
                         // The sync result is discarded; a failed post is not reported to the user
                         // here.
@@ -162,16 +158,16 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                     BcsLicenseActiveButtonText = @"Deactivate";
                     // Stores "Activated" rather than "1", unlike the ID-card license flag; readers
                     // of BcsLicense must expect this value.
-                    await QualaNor.DatabaseUtility.SetSystemSettingsAsync(StringConstants.BcsLicense, @"Activated");
+                    QualaNor.DatabaseUtility.SetSystemSettings(StringConstants.BcsLicense, @"Activated");
                     _ = await SyncManager.PostAsync(new Models.ASProfileHeader(), $"BcsLicense", new { value = "Activated" });
                 }
                 else if (messageType == MessageType.Inapp)
                 {
                     await App.Current.MainPage.DisplayEnhancedAlert(LanguageResourceManager.SC_ALERT,
-                        LanguageResourceManager.AlertMessage[@"MSG_BCS1"]);
+                        LanguageResourceManager.GetString(@"MSG_BCS1"));
                 }
                 else
-                    await App.Current.MainPage.DisplayAlertAsync(LanguageResourceManager.SC_ALERT, LanguageResourceManager.AlertMessage[@"MSG_BCS1"], LanguageResourceManager.SC_OK);
+                    await App.Current.MainPage.DisplayAlertAsync(LanguageResourceManager.SC_ALERT, LanguageResourceManager.GetString(@"MSG_BCS1"), LanguageResourceManager.SC_OK);
             }
         }
         catch (Exception e)
@@ -180,33 +176,19 @@ public partial class SettingsViewModel : INotifyPropertyChanged
         }
     }
 
-    private async Task ShowLicenseMessageAsync(MessageType messageType, LicenseType licenseType)
-    {
-        var singleLineText = new SingleLineText(licenseType == LicenseType.IdCardScan
-            ? "Driver Licenses Scan License"
-            : "Business Card Scan License", messageType, licenseType)
-        {
-            BackgroundColor = App.IsDarkMode ? Color.FromArgb("#1F1F1F") : Color.FromArgb("#fefefe"), Color = App.IsDarkMode ? Color.FromArgb("#c4c7c5") : Color.FromArgb("#000000"),
-            ButtonColor = App.IsDarkMode ? Color.FromArgb("#adc6ff") : Color.FromArgb("#4d6fac"),
-            CornerRadius = 40
-        };
-
-        await ((MainPage)App.Current.MainPage).DisplayPopupAsync(singleLineText);
-    }
-
     public ICommand CalibrateYourScannerCommand => new Command(CalibrateScannerHelper.CalibrateYourScanner);
-    public ICommand CleanCommand => new Command(CleanProcess);
+    public ICommand CleanCommand => new Command(OpenCleanScanPopup);
 
-    public ICommand ResetAllCloudCredCommand => new Command(SaveLanguageAsync);
-    public ICommand AddPdfFileToSearchCommand => new Command(SyncLicenseStatusAsync);
-    public ICommand ExportScanProfilesCommand => new Command(CheckForUpdatesAsync);
-    public ICommand ImportScanProfilesCommand => new Command(UpdateVisibilityAsync);
+    public ICommand ResetAllCloudCredCommand => new Command(ResetCredentialss);
+    public ICommand AddPdfFileToSearchCommand => new Command(BrowsePDFFolder);
+    public ICommand ExportScanProfilesCommand => new Command(GetSelecetdOutPutFolder);
+    public ICommand ImportScanProfilesCommand => new Command(GetImportSelecetdFolder);
 
-    public ICommand AboutUsCommand => new Command(On_Info_Clicked);
-    public ICommand LanguageItemSelectCommand => new Command<object>(_ => { });
+    public ICommand AboutUsCommand => new Command(() => ActionSingleton.Instance.NavigateMenuFromSideBarAction?.Invoke(NavigationMenu.Help));
+    public ICommand LanguageItemSelectCommand => new Command<object>(LoadScannerSourcesAsync);
     public ICommand SelectScannerItemSelectCommand => new Command<object>(OnScannerSelected);
-    public ICommand PasswordSettingsCommand => new Command(LoadScannerSourcesAsync);
-    public ICommand SwitchPasswordSettingsCommand => new Command(StartSettingsLoad);
+    public ICommand PasswordSettingsCommand => new Command(SetPasswordMode);
+    public ICommand SwitchPasswordSettingsCommand => new Command(OnLogPasswordToggled);
 
     public string AutoFinishStatusText
     {
@@ -377,7 +359,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                 languageItem = value;
                 // IndexOf returns -1 when value is null or not one of the listed options.
                 App.LanguageSelectedIndex = LanguagePickerOptions.IndexOf(value!);
-                OnLanguageItemSelectClicked(languageItem);
+                ApplyLanguageSelectionAsync(languageItem);
             });
             OnPropertyChanged(nameof(LanguageSelectedItem));
         }

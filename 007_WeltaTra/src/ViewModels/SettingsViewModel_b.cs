@@ -11,7 +11,6 @@ using BriveRen;
 using PrinoDex;
 using WeltaTra.Models;
 using WeltaTra.Services;
-using WeltaTra.Models.Payloads;
 using WeltaTra.Utilities;
 using CommunityToolkit.Maui.Storage;
 using static QualaNor.DatabaseUtility;
@@ -41,12 +40,12 @@ namespace WeltaTra.ViewModels
                     if (lstPdfFiles.Count > 0)
                     {
                         await UIUtility.ShowMessageForAddPDFFilesToSearch(LanguageResourceManager.LBL_ADDING_PDF_FILE,
-                            (_) =>
+                            (callback) =>
                             {
                                 // The dialog callback only queues the import on the thread pool
                                 // and returns at once, so the dialog does not wait for it; any
                                 // exception there is not seen by the catch below.
-                                _ = Task.Run(() => AddPDFFilesToSearch(lstPdfFiles, this));
+                                _ = Task.Run(() => AddPDFFilesToSearch(lstPdfFiles, this, callback));
                             });
                     }
                     else

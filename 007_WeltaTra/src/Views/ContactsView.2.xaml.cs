@@ -2,12 +2,8 @@ using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.Constants;
 using Font = Microsoft.Maui.Font;
-using WeltaTra.Macros;
 #if MACCATALYST
 #endif
-using WeltaTra.HelperClasses;
-using WeltaTra.Sync;
-using WeltaTra.Views.Controls;
 using Google.Apis.Drive.v3;
 using CommunityToolkit.Maui.Storage;
 using Microsoft.Maui.Controls.Internals;

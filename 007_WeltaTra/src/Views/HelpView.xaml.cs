@@ -5,13 +5,11 @@ using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Storage;
 using CommunityToolkit.Maui.Behaviors;
-using CommunityToolkit.Maui.ImageSources;
 using WeltaTra.Core;
 using WeltaTra.ViewModels;
 
 namespace WeltaTra.Views;
 
-[XamlFilePath("Views\\HelpView.xaml")]
 public partial class HelpView : ContentView
 {
 	/// <summary>

@@ -2,7 +2,6 @@ using WeltaTra.BindingConverters;
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.ViewModels;
-using WeltaTra.ViewModels.Base;
 using WeltaTra.Utilities;
 using WeltaTra.Views.Popups;
 

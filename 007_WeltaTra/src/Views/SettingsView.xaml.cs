@@ -5,6 +5,12 @@ namespace WeltaTra.Views;
 
 public partial class SettingsView : ContentView
 {
+	public SettingsView()
+	{
+		InitializeComponent();
+		BindingContext = new SettingsViewModel();
+	}
+
 	/// <summary>
 	/// Each factory builds a new compiled binding typed to SettingsViewModel, so renaming a
 	/// view-model member fails the build instead of failing silently at run time. The binding only

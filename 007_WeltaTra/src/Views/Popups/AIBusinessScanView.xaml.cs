@@ -1,15 +1,12 @@
 using WeltaTra.Core;
-using WeltaTra.Core.Directations;
 using WeltaTra.Models;
 using WeltaTra.ViewModels;
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Platform;
 using Microsoft.Maui.Storage;
 using Microsoft.Maui.Controls.Shapes;
 using System.Diagnostics.Metrics;
 using Color = Microsoft.Maui.Graphics.Color;
-using DisplayOrientation = WeltaTra.Core.Directations.DisplayOrientation;
 using Path = Microsoft.Maui.Controls.Shapes.Path;
 
 namespace WeltaTra.Views.Popups;

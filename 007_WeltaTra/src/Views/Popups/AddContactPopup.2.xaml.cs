@@ -1,6 +1,5 @@
 using LanreviaLogHandler;
 using QualaNor;
-using QualaNor.Data;
 using RalbeNor;
 using WeltaTra.Core;
 using WeltaTra.Models;

@@ -6,13 +6,11 @@ using PrinoDex;
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
-using WeltaTra.Views.Pages;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
 using SkiaSharp;
 using QualaNor;
 using System.Threading.Tasks;
-using PrinoDex.Controls;
 
 namespace WeltaTra.Views.Popups;
 

@@ -47,12 +47,12 @@ public partial class AddContactPopup : Popup
 
             // With no destination configured, files go to the app's root folder.
             destinationPath = string.IsNullOrWhiteSpace(destinationPath)
-                ? GlobalUtility.GetRootFolderPath()
+                ? GlobalUtility.GetRootFolderPath(string.Empty)
                 : destinationPath;
 
             // An empty setting falls back to the localized default scan name.
             var fileName = string.IsNullOrWhiteSpace(GlobalSettings.ScanFileName)
-                ? GetString(SR.SCAN_FILE_NAME)
+                ? LanguageResourceManager.GetString("SCAN_FILE_NAME")
                 : GlobalSettings.ScanFileName;
 
             var filePath = string.Empty;
@@ -90,7 +90,7 @@ public partial class AddContactPopup : Popup
                     (FileNameType)profile.FileNameType,
                     (DateFormatType)profile.DateFormat,
                     fileName: fileName,
-                    folderPath: destinationPath);
+                    outputFolder: destinationPath);
 
                 // Despite its name, this holds the file name with its extension, so the Replace
                 // calls swap the whole name. For example, "Scans/Card.jpg" with the entry "Acme"
@@ -257,7 +257,7 @@ public partial class AddContactPopup : Popup
                         item?.BizCardContactModel,
                         filePath,
                         scanPath,
-                        OperationType);
+                        BizCardOperationType);
                     continue;
                 }
                 else if (item.CardOperationType == CardOperationType.New || item.CardOperationType == CardOperationType.None)
@@ -267,7 +267,7 @@ public partial class AddContactPopup : Popup
                         item.BizCardContactModel,
                         filePath,
                         scanPath,
-                        OperationType);
+                        BizCardOperationType);
 
                     // Opening the file or its folder happens only for New or None cards that have
                     // a saved front path.
@@ -328,7 +328,7 @@ public partial class AddContactPopup : Popup
             // default.
             if (!bool.TryParse(DatabaseUtility.GetSystemSettings("IsShowPopup"), out bool isShowPopup) || isShowPopup)
             {
-                if (OperationType == BizCardOperationType.Scan)
+                if (BizCardOperationType == BizCardOperationType.Scan)
                 {
                     SaveContact();
                 }

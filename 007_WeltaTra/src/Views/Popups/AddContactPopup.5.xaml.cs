@@ -2,21 +2,16 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
 using LanreviaLogHandler;
-using NorroBex.ImageProcessing;
 using WeltaTra.BindingConverters;
-using WeltaTra.Controls;
 using WeltaTra.Core;
-using WeltaTra.Infrastructure;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Primitives;
 using SkiaSharp;
-using WeltaTra.Controls.Overlays;
 using SkiaSharp.Views.Maui;
 using ZalteTor;
 using static WeltaTra.Core.GlobalSettings;
-using static WeltaTra.Utilities.ImageUtility;
 using static WeltaTra.Constants.RegexConstants;
 using WeltaTra.Constants;
 
@@ -85,7 +80,7 @@ public partial class AddContactPopup : Popup, INotifyPropertyChanged
         }
         else if (OperationType == CRUDType.Update)
         {
-            ProcessCardIndexAsync(ActiveProfile.ProfileId);
+            AddToContactClicked(ActiveProfile.ProfileId);
         }
     }
 
@@ -141,7 +136,7 @@ public partial class AddContactPopup : Popup, INotifyPropertyChanged
                 // the list can hold zero, one or two bitmaps.
                 SKBitmap? firstImage = bizCard.FrontImage != null ? bizCard.FrontImage : null;
                 SKBitmap? secondImage = bizCard.BackImage != null ? bizCard.BackImage : null;
-                lblPaginateCount.Text = string.Format(AppHelper.Resources.Get("BusinessCardPagination"), index + 1, ContactCount);
+                lblPaginateCount.Text = string.Format(LanguageResourceManager.GetString("BusinessCardPagination"), index + 1, ContactCount);
                 if (bizCard != null)
                 {
                     List<SKBitmap> images = new List<SKBitmap>();

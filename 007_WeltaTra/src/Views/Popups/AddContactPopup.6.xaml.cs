@@ -4,7 +4,6 @@ using WeltaTra.BindingConverters;
 using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.Resources.Themes;
 using WeltaTra.Services;
 using WeltaTra.Utilities;
 using WeltaTra.ViewModels;
@@ -104,22 +103,15 @@ namespace WeltaTra.Views.Popups
                             await ZapierService.Instance.SendBusinessCardData(zapierId, BizCardData);
                             // Usage is recorded only after the await returns; if the send throws,
                             // the catch below skips this update and the popup stays open.
-                            GlobalSettings.ZohoService.UpdateZapierData(
-                                sendScanBusinessCard: 1,
-                               sendScanPrint: 0,
-                               sendScanLpr: 0,
-                               sendScanLocation: 0,
-                               sendUploadContacts: 0,
-                               sendUploadCompanies: 0
-                               );
+                            GlobalSettings.ZohoService.UpdateZapierData(zapierBusinessCardWebhookUsed: 1);
                         }
                     }
-                    if (AddContactPopup.OperationType == BizCardCrudOperations.Add)
+                    if (OperationType == CRUDType.Create)
                     {
                         // An unparsable or missing setting counts as true, so the follow-up step
                         // is on by default.
                         bool showFollowUp = bool.TryParse(DatabaseUtility.GetSystemSettings(StringResources.Lookup(9886)), out bool settingValue) ? settingValue : true;
-                        if (showFollowUp && CardOperationType == BizCardOperationType.Scan)
+                        if (showFollowUp && BizCardOperationType == BizCardOperationType.Scan)
                         {
                             SaveContact();
                         }

@@ -6,11 +6,93 @@ using Microsoft.Maui.Graphics;
 using SkiaSharp;
 using System;
 using System.Text.RegularExpressions;
+using WeltaTra.Utilities;
 
 namespace WeltaTra.Views.Popups;
 
 public partial class AddContactPopup : CommunityToolkit.Maui.Views.Popup
 {
+    private List<BizCardPopupModel> Cards;
+    private int CurrentIndex;
+    private int ContactCount;
+    private CRUDType OperationType;
+    private BizCardOperationType BizCardOperationType;
+    private bool IsSaving;
+    private TaskCompletionSource<CardOperationType> DuplicateDecision = new TaskCompletionSource<CardOperationType>();
+    private SKBitmap? FrontBitmap;
+    private SKBitmap? BackBitmap;
+    // No ID images belong to a business card, so the scan options get none.
+    private SKBitmap? skID1;
+    private SKBitmap? skID2;
+    // The same setting as the discard check on close (OnCloseClicked).
+    private static string SaveImageWithContact => UserPreferences.DeleteScannedContact.GetKey();
+    // Pieces name the back button and the busy indicator two ways; each pair is one control.
+    private Button btnPrevious => btnBack;
+    private ActivityIndicator imgLoadingIndicator => ProcessingIndicator;
+
+    private bool isDuplicatePopupVisible;
+    public bool IsDuplicatePopupVisible
+    {
+        get => isDuplicatePopupVisible;
+        set
+        {
+            isDuplicatePopupVisible = value;
+            OnPropertyChanged(nameof(IsDuplicatePopupVisible));
+        }
+    }
+
+    public AddContactPopup(List<BizCardPopupModel> cards, CRUDType operationType, BizCardOperationType bizCardOperationType)
+    {
+        InitializeComponent();
+        Cards = cards;
+        ContactCount = cards.Count;
+        OperationType = operationType;
+        BizCardOperationType = bizCardOperationType;
+        BindingContext = this;
+        _ = InitializeAsync();
+    }
+
+    /// <summary>
+    /// Loads the current card into the form again; a card already read keeps its stored model.
+    /// </summary>
+    private async Task InitializeAsync()
+    {
+        ProcessingIndicator.IsRunning = true;
+        ProcessingIndicator.IsVisible = true;
+        await LoadContactAsync(CurrentIndex);
+        ProcessingIndicator.IsVisible = false;
+        ProcessingIndicator.IsRunning = false;
+    }
+
+    /// <summary>
+    /// Shows the card's front image and fills the fields the way BuildContactModel reads them back.
+    /// </summary>
+    private void RefreshBusinessCardContactForm(SKBitmap? frontImage, SKBitmap? backImage, BizCardContactModel? contact)
+    {
+        FrontBitmap = frontImage;
+        BackBitmap = backImage;
+        CardImage.Source = frontImage != null ? GlobalUtility.ConvertToImageSource(frontImage) : null;
+        ClearFields();
+        if (contact == null)
+            return;
+        FirstNameEntry.Text = contact.FirstName;
+        LastNameEntry.Text = contact.LastName;
+        NotesEditor.Text = contact.Address;
+        PhoneEntry.Text = contact.MobilePhone;
+        EmailEntry.Text = contact.OfficePhone;
+        CompanyEntry.Text = contact.Company;
+        AddressEntry.Text = contact.Email;
+        MobileEntry.Text = contact.Fax;
+        SocialEditor.Text = contact.Notes;
+        WebsiteEntry.Text = contact.Website;
+        TitleEntry.Text = contact.Title;
+    }
+
+    private void ApplyCardImage(bool isFront, byte[] imageBytes)
+    {
+        CardImage.Source = ImageSource.FromStream(() => new MemoryStream(imageBytes));
+    }
+
     private void OnRadioCheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         // CheckedChanged also fires for the button being unchecked; only the newly selected one is

@@ -4,13 +4,9 @@ using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Core;
 using WeltaTra.Constants;
-using WeltaTra.Resources.Translations;
-using WeltaTra.Helpers;
 using Microsoft.Win32;
-using WeltaTra.Auth;
 using Dropbox.Api;
 using static WeltaTra.Constants.RegexConstants;
-using WeltaTra.Utility;
 using Microsoft.Maui.Graphics;
 using LanreviaLogHandler;
 
@@ -160,16 +156,16 @@ namespace WeltaTra.Views.Popups
                 switch (destinationType)
                 {
                     case BusinessDestinationType.Microsoft:
-                        // SyncMicrosoftAsync and SyncGoogleAsync are called without being awaited.
+                        // WBtnMicrosoftSignIn and WBtnGoogleContactsSignIn are called without being awaited.
                         // An exception thrown after their first await does not reach this catch
                         // block.
-                        SyncMicrosoftAsync();
+                        WBtnMicrosoftSignIn(o, e);
                         break;
                     case BusinessDestinationType.Salesforce:
                         PromptSalesforceSetup();
                         break;
                     case BusinessDestinationType.Google:
-                        SyncGoogleAsync();
+                        WBtnGoogleContactsSignIn(o, e);
                         break;
                     // MyContactsOnly, Outlook and CSVExcel have no sync step, and types not listed
                     // here also do nothing.

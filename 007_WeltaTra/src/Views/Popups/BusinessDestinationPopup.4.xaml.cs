@@ -219,7 +219,7 @@ namespace WeltaTra.Views.Popups
                 LineBreakMode = LineBreakMode.TailTruncation
             };
             SetStaticResource(configureButton, VisualElement.BackgroundColorProperty, buttonColorKey);
-            configureButton.Clicked += OnSaveClickedAsync;
+            configureButton.Clicked += (s, e) => OutlookSettingsTapGestureRecognizer_OnTapped(s, null);
 
             // Save path region
             folderBorder = new Border
@@ -353,7 +353,7 @@ namespace WeltaTra.Views.Popups
             };
             Grid.SetColumn(folderListButton, 1);
             SetStaticResource(folderListButton, VisualElement.BackgroundColorProperty, buttonColorKey);
-            folderListButton.Clicked += OnRefreshClickedAsync;
+            folderListButton.Clicked += LifeExcelFilePickerButton_OnClicked;
 
             var imagePathGrid = new Grid
             {
@@ -617,7 +617,7 @@ namespace WeltaTra.Views.Popups
                 Padding = new Thickness(20),
                 HeightRequest = 60
             };
-            cancelButton.Clicked += OnTestClickedAsync;
+            cancelButton.Clicked += (s, e) => ParsingFolderEntry_TextChanged(s, null);
 
             StringLookup = new Button
             {

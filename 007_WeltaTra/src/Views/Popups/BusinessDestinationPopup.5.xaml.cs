@@ -83,7 +83,7 @@ public partial class BusinessDestinationPopup : ContentView
             // popup instead.
             if (this.destinationType == BusinessDestinationType.Outlook)
             {
-                await this.SaveDestinationAsync();
+                await this.WbtnOutlookBookmarkFolder_Clicked(sender, e);
             }
             else
             {
@@ -134,8 +134,7 @@ public partial class BusinessDestinationPopup : ContentView
     {
         try
         {
-            // This runs on every text change, so each keystroke that forms a valid URL triggers
-            // another connection attempt.
+            // This runs when the test button is clicked.
             if (!string.IsNullOrWhiteSpace(this.inputEntry.Text) && GlobalUtility.IsValidUrl(this.inputEntry.Text))
             {
                 var result = await ZapierService.Instance.ConnectZapier(this.inputEntry.Text, ScanType.BusinessScan);

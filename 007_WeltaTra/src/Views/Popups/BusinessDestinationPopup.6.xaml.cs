@@ -1,11 +1,9 @@
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
-using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using LanreviaLogHandler;
-using WeltaTra.Platforms.Windows.Services;
 using WeltaTra.Services;
 using QualaNor;
 using System;

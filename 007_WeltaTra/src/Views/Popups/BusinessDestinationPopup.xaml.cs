@@ -1,8 +1,8 @@
 using ZalteTor;
-using PrinoDex.Utilities;
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
+using WeltaTra.Handlers;
 using QualaNor;
 using CommunityToolkit.Maui.Storage;
 using System.Linq;
@@ -15,53 +15,6 @@ namespace WeltaTra.Views.Popups
         IFolderPicker folderPicker;
         BusinessDestinationType destinationType;
         int profileId = 0;
-
-        private Image headerImage;
-        private Label settingsTitleLabel;
-        private Label scanToLabel;
-        private StackLayout exportOptionsStack;
-        private Label manageLinkedLabel;
-        private VerticalStackLayout outlookStack;
-        private Label emailLabel;
-        private Label accountLabel;
-        private Grid linkGrid;
-        private Button credentialsButton;
-        private Button configureButton;
-        private Border folderBorder;
-        private Label savePathLabel;
-        private Label folderPathLabel;
-        private Button browseFoldersButton;
-        private StackLayout accountStack;
-        private Border footerBorder;
-        private Label imagePathLabel;
-        private Label secondaryPathLabel;
-        private Button folderListButton;
-        private CheckBox firstOptionCheckBox;
-        private Label openAfterScanLabel;
-        private CheckBox secondOptionCheckBox;
-        private Label openDestinationLabel;
-        private HorizontalStackLayout actionStack;
-        private CheckBox optionThreeCheckBox;
-        private Label extraLabel;
-        private Border linkBorder;
-        private StackLayout connectedPanel;
-        private Label descriptionLabel;
-        private Label bizLabel;
-        private Label statusLabel;
-        private Entry destinationEntry;
-        private Button actionButton;
-        private Label howToUrlLabel;
-        private StackLayout secondaryStack;
-        private Label infoLabel;
-        private Label connectedStatusLabel;
-        private Label connectedBizLabel;
-        private Label footerLabel;
-        private Entry inputEntry;
-        private Button cancelButton;
-        private Button StringLookup;
-        private Label captionLabel;
-        private Label noteLabel;
-        private Button saveButton;
 
         /// <summary>
         /// Settings popup for one destination type of one scanning profile. Profile-scoped values

@@ -68,7 +68,7 @@ public partial class CalibrateScanPopup : Popup
                 // meanwhile, so the user cannot start a second run or close the popup
                 // mid-calibration.
                 var result = await Task.Run(CalibrateScanner);
-                if (result != SiResult.Success)
+                if (result != SiResult.SirSuccess)
                 {
                     lblCalibrateMsg.Text = Core.LanguageResourceManager.MSG_CALIBRATE_FAILED;
                     // This is reset on every failure so that an earlier success cannot let OK

@@ -2,7 +2,6 @@ using PrinoDex;
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.ViewModels;
-using QualaNor.ini;
 using CommunityToolkit.Maui.Views;
 using System;
 using System.Threading.Tasks;
@@ -146,7 +145,7 @@ public partial class CleanScanPopup : CommunityToolkit.Maui.Views.Popup
                 return _scannerService.Clean();
             });
             var result = await task;
-            if(result == SiResult.OK)
+            if(result == SiResult.SirSuccess)
             {
                 lblCleanMsg.Text = LanguageResourceManager.MSG_CLEAN_SUCCESS;
                 CleanScanStatus = true;

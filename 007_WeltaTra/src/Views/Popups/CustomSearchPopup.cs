@@ -1,8 +1,6 @@
 using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.Utilities.CustomDLL;
-using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Maui.Views;
 namespace WeltaTra.Views.Popups
 {

@@ -1,18 +1,12 @@
 using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.Services.WeltaTraApp;
-using WeltaTra.Utilities.Logging;
 using WeltaTra.Utilities;
 using WeltaTra.ViewModels;
 using QualaNor;
-using CommunityToolkit.Maui.Core.Platform;
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Extensions;
-using WeltaTra.DataModels;
 using WeltaTra.Services;
-using WeltaTra.Constants.Settings;
-using OutlookApi;
 using System.Linq;
 using static WeltaTra.App;
 using WeltaTra.BindingConverters;
@@ -54,10 +48,9 @@ public partial class DocumentDestinationPopup : ContentView
         this.autoUploadLabel.Text = LanguageResourceManager.LBL_SAVE_LOCAL_FILE;
         this.retryButton.Text = LanguageResourceManager.LBL_SAVE;
 
-        // The tap handler is a shared instance method, so every tap on the account label is routed
-        // through LinkTapHandlers.Instance.
+        // Every tap on the account label is routed through OpenWebLink.
         TapGestureRecognizer tapAction = new TapGestureRecognizer();
-        tapAction.Tapped += LinkTapHandlers.Instance.OnLinkTapped;
+        tapAction.Tapped += OpenWebLink;
         this.accountLabel.GestureRecognizers.Add(tapAction);
 
         //Check destination type
@@ -334,7 +327,7 @@ public partial class DocumentDestinationPopup : ContentView
             this.folderHintLabel.Text = LanguageResourceManager.LBL_WEBHOOK_URL + StringResources.Lookup(60800);
             this.folderNameEntry.Placeholder = LanguageResourceManager.LBL_PASTE_ZAPIER_URL;
             // This label is the one wired to the link tap handler, so tapping it goes through
-            // LinkTapHandlers.
+            // OpenWebLink.
             this.accountLabel.Text = LanguageResourceManager.LBL_HOW_ZAPIER_URL;
             this.browseButton.Text = LanguageResourceManager.LBL_CONNECT_ZAPIER;
             // Any earlier test result is hidden when the form returns to the connect state.

@@ -159,7 +159,7 @@ public partial class DocumentDestinationPopup : ContentView
         Grid.SetColumn(closeButton, 3);
         SemanticProperties.SetDescription(closeButton, LanguageResourceManager.LBL_CLOSE);
         AutomationProperties.SetIsInAccessibleTree(closeButton, true);
-        closeButton.Clicked += OnPickFolderClicked;
+        closeButton.Clicked += (s, e) => CloseDestinationSettingsPopup();
         headerGrid.Children.Add(closeButton);
 
         // Body
@@ -257,7 +257,7 @@ public partial class DocumentDestinationPopup : ContentView
             LineBreakMode = LineBreakMode.TailTruncation
         };
         cancelButton.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource(accentColorKey));
-        cancelButton.Clicked += OnRefreshClicked;
+        cancelButton.Clicked += (s, e) => ConnectSharePointSite();
         contentStack.Children.Add(cancelButton);
 
         var optionsStack = new StackLayout
@@ -338,7 +338,7 @@ public partial class DocumentDestinationPopup : ContentView
         Grid.SetRow(connectButton, 0);
         Grid.SetColumn(connectButton, 1);
         connectButton.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource(accentColorKey));
-        connectButton.Clicked += OnSaveClicked;
+        connectButton.Clicked += WriteToAnyLocation_Clicked;
         optionsGrid.Children.Add(connectButton);
 
         optionsStack.Children.Add(optionsGrid);
@@ -499,7 +499,7 @@ public partial class DocumentDestinationPopup : ContentView
         };
         Grid.SetColumn(browseButton, 1);
         browseButton.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource(accentColorKey));
-        browseButton.Clicked += OnConnectClicked;
+        browseButton.Clicked += ConnectZapierClicked;
         folderInputGrid.Children.Add(browseButton);
         folderContent.Children.Add(folderInputGrid);
 
@@ -632,7 +632,7 @@ public partial class DocumentDestinationPopup : ContentView
             Padding = new Thickness(20),
             HeightRequest = 60
         };
-        signInButton.Clicked += OnSecondaryActionClicked;
+        signInButton.Clicked += Validate_UserISharePointSite;
         actionRow.Children.Add(signInButton);
 
         signOutButton = new Button
@@ -718,7 +718,7 @@ public partial class DocumentDestinationPopup : ContentView
             Margin = new Thickness(0),
             RowDefinitions =
             {
-                new RowDefinition((GridLength)new GridLengthTypeConverter().ConvertFromInvariantString(StringResources.Lookup(isMac ? 35607 : 35646))!),
+                new RowDefinition((GridLength)new Microsoft.Maui.Converters.GridLengthTypeConverter().ConvertFromInvariantString(StringResources.Lookup(isMac ? 35607 : 35646))!),
                 new RowDefinition(GridLength.Star)
             }
         };
@@ -776,8 +776,7 @@ public partial class DocumentDestinationPopup : ContentView
     }
 
     /// <summary>
-    /// This is called both on unload and from OnCloseClicked. Writing the same values twice is
-    /// harmless.
+    /// This is called on unload.
     /// </summary>
     private void SaveFlagsToPreferences()
     {
@@ -937,19 +936,7 @@ public partial class DocumentDestinationPopup : ContentView
     }
     private void OnConnectClicked(object sender, EventArgs e) => OnConnectZapierClicked?.Invoke();
 
-    /// <summary>
-    /// The flags are saved before SaveClicked is raised, so a handler that reads Preferences sees
-    /// the current checkbox states.
-    /// </summary>
-    private void OnCloseClicked(object sender, EventArgs e) {
-
-        SaveFlagsToPreferences();
-        SaveClicked?.Invoke();
-    }
-
     private void OnSaveClicked(object sender, EventArgs e) => OnSelectSaveDirectoryClicked?.Invoke();
 
     private void OnRefreshClicked(object sender, EventArgs e) => OnSelectDriveFolderClicked?.Invoke();
-
-    private void OnConfirmClicked(object sender, EventArgs e) => OnSetCredentialClicked?.Invoke();
 }

@@ -24,14 +24,9 @@ using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Storage;
 using CommunityToolkit.Maui.Views;
 using Dropbox.Api;
-using Dropbox.Api.Stone;
 using Newtonsoft.Json;
 using static WeltaTra.Constants.RegexConstants;
-using PelneBex.Database;
-using PelneBex.Models;
 using DocumentFormat.OpenXml.Drawing;
-using Microsoft.UI;
-using Microsoft.UI.Text;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -124,7 +119,7 @@ public partial class DocumentDestinationPopup : ContentView
             {
                 if (string.IsNullOrWhiteSpace(DatabaseUtility.GetSystemSettings(StringResources.Lookup(57845))))
                 {
-                    UIUtility.ShowEntryPopupForGetSharePointSiteId(LanguageResourceManager.LBL_SHAREPOINT_ADDRESS, MessageType.SharePointSite, OnLoadRequested);
+                    UIUtility.ShowEntryPopupForGetSharePointSiteId(LanguageResourceManager.LBL_SHAREPOINT_ADDRESS, MessageType.SharePointSite, GetSharePointSiteDetail);
                 }
                 else
                 {

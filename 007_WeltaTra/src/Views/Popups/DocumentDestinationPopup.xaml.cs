@@ -1,16 +1,11 @@
 using LanreviaLogHandler;
-using SelriNo.Core;
 using WeltaTra.BindingConverters;
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.Models.Settings;
-using WeltaTra.Utils;
 using QualaNor;
 using CommunityToolkit.Maui.Core;
 using System;
-using SelriNo.Core;
 using WeltaTra.Models;
-using WeltaTra.Enums;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Devices;
 using CommunityToolkit.Maui.Storage;
@@ -66,7 +61,7 @@ public partial class DocumentDestinationPopup : ContentView
                 case DocumentDestinationType.GoogleDrive:
                     // Not awaited, so exceptions it raises after its first await are not caught by
                     // the handler below.
-                    ProcessAsync();
+                    LogoutGDriveFromDB();
                     break;
                 case DocumentDestinationType.Dropbox:
                     ToggleDropboxConnection();

@@ -1,7 +1,6 @@
 using Microsoft.Maui.Graphics;
 using SkiaSharp.Views.Maui.Controls;
 using System.ComponentModel;
-using Microsoft.Graphics.Canvas;
 using WeltaTra.ViewModels;
 using System.Linq.Expressions;
 

@@ -8,6 +8,26 @@ namespace WeltaTra.Views.Popups;
 
 public partial class DocumentProcessingPopup : Popup<string>
 {
+    private ActivityIndicator busyIndicator;
+    private Grid contentGrid;
+    private Button primaryButton;
+    private CollectionView pagesView;
+    private Grid toolbarGrid;
+    private Label fileNameLabel;
+    private Button editButton;
+    private Border previewBorder;
+    private ZoomableSKCanvasView previewCanvas;
+    private Grid zoomContainer;
+    private PickerPopup zoomPicker;
+    private Button saveButton;
+    private Border footerBorder;
+    private Label nameLabel;
+    private Border entryBorder;
+    private Entry nameEntry;
+    private TextValidationBehavior nameValidation;
+    private Button confirmButton;
+    private Button cancelButton;
+
     /// <summary>
     /// Builds the popup's view tree in code; named controls are assigned here, not from XAML.
     /// </summary>
@@ -80,7 +100,7 @@ public partial class DocumentProcessingPopup : Popup<string>
         pagesView.SelectionChanged += OnPageSelectionChanged;
 
         var pageTemplate = new DataTemplate();
-        pageTemplate.LoadTemplate = new PopupViewBuilder { Root = this }.BuildView;
+        pageTemplate.LoadTemplate = new PopupViewBuilder { b = this }.BuildView;
         pagesView.ItemTemplate = pageTemplate;
         contentGrid.Children.Add(pagesView);
 

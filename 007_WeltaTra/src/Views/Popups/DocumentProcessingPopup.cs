@@ -11,6 +11,8 @@ namespace WeltaTra.Views.Popups
     {
         private sealed partial class PopupViewBuilder
         {
+            internal DocumentProcessingPopup b;
+
             /// <summary>
             /// Builds one page card as Grid &gt; Border &gt; AbsoluteLayout holding the image,
             /// label and close button. Every binding uses a relative path, so the card shows

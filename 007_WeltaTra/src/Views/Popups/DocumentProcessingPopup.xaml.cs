@@ -3,7 +3,6 @@ using PrinoDex;
 using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.ViewModels;
-using WeltaTra.Views.Scan;
 using CommunityToolkit.Maui.Views;
 using SkiaSharp;
 using SkiaSharp.Views.Maui.Controls;
@@ -72,7 +71,7 @@ public partial class DocumentProcessingPopup : Popup<string>
         LoadContent();
         LoadPages(pageBitmaps);
         // Each opening of the popup counts as one scan preview.
-        GlobalSettings.ZohoService.UpdateScanPreviewData(totalScanPreview: 1);
+        GlobalSettings.ZohoService.UpdateScanPreviewData(scansEnabled: 1);
     }
 
     private void OnCancelClicked(object? sender, EventArgs e)
@@ -91,7 +90,7 @@ public partial class DocumentProcessingPopup : Popup<string>
             if (sender is View view && view.BindingContext is DocumentProcessModel documentProcessModel)
             {
                 DocumentPages.Remove(documentProcessModel);
-                GlobalSettings.ZohoService.UpdateScanPreviewData(totalFileRemovePreview: 1);
+                GlobalSettings.ZohoService.UpdateScanPreviewData(deletePage: 1);
                 if (DocumentPages.Any())
                 {
                     if (_selectedDocument == documentProcessModel)
@@ -255,7 +254,6 @@ public partial class DocumentProcessingPopup : Popup<string>
     {
         try
         {
-            WeltaTra.Core.GlobalSettings.ZohoService.UpdateScanPreviewData(totalUploadPreview: 1);
             CloseAsync("Upload");
         }
         catch (Exception ex)
@@ -336,7 +334,7 @@ public partial class DocumentProcessingPopup : Popup<string>
                 return;
             }
             DocumentPages.Remove(documentProcessModel);
-            GlobalSettings.ZohoService.UpdateScanPreviewData(totalFileRemovePreview: 1);
+            GlobalSettings.ZohoService.UpdateScanPreviewData(deletePage: 1);
             if (DocumentPages.Any())
             {
                 if (_selectedDocument == documentProcessModel)
@@ -428,6 +426,22 @@ public partial class DocumentProcessingPopup : Popup<string>
     public ICommand CanvasToolCommand => new Command(CanvasMovingTool);
 
     public ICommand ZoomPickerItemSelectCommand => new Command<object>(ZoomPickerItemSelectedChangedCommand);
+
+    /// <summary>
+    /// The tool buttons pass hidden parameters, so which tool does what is not known here.
+    /// </summary>
+    private void CanvasMovingTool(object parameter)
+    {
+    }
+
+    private void ZoomPickerItemSelectedChangedCommand(object item)
+    {
+        if (item is PickerOption<string, int> option)
+        {
+            ZoomSelectedItem = option;
+            previewCanvas.Zoom = option.Value;
+        }
+    }
 
     public void LoadContent()
     {

@@ -1,4 +1,3 @@
-using WeltaTra.Localization;
 using WeltaTra.Models;
 using WeltaTra.Utilities;
 using QualaNor;

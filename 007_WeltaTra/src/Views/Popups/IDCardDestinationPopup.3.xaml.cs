@@ -10,6 +10,40 @@ namespace WeltaTra.Views.Popups;
 
 public partial class IDCardDestinationPopup
 {
+    private Image previewImage;
+    private Label settingsLabel;
+    private Label scanTargetLabel;
+    private StackLayout localPathSection;
+    private Label pathHintLabel;
+    private Border savePathBorder;
+    private Label savePathLabel;
+    private Label pathLabel;
+    private Button foldersButton;
+    private StackLayout csvSection;
+    private Border imagePathBorder;
+    private Label imagePathLabel;
+    private Label excelPathLabel;
+    private Button changeFolderButton;
+    private Border zapierBorder;
+    private StackLayout zapierDetailsSection;
+    private Label zapierIntegrationTitle;
+    private Label zapierIdTitle;
+    private Label webhookUrlTitle;
+    private Entry zapierUrlEntry;
+    private Button connectZapierButton;
+    private Label howToZapierLabel;
+    private StackLayout zapierConnectedSection;
+    private Label zapierIntegrationLabel;
+    private Label zapierConnectedStatusLabel;
+    private Label zapierIdValueLabel;
+    private Label webhookUrlLabel;
+    private Entry webhookUrlEntry;
+    private Button testConnectionButton;
+    private Button disconnectButton;
+    private Label testSuccessLabel;
+    private Label zapierReceiveIdLabel;
+    private Button saveButton;
+
     private void BuildLayout()
     {
         // Fonts, resource keys and the icon file are looked up once here and then shared by every
@@ -101,7 +135,7 @@ public partial class IDCardDestinationPopup
         // to the accessible tree lets assistive tools reach it.
         SemanticProperties.SetDescription(closeButton, LanguageResourceManager.LBL_CLOSE);
         AutomationProperties.SetIsInAccessibleTree(closeButton, true);
-        closeButton.Clicked += OnSaveClickedAsync;
+        closeButton.Clicked += OnBackButtonClicked;
         headerGrid.Children.Add(closeButton);
         mainGrid.Children.Add(headerGrid);
 
@@ -216,7 +250,7 @@ public partial class IDCardDestinationPopup
         foldersButton.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource(accentColorKey));
         foldersButton.TextColor = Colors.White;
         foldersButton.FontFamily = bodyFontFamily;
-        foldersButton.Clicked += OnConnectZapierClickedAsync;
+        foldersButton.Clicked += OnSelectFolderClicked;
         // Tail truncation keeps long button text on one line at the fixed 40-unit height.
         foldersButton.LineBreakMode = LineBreakMode.TailTruncation;
         foldersButton.FontSize = 15;
@@ -288,7 +322,7 @@ public partial class IDCardDestinationPopup
         changeFolderButton.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource(accentColorKey));
         changeFolderButton.TextColor = Colors.White;
         changeFolderButton.FontFamily = bodyFontFamily;
-        changeFolderButton.Clicked += OnSelectSaveFolderClickedAsync;
+        changeFolderButton.Clicked += OnSelectExcelFolderClicked;
         changeFolderButton.LineBreakMode = LineBreakMode.TailTruncation;
         changeFolderButton.FontSize = 15;
         imagePathGrid.Children.Add(changeFolderButton);
@@ -401,7 +435,7 @@ public partial class IDCardDestinationPopup
         connectZapierButton.CornerRadius = 7;
         connectZapierButton.Padding = new Thickness(20);
         connectZapierButton.HeightRequest = 60;
-        connectZapierButton.Clicked += OnSelectImageFolderClickedAsync;
+        connectZapierButton.Clicked += OnZapierToggleButtonClicked;
         webhookGrid.Children.Add(connectZapierButton);
         zapierCardStack.Children.Add(webhookGrid);
 
@@ -544,7 +578,7 @@ public partial class IDCardDestinationPopup
             Padding = new Thickness(20),
             HeightRequest = 60
         };
-        testConnectionButton.Clicked += OnTestConnectionClickedAsync;
+        testConnectionButton.Clicked += OnTestConnectionButtonClicked;
         connectionButtonStack.Children.Add(testConnectionButton);
 
         disconnectButton = new Button

@@ -1,11 +1,8 @@
-using NorroBex.NMT;
 using QualaNor;
 using WeltaTra.Models;
 using WeltaTra.ViewModels;
 using WeltaTra.BindingConverters;
 using WeltaTra.Core;
-using WeltaTra.Core.Localization;
-using WeltaTra.EnumerationsExtensions;
 using WeltaTra.Utilities;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Storage;
@@ -44,7 +41,7 @@ public partial class IDCardDestinationPopup : ContentView
         // A new recognizer is added on every call, so this method is only meant to run once per
         // popup, as it does from the constructor.
         TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
-        tapGestureRecognizer.Tapped += OnTappedAsync;
+        tapGestureRecognizer.Tapped += Destination_Button_Clicked;
         howToZapierLabel.GestureRecognizers.Add(tapGestureRecognizer);
         // All Zapier sections start hidden, and only the Zapier branch reveals them through
         // ApplyZapierState.

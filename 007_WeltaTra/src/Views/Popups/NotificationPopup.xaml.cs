@@ -1,8 +1,6 @@
 using WeltaTra.Core;
 using WeltaTra.Models;
-using WeltaTra.UXComponent.SelectionButton;
 using WeltaTra.ViewModels;
-using WeltaTra.Views.ModalPopup;
 
 namespace WeltaTra.Views.Popups;
 

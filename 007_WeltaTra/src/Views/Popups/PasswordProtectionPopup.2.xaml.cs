@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using BriveRen;
 using LanreviaLogHandler;
 using WeltaTra.Models;
-using WeltaTra.Resources.Strings;
 using WeltaTra.Utilities;
 
 namespace WeltaTra.Views.Popups;

@@ -5,6 +5,19 @@ namespace WeltaTra.Views.Popups;
 
 public partial class PasswordProtectionPopup : Popup<WeltaTra.Models.PasswordOperationType>
 {
+    /// <summary>
+    /// Set while a licence-key check runs, so repeated Apply clicks are ignored.
+    /// </summary>
+    private bool isApplyProcessing;
+
+    private readonly WeltaTra.Models.PasswordOperationType operationType;
+
+    public PasswordProtectionPopup(WeltaTra.Models.PasswordOperationType operationType)
+    {
+        InitializeComponent();
+        this.operationType = operationType;
+    }
+
     private void ShowPasswordEntry(object sender, TappedEventArgs e)
     {
         // Hides the option panel so only the password-entry panel shows.

@@ -102,7 +102,7 @@ namespace WeltaTra.Views.Popups
                         lblStatus.Text = string.Empty;
                         var errResult = await UIUtility.ShowPrinterError(
                             printer, LanguageResourceManager.MSG_PRINTER_OFFLINE,
-                            LanguageResourceManager.LBL_OFFLINE, _personName, allowChoose: true);
+                            LanguageResourceManager.LBL_OFFLINE, _personName);
 
                         if (errResult.Action == PrinterErrorAction.Retry) { lblStatus.Text = LanguageResourceManager.MSG_SENDING_TO_PRINTER; continue; }
                         // ChooseAnother with an empty printer name is treated like cancelling and
@@ -144,7 +144,7 @@ namespace WeltaTra.Views.Popups
                     lblStatus.Text = string.Empty;
                     var failResult = await UIUtility.ShowPrinterError(
                         printer, LanguageResourceManager.MSG_PRINT_JOB_FAILED,
-                        LanguageResourceManager.LBL_ERROR, _personName, allowChoose: true);
+                        LanguageResourceManager.LBL_ERROR, _personName);
 
                     if (failResult.Action == PrinterErrorAction.Retry) { lblStatus.Text = LanguageResourceManager.MSG_SENDING_TO_PRINTER; continue; }
                     if (failResult.Action == PrinterErrorAction.ChooseAnother && !string.IsNullOrEmpty(failResult.NewPrinterName)) { printer = failResult.NewPrinterName; lblStatus.Text = LanguageResourceManager.MSG_SENDING_TO_PRINTER; continue; }

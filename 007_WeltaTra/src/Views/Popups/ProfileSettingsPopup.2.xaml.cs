@@ -45,7 +45,7 @@ namespace WeltaTra.Views.Popups
             // Printer
             var printerName = DatabaseUtility.GetSystemSettings("PrinterName");
             // Uses the saved printer name, or the first listed printer when no entry matches.
-            var printerItem = profileSettingsViewModel.PrinterSources.FirstOrDefault(x => x.Key == printerName) ?? profileSettingsViewModel.PrinterSources.FirstOrDefault();
+            var printerItem = profileSettingsViewModel.PrinterSources.FirstOrDefault(x => x.Value == printerName) ?? profileSettingsViewModel.PrinterSources.FirstOrDefault();
 
             if(printerItem != null)
             {

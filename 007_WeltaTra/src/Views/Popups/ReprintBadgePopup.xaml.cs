@@ -4,7 +4,6 @@ using WeltaTra.Models;
 using QualaNor;
 using WeltaTra.Utilities;
 using CommunityToolkit.Maui.Views;
-using IDCard = ZenmeRen.IDCard;
 using SelriNo;
 
 namespace WeltaTra.Views.Popups
@@ -190,13 +189,13 @@ namespace WeltaTra.Views.Popups
 
                 if (pickerTemplate.SelectedIndex < 0 || pickerTemplate.SelectedIndex >= _templates.Count)
                 {
-                    await UIUtility.ShowMessage(LanguageResourceManager.MSG_SELECT_A_TEMPLATE);
+                    await UIUtility.ShowMessage(LanguageResourceManager.MSG_SELECT_A_TEMPLATE, MessageType.Information);
                     return;
                 }
 
                 if (pickerPrinter.SelectedIndex < 0 || pickerPrinter.SelectedIndex >= _printers.Count)
                 {
-                    await UIUtility.ShowMessage(LanguageResourceManager.MSG_SELECT_A_PRINTER);
+                    await UIUtility.ShowMessage(LanguageResourceManager.MSG_SELECT_A_PRINTER, MessageType.Information);
                     return;
                 }
 
@@ -251,7 +250,7 @@ namespace WeltaTra.Views.Popups
             catch (Exception ex)
             {
                 LogHandler.LogError(ex);
-                await UIUtility.ShowMessage(LanguageResourceManager.MSG_PRINT_ERROR);
+                await UIUtility.ShowMessage(LanguageResourceManager.MSG_PRINT_ERROR, MessageType.Information);
             }
             finally
             {

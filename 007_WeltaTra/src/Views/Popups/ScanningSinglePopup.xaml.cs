@@ -1,4 +1,4 @@
-namespace WeltaTra.Views.Popups
+namespace WeltaTra.Models
 {
     /// <summary>
     /// Values are implicit from zero, so reordering members changes their numbers.

@@ -1,6 +1,5 @@
 using WeltaTra.Constants;
 using WeltaTra.Core;
-using WeltaTra.Interfaces;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.ViewModels;

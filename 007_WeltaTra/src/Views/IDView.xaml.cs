@@ -1,0 +1,12 @@
+using WeltaTra.ViewModels;
+
+namespace WeltaTra.Views;
+
+public partial class IDView : ContentView
+{
+    public IDView()
+    {
+        InitializeComponent();
+        BindingContext = new IDViewModel();
+    }
+}
