@@ -50,10 +50,13 @@ public static class Host
         if (current != null)
             throw new InvalidOperationException("The app is already started.");
 
+        // Windows gives every user a Documents folder, where the app keeps its settings.config, log and index.
+        Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
         var dispatcher = new MainThreadDispatcher();
         SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext(dispatcher));
         DispatcherProvider.SetCurrent(new MainThreadDispatcherProvider(dispatcher));
         Essentials.Set(dispatcher, typeof(WeltaTra.MauiProgram).Assembly);
+        FontNamedSizes.Register();
 
         MauiApp mauiApp = WeltaTra.MauiProgram.CreateMauiApp();
         var application = mauiApp.Services.GetRequiredService<IApplication>();
