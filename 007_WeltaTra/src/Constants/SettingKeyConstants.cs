@@ -191,9 +191,9 @@ public class ApiConstant
 public class UIConstants
 {
     public const string SortIconDefault = WeltaTraConstants.IMG_SORT_INACTIVE;
-    public const string SortOrderAscending = nameof(SortOrderAscending);
-    public const string SortOrderDescending = nameof(SortOrderDescending);
-    public const string SortOrderNone = nameof(SortOrderNone);
+    public const string SortOrderAscending = WeltaTraConstants.IMG_SORT_ASCENDING;
+    public const string SortOrderDescending = WeltaTraConstants.IMG_SORT_DESCENDING;
+    public const string SortOrderNone = WeltaTraConstants.IMG_SORT_INACTIVE;
 }
 
 public class StringConstants
