@@ -65,8 +65,13 @@ public class EventToCommandBehavior : Behavior<VisualElement>
 		Unsubscribe();
 		if (element is null || string.IsNullOrWhiteSpace(EventName))
 			return;
-		eventInfo = element.GetType().GetRuntimeEvent(EventName)
-			?? throw new ArgumentException($"{nameof(EventToCommandBehavior)}: no event '{EventName}' on {element.GetType().Name}.");
+		eventInfo = element.GetType().GetRuntimeEvent(EventName);
+		if (eventInfo is null)
+		{
+			// An event the element doesn't have is told on the console and the command is never run.
+			Console.Error.WriteLine($"{nameof(EventToCommandBehavior)}: no event '{EventName}' on {element.GetType().Name}.");
+			return;
+		}
 		handler = onEventMethod.CreateDelegate(eventInfo.EventHandlerType!, this);
 		eventInfo.AddEventHandler(element, handler);
 	}

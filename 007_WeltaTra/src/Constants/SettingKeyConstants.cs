@@ -75,7 +75,7 @@ public class SettingsKey
 public class SettingConstants
 {
     public const string ANDROID_ISSUE_AVOIDANCE = nameof(ANDROID_ISSUE_AVOIDANCE);
-    public const string AUTO_FINISH = nameof(AUTO_FINISH);
+    public const string AUTO_FINISH = StringConstants.AutoFinishStatus;
     public const string AUTO_PROCESS_BUSINESS = nameof(AUTO_PROCESS_BUSINESS);
     public const string AUTO_PROCESS_DELIVERY = nameof(AUTO_PROCESS_DELIVERY);
     public const string AUTO_PROCESS_ID = nameof(AUTO_PROCESS_ID);
@@ -92,13 +92,13 @@ public class SettingConstants
     public const string ID_CARD_ORIENTATION = nameof(ID_CARD_ORIENTATION);
     public const string ID_MERGE_FRONT_AND_BACK = nameof(ID_MERGE_FRONT_AND_BACK);
     public const string IS_NEW_VERSION_CHECK = nameof(IS_NEW_VERSION_CHECK);
-    public const string LANGUAGE = nameof(LANGUAGE);
+    public const string LANGUAGE = SystemSettingNames.PreferredLanguage;
     public const string MULTI_PAGE_TYPE = nameof(MULTI_PAGE_TYPE);
     public const string ProductStatusUpdateKey = "ProductRegistered";
     public const string RESULT_FOLDER = nameof(RESULT_FOLDER);
     public const string SELECTED_SCANNER = nameof(SELECTED_SCANNER);
     public const string SKIP_BLANK_PAGES = nameof(SKIP_BLANK_PAGES);
-    public const string TOOLTIP = nameof(TOOLTIP);
+    public const string TOOLTIP = StringConstants.ToolTipStatus;
 }
 
 public class ConfigurationConstants
@@ -253,8 +253,8 @@ public class DatabaseKeys
 
 public class DBSystemSettingsConstants
 {
-    public const string Age_Requirement = nameof(Age_Requirement);
-    public const string Data_Retention_Period = nameof(Data_Retention_Period);
+    public const string Age_Requirement = RegexConstants.IDDatRetainAgeRequirementSetting;
+    public const string Data_Retention_Period = RegexConstants.IDDataRetainTimeSetting;
     public const string Default_Save_Folder = nameof(Default_Save_Folder);
     public const string Default_Save_Name = nameof(Default_Save_Name);
     public const string FileSettingsDisabled = nameof(FileSettingsDisabled);
@@ -263,7 +263,7 @@ public class DBSystemSettingsConstants
 
 public class CoreConstant
 {
-    public const string PASSWORD_IS_ENABLE = nameof(PASSWORD_IS_ENABLE);
+    public const string PASSWORD_IS_ENABLE = StringConstants.PDFPasswordSettingOn;
 }
 
 public class ASSettingKeys
@@ -326,7 +326,7 @@ public class IDUIConstants
 
 public class DBSettingConstants
 {
-    public const string Age_Requirement = nameof(Age_Requirement);
+    public const string Age_Requirement = RegexConstants.IDDatRetainAgeRequirementSetting;
     public const string IS_ENABLE_AUTO_BTN = nameof(IS_ENABLE_AUTO_BTN);
     public const string UPLOAD_CLOUD = nameof(UPLOAD_CLOUD);
 }
@@ -339,8 +339,8 @@ public class APIConstants
 
 public class SystemConfiguration
 {
-    public const string ID_DATA_RETAIN_AGE_REQ = nameof(ID_DATA_RETAIN_AGE_REQ);
-    public const string ID_DATA_RETAIN_PERIOD = nameof(ID_DATA_RETAIN_PERIOD);
+    public const string ID_DATA_RETAIN_AGE_REQ = RegexConstants.IDDatRetainAgeRequirementSetting;
+    public const string ID_DATA_RETAIN_PERIOD = RegexConstants.IDDataRetainTimeSetting;
 }
 
 public class SupportedValueConstants
@@ -361,7 +361,7 @@ public class ProfileFeatureConstants
 
 public class GlobalSettingsConstants
 {
-    public const string IsIDDataRetainEnabled = nameof(IsIDDataRetainEnabled);
+    public const string IsIDDataRetainEnabled = RegexConstants.IDDataRetainEnableSetting;
     public const string IsRequireIdMatch = nameof(IsRequireIdMatch);
 }
 
@@ -378,8 +378,8 @@ public class ASSettings
 
 public class ASSettingDefaultValues
 {
-    public const string BadgePrintAgeRuleEnabled = nameof(BadgePrintAgeRuleEnabled);
-    public const string SCAN_PRINT_BADGE = nameof(SCAN_PRINT_BADGE);
+    public const string BadgePrintAgeRuleEnabled = "False";
+    public const string SCAN_PRINT_BADGE = "False";
 }
 
 public class SystemSettingsKey
@@ -390,11 +390,6 @@ public class SystemSettingsKey
 public class LanreviaStrings
 {
     public const string VisualCameraBadgeDisable = nameof(VisualCameraBadgeDisable);
-}
-
-public class LanreviaConstants
-{
-    public const string GENERAL_SECTION = nameof(GENERAL_SECTION);
 }
 
 public class ImageConstants
@@ -562,8 +557,6 @@ public class AppConstants
 
 public class AppFormsConstant
 {
-    public const string GOOGLE_DRIVE_GENERAL_SETTINGS_ACCESS_TOKEN = nameof(GOOGLE_DRIVE_GENERAL_SETTINGS_ACCESS_TOKEN);
-
     public class Constant
     {
         public const string EMPTY_STRING = "";

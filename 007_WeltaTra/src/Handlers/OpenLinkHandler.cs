@@ -9,6 +9,6 @@ public sealed class OpenLinkHandler
 
     public async void HandleTapped(object? sender, TappedEventArgs e)
     {
-        await Launcher.OpenAsync(StringResources.Lookup(57633));
+        await Launcher.OpenAsync(URLConstants.ZAPIER_HOW_URL);
     }
 }

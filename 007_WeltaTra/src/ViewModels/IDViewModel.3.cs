@@ -135,7 +135,7 @@ namespace WeltaTra.ViewModels
         public ICommand ViewDetailCommand => new Command<object>(ConstantTable);
         public ICommand CloseDetailCommand => new Command(HideDetailPanel);
         public ICommand EditDetailCommand => new Command(EditSelectedCard);
-        public ICommand DetailReprintCommand => new Command(LoadIDCardsAsync);
+        public ICommand DetailReprintCommand => new Command(async () => await ReprintBadge());
 
         /// <summary>
         /// Opens the detail panel for a card. Accepts either the tapped HorizontalStackLayout,

@@ -20,11 +20,11 @@ namespace WeltaTra.ViewModels
         #region Private methods
 
         /// <summary>
-        /// Reprints the badge of the card shown in the detail panel.
+        /// Loads the ID cards.
         /// </summary>
         private async void LoadIDCardsAsync()
         {
-            await ReprintBadge();
+            await MainThread.InvokeOnMainThreadAsync(LoadIdCards);
         }
 
         /// <summary>
