@@ -7,45 +7,48 @@ using WeltaTra.Views;
 
 namespace Program.Tests;
 
-// The app's Essentials, dispatcher and single-instance mutex are process-wide: its tests run alone, one start a process.
+// The app's Essentials, dispatcher and single-instance mutex are process-wide: its tests run alone, on one start of the
+// app through the host for the whole test run.
 [CollectionDefinition("WeltaTra app", DisableParallelization = true)]
-public class WeltaTraAppCollection
+public class WeltaTraAppCollection : ICollectionFixture<WeltaTraApp>
 {
 }
 
+public sealed class WeltaTraApp : IDisposable
+{
+    public HostedApp Hosted { get; } = Host.StartOnNewThread();
+
+    public Task RunAsync(Action action) => Hosted.Dispatcher.DispatchAsync(action);
+
+    public void Dispose() => Host.Stop();
+}
+
 [Collection("WeltaTra app")]
-public class WeltaTraTests
+public class WeltaTraTests(WeltaTraApp app)
 {
     [Fact]
     public async Task App_StartsThroughTheHost_AndTheSideMenuSwitchesTheMainViews()
     {
-        var hosted = Host.StartOnNewThread();
-        try
+        var hosted = app.Hosted;
+        await app.RunAsync(() =>
         {
-            await hosted.Dispatcher.DispatchAsync(() =>
+            var page = Assert.IsType<MainPage>(hosted.Window.Page);
+            Assert.NotEmpty(GlobalSettings.ScanProfiles);
+            var side = Assert.IsType<MainSideView>(page.FindByName<Border>("frameSideView").Content);
+            string[] views = ["gridScanView", "gridSearchView", "gridSettingsView", "gridHelpView"];
+
+            foreach (var (menu, shown) in new[] { ("frameSearchMenu", "gridSearchView"), ("frameSettingsMenu", "gridSettingsView"),
+                ("frameHelpMenu", "gridHelpView"), ("frameScanMenu", "gridScanView") })
             {
-                var page = Assert.IsType<MainPage>(hosted.Window.Page);
-                Assert.NotEmpty(GlobalSettings.ScanProfiles);
-                var side = Assert.IsType<MainSideView>(page.FindByName<Border>("frameSideView").Content);
-                string[] views = ["gridScanView", "gridSearchView", "gridSettingsView", "gridHelpView"];
+                var tap = side.FindByName<Border>(menu).GestureRecognizers.OfType<TapGestureRecognizer>().Single();
+                tap.Command.Execute(tap.CommandParameter);
+                foreach (var view in views)
+                    Assert.Equal(view == shown, page.FindByName<Grid>(view).IsVisible);
+            }
 
-                foreach (var (menu, shown) in new[] { ("frameSearchMenu", "gridSearchView"), ("frameSettingsMenu", "gridSettingsView"),
-                    ("frameHelpMenu", "gridHelpView"), ("frameScanMenu", "gridScanView") })
-                {
-                    var tap = side.FindByName<Border>(menu).GestureRecognizers.OfType<TapGestureRecognizer>().Single();
-                    tap.Command.Execute(tap.CommandParameter);
-                    foreach (var view in views)
-                        Assert.Equal(view == shown, page.FindByName<Grid>(view).IsVisible);
-                }
-
-                // Contacts and ID are behind the business and ID licences, which are not valid here.
-                Assert.False(side.FindByName<Border>("frameContactsMenu").IsVisible);
-                Assert.False(side.FindByName<Border>("frameIdMenu").IsVisible);
-            });
-        }
-        finally
-        {
-            Host.Stop();
-        }
+            // Contacts and ID are behind the business and ID licences, which are not valid here.
+            Assert.False(side.FindByName<Border>("frameContactsMenu").IsVisible);
+            Assert.False(side.FindByName<Border>("frameIdMenu").IsVisible);
+        });
     }
 }
