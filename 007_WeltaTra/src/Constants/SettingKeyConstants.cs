@@ -96,7 +96,7 @@ public class SettingConstants
     public const string MULTI_PAGE_TYPE = nameof(MULTI_PAGE_TYPE);
     public const string ProductStatusUpdateKey = "ProductRegistered";
     public const string RESULT_FOLDER = nameof(RESULT_FOLDER);
-    public const string SELECTED_SCANNER = nameof(SELECTED_SCANNER);
+    public const string SELECTED_SCANNER = RegexConstants.LastConnectedScannerSetting;
     public const string SKIP_BLANK_PAGES = nameof(SKIP_BLANK_PAGES);
     public const string TOOLTIP = StringConstants.ToolTipStatus;
 }
@@ -288,8 +288,8 @@ public class DatabaseConstants
 {
     public const string ENABLE_ID_SCAN = nameof(ENABLE_ID_SCAN);
     public const string IS_DRIVER_LICENSE_SETUP = nameof(IS_DRIVER_LICENSE_SETUP);
-    public const string SETTINGS_LAST_SELECTED_AUTOSCAN = nameof(SETTINGS_LAST_SELECTED_AUTOSCAN);
-    public const string SETTINGS_LAST_SELECTED_PROFILE = nameof(SETTINGS_LAST_SELECTED_PROFILE);
+    public const string SETTINGS_LAST_SELECTED_AUTOSCAN = GlobalVar.KEY_AUTO_SCAN_ENABLE;
+    public const string SETTINGS_LAST_SELECTED_PROFILE = "SelectedScanProfile";
 }
 
 public class DestinationPopupConstants
@@ -356,7 +356,7 @@ public class ProfileSettingsConstants
 
 public class ProfileFeatureConstants
 {
-    public const string ActiveProfileID = nameof(ActiveProfileID);
+    public const string ActiveProfileID = DatabaseConstants.SETTINGS_LAST_SELECTED_PROFILE;
 }
 
 public class GlobalSettingsConstants
@@ -462,7 +462,7 @@ public class AppResources
 
 public class GlobalVar
 {
-    public const string KEY_AUTO_SCAN_ENABLE = nameof(KEY_AUTO_SCAN_ENABLE);
+    public const string KEY_AUTO_SCAN_ENABLE = "isAutoScanModeEnabled";
 }
 
 public class MenuImage

@@ -345,7 +345,7 @@ public class RegexConstants
     public const string AutomaticIdCreationSetting = nameof(AutomaticIdCreationSetting);
     public const string EnableInstrumentedBuildSetting = nameof(EnableInstrumentedBuildSetting);
     public const string OutputOCRDataSetting = nameof(OutputOCRDataSetting);
-    public const string LastConnectedScannerSetting = nameof(LastConnectedScannerSetting);
+    public const string LastConnectedScannerSetting = "SelectedScanner";
     public const string VisibilitySettings = nameof(VisibilitySettings);
     // Column 12 of a Tesseract TSV row is the word text.
     public const string TEXT_TSV = @"(?m)^(?:[^\t\n]*\t){11}([^\t\r\n]*)\r?$";

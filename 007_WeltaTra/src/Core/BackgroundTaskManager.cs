@@ -132,7 +132,7 @@ namespace WeltaTra.Core
         {
             // The stored setting decides the first state, with true used when it is missing or
             // unreadable.
-            _isAutoScanStarted = GlobalUtility.StringToBool(DatabaseUtility.GetSystemSettings("IsAutoScan"), true);
+            _isAutoScanStarted = GlobalUtility.StringToBool(DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE), true);
             // Not awaited: the loop runs on its own and its exceptions never reach the caller.
             StartScanCheckerTask();
         }

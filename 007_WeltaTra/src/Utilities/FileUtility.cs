@@ -838,6 +838,13 @@ namespace WeltaTra.Utilities
                     {
                         if (System.IO.Path.GetDirectoryName(filePath) != null)
                         {
+                            // Explorer is Windows' own; elsewhere the host's launcher opens the folder.
+                            if (!OperatingSystem.IsWindows())
+                            {
+                                Launcher.OpenAsync(new Uri(System.IO.Path.GetDirectoryName(filePath))).Wait();
+                                return;
+                            }
+
                             ProcessStartInfo startInfo = new ProcessStartInfo
                             {
                                 FileName = "explorer.exe",
@@ -864,7 +871,7 @@ namespace WeltaTra.Utilities
 
         public static async Task OpenFile(string filePath)
         {
-            await Launcher.OpenAsync(new Uri("file:///" + filePath));
+            await Launcher.OpenAsync(new Uri(filePath));
         }
 
         public static bool CreatePdfFromBitmaps(List<SKBitmap> bitmaps, string outputFilePath)
@@ -994,8 +1001,8 @@ namespace WeltaTra.Utilities
                     FileSize = GetReadableFileSize(filePath),
                     FileType = profile.FileType.ToString(),
                     FileContent = profile.FileType is (int)FileType.DOC or (int)FileType.XLSX
-                        ? App.GetService<IImageEditingService>().GetTextFromPDF(filePath, out int pages)
-                        : ocrText
+                        ? ocrText
+                        : App.GetService<IImageEditingService>().GetTextFromPDF(filePath, out int pages)
                 };
 
                 // The history entry is added before any upload, so it exists even if an upload

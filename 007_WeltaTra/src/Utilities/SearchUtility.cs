@@ -90,7 +90,7 @@ namespace WeltaTra.Utilities
                 new AsField(){ Name = "FileContent", Value = modelScanHistory.FileContent, FieldStore = true },
                 new AsField(){ Name = "Destination", Value = modelScanHistory.Destination, FieldStore = true },
                 new AsField(){ Name = "DocumentTag", Value = modelScanHistory.DocumentTag, FieldStore = true },
-                new AsField(){ Name = "CreatedDate", Value = DateTime.Now.Ticks.ToString(), FieldStore = true },
+                new AsField(){ Name = "CreationDate", Value = DateTime.Now.Ticks.ToString(), FieldStore = true },
                 new AsField(){ Name = "Pages", Value = modelScanHistory.Pages.ToString(), FieldStore = true },
                 new AsField(){ Name = "FilePath", Value = modelScanHistory.FilePath, FieldStore = true },
                 new AsField(){ Name = "FileType", Value = modelScanHistory.FileType, FieldStore = true },

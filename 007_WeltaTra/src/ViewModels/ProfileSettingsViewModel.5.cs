@@ -293,7 +293,7 @@ namespace WeltaTra.ViewModels
                     // one can never be removed from here.
                     IsEnableDeleteProfile = count > 1;
                     IsEnableAddProfile = true;
-                    var defaultId = DatabaseUtility.GetSystemSettings("ProfileId");
+                    var defaultId = DatabaseUtility.GetSystemSettings(DatabaseConstants.SETTINGS_LAST_SELECTED_PROFILE);
                     // A zero id reads the saved default, and an unparsable or unlisted default is
                     // treated as zero. An explicit nonzero id is not checked against the list.
                     if (profileId == 0)
@@ -337,7 +337,7 @@ namespace WeltaTra.ViewModels
                     // dereferences it.
                     if (profileId <= 0)
                     {
-                        DatabaseUtility.SetSystemSettings("ProfileId", ScanProfiles[0].Value);
+                        DatabaseUtility.SetSystemSettings(DatabaseConstants.SETTINGS_LAST_SELECTED_PROFILE, ScanProfiles[0].Value);
                         ProfileSelectedItemText = ScanProfiles[0].Text;
                         ProfileSelectedItemIcon = (ImageSource)ScanProfiles[0].Icon;
                         ProfileTypeSelectedItemIcon = (ImageSource)ScanProfiles[0].ProfileTypeIcon;
