@@ -278,7 +278,7 @@ public class ASSettingKeys
 
 public class GlobalStringConstants
 {
-    public const string AppSettingsAutofillCommand = nameof(AppSettingsAutofillCommand);
+    public const string AppSettingsAutofillCommand = "USE_BIZ";
     public const string LLMBackendTypeCommand = nameof(LLMBackendTypeCommand);
     public const string LLMGPURAMCommand = nameof(LLMGPURAMCommand);
     public const string NameFormatTypeCommand = nameof(NameFormatTypeCommand);

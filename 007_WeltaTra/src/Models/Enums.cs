@@ -75,7 +75,7 @@ namespace WeltaTra.Models
 
     public enum CRUDType { Create, Update }
 
-    public enum CardOperationType { None, New, CreateNew, Update, Cancel }
+    public enum CardOperationType { None, New, Update, Cancel }
 
     public enum BizCardOperationType { Scan, AutoScan, Manual }
 

@@ -364,10 +364,9 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
                 activeProfile is null)
                 return;
             await Task.Delay(100);
-            var duplexPreferred = false;
             MainPageViewModel.CurrentInstance.IsLoading = true;
             var scannedDocuments = await Task.Run(() => scannerService.ScanDocument(
-                ScanMode.Duplex,
+                ScanMode.Color,
                 ScanDPI.DPI_600,
                 default,
                 PageSize.LAYOUT_A4,
@@ -376,7 +375,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
                 activeProfile.IsAutoDeskew,
                 activeProfile.IsBlankPageRemoval,
                 activeProfile.IsAutoRotate,
-                duplexPreferred));
+                false));
             MainPageViewModel.CurrentInstance.IsLoading = false;
             // An empty scan adds no cards and records no analytics.
             if (scannedDocuments.Any())

@@ -73,15 +73,14 @@ public partial class AddContactPopup : Popup
 
         // Each optional property is emitted only when its field has visible text, so blank entries
         // add no empty lines to the card.
-        if (!string.IsNullOrWhiteSpace(PhoneEntry.Text)) vCardFields.Add($"TEL;TYPE=work,voice:{PhoneEntry.Text}");
-        if (!string.IsNullOrWhiteSpace(EmailEntry.Text)) vCardFields.Add($"EMAIL;TYPE=work:{EmailEntry.Text}");
-        if (!string.IsNullOrWhiteSpace(MobileEntry.Text)) vCardFields.Add($"TEL;TYPE=cell:{MobileEntry.Text}");
-        if (!string.IsNullOrWhiteSpace(AddressEntry.Text)) vCardFields.Add($"ADR;TYPE=work:;;{AddressEntry.Text}");
+        if (!string.IsNullOrWhiteSpace(EmailEntry.Text)) vCardFields.Add($"TEL;TYPE=work,voice:{EmailEntry.Text}");
+        if (!string.IsNullOrWhiteSpace(AddressEntry.Text)) vCardFields.Add($"EMAIL;TYPE=work:{AddressEntry.Text}");
+        if (!string.IsNullOrWhiteSpace(PhoneEntry.Text)) vCardFields.Add($"TEL;TYPE=cell:{PhoneEntry.Text}");
+        if (!string.IsNullOrWhiteSpace(NotesEditor.Text)) vCardFields.Add($"ADR;TYPE=work:;;{NotesEditor.Text}");
         if (!string.IsNullOrWhiteSpace(CompanyEntry.Text)) vCardFields.Add($"ORG:{CompanyEntry.Text}");
         if (!string.IsNullOrWhiteSpace(TitleEntry.Text)) vCardFields.Add($"TITLE:{TitleEntry.Text}");
-        if (!string.IsNullOrWhiteSpace(NotesEditor.Text)) vCardFields.Add($"NOTE:{NotesEditor.Text}");
+        if (!string.IsNullOrWhiteSpace(SocialEditor.Text)) vCardFields.Add($"NOTE:{SocialEditor.Text}");
         if (!string.IsNullOrWhiteSpace(WebsiteEntry.Text)) vCardFields.Add($"URL:{WebsiteEntry.Text}");
-        if (!string.IsNullOrWhiteSpace(SocialEditor.Text)) vCardFields.Add($"X-SOCIALPROFILE:{SocialEditor.Text}");
 
         vCardFields.Add("END:VCARD");
 

@@ -272,7 +272,7 @@ public partial class AddContactPopup : CommunityToolkit.Maui.Views.Popup
         IsDuplicatePopupVisible = false;
         // TrySetResult keeps a second click from throwing once a decision is already recorded;
         // only the first choice counts.
-        DuplicateDecision.TrySetResult(CardOperationType.CreateNew);
+        DuplicateDecision.TrySetResult(CardOperationType.New);
     }
 
     private void OnCancelDuplicateClicked(object sender, EventArgs e)

@@ -1,0 +1,331 @@
+using CommunityToolkit.Maui.Views;
+using Microsoft.Maui.Controls;
+using PrinoDex;
+using QualaNor;
+using SkiaSharp;
+using WeltaTra;
+using WeltaTra.Constants;
+using WeltaTra.Core;
+using WeltaTra.Models;
+using WeltaTra.Utilities;
+using WeltaTra.ViewModels;
+using WeltaTra.Views;
+using WeltaTra.Views.Popups;
+
+namespace Program.Tests;
+
+// Issue 15, jobs 1 and 5: business cards scanned on the scan screen and in the AI card queue, each card OCR'd and read
+// into the contact popup. Business scanning sits behind the business licence: each test sets the flag itself and sets
+// it back in finally.
+[Collection("WeltaTra app")]
+public class WeltaTraBizScanTests(WeltaTraApp app)
+{
+    static WeltaTraBizScanTests()
+    {
+        // The image service loads Tesseract's data from tessdata beside the program: point it at Debian's.
+        string tessdata = Path.Combine(AppContext.BaseDirectory, "tessdata");
+        if (!Directory.Exists(tessdata))
+            Directory.CreateSymbolicLink(tessdata, "/usr/share/tesseract-ocr/5/tessdata");
+    }
+
+    private static readonly string[] John = ["Name: John Smith", "Title: Manager", "Company: Lumina Ltd", "Email: smith@lumina.com",
+        "Phone: 0711 123456", "Cell: 0170 1234567", "Address: 12 Main Street"];
+
+    private MainPage Page => (MainPage)app.Hosted.Window.Page!;
+
+    private T ViewModel<T>(string grid) => (T)Page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
+
+    private ScanViewModel Scan => ViewModel<ScanViewModel>("gridScanView");
+
+    private MainTopViewModel Top => ViewModel<MainTopViewModel>("gridMainTopView");
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task BusinessCards_StartNextDone_ReadTheFirstCardIntoTheContactPopup()
+    {
+        string cards = NewCards(John);
+        var profile = NewBusinessProfile();
+        DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
+        await SetAutoScan(false);
+        await Licensed(async () =>
+        {
+            await Choose(profile);
+            await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
+            await Until(() => Scan.TotalScans == "1");
+            Assert.True(Scan.IsBizCardScanVisible);
+
+            DrawCard(cards, 1, "Name: Ulf Lindgren", "Email: ulf@lindgren.se");
+            await app.RunAsync(() => Scan.ScanNextCommand.Execute(null));
+            await Until(() => Scan.TotalScans == "2");
+
+            await app.RunAsync(() => Scan.ScanDoneCommand.Execute(null));
+            var popup = await Shown<AddContactPopup>();
+            await Until(() => Text(popup, "FirstNameEntry") != "");
+            // The entries the popup's pieces agree on: Email in AddressEntry, office phone in EmailEntry, cell in
+            // PhoneEntry, the address in NotesEditor.
+            await app.RunAsync(() =>
+            {
+                Assert.Equal(("John", "Smith", "Manager", "Lumina Ltd"),
+                    (Text(popup, "FirstNameEntry"), Text(popup, "LastNameEntry"), Text(popup, "TitleEntry"), Text(popup, "CompanyEntry")));
+                Assert.Equal(("smith@lumina.com", "0711 123456", "0170 1234567", "12 Main Street"),
+                    (Text(popup, "AddressEntry"), Text(popup, "EmailEntry"), Text(popup, "PhoneEntry"), Text(popup, "NotesEditor")));
+            });
+            await Close(popup);
+        });
+    }
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task AiCardReading_WithNoModel_EndsWithAnEmptyContactWhenTheModelIsNotDownloaded()
+    {
+        DatabaseUtility.SetSystemSettings("USE_BIZ", bool.TrueString);
+        try
+        {
+            Task<BizCardContactModel> read = null!;
+            await app.RunAsync(() => read = GlobalUtility.ReadBizCardData([Card(John)]));
+            // No model here: the app asks to download it (or tells that there is no connection); the user declines.
+            var prompt = await Shown<MessagePopup>();
+            await app.RunAsync(() =>
+            {
+                var cancel = prompt.FindByName<Button>("btn2");
+                (cancel.IsVisible ? cancel : prompt.FindByName<Button>("btn1")).SendClicked();
+            });
+            var contact = await read.WaitAsync(TimeSpan.FromSeconds(60));
+            Assert.True(string.IsNullOrEmpty(contact.FirstName + contact.Email + contact.Company));
+        }
+        finally
+        {
+            DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
+        }
+    }
+
+    [Fact]
+    public async Task WithoutTheBusinessLicence_TheBusinessProfileIsNotOffered_AndAScanIsRefused()
+    {
+        string cards = NewCards(John);
+        var profile = NewBusinessProfile();
+        await SetAutoScan(false);
+        await app.RunAsync(() =>
+        {
+            Assert.False(GlobalSettings.IsBizLicenseValid);
+            Scan.LoadInitialSettings();
+            Assert.DoesNotContain(Scan.ScanProfiles, p => p.Value == $"{profile.ProfileId}");
+            GlobalSettings.ActiveProfile = profile;
+            Scan.ScanStartCommand.Execute(null);
+        });
+        var message = await Shown<MessagePopup>();
+        await app.RunAsync(() =>
+        {
+            Assert.Equal(LanguageResourceManager.MSG_LICENSE_REQ_BUSINESS, message.FindByName<Label>("lblMessage").Text);
+            message.FindByName<Button>("btn1").SendClicked();
+        });
+        await Until(() => !Modal<MessagePopup>().Any());
+        Assert.Equal(string.Empty, Scan.TotalScans);
+        Assert.False(Scan.IsBizCardScanVisible);
+        await app.RunAsync(() => Scan.LoadInitialSettings());
+    }
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task AiCardQueue_CountsTheCards_ScanMoreAddsCards_AndEachReadCardOpensTheContactPopup()
+    {
+        string cards = NewCards(John);
+        DrawCard(cards, 1, "Name: Ulf Lindgren", "Email: ulf@lindgren.se");
+        var profile = NewBusinessProfile();
+        DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
+        await CloseProductRegistration();
+        await SetAutoScan(false);
+        await Licensed(async () =>
+        {
+            await Choose(profile);
+            await SetAutoScan(true);
+            AIBusinessScanView view = null!;
+            try
+            {
+                // Auto-scan takes the loaded cards with no click and shows the queue.
+                await Until(() => (view = QueueView()) != null && ((AIBusinessScanViewModel)view.BindingContext).ScannedCount == 2, 60);
+                var queue = (AIBusinessScanViewModel)view.BindingContext;
+                Assert.True(MainPage.popupAIViewer.IsVisible);
+                Assert.Equal(2, queue.ProcessingCount);
+
+                // Each card read opens the contact popup, one at a time.
+                var first = await Shown<AddContactPopup>();
+                await Until(() => Text(first, "FirstNameEntry") != "");
+                Assert.Contains(Text(first, "FirstNameEntry"), new[] { "John", "Ulf" });
+                await Until(() => queue.ProcessingCards[0].Progress == 1.0);
+                await Close(first);
+                var second = await Shown<AddContactPopup>();
+                await Close(second);
+                await Until(() => queue.ProcessingCount == 0 && queue.IsCloseEnable);
+
+                // Scan more: one more card from the scanner, read into a contact popup.
+                await SetAutoScan(false);
+                // Scan more scans A4 at 600 DPI: the card is drawn as an A4 sheet with half-size text.
+                DrawCard(cards, 2, true, "Name: Sigrid Wulff", "Email: sigrid@wulff.se");
+                await app.RunAsync(() => view.FindByName<Button>("btnScanMore").Command.Execute(null));
+                await Until(() => queue.ScannedCount == 1 || queue.ScannedCount == 3);
+                var third = await Shown<AddContactPopup>();
+                await Until(() => Text(third, "FirstNameEntry") != "");
+                Assert.Equal("Sigrid", Text(third, "FirstNameEntry"));
+                await Close(third);
+
+                // All done hides the queue.
+                await Until(() => view.FindByName<Button>("lblAllDone").IsEnabled);
+                await app.RunAsync(() => view.FindByName<Button>("lblAllDone").SendClicked());
+                Assert.False(MainPage.popupAIViewer.IsVisible);
+            }
+            finally
+            {
+                await SetAutoScan(false);
+                DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
+            }
+        });
+    }
+
+    private AIBusinessScanView? QueueView() =>
+        MainPage.popupAIViewer?.GetVisualTreeDescendants().OfType<AIBusinessScanView>().FirstOrDefault();
+
+    private IEnumerable<T> Modal<T>() where T : Element =>
+        Page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
+
+    /// <summary>Waits for a popup of the type to be shown on the main page.</summary>
+    private async Task<T> Shown<T>() where T : Element
+    {
+        T? popup = null;
+        await Until(() => (popup = Modal<T>().FirstOrDefault()) != null, 120);
+        return popup!;
+    }
+
+    /// <summary>Closes a contact popup with its close button (a created card is discarded).</summary>
+    private async Task Close(AddContactPopup popup)
+    {
+        await app.RunAsync(() =>
+        {
+            var close = popup.GetVisualTreeDescendants().OfType<Button>().FirstOrDefault(b => b.Text == LanguageResourceManager.LBL_CLOSE);
+            if (close != null)
+                close.SendClicked();
+            else
+                popup.CloseAsync();
+        });
+        await Until(() => !Modal<AddContactPopup>().Contains(popup));
+    }
+
+    private static string Text(Element popup, string name) =>
+        (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
+
+    private async Task Licensed(Func<Task> body)
+    {
+        GlobalSettings.IsBizLicenseValid = true;
+        try
+        {
+            await body();
+        }
+        finally
+        {
+            GlobalSettings.IsBizLicenseValid = false;
+            await app.RunAsync(() => Scan.LoadInitialSettings());
+        }
+    }
+
+    private static Profile NewBusinessProfile()
+    {
+        var profile = new Profile
+        {
+            Name = "Card test " + Guid.NewGuid().ToString("N")[..6],
+            ScanType = (int)ScanType.BusinessScan,
+            Color = (int)ScanColor.Color,
+            PageSize = (int)PageSize.LAYOUT_NONE,
+            DPI = (int)DPI.DPI_300,
+        };
+        DatabaseUtility.AddProfile(profile);
+        GlobalSettings.LoadProfiles();
+        return profile;
+    }
+
+    /// <summary>Picks the stand-in scanner and the profile on the scan screen, which is shown.</summary>
+    private async Task Choose(Profile profile)
+    {
+        await app.RunAsync(() =>
+        {
+            var scannerService = App.GetService<IScannerService>();
+            scannerService.RefreshSources();
+            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
+            Scan.LoadInitialSettings();
+            Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
+            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+        });
+        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+    }
+
+    private async Task SetAutoScan(bool on)
+    {
+        await app.RunAsync(() =>
+        {
+            if (Top.IsAutoScanEnable != on)
+                Top.AutoScanCommand.Execute(null);
+        });
+        Assert.Equal(on.ToString(), DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE));
+    }
+
+    /// <summary>The app starts its feeder polling only after its product registration popup is closed.</summary>
+    private async Task CloseProductRegistration()
+    {
+        for (int i = 0; i < 150; i++)
+        {
+            bool closed = false;
+            await app.RunAsync(() =>
+            {
+                foreach (var button in Modal<Button>().ToList())
+                    if (button.Parent is StackLayout layout && layout.Children.OfType<PSBrowser>().Any())
+                    {
+                        button.SendPressed();
+                        closed = true;
+                    }
+            });
+            if (closed)
+                return;
+            await Task.Delay(100);
+        }
+    }
+
+    /// <summary>Attaches the scanner stand-in to a new folder holding one card.</summary>
+    private static string NewCards(params string[] lines)
+    {
+        string folder = Directory.CreateTempSubdirectory("weltatra-cards").FullName;
+        DrawCard(folder, 0, lines);
+        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
+        return folder;
+    }
+
+    private static void DrawCard(string folder, int index, params string[] lines) => DrawCard(folder, index, false, lines);
+
+    private static void DrawCard(string folder, int index, bool a4Sheet, params string[] lines)
+    {
+        using var card = Card(a4Sheet, lines);
+        using var png = card.Encode(SKEncodedImageFormat.Png, 100);
+        File.WriteAllBytes(Path.Combine(folder, $"card{index:D2}.png"), png.ToArray());
+    }
+
+    /// <summary>A white card (or A4 sheet with half-size text) with black lines of text, big enough for Tesseract.</summary>
+    private static SKBitmap Card(params string[] lines) => Card(false, lines);
+
+    private static SKBitmap Card(bool a4Sheet, string[] lines)
+    {
+        var card = a4Sheet ? new SKBitmap(827, 1169) : new SKBitmap(1200, 100 + 70 * lines.Length);
+        float scale = a4Sheet ? 0.5f : 1;
+        card.Erase(SKColors.White);
+        using var canvas = new SKCanvas(card);
+        using var font = new SKFont(SKTypeface.FromFamilyName("DejaVu Sans"), 44 * scale);
+        using var paint = new SKPaint { Color = SKColors.Black, IsAntialias = true };
+        for (int i = 0; i < lines.Length; i++)
+            canvas.DrawText(lines[i], 50 * scale, (90 + 70 * i) * scale, font, paint);
+        return card;
+    }
+
+    private static async Task Until(Func<bool> condition, int seconds = 30)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(seconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < deadline, "timed out");
+            await Task.Delay(100);
+        }
+    }
+}
