@@ -169,11 +169,13 @@ public class SelriNoTests : IDisposable
     }
 
     [Fact]
-    public async Task Printers_WithoutWindowsSpooler_ListNoneAndPrintFails()
+    public async Task Printers_AreTheSpoolersQueues_AnUnlistedOneIsOfflineAndPrintingToItFails()
     {
+        // The spooler stand-in lists CUPS's queues: .ci/run adds cups-pdf's queue "PDF".
         var template = SeededTemplates()[0];
-        Assert.Empty(await BadgePrintService.Instance.GetPrintersAsync());
-        Assert.Empty(await BadgePrinterEnumeration.EnumeratePrintersAsync(new List<BadgePrinterInfo>(), true));
+        var printers = await BadgePrinterEnumeration.EnumeratePrintersAsync(new List<BadgePrinterInfo>(), true);
+        Assert.Contains(printers, p => p.Name == "PDF" && p.IsOnline);
+        Assert.True(await BadgePrintService.Instance.IsPrinterOnlineAsync("PDF"));
         Assert.False(await BadgePrintService.Instance.IsPrinterOnlineAsync("LP400"));
         Assert.False(await BadgePrintService.Instance.PrintBadgeAsync(template, Person(30), "LP400", 1, BadgePrintService.GetDefaultAgeRules()));
     }

@@ -28,6 +28,7 @@ public class Constant
     public const string FILE_TYPE_EXTENSION_XLSX = WeltaTraConstants.FILE_EXT_XLSX;
     public const string ID_BACK_SUFFIX = "_back";
     public const string ID_FRONT_SUFFIX = "_front";
+    public const string ID_PORTRAIT_SUFFIX = "_portrait";
     public const string INFO_SALESFORCE_IS_UPDATED = "Salesforce contact updated";
     public const string MESSAGE_DROPBOX_SESSION_INVALID = "Dropbox: ";
     public const string MESSAGE_GOOGLE_CONTACT_SESSION_INVALID = "Google Contacts: ";
@@ -207,7 +208,7 @@ public class StringConstants
     public const string Key3 = "";
     public const string Key4 = "";
     public const string KeyBCS = "";
-    public const string NOTIFICATION_RULE_REMOTE = nameof(NOTIFICATION_RULE_REMOTE);
+    public const string NOTIFICATION_RULE_REMOTE = "CUSTOM_RULE_ITEMS";
     public const string PDFPasswordSettingOn = nameof(PDFPasswordSettingOn);
     public const string PdfPassword = nameof(PdfPassword);
     public const string PdfPathForCamera = nameof(PdfPathForCamera);
@@ -219,13 +220,15 @@ public class StringConstants
 
 public class DatabaseKeyConstants
 {
-    public const string KEY_AGE_FLAGGING_ENABLED = nameof(KEY_AGE_FLAGGING_ENABLED);
-    public const string KEY_AMENDMENT_18_21_RULES = nameof(KEY_AMENDMENT_18_21_RULES);
-    public const string KEY_BARCODE_COPIES_PER_SCAN = nameof(KEY_BARCODE_COPIES_PER_SCAN);
+    // The print settings share the keys ScanViewModel.9 reads (its literals), so that EditPrinterSettings, the scan's
+    // print flows (ASSettingKeys, ScanViewModel.7) and ReprintBadgePopup use one set.
+    public const string KEY_AGE_FLAGGING_ENABLED = "9ca6b2fe";
+    public const string KEY_AMENDMENT_18_21_RULES = "9ca6a235";
+    public const string KEY_BARCODE_COPIES_PER_SCAN = "9ca6ae11";
     public const string KEY_LABELS_LOADED = nameof(KEY_LABELS_LOADED);
-    public const string KEY_PRINTER_MODEL_NAME = nameof(KEY_PRINTER_MODEL_NAME);
+    public const string KEY_PRINTER_MODEL_NAME = "9ca6af16";
     public const string KEY_PRINTER_TOTAL_LABELS = nameof(KEY_PRINTER_TOTAL_LABELS);
-    public const string KEY_SELECTED_PRINT_TEMPLATE = nameof(KEY_SELECTED_PRINT_TEMPLATE);
+    public const string KEY_SELECTED_PRINT_TEMPLATE = "9ca6a988";
 }
 
 public class KeyConstants
@@ -268,12 +271,12 @@ public class CoreConstant
 
 public class ASSettingKeys
 {
-    public const string BadgePrintAgeRuleEnabled = nameof(BadgePrintAgeRuleEnabled);
-    public const string BadgePrintAgeRules = nameof(BadgePrintAgeRules);
+    public const string BadgePrintAgeRuleEnabled = DatabaseKeyConstants.KEY_AGE_FLAGGING_ENABLED;
+    public const string BadgePrintAgeRules = DatabaseKeyConstants.KEY_AMENDMENT_18_21_RULES;
     public const string PrintAfterScanBehavior = nameof(PrintAfterScanBehavior);
-    public const string PrintAfterScanCopies = nameof(PrintAfterScanCopies);
-    public const string PrintAfterScanPrinter = nameof(PrintAfterScanPrinter);
-    public const string PrintAfterScanTemplateId = nameof(PrintAfterScanTemplateId);
+    public const string PrintAfterScanCopies = DatabaseKeyConstants.KEY_BARCODE_COPIES_PER_SCAN;
+    public const string PrintAfterScanPrinter = DatabaseKeyConstants.KEY_PRINTER_MODEL_NAME;
+    public const string PrintAfterScanTemplateId = DatabaseKeyConstants.KEY_SELECTED_PRINT_TEMPLATE;
 }
 
 public class GlobalStringConstants
@@ -372,7 +375,7 @@ public class BoolConstants
 
 public class ASSettings
 {
-    public const string KeyPrintEnabled = nameof(KeyPrintEnabled);
+    public const string KeyPrintEnabled = "9ca6a353";
     public const string KeyShowIDDataAfterScan = nameof(KeyShowIDDataAfterScan);
 }
 

@@ -1374,8 +1374,8 @@ namespace WeltaTra.Utilities
                     frontImagePath = fileName;
                     // The back and portrait paths are derived from the front file name, so all
                     // three images share one base name plus a suffix.
-                    backImagePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_FRONT_SUFFIX + Path.GetExtension(fileName));
-                    portraitOutputPath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_BACK_SUFFIX + Path.GetExtension(fileName));
+                    backImagePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_BACK_SUFFIX + Path.GetExtension(fileName));
+                    portraitOutputPath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_PORTRAIT_SUFFIX + Path.GetExtension(fileName));
 
                     format = (FileType)profile.FileType;
                     // Only image types are kept. PDF, Word and Excel profiles store ID images as
@@ -1484,8 +1484,8 @@ namespace WeltaTra.Utilities
 
                         var fileName = GetFileName((FileType)profile.FileType, (FileNameType)profile.FileNameType, (DateFormatType)profile.DateFormat, fileNameDefault, currentProfileDestinationfolder, searchModelIDCard.FirstName, searchModelIDCard.LastName, currentNameFormatType);
                         frontImagePath = fileName;
-                        backImagePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_FRONT_SUFFIX + Path.GetExtension(fileName));
-                        portraitOutputPath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_BACK_SUFFIX + Path.GetExtension(fileName));
+                        backImagePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_BACK_SUFFIX + Path.GetExtension(fileName));
+                        portraitOutputPath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_PORTRAIT_SUFFIX + Path.GetExtension(fileName));
 
                         format = (FileType)profile.FileType;
                         switch (format)
@@ -1686,8 +1686,8 @@ namespace WeltaTra.Utilities
 
                     var fileName = GetFileName((FileType)profile.FileType, (FileNameType)profile.FileNameType, (DateFormatType)profile.DateFormat, fileNameDefault, currentProfileDestinationfolder, searchModelIDCard.FirstName, searchModelIDCard.LastName, currentNameFormatType);
                     frontImagePath = fileName;
-                    backImagePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_FRONT_SUFFIX + Path.GetExtension(fileName));
-                    portraitOutputPath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_BACK_SUFFIX + Path.GetExtension(fileName));
+                    backImagePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_BACK_SUFFIX + Path.GetExtension(fileName));
+                    portraitOutputPath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + Constant.ID_PORTRAIT_SUFFIX + Path.GetExtension(fileName));
 
                     FileType format = (FileType)profile.FileType;
                     switch (format)

@@ -976,7 +976,7 @@ namespace WeltaTra.Utilities
                 {
                     var todayDate = DateTime.Now;
                     var today = todayDate.ToString("yyyy-MM-dd");
-                    var dobDate = DateTime.ParseExact(dob, "yyyy-MM-dd", null);
+                    var dobDate = DateTime.ParseExact(dob, "MM/dd/yyyy", null);
                     var todayDateDate = DateTime.ParseExact(today, "yyyy-MM-dd", null);
                     age = todayDateDate.Year - dobDate.Year;
                 }
@@ -985,14 +985,14 @@ namespace WeltaTra.Utilities
                 {
                     var todayDate = DateTime.Now;
                     var today = todayDate.ToString("yyyy-MM-dd");
-                    var expiredDate = DateTime.ParseExact(expired, "yyyy-MM-dd", null);
+                    var expiredDate = DateTime.ParseExact(expired, "MM/dd/yyyy", null);
                     var todayDateDate = DateTime.ParseExact(today, "yyyy-MM-dd", null);
                     expiredCount = todayDateDate.Year - expiredDate.Year;
                 }
 
                 var messages = new List<(string Title, string Message)>();
 
-                var customNotificationRulesData = QualaNor.DatabaseUtility.GetSystemSettings("CUSTOMIZEDNOTIFICATIONRULES");
+                var customNotificationRulesData = QualaNor.DatabaseUtility.GetSystemSettings(Constants.StringConstants.NOTIFICATION_RULE_REMOTE);
 
                 List<RuleItem> customNotificationRules = new List<RuleItem>();
                 if (!string.IsNullOrWhiteSpace(customNotificationRulesData))
@@ -1008,7 +1008,7 @@ namespace WeltaTra.Utilities
                     {
                         for (int i = 0; i < customNotificationRules.Count; i++)
                         {
-                            if (customNotificationRules[i].CustomNotificationType == CustomNotificationType.Age)
+                            if (customNotificationRules[i].CustomNotificationType is CustomNotificationType.Age or CustomNotificationType.DOB)
                             {
                                 int filterAge = int.Parse(customNotificationRules[i].Age);
                                 AgeType agefilterType = customNotificationRules[i].AgeTypeis;

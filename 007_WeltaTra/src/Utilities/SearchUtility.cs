@@ -1234,6 +1234,12 @@ namespace WeltaTra.Utilities
                 },
                 new AsField()
                 {
+                    Name = "SearchType",
+                    Value = logEntry.SearchType,
+                    FieldStore = true,
+                },
+                new AsField()
+                {
                     Name = "Id",
                     Value = Guid.NewGuid().ToString("N"),
                     FieldStore = true,

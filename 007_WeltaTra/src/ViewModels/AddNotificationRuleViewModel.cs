@@ -369,7 +369,7 @@ namespace WeltaTra.ViewModels
             {
                 // The whole rule list lives under one settings key as a JSON array. Each save
                 // rewrites all of it.
-                var fromSettings = DatabaseUtility.GetSystemSettings("NOTIFICATION_RULE_KEY");
+                var fromSettings = DatabaseUtility.GetSystemSettings(Constants.StringConstants.NOTIFICATION_RULE_REMOTE);
                 var workingList = new List<RuleItem>();
 
                 // A missing or blank setting starts a fresh empty list instead of attempting to
@@ -453,7 +453,7 @@ namespace WeltaTra.ViewModels
                 // catch skips both the list update and the close, so the view never shows an
                 // unsaved rule.
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(workingList, Newtonsoft.Json.Formatting.Indented);
-                DatabaseUtility.SetSystemSettings("NOTIFICATION_RULE_KEY", json);
+                DatabaseUtility.SetSystemSettings(Constants.StringConstants.NOTIFICATION_RULE_REMOTE, json);
                 // This passes the same instance that was added to workingList, so the visible list
                 // and the saved list start with equal data.
                 ActionSingleton.Instance.UpdateNotificationListItemAction(customNotificationItem, NotificationAction.Add);

@@ -346,7 +346,7 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
     private void LoadViewModelData()
     {
         PickerOption<string, TimeFormatType> timeRestrictionFrom;
-        if (_ruleItem.CustomNotificationType == CustomNotificationType.Age)
+        if (_ruleItem.CustomNotificationType is CustomNotificationType.Age or CustomNotificationType.DOB)
         {
             TitleText = _ruleItem.Title;
             NotificationMessageText = _ruleItem.Message;
@@ -571,7 +571,7 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
                         notificationList[index].SelectedItemColor = null;
                         // State, Zip and Licenses rules store only their message, so they fall
                         // through both branches below.
-                        if (_ruleItem.CustomNotificationType == CustomNotificationType.Age)
+                        if (_ruleItem.CustomNotificationType is CustomNotificationType.Age or CustomNotificationType.DOB)
                         {
                             notificationList[index].Age = AgeText;
                             _ruleItem.Age = AgeText;
@@ -760,7 +760,7 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
         {
             if (!String.IsNullOrWhiteSpace(NotificationMessageText))
             {
-                if (_ruleItem.CustomNotificationType == CustomNotificationType.Age)
+                if (_ruleItem.CustomNotificationType is CustomNotificationType.Age or CustomNotificationType.DOB)
                 {
                     if (!String.IsNullOrWhiteSpace(AgeText))
                         SaveData(true);

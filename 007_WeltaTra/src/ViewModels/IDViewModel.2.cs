@@ -106,9 +106,9 @@ namespace WeltaTra.ViewModels
                         CustomAlertMessage = item.CustomAlertMessage
                     };
 
-                    // Sex is assigned after the initializer but follows the same rule: unparsable
-                    // input gives (Gender)0.
-                    model.Sex = int.TryParse(item.Sex, out int sexValue) ? (Gender)sexValue : (Gender)0;
+                    // Sex is assigned after the initializer: a Gender number (CSV import) or name (a
+                    // scanned card, any case) is read, and unparsable input gives (Gender)0.
+                    model.Sex = Enum.TryParse(item.Sex, true, out Gender sexValue) ? sexValue : (Gender)0;
 
                     IDLists.Add(model);
                     // The index advances only after Add, so each row's Index equals its position

@@ -470,11 +470,11 @@ namespace WeltaTra.ViewModels
                                             BanDuration = BanDuration.TwentyDays,
                                             LastVisit = idCardData.LastVisit,
                                             CreatedDate = idCardData.CreatedDate,
-                                            Sex = idCardData.Sex != "FEMALE" ? Gender.Male : Gender.Female
+                                            Sex = !string.Equals(idCardData.Sex, "FEMALE", StringComparison.OrdinalIgnoreCase) ? Gender.Male : Gender.Female
                                         };
 
                                         // The portrait is copied before the popup is shown, so
-                                        // HandlePrintAsync gets its own bitmap instead of
+                                        // ProcessIdCardBackAsync gets its own bitmap instead of
                                         // the one passed to AddIDPopup.
                                         SKBitmap portraitCopy = null;
                                         if (idCardExist == false)
@@ -496,14 +496,14 @@ namespace WeltaTra.ViewModels
                                         {
                                             await Task.Delay(500);
 
-                                            await HandlePrintAsync(idCardData, portraitCopy);
+                                            await ProcessIdCardBackAsync(idCardData, portraitCopy);
                                         }
                                     }
                                     else
                                     {
                                         await FileUtility.SaveIDCardData(profile, frontImage, backImage, portraitImg, idCardData);
 
-                                        await TriggerAutoPrintIfEnabledAsync(idCardData, portraitImg);
+                                        await ProcessIdCardFrontAsync(idCardData, portraitImg);
                                         
                                         // Forwarding happens only when the profile's destination
                                         // is Zapier and a URL key is stored for that profile. Each

@@ -26,6 +26,31 @@ namespace WeltaTra.ViewModels
     public partial class ScanViewModel : INotifyPropertyChanged
     {
         /// <summary>
+        /// The badge after an ID scan, as the print-after-scan behaviour chooses: AutoPrint counts
+        /// down and prints (TriggerAutoPrintIfEnabledAsync); ReviewThenPrint, which the profile
+        /// editor shows when none is stored, opens the print preview (HandlePrintAsync); OnDemand
+        /// and Off print nothing after the scan.
+        /// </summary>
+        private async Task ProcessIdCardFrontAsync(SearchModelIDCard idCard, SKBitmap? photo)
+        {
+            var behavior = System.Enum.TryParse<PrintAfterScanBehavior>(
+                DatabaseUtility.GetSystemSettings(ASSettingKeys.PrintAfterScanBehavior),
+                out var parsedBehavior)
+                ? parsedBehavior
+                : PrintAfterScanBehavior.ReviewThenPrint;
+            if (behavior == PrintAfterScanBehavior.AutoPrint)
+                await TriggerAutoPrintIfEnabledAsync(idCard, photo);
+            else if (behavior == PrintAfterScanBehavior.ReviewThenPrint)
+                await HandlePrintAsync(idCard, photo);
+        }
+
+        /// <summary>
+        /// A card kept through AddIDPopup gets its badge the same way.
+        /// </summary>
+        private Task ProcessIdCardBackAsync(SearchModelIDCard idCard, SKBitmap? photo) =>
+            ProcessIdCardFrontAsync(idCard, photo);
+
+        /// <summary>
         /// Runs the print-after-scan flow for one scanned card and returns silently whenever a
         /// setting is missing or the user cancels. Any exception is logged rather than rethrown, so
         /// a printing failure never breaks the scan.
@@ -35,7 +60,7 @@ namespace WeltaTra.ViewModels
             try
             {
                 var behaviorRaw = DatabaseUtility.GetSystemSettings(
-                    "SCAN_PRINT_BADGE")
+                    ASSettings.KeyPrintEnabled)
                     ?? ASSettingDefaultValues.SCAN_PRINT_BADGE;
                 #pragma warning disable CS0618
                 bool legacyEnabled = GlobalUtility.StringToBool(behaviorRaw, false);
@@ -48,9 +73,9 @@ namespace WeltaTra.ViewModels
                     : PrintAfterScanBehavior.Off;
 
                 // Both settings must agree. The legacy flag has to be true and the newer behavior
-                // must be Manual. A missing or unparsable behavior counts as Off and skips
+                // must be AutoPrint. A missing or unparsable behavior counts as Off and skips
                 // printing.
-                if (!legacyEnabled || behavior != PrintAfterScanBehavior.Manual)
+                if (!legacyEnabled || behavior != PrintAfterScanBehavior.AutoPrint)
                     return;
 
                 var printerName = DatabaseUtility.GetSystemSettings(

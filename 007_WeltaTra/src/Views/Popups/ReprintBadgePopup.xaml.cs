@@ -40,7 +40,7 @@ namespace WeltaTra.Views.Popups
                 int selectedTemplateIndex = 0;
                 // The stored template id only counts when a profile is active and the setting
                 // parses as an int; an unknown id leaves the first template selected.
-                if (profile != null && int.TryParse(DatabaseUtility.GetSystemSettings("BADGE_PRINT_TEMPLATE"), out var profileTemplateId))
+                if (profile != null && int.TryParse(DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_SELECTED_PRINT_TEMPLATE), out var profileTemplateId))
                 {
                     var index = _templates.FindIndex(t => t.TemplateId == profileTemplateId);
                     if (index >= 0)
@@ -63,7 +63,7 @@ namespace WeltaTra.Views.Popups
 
                 if (profile != null)
                 {
-                    var defaultPrinterName = DatabaseUtility.GetSystemSettings("BADGE_PRINTER_NAME") ?? string.Empty;
+                    var defaultPrinterName = DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_PRINTER_MODEL_NAME) ?? string.Empty;
                     // Printer names match case-insensitively; a missing setting becomes an empty
                     // string, which falls through to the first printer when any exist.
                     var printerIndex = _printers.FindIndex(p => p.Name.Equals(defaultPrinterName, StringComparison.OrdinalIgnoreCase));
@@ -85,7 +85,7 @@ namespace WeltaTra.Views.Popups
                 }
 
                 // Copies
-                if (profile != null && int.TryParse(DatabaseUtility.GetSystemSettings("BADGE_PRINT_COPIES"), out var copies) && copies > 0)
+                if (profile != null && int.TryParse(DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_BARCODE_COPIES_PER_SCAN), out var copies) && copies > 0)
                 {
                     entryCopies.Text = copies.ToString();
                 }
@@ -131,10 +131,10 @@ namespace WeltaTra.Views.Popups
                 List<AgeRule>? ageRules = null;
                 if (GlobalSettings.ActiveProfile != null)
                 {
-                    var rulesEnabled = DatabaseUtility.GetSystemSettings("BADGE_AUTO_SIZE_ENABLED") ?? "False";
+                    var rulesEnabled = DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_AGE_FLAGGING_ENABLED) ?? "False";
                     if (GlobalUtility.StringToBool(rulesEnabled, false))
                     {
-                        var json = DatabaseUtility.GetSystemSettings("BADGE_AUTO_SIZE_RULES") ?? string.Empty;
+                        var json = DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_AMENDMENT_18_21_RULES) ?? string.Empty;
                         ageRules = BadgePrintService.DeserializeAgeRules(json);
                     }
                 }
@@ -230,10 +230,10 @@ namespace WeltaTra.Views.Popups
                 List<AgeRule>? ageRules = null;
                 if (GlobalSettings.ActiveProfile != null)
                 {
-                    var rulesEnabled = DatabaseUtility.GetSystemSettings("BADGE_AUTO_SIZE_ENABLED") ?? "False";
+                    var rulesEnabled = DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_AGE_FLAGGING_ENABLED) ?? "False";
                     if (GlobalUtility.StringToBool(rulesEnabled, false))
                     {
-                        var json = DatabaseUtility.GetSystemSettings("BADGE_AUTO_SIZE_RULES") ?? string.Empty;
+                        var json = DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_AMENDMENT_18_21_RULES) ?? string.Empty;
                         ageRules = BadgePrintService.DeserializeAgeRules(json);
                     }
                 }

@@ -1,0 +1,366 @@
+using System.Runtime.InteropServices;
+using Microsoft.Maui.Controls;
+using PrinoDex;
+using QualaNor;
+using SkiaSharp;
+using WeltaTra;
+using WeltaTra.Constants;
+using WeltaTra.Core;
+using WeltaTra.Models;
+using WeltaTra.Utilities;
+using WeltaTra.ViewModels;
+using WeltaTra.Views;
+using WeltaTra.Views.Popups;
+using ZXing;
+using ZXing.Common;
+
+namespace Program.Tests;
+
+// Issue 16, jobs 1, 2 and 6: ID cards scanned on the scan screen from an ID profile, their PDF417 code read, saved to
+// the ID index, the profile's folder and CSV; manual entry for a card whose code can't be read; the ID list's export.
+// ID scanning sits behind the ID licence: each test sets the flag itself and sets it back in finally.
+[Collection("WeltaTra app")]
+public class WeltaTraIdScanTests(WeltaTraApp app)
+{
+    private MainPage Page => (MainPage)app.Hosted.Window.Page!;
+
+    private T ViewModel<T>(string grid) => (T)Page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
+
+    private ScanViewModel Scan => ViewModel<ScanViewModel>("gridScanView");
+
+    private MainTopViewModel Top => ViewModel<MainTopViewModel>("gridMainTopView");
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task IdCard_StartDone_ReadsTheBarcode_AndSavesTheCardToTheIndexTheFolderAndTheCsv()
+    {
+        string dd = NewDD();
+        NewCardPages(Aamva(dd, "JOHN", "DOE", "06151990", "06152028"));
+        var (profile, folder) = NewIdProfile();
+        await Licensed(async () =>
+        {
+            await ScanOneCard(profile);
+            var card = await Saved(dd);
+
+            Assert.Equal(("JOHN", "DOE", "06/15/1990", "06/15/2028", "CA", "D1234567"),
+                (card.FirstName, card.LastName, card.DOB, card.Expiration, card.State, card.LIC));
+            // Front, back and portrait each get their own name; there is no face model here, so no portrait is saved.
+            Assert.True(File.Exists(card.FullIDImageFrontPath));
+            Assert.EndsWith(Constant.ID_BACK_SUFFIX + ".jpg", card.FullIDImageBackPath);
+            Assert.True(File.Exists(card.FullIDImageBackPath));
+            Assert.EndsWith(Constant.ID_PORTRAIT_SUFFIX + ".jpg", card.PortraitImagePath);
+            Assert.False(File.Exists(card.PortraitImagePath));
+            Assert.Equal(folder, Path.GetDirectoryName(card.FullIDImageFrontPath));
+
+            string csv = Path.Combine(folder, Constant.CSV_WELTATRA_ID);
+            await Until(() => File.Exists(csv) && File.ReadAllText(csv).Contains(dd));
+            Assert.Contains("JOHN", File.ReadAllText(csv));
+            await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+        });
+    }
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task IdCard_WithIdSearchOn_OpensTheCardInAddIDPopup_FemaleAsFemale()
+    {
+        string dd = NewDD();
+        NewCardPages(Aamva(dd, "MARY", "ROE", "01021985", "01022030", "2"));
+        var (profile, _) = NewIdProfile();
+        DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.TrueString);
+        try
+        {
+            await Licensed(async () =>
+            {
+                await ScanOneCard(profile);
+                var popup = await Shown<AddIDPopup>();
+                await app.RunAsync(() =>
+                {
+                    Assert.Equal(("MARY", "ROE", "01/02/1985"), (Text(popup, "txtFirstName"), Text(popup, "txtLastName"), Text(popup, "txtDOB")));
+                    var model = (IDCardModel)popup.BindingContext;
+                    Assert.Equal((dd, Gender.Female), (model.DD, model.Sex));
+                    popup.GetVisualTreeDescendants().OfType<Button>().First(b => b.Text == LanguageResourceManager.LBL_CANCEL).SendClicked();
+                });
+                await Until(() => !Modal<AddIDPopup>().Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
+            });
+        }
+        finally
+        {
+            DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.FalseString);
+        }
+    }
+
+    [Fact]
+    public async Task WithoutTheIdLicence_TheIdProfileIsNotOffered_AndAScanIsRefused()
+    {
+        NewCardPages(Aamva(NewDD(), "JOHN", "DOE", "06151990", "06152028"));
+        var (profile, _) = NewIdProfile();
+        await app.RunAsync(() =>
+        {
+            Assert.False(GlobalSettings.IsIdLicenseValid);
+            Scan.LoadInitialSettings();
+            Assert.DoesNotContain(Scan.ScanProfiles, p => p.Value == $"{profile.ProfileId}");
+            GlobalSettings.ActiveProfile = profile;
+            Scan.ScanStartCommand.Execute(null);
+        });
+        var message = await Shown<MessagePopup>();
+        await app.RunAsync(() =>
+        {
+            Assert.Equal(LanguageResourceManager.MSG_LICENSE_REQ_DRIVER, message.FindByName<Label>("lblMessage").Text);
+            message.FindByName<Button>("btn1").SendClicked();
+        });
+        await Until(() => !Modal<MessagePopup>().Any());
+        Assert.Equal(string.Empty, Scan.TotalScans);
+        await app.RunAsync(() => Scan.LoadInitialSettings());
+    }
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task UnreadableCard_OpensManualEntry_CancelSkipsIt_SaveOnlyAndSaveAndPrintSaveTheTypedCard()
+    {
+        NewCardPages(null);
+        var (profile, folder) = NewIdProfile();
+        string csv = Path.Combine(folder, Constant.CSV_WELTATRA_ID);
+        await Licensed(async () =>
+        {
+            // Cancel: the card is skipped. Save and print is offered only with the INCLUDE_ISSUE_DATE setting on.
+            DatabaseUtility.SetSystemSettings(UtilityName.INCLUDE_ISSUE_DATE, bool.FalseString);
+            await ScanOneCard(profile);
+            var popup = await Shown<ManualEntryPopup>();
+            await app.RunAsync(() =>
+            {
+                Assert.False(popup.FindByName<Button>("btnSaveAndPrint").IsVisible);
+                popup.FindByName<Button>("btnCancel").SendClicked();
+            });
+            await Until(() => !Modal<ManualEntryPopup>().Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
+            Assert.False(File.Exists(csv));
+
+            // Save only, then Save and print: the typed data (trimmed) is saved under a new DD each time.
+            DatabaseUtility.SetSystemSettings(UtilityName.INCLUDE_ISSUE_DATE, bool.TrueString);
+            try
+            {
+                foreach (var button in new[] { "btnSaveOnly", "btnSaveAndPrint" })
+                {
+                    string last = "Manual" + Guid.NewGuid().ToString("N")[..6];
+                    NewCardPages(null);
+                    await ScanOneCard(profile);
+                    popup = await Shown<ManualEntryPopup>();
+                    await app.RunAsync(() =>
+                    {
+                        popup.FindByName<Entry>("entryFirstName").Text = " Anna ";
+                        popup.FindByName<Entry>("entryLastName").Text = last;
+                        popup.FindByName<Entry>("entryDOB").Text = "03/04/1970";
+                        popup.FindByName<Entry>("entryLicense").Text = "X998877";
+                        popup.FindByName<Entry>("entryState").Text = "NY";
+                        popup.FindByName<Entry>("entryExpires").Text = "03/04/2031";
+                        popup.FindByName<Button>(button).SendClicked();
+                    });
+                    PelneBex.SearchModelIDCard? card = null;
+                    await Until(() => (card = SearchUtility.SearchIDCards(last, PelneBex.SortOption.SortById).FirstOrDefault(c => c.LastName == last)) != null);
+                    Assert.Equal(("Anna", "03/04/1970", "X998877", "NY", "03/04/2031"), (card!.FirstName, card.DOB, card.LIC, card.State, card.Expiration));
+                    Assert.Equal(32, card.DD.Length);
+                    Assert.True(File.Exists(card.FullIDImageFrontPath));
+                    await Until(() => File.Exists(csv) && File.ReadAllText(csv).Contains(last));
+                    await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+                }
+            }
+            finally
+            {
+                DatabaseUtility.SetSystemSettings(UtilityName.INCLUDE_ISSUE_DATE, bool.FalseString);
+            }
+        });
+    }
+
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task ScannedCard_ShowsInTheIdListWithItsSex_AndExportWritesTheListToCsv()
+    {
+        string dd = NewDD();
+        NewCardPages(Aamva(dd, "PAULA", "POE", "11111971", "11112029", "2"));
+        var (profile, _) = NewIdProfile();
+        string exportFolder = Directory.CreateTempSubdirectory("weltatra-export").FullName;
+        await Licensed(async () =>
+        {
+            await ScanOneCard(profile);
+            await Saved(dd);
+            var view = (IDView)Page.FindByName<Grid>("gridIDView").Children.Single();
+            var ids = (IDViewModel)view.BindingContext;
+            Environment.SetEnvironmentVariable("FOLDER_PICKER_PATH", exportFolder);
+            try
+            {
+                await app.RunAsync(() =>
+                {
+                    // The side menu's ID item shows the ID view and reloads its list.
+                    ids.SearchText = string.Empty;
+                    var side = (MainSideView)Page.FindByName<Border>("frameSideView").Content;
+                    var tap = side.FindByName<Border>("frameIdMenu").GestureRecognizers.OfType<TapGestureRecognizer>().Single();
+                    tap.Command.Execute(tap.CommandParameter);
+                    Assert.True(Page.FindByName<Grid>("gridIDView").IsVisible);
+                    Assert.Contains(ids.IDLists, c => c.DD == dd && c.FirstName == "PAULA" && c.Sex == Gender.Female);
+                    view.FindByName<Button>("btnExportIDs").SendClicked();
+                });
+                string file = Path.Combine(exportFolder, $"IDScanList [{DateTime.Now:M-d-yyyy}].csv");
+                await Until(() => File.Exists(file) && File.ReadAllText(file).Contains(dd));
+                Assert.Contains("PAULA", File.ReadAllText(file));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("FOLDER_PICKER_PATH", null);
+                await app.RunAsync(() => MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner));
+            }
+        });
+    }
+
+    // AAMVA file: compliance indicator, "ANSI ", issuer number, version, jurisdiction version, one subfile
+    // designator (type, offset, length), then the subfile, its elements one a line, ended by CR. The reader parses
+    // only a code that holds the full name (DAA).
+    private static string Aamva(string dd, string first, string last, string dob, string expires, string sex = "1")
+    {
+        string subfile = "DL" + string.Join("\n", "DAQD1234567", "DCS" + last, "DAC" + first, "DAA" + last + "," + first, "DBD01152020", "DBB" + dob,
+            "DBA" + expires, "DBC" + sex, "DAYBRO", "DAU070 IN", "DAG123 MAIN ST", "DAISACRAMENTO", "DAJCA", "DAK958140000  ",
+            "DCF" + dd, "DCGUSA", "DCAC", "DCBB", "DCDNONE") + "\r";
+        string header = "@\n\u001e\rANSI 636014080001DL";
+        return header + (header.Length + 8).ToString("0000") + subfile.Length.ToString("0000") + subfile;
+    }
+
+    private static string NewDD() => "T" + Guid.NewGuid().ToString("N")[..15].ToUpperInvariant();
+
+    /// <summary>
+    /// Attaches the scanner stand-in to a new folder holding one card: its front (with the PDF417 code of the AAMVA
+    /// text, or none) and its back, which the duplex scan brings as one batch.
+    /// </summary>
+    private static void NewCardPages(string? aamva)
+    {
+        string folder = Directory.CreateTempSubdirectory("weltatra-ids").FullName;
+        using (var front = new SKBitmap(1200, 760))
+        {
+            front.Erase(new SKColor(230, 236, 245));
+            Write(front, "DRIVER LICENSE");
+            if (aamva != null)
+            {
+                var pixels = new BarcodeWriterPixelData
+                {
+                    Format = BarcodeFormat.PDF_417,
+                    Options = new EncodingOptions { Width = 900, Height = 300, Margin = 10 }
+                }.Write(aamva);
+                using var code = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
+                Marshal.Copy(pixels.Pixels, 0, code.GetPixels(), pixels.Pixels.Length);
+                using var canvas = new SKCanvas(front);
+                canvas.DrawBitmap(code, new SKPoint(120, 380));
+            }
+            Save(front, Path.Combine(folder, "card00.png"));
+        }
+        using (var back = new SKBitmap(1200, 760))
+        {
+            back.Erase(SKColors.White);
+            Write(back, "CARD BACK");
+            Save(back, Path.Combine(folder, "card01.png"));
+        }
+        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
+    }
+
+    private static void Write(SKBitmap card, string text)
+    {
+        using var canvas = new SKCanvas(card);
+        using var font = new SKFont(SKTypeface.FromFamilyName("DejaVu Sans"), 60);
+        using var paint = new SKPaint { Color = SKColors.Black, IsAntialias = true };
+        canvas.DrawText(text, 80, 140, font, paint);
+    }
+
+    private static void Save(SKBitmap bitmap, string path)
+    {
+        using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
+        File.WriteAllBytes(path, png.ToArray());
+    }
+
+    /// <summary>An ID profile saving JPG images and the ID CSV into a new folder; retention off, ID search off.</summary>
+    private static (Profile, string) NewIdProfile()
+    {
+        string folder = Directory.CreateTempSubdirectory("weltatra-idsave").FullName;
+        var profile = new Profile
+        {
+            Name = "ID test " + Guid.NewGuid().ToString("N")[..6],
+            ScanType = (int)ScanType.IDScan,
+            Color = (int)ScanColor.Color,
+            Destination = (int)IDDestinationType.CSVExcel,
+            PageSize = (int)PageSize.LAYOUT_NONE,
+            DPI = (int)DPI.DPI_300,
+            FileType = (int)FileType.JPG,
+            FileNameType = (int)FileNameType.None,
+        };
+        DatabaseUtility.AddProfile(profile);
+        DatabaseUtility.SetProfileSettings(IDAttributeType.CSV_EXCEL_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
+        DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.FalseString);
+        GlobalSettings.IsIDDataRetainEnabled = false;
+        GlobalSettings.LoadProfiles();
+        return (profile, folder);
+    }
+
+    /// <summary>Picks the stand-in scanner and the profile, then Start scans the card and Done processes it.</summary>
+    private async Task ScanOneCard(Profile profile)
+    {
+        await SetAutoScan(false);
+        await app.RunAsync(() =>
+        {
+            var scannerService = App.GetService<IScannerService>();
+            scannerService.RefreshSources();
+            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
+            Scan.LoadInitialSettings();
+            Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
+            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+        });
+        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+        await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
+        await Until(() => Scan.TotalScans == "1");
+        Assert.True(Scan.IsIDScanVisible);
+        await app.RunAsync(() => Scan.ScanDoneCommand.Execute(null));
+    }
+
+    private static async Task<PelneBex.SearchModelIDCard> Saved(string dd)
+    {
+        PelneBex.SearchModelIDCard? card = null;
+        await Until(() => (card = SearchUtility.GetIDCardContactById(dd)) != null, 60);
+        return card!;
+    }
+
+    private async Task SetAutoScan(bool on)
+    {
+        await app.RunAsync(() =>
+        {
+            if (Top.IsAutoScanEnable != on)
+                Top.AutoScanCommand.Execute(null);
+        });
+    }
+
+    private async Task Licensed(Func<Task> body)
+    {
+        GlobalSettings.IsIdLicenseValid = true;
+        try
+        {
+            await body();
+        }
+        finally
+        {
+            GlobalSettings.IsIdLicenseValid = false;
+            await app.RunAsync(() => Scan.LoadInitialSettings());
+        }
+    }
+
+    private IEnumerable<T> Modal<T>() where T : Element =>
+        Page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
+
+    private async Task<T> Shown<T>() where T : Element
+    {
+        T? popup = null;
+        await Until(() => (popup = Modal<T>().FirstOrDefault()) != null, 60);
+        return popup!;
+    }
+
+    private static string Text(Element popup, string name) =>
+        (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
+
+    private static async Task Until(Func<bool> condition, int seconds = 30)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(seconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < deadline, "timed out");
+            await Task.Delay(100);
+        }
+    }
+}
