@@ -34,7 +34,6 @@ public static class Essentials
         Hook(typeof(Email), "SetDefault", new ConsoleEmail());
         Hook(typeof(FilePicker), "SetDefault", new EnvironmentFilePicker());
         Hook(typeof(Clipboard), "SetDefault", new MemoryClipboard());
-        Hook(typeof(Browser), "SetDefault", new ConsoleBrowser());
 
         Func<bool> isMainThread = () => !dispatcher.IsDispatchRequired;
         Action<Action> beginInvokeOnMainThread = action => dispatcher.Dispatch(action);
@@ -161,15 +160,6 @@ sealed class ConsoleLauncher : ILauncher
     public Task<bool> TryOpenAsync(Uri uri)
     {
         Console.WriteLine("Launcher.TryOpenAsync: " + uri);
-        return Task.FromResult(true);
-    }
-}
-
-sealed class ConsoleBrowser : IBrowser
-{
-    public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
-    {
-        Console.WriteLine("Browser.OpenAsync: " + uri);
         return Task.FromResult(true);
     }
 }

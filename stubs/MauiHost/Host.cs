@@ -8,20 +8,14 @@ using Microsoft.Maui.Hosting;
 
 namespace MauiHost;
 
-/// <summary>What a started app is: the MauiApp, its IApplication, the window, the main thread's dispatcher.</summary>
+/// <summary>What a started app is: its window and the main thread's dispatcher.</summary>
 public sealed class HostedApp
 {
-    internal HostedApp(MauiApp mauiApp, IApplication application, Window window, MainThreadDispatcher dispatcher)
+    internal HostedApp(Window window, MainThreadDispatcher dispatcher)
     {
-        MauiApp = mauiApp;
-        Application = application;
         Window = window;
         Dispatcher = dispatcher;
     }
-
-    public MauiApp MauiApp { get; }
-
-    public IApplication Application { get; }
 
     public Window Window { get; }
 
@@ -37,9 +31,6 @@ public static class Host
     static HostedApp current;
     static Thread ownThread;
     static CancellationTokenSource ownLoop;
-
-    /// <summary>The started app, or null.</summary>
-    public static HostedApp Current => current;
 
     /// <summary>
     /// Starts the app on the calling thread, which becomes the main thread: call <see cref="Run"/> on it next, so
@@ -64,7 +55,7 @@ public static class Host
         ((IWindow)window).Created();
         ((IWindow)window).Activated();
 
-        current = new HostedApp(mauiApp, application, window, dispatcher);
+        current = new HostedApp(window, dispatcher);
         return current;
     }
 

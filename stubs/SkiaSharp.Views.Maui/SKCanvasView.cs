@@ -34,11 +34,4 @@ public class SKCanvasView : View
     {
         PaintSurface?.Invoke(this, e);
     }
-
-    // The host's input layer calls this; touches reach Touch only while EnableTouchEvents is set.
-    protected virtual void OnTouch(SKTouchEventArgs e)
-    {
-        if (EnableTouchEvents)
-            Touch?.Invoke(this, e);
-    }
 }

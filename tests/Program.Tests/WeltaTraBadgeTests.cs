@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using Microsoft.Maui.Controls;
 using PrinoDex;
 using QualaNor;
@@ -10,8 +9,7 @@ using WeltaTra.Models;
 using WeltaTra.ViewModels;
 using WeltaTra.Views;
 using WeltaTra.Views.Popups;
-using ZXing;
-using ZXing.Common;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -26,9 +24,9 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
 
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
 
-    private ScanViewModel Scan => (ScanViewModel)Page.FindByName<Grid>("gridScanView").Children.OfType<View>().Single().BindingContext;
+    private ScanViewModel Scan => ViewModel<ScanViewModel>(Page, "gridScanView");
 
-    private MainTopViewModel Top => (MainTopViewModel)Page.FindByName<Grid>("gridMainTopView").Children.OfType<View>().Single().BindingContext;
+    private MainTopViewModel Top => ViewModel<MainTopViewModel>(Page, "gridMainTopView");
 
     [Fact, Trait("Native", "OpenCv")]
     public async Task ReviewThenPrint_PreviewShowsTheHoldersBadge_AndPrintSendsItToThePrinter()
@@ -39,7 +37,7 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
         await Licensed(async () =>
         {
             await ScanOneCard(profile);
-            var preview = await Shown<PrintPreviewPopup>();
+            var preview = await Shown<PrintPreviewPopup>(Page);
             StreamImageSource? source = null;
             await app.RunAsync(() =>
             {
@@ -50,10 +48,10 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
             using var badge = SKBitmap.Decode(await source!.Stream(CancellationToken.None));
             var template = DatabaseUtility.GetDefaultPrintTemplate()!;
             Assert.InRange(badge.Width, (int)(template.WidthInches * 96) - 2, (int)(template.WidthInches * 96) + 2);
-            Assert.False(Modal<AutoPrintCountdownPopup>().Any());
+            Assert.False(Modal<AutoPrintCountdownPopup>(Page).Any());
 
             await app.RunAsync(() => preview.FindByName<Button>("btnPrint").SendClicked());
-            await Until(() => !Modal<PrintPreviewPopup>().Any());
+            await Until(() => !Modal<PrintPreviewPopup>(Page).Any());
             await Until(() => PrintedFiles() > printed, 60);
         });
     }
@@ -69,24 +67,24 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
         await Licensed(async () =>
         {
             await ScanOneCard(profile);
-            await Shown<AutoPrintCountdownPopup>();
-            var error = await Shown<PrinterErrorPopup>();
+            await Shown<AutoPrintCountdownPopup>(Page);
+            var error = await Shown<PrinterErrorPopup>(Page);
             await app.RunAsync(() =>
             {
                 Assert.StartsWith("MARY ROE — NoSuchBadgePrinter", error.FindByName<Label>("lblErrorMessage").Text);
                 error.FindByName<Button>("btnCancel").SendClicked();
             });
-            await Until(() => !Modal<PrinterErrorPopup>().Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
+            await Until(() => !Modal<PrinterErrorPopup>(Page).Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
             Assert.Equal(printed, PrintedFiles());
-            Assert.False(Modal<PrintPreviewPopup>().Any());
+            Assert.False(Modal<PrintPreviewPopup>(Page).Any());
 
             // With the listed printer the countdown runs out and the badge is printed with no preview.
             profile = NewIdProfile("MARY", "ROE");
             PrintSettings(PrintAfterScanBehavior.AutoPrint, Printer);
             await ScanOneCard(profile);
-            await Shown<AutoPrintCountdownPopup>();
+            await Shown<AutoPrintCountdownPopup>(Page);
             await Until(() => PrintedFiles() > printed, 60);
-            Assert.False(Modal<PrintPreviewPopup>().Any());
+            Assert.False(Modal<PrintPreviewPopup>(Page).Any());
         });
     }
 
@@ -112,61 +110,15 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
         return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Length : 0;
     }
 
-    // AAMVA file with one DL subfile (see WeltaTraIdScanTests); a new DD for each card.
-    private static string Aamva(string first, string last)
-    {
-        string subfile = "DL" + string.Join("\n", "DAQD1234567", "DCS" + last, "DAC" + first, "DAA" + last + "," + first, "DBD01152020",
-            "DBB06151990", "DBA06152028", "DBC1", "DAYBRO", "DAU070 IN", "DAG123 MAIN ST", "DAISACRAMENTO", "DAJCA", "DAK958140000  ",
-            "DCFB" + Guid.NewGuid().ToString("N")[..15].ToUpperInvariant(), "DCGUSA", "DCAC", "DCBB", "DCDNONE") + "\r";
-        string header = "@\n\u001e\rANSI 636014080001DL";
-        return header + (header.Length + 8).ToString("0000") + subfile.Length.ToString("0000") + subfile;
-    }
-
     /// <summary>
     /// An ID profile saving into a new folder (ID search and retention off, so the scan saves the card and the badge
     /// follows), and the scanner stand-in at a new folder holding the card's front, with the PDF417 code, and back.
     /// </summary>
     private static Profile NewIdProfile(string first, string last)
     {
-        string pages = Directory.CreateTempSubdirectory("weltatra-badge").FullName;
-        using (var front = new SKBitmap(1200, 760))
-        {
-            front.Erase(new SKColor(230, 236, 245));
-            var pixels = new BarcodeWriterPixelData
-            {
-                Format = BarcodeFormat.PDF_417,
-                Options = new EncodingOptions { Width = 900, Height = 300, Margin = 10 }
-            }.Write(Aamva(first, last));
-            using var code = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
-            Marshal.Copy(pixels.Pixels, 0, code.GetPixels(), pixels.Pixels.Length);
-            using (var canvas = new SKCanvas(front))
-                canvas.DrawBitmap(code, new SKPoint(120, 380));
-            File.WriteAllBytes(Path.Combine(pages, "card00.png"), front.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-        }
-        using (var back = new SKBitmap(1200, 760))
-        {
-            back.Erase(SKColors.White);
-            File.WriteAllBytes(Path.Combine(pages, "card01.png"), back.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-        }
-        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", pages);
-
-        var profile = new Profile
-        {
-            Name = "Badge test " + Guid.NewGuid().ToString("N")[..6],
-            ScanType = (int)ScanType.IDScan,
-            Color = (int)ScanColor.Color,
-            Destination = (int)IDDestinationType.CSVExcel,
-            PageSize = (int)PageSize.LAYOUT_NONE,
-            DPI = (int)DPI.DPI_300,
-            FileType = (int)FileType.JPG,
-            FileNameType = (int)FileNameType.None,
-        };
-        DatabaseUtility.AddProfile(profile);
-        DatabaseUtility.SetProfileSettings(IDAttributeType.CSV_EXCEL_LOCAL_FOLDER.ToString(),
-            Directory.CreateTempSubdirectory("weltatra-badgesave").FullName, profile.ProfileId);
-        DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.FalseString);
-        GlobalSettings.IsIDDataRetainEnabled = false;
-        GlobalSettings.LoadProfiles();
+        // The AAMVA file of WeltaTraIdScanTests' cards; a new DD for each card.
+        NewIdCardPages("weltatra-badge", Aamva(NewDD("B"), first, last, "06151990", "06152028"));
+        var (profile, _) = NewIdSaveProfile("Badge test", "weltatra-badgesave");
         return profile;
     }
 
@@ -177,14 +129,8 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
         {
             if (Top.IsAutoScanEnable)
                 Top.AutoScanCommand.Execute(null);
-            var scannerService = App.GetService<IScannerService>();
-            scannerService.RefreshSources();
-            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
-            Scan.LoadInitialSettings();
-            Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
-            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
         });
-        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+        await Choose(app, profile);
         await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
         await Until(() => Scan.TotalScans == "1");
         await app.RunAsync(() => Scan.ScanDoneCommand.Execute(null));
@@ -202,26 +148,6 @@ public class WeltaTraBadgeTests(WeltaTraApp app)
             GlobalSettings.IsIdLicenseValid = false;
             DatabaseUtility.SetSystemSettings(ASSettings.KeyPrintEnabled, "0");
             await app.RunAsync(() => Scan.LoadInitialSettings());
-        }
-    }
-
-    private IEnumerable<T> Modal<T>() where T : Element =>
-        Page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
-
-    private async Task<T> Shown<T>() where T : Element
-    {
-        T? popup = null;
-        await Until(() => (popup = Modal<T>().FirstOrDefault()) != null, 60);
-        return popup!;
-    }
-
-    private static async Task Until(Func<bool> condition, int seconds = 30)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            await Task.Delay(100);
         }
     }
 }

@@ -11,6 +11,7 @@ using WeltaTra.Utilities;
 using WeltaTra.ViewModels;
 using WeltaTra.Views;
 using WeltaTra.Views.Popups;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -22,10 +23,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
 {
     static WeltaTraBizScanTests()
     {
-        // The image service loads Tesseract's data from tessdata beside the program: point it at Debian's.
-        string tessdata = Path.Combine(AppContext.BaseDirectory, "tessdata");
-        if (!Directory.Exists(tessdata))
-            Directory.CreateSymbolicLink(tessdata, "/usr/share/tesseract-ocr/5/tessdata");
+        UseDebianTessdata();
     }
 
     private static readonly string[] John = ["Name: John Smith", "Title: Manager", "Company: Lumina Ltd", "Email: smith@lumina.com",
@@ -33,11 +31,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
 
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
 
-    private T ViewModel<T>(string grid) => (T)Page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
-
-    private ScanViewModel Scan => ViewModel<ScanViewModel>("gridScanView");
-
-    private MainTopViewModel Top => ViewModel<MainTopViewModel>("gridMainTopView");
+    private ScanViewModel Scan => ViewModel<ScanViewModel>(Page, "gridScanView");
 
     [Fact, Trait("Native", "OpenCv")]
     public async Task BusinessCards_StartNextDone_ReadTheFirstCardIntoTheContactPopup()
@@ -45,10 +39,10 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         string cards = NewCards(John);
         var profile = NewBusinessProfile();
         DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
-        await SetAutoScan(false);
+        await SetAutoScan(app, false);
         await Licensed(async () =>
         {
-            await Choose(profile);
+            await Choose(app, profile);
             await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
             await Until(() => Scan.TotalScans == "1");
             Assert.True(Scan.IsBizCardScanVisible);
@@ -58,7 +52,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
             await Until(() => Scan.TotalScans == "2");
 
             await app.RunAsync(() => Scan.ScanDoneCommand.Execute(null));
-            var popup = await Shown<AddContactPopup>();
+            var popup = await Shown<AddContactPopup>(Page, 120);
             await Until(() => Text(popup, "FirstNameEntry") != "");
             // The entries the popup's pieces agree on: Email in AddressEntry, office phone in EmailEntry, cell in
             // PhoneEntry, the address in NotesEditor.
@@ -82,7 +76,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
             Task<BizCardContactModel> read = null!;
             await app.RunAsync(() => read = GlobalUtility.ReadBizCardData([Card(John)]));
             // No model here: the app asks to download it (or tells that there is no connection); the user declines.
-            var prompt = await Shown<MessagePopup>();
+            var prompt = await Shown<MessagePopup>(Page, 120);
             await app.RunAsync(() =>
             {
                 var cancel = prompt.FindByName<Button>("btn2");
@@ -102,7 +96,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
     {
         string cards = NewCards(John);
         var profile = NewBusinessProfile();
-        await SetAutoScan(false);
+        await SetAutoScan(app, false);
         await app.RunAsync(() =>
         {
             Assert.False(GlobalSettings.IsBizLicenseValid);
@@ -111,13 +105,13 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
             GlobalSettings.ActiveProfile = profile;
             Scan.ScanStartCommand.Execute(null);
         });
-        var message = await Shown<MessagePopup>();
+        var message = await Shown<MessagePopup>(Page, 120);
         await app.RunAsync(() =>
         {
             Assert.Equal(LanguageResourceManager.MSG_LICENSE_REQ_BUSINESS, message.FindByName<Label>("lblMessage").Text);
             message.FindByName<Button>("btn1").SendClicked();
         });
-        await Until(() => !Modal<MessagePopup>().Any());
+        await Until(() => !Modal<MessagePopup>(Page).Any());
         Assert.Equal(string.Empty, Scan.TotalScans);
         Assert.False(Scan.IsBizCardScanVisible);
         await app.RunAsync(() => Scan.LoadInitialSettings());
@@ -130,12 +124,12 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         DrawCard(cards, 1, "Name: Ulf Lindgren", "Email: ulf@lindgren.se");
         var profile = NewBusinessProfile();
         DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
-        await CloseProductRegistration();
-        await SetAutoScan(false);
+        await CloseProductRegistration(app);
+        await SetAutoScan(app, false);
         await Licensed(async () =>
         {
-            await Choose(profile);
-            await SetAutoScan(true);
+            await Choose(app, profile);
+            await SetAutoScan(app, true);
             AIBusinessScanView view = null!;
             try
             {
@@ -146,22 +140,22 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
                 Assert.Equal(2, queue.ProcessingCount);
 
                 // Each card read opens the contact popup, one at a time.
-                var first = await Shown<AddContactPopup>();
+                var first = await Shown<AddContactPopup>(Page, 120);
                 await Until(() => Text(first, "FirstNameEntry") != "");
                 Assert.Contains(Text(first, "FirstNameEntry"), new[] { "John", "Ulf" });
                 await Until(() => queue.ProcessingCards[0].Progress == 1.0);
                 await Close(first);
-                var second = await Shown<AddContactPopup>();
+                var second = await Shown<AddContactPopup>(Page, 120);
                 await Close(second);
                 await Until(() => queue.ProcessingCount == 0 && queue.IsCloseEnable);
 
                 // Scan more: one more card from the scanner, read into a contact popup.
-                await SetAutoScan(false);
+                await SetAutoScan(app, false);
                 // Scan more scans A4 at 600 DPI: the card is drawn as an A4 sheet with half-size text.
                 DrawCard(cards, 2, true, "Name: Sigrid Wulff", "Email: sigrid@wulff.se");
                 await app.RunAsync(() => view.FindByName<Button>("btnScanMore").Command.Execute(null));
                 await Until(() => queue.ScannedCount == 1 || queue.ScannedCount == 3);
-                var third = await Shown<AddContactPopup>();
+                var third = await Shown<AddContactPopup>(Page, 120);
                 await Until(() => Text(third, "FirstNameEntry") != "");
                 Assert.Equal("Sigrid", Text(third, "FirstNameEntry"));
                 await Close(third);
@@ -173,7 +167,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
             }
             finally
             {
-                await SetAutoScan(false);
+                await SetAutoScan(app, false);
                 DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
             }
         });
@@ -181,17 +175,6 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
 
     private AIBusinessScanView? QueueView() =>
         MainPage.popupAIViewer?.GetVisualTreeDescendants().OfType<AIBusinessScanView>().FirstOrDefault();
-
-    private IEnumerable<T> Modal<T>() where T : Element =>
-        Page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
-
-    /// <summary>Waits for a popup of the type to be shown on the main page.</summary>
-    private async Task<T> Shown<T>() where T : Element
-    {
-        T? popup = null;
-        await Until(() => (popup = Modal<T>().FirstOrDefault()) != null, 120);
-        return popup!;
-    }
 
     /// <summary>Closes a contact popup with its close button (a created card is discarded).</summary>
     private async Task Close(AddContactPopup popup)
@@ -204,11 +187,8 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
             else
                 popup.CloseAsync();
         });
-        await Until(() => !Modal<AddContactPopup>().Contains(popup));
+        await Until(() => !Modal<AddContactPopup>(Page).Contains(popup));
     }
-
-    private static string Text(Element popup, string name) =>
-        (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
 
     private async Task Licensed(Func<Task> body)
     {
@@ -239,58 +219,12 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         return profile;
     }
 
-    /// <summary>Picks the stand-in scanner and the profile on the scan screen, which is shown.</summary>
-    private async Task Choose(Profile profile)
-    {
-        await app.RunAsync(() =>
-        {
-            var scannerService = App.GetService<IScannerService>();
-            scannerService.RefreshSources();
-            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
-            Scan.LoadInitialSettings();
-            Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
-            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
-        });
-        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
-    }
-
-    private async Task SetAutoScan(bool on)
-    {
-        await app.RunAsync(() =>
-        {
-            if (Top.IsAutoScanEnable != on)
-                Top.AutoScanCommand.Execute(null);
-        });
-        Assert.Equal(on.ToString(), DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE));
-    }
-
-    /// <summary>The app starts its feeder polling only after its product registration popup is closed.</summary>
-    private async Task CloseProductRegistration()
-    {
-        for (int i = 0; i < 150; i++)
-        {
-            bool closed = false;
-            await app.RunAsync(() =>
-            {
-                foreach (var button in Modal<Button>().ToList())
-                    if (button.Parent is StackLayout layout && layout.Children.OfType<PSBrowser>().Any())
-                    {
-                        button.SendPressed();
-                        closed = true;
-                    }
-            });
-            if (closed)
-                return;
-            await Task.Delay(100);
-        }
-    }
-
     /// <summary>Attaches the scanner stand-in to a new folder holding one card.</summary>
     private static string NewCards(params string[] lines)
     {
         string folder = Directory.CreateTempSubdirectory("weltatra-cards").FullName;
         DrawCard(folder, 0, lines);
-        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
+        AttachScanner(folder);
         return folder;
     }
 
@@ -299,8 +233,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
     private static void DrawCard(string folder, int index, bool a4Sheet, params string[] lines)
     {
         using var card = Card(a4Sheet, lines);
-        using var png = card.Encode(SKEncodedImageFormat.Png, 100);
-        File.WriteAllBytes(Path.Combine(folder, $"card{index:D2}.png"), png.ToArray());
+        SavePng(card, Path.Combine(folder, $"card{index:D2}.png"));
     }
 
     /// <summary>A white card (or A4 sheet with half-size text) with black lines of text, big enough for Tesseract.</summary>
@@ -312,20 +245,8 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         float scale = a4Sheet ? 0.5f : 1;
         card.Erase(SKColors.White);
         using var canvas = new SKCanvas(card);
-        using var font = new SKFont(SKTypeface.FromFamilyName("DejaVu Sans"), 44 * scale);
-        using var paint = new SKPaint { Color = SKColors.Black, IsAntialias = true };
         for (int i = 0; i < lines.Length; i++)
-            canvas.DrawText(lines[i], 50 * scale, (90 + 70 * i) * scale, font, paint);
+            DrawText(canvas, lines[i], 50 * scale, (90 + 70 * i) * scale, 44 * scale);
         return card;
-    }
-
-    private static async Task Until(Func<bool> condition, int seconds = 30)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            await Task.Delay(100);
-        }
     }
 }

@@ -15,6 +15,7 @@ using WeltaTra.ViewModels;
 using WeltaTra.Views;
 using WeltaTra.Views.Popups;
 using ZXing;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -25,8 +26,6 @@ namespace Program.Tests;
 public class WeltaTraContactTests(WeltaTraApp app)
 {
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
-
-    private T ViewModel<T>(string grid) => (T)Page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
 
     [Fact]
     public async Task ScannedCards_BackAndNext_SaveEachCardToTheCsvInItsColumns_ToMyContacts_AndItsImage()
@@ -174,7 +173,7 @@ public class WeltaTraContactTests(WeltaTraApp app)
         {
             await Choose(profile);
             // No picked card image: the Contacts screen's add button opens an empty popup for a typed contact.
-            await app.RunAsync(() => ViewModel<ContactViewModel>("gridContactsView").AddContactCommand.Execute(null));
+            await app.RunAsync(() => ViewModel<ContactViewModel>(Page, "gridContactsView").AddContactCommand.Execute(null));
             AddContactPopup? popup = null;
             await Until(() => (popup = Shown()) != null);
             await app.RunAsync(() =>
@@ -272,7 +271,7 @@ public class WeltaTraContactTests(WeltaTraApp app)
         List<BizCardContactModel> found = [];
         await app.RunAsync(() =>
         {
-            var contacts = ViewModel<ContactViewModel>("gridContactsView");
+            var contacts = ViewModel<ContactViewModel>(Page, "gridContactsView");
             contacts.SearchText = text;
             contacts.ContactsSearchCommand.Execute(text);
             found = contacts.ContactLists.ToList();
@@ -298,7 +297,7 @@ public class WeltaTraContactTests(WeltaTraApp app)
     {
         await app.RunAsync(() =>
         {
-            var scan = ViewModel<ScanViewModel>("gridScanView");
+            var scan = ViewModel<ScanViewModel>(Page, "gridScanView");
             scan.LoadInitialSettings();
             scan.SelectScannerItemSelectCommand.Execute(scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
         });
@@ -326,15 +325,5 @@ public class WeltaTraContactTests(WeltaTraApp app)
         DatabaseUtility.SetProfileSettings(BizCardAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
         GlobalSettings.LoadProfiles();
         return (profile, folder);
-    }
-
-    private static async Task Until(Func<bool> condition, int seconds = 30)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            await Task.Delay(100);
-        }
     }
 }

@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using Microsoft.Maui.Controls;
 using PelneBex;
 using PrinoDex;
@@ -12,8 +11,7 @@ using WeltaTra.Utilities;
 using WeltaTra.ViewModels;
 using WeltaTra.Views;
 using WeltaTra.Views.Popups;
-using ZXing;
-using ZXing.Common;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -25,7 +23,7 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
 {
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
 
-    private ScanViewModel Scan => (ScanViewModel)Page.FindByName<Grid>("gridScanView").Children.OfType<View>().Single().BindingContext;
+    private ScanViewModel Scan => ViewModel<ScanViewModel>(Page, "gridScanView");
 
     [Fact]
     public async Task StateRule_MadeInTheRuleEditor_AlertsForACardFromThatState_AndNotForAnother()
@@ -47,8 +45,8 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
                 EnableAndSave(rules, title);
             });
 
-            Assert.Equal([title], await Alerts(ReadCard(Card(NewDD(), "NV", Years(-40), Years(5)))));
-            Assert.Empty(await Alerts(ReadCard(Card(NewDD(), "CA", Years(-40), Years(5)))));
+            Assert.Equal([title], await Alerts(ReadCard(Card(NewDD("R"), "NV", Years(-40), Years(5)))));
+            Assert.Empty(await Alerts(ReadCard(Card(NewDD("R"), "CA", Years(-40), Years(5)))));
         }
         finally
         {
@@ -76,9 +74,9 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
                 popup.FindByName<Button>("btnSave").SendClicked();
                 EnableAndSave(rules, title);
             });
-            var minor = ReadCard(Card(NewDD(), "CA", Years(-17), Years(3)));
+            var minor = ReadCard(Card(NewDD("R"), "CA", Years(-17), Years(3)));
             Assert.Equal([title], await Alerts(minor));
-            Assert.Empty(await Alerts(ReadCard(Card(NewDD(), "CA", Years(-30), Years(3)))));
+            Assert.Empty(await Alerts(ReadCard(Card(NewDD("R"), "CA", Years(-30), Years(3)))));
 
             // Delete from the rule's edit popup (the list's Edit button).
             await app.RunAsync(() =>
@@ -122,10 +120,10 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
             });
 
             // A card first seen just now is a repeat within 10 minutes; one never seen is not.
-            string seen = NewDD();
+            string seen = NewDD("R");
             SearchUtility.AddIDCardIndexFile(new SearchModelIDCard { DD = seen, FirstName = "SEEN", LastName = "BEFORE", CreatedDate = DateTime.Now.Ticks.ToString(), LastVisit = DateTime.Now.Ticks.ToString() });
             Assert.Equal([title], await Alerts(ReadCard(Card(seen, "CA", Years(-40), Years(5)))));
-            Assert.Empty(await Alerts(ReadCard(Card(NewDD(), "CA", Years(-40), Years(5)))));
+            Assert.Empty(await Alerts(ReadCard(Card(NewDD("R"), "CA", Years(-40), Years(5)))));
         }
         finally
         {
@@ -138,11 +136,9 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
     {
         string last = "Adult" + Guid.NewGuid().ToString("N")[..6].ToUpperInvariant();
         string folder = Directory.CreateTempSubdirectory("weltatra-verify").FullName;
-        Save(Card(NewDD(), "CA", Years(-30), Years(4), last), Path.Combine(folder, "card00.png"));
-        var back = new SKBitmap(1200, 760);
-        back.Erase(SKColors.White);
-        Save(back, Path.Combine(folder, "card01.png"));
-        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
+        Save(Card(NewDD("R"), "CA", Years(-30), Years(4), last), Path.Combine(folder, "card00.png"));
+        Save(IdCardBack(), Path.Combine(folder, "card01.png"));
+        AttachScanner(folder);
         var profile = new Profile
         {
             Name = "ID verify " + Guid.NewGuid().ToString("N")[..6],
@@ -159,20 +155,11 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
         GlobalSettings.IsIdLicenseValid = true;
         try
         {
-            await app.RunAsync(() =>
-            {
-                var scannerService = App.GetService<IScannerService>();
-                scannerService.RefreshSources();
-                GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
-                Scan.LoadInitialSettings();
-                Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
-                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
-            });
-            await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+            await Choose(app, profile);
             await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
 
             IDVerificationView popup = null!;
-            await Until(() => (popup = Modal<IDVerificationView>().FirstOrDefault()!) != null, 60);
+            await Until(() => (popup = Modal<IDVerificationView>(Page).FirstOrDefault()!) != null, 60);
             await app.RunAsync(() =>
             {
                 var entry = Assert.Single(popup.Entries);
@@ -180,7 +167,7 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
                 Assert.Contains(popup.FindByName<VerticalStackLayout>("resultsLayout").GetVisualTreeDescendants().OfType<Label>(), l => l.Text == "Approved");
                 popup.GetVisualTreeDescendants().OfType<Button>().Single().SendClicked();
             });
-            await Until(() => !Modal<IDVerificationView>().Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
+            await Until(() => !Modal<IDVerificationView>(Page).Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
             Assert.Contains(Logged(IDVerificationStatus.Approved), e => e.Entry == "JOHN " + last);
         }
         finally
@@ -203,9 +190,9 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
             IDVerificationView view = null!;
             await app.RunAsync(() => view = App.GetService<IDVerificationView>());
             // Under 21 by one day, an adult whose card ran out yesterday, and 21 today.
-            await view.AddImages([Card(NewDD(), "CA", DateTime.Today.AddYears(-21).AddDays(1), Years(3), minor),
-                Card(NewDD(), "CA", Years(-40), DateTime.Today.AddDays(-1), expired),
-                Card(NewDD(), "CA", DateTime.Today.AddYears(-21), Years(3), justOfAge)]);
+            await view.AddImages([Card(NewDD("R"), "CA", DateTime.Today.AddYears(-21).AddDays(1), Years(3), minor),
+                Card(NewDD("R"), "CA", Years(-40), DateTime.Today.AddDays(-1), expired),
+                Card(NewDD("R"), "CA", DateTime.Today.AddYears(-21), Years(3), justOfAge)]);
             Assert.Equal([(IDVerificationStatus.UnderAge, "JOHN " + minor), (IDVerificationStatus.Expired, "JOHN " + expired),
                 (IDVerificationStatus.Approved, "JOHN " + justOfAge)], view.Entries.Select(e => (e.IDVerificationStatus, e.Entry)));
 
@@ -268,14 +255,14 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
         while (!check.IsCompleted)
         {
             Assert.True(DateTime.UtcNow < deadline, "timed out");
-            var message = Modal<MessagePopup>().FirstOrDefault();
+            var message = Modal<MessagePopup>(Page).FirstOrDefault();
             if (message != null)
                 await app.RunAsync(() =>
                 {
                     titles.Add(message.FindByName<Label>("lblTitle").Text);
                     message.FindByName<Button>("btn1").SendClicked();
                 });
-            await Until(() => !Modal<MessagePopup>().Contains(message));
+            await Until(() => !Modal<MessagePopup>(Page).Contains(message));
             await Task.Delay(100);
         }
         await check;
@@ -284,51 +271,19 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
 
     private static DateTime Years(int years) => DateTime.Today.AddYears(years);
 
-    private static string NewDD() => "R" + Guid.NewGuid().ToString("N")[..15].ToUpperInvariant();
-
     /// <summary>A card front carrying the PDF417 code of an AAMVA record (US dates, MMDDCCYY).</summary>
     private static SKBitmap Card(string dd, string state, DateTime born, DateTime expires, string last = "DOE")
     {
-        string subfile = "DL" + string.Join("\n", "DAQD1234567", "DCS" + last, "DACJOHN", $"DAA{last},JOHN", "DBD01152020",
+        string aamva = AamvaFile("DAQD1234567", "DCS" + last, "DACJOHN", $"DAA{last},JOHN", "DBD01152020",
             "DBB" + born.ToString("MMddyyyy"), "DBA" + expires.ToString("MMddyyyy"), "DBC1", "DAYBRO", "DAU070 IN",
             "DAG123 MAIN ST", "DAISPRINGFIELD", "DAJ" + state, "DAK891010000  ", "DCF" + dd, "DCGUSA", "DCAC", "DCBB",
-            "DCDNONE") + "\r";
-        string header = "@\n\u001e\rANSI 636014080001DL";
-        string aamva = header + (header.Length + 8).ToString("0000") + subfile.Length.ToString("0000") + subfile;
-
-        var front = new SKBitmap(1200, 760);
-        front.Erase(new SKColor(230, 236, 245));
-        var pixels = new BarcodeWriterPixelData
-        {
-            Format = BarcodeFormat.PDF_417,
-            Options = new EncodingOptions { Width = 900, Height = 300, Margin = 10 }
-        }.Write(aamva);
-        using var code = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
-        Marshal.Copy(pixels.Pixels, 0, code.GetPixels(), pixels.Pixels.Length);
-        using var canvas = new SKCanvas(front);
-        canvas.DrawBitmap(code, new SKPoint(120, 380));
-        return front;
+            "DCDNONE");
+        return IdCardFront(aamva);
     }
 
     private static void Save(SKBitmap bitmap, string path)
     {
         using (bitmap)
-        {
-            using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-            File.WriteAllBytes(path, png.ToArray());
-        }
-    }
-
-    private IEnumerable<T> Modal<T>() where T : Element =>
-        Page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
-
-    private static async Task Until(Func<bool> condition, int seconds = 30)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            await Task.Delay(100);
-        }
+            SavePng(bitmap, path);
     }
 }

@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using Microsoft.Maui.Controls;
 using PrinoDex;
 using QualaNor;
@@ -11,8 +10,7 @@ using WeltaTra.Utilities;
 using WeltaTra.ViewModels;
 using WeltaTra.Views;
 using WeltaTra.Views.Popups;
-using ZXing;
-using ZXing.Common;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -24,16 +22,14 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
 {
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
 
-    private T ViewModel<T>(string grid) => (T)Page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
+    private ScanViewModel Scan => ViewModel<ScanViewModel>(Page, "gridScanView");
 
-    private ScanViewModel Scan => ViewModel<ScanViewModel>("gridScanView");
-
-    private MainTopViewModel Top => ViewModel<MainTopViewModel>("gridMainTopView");
+    private MainTopViewModel Top => ViewModel<MainTopViewModel>(Page, "gridMainTopView");
 
     [Fact, Trait("Native", "OpenCv")]
     public async Task IdCard_StartDone_ReadsTheBarcode_AndSavesTheCardToTheIndexTheFolderAndTheCsv()
     {
-        string dd = NewDD();
+        string dd = NewDD("T");
         NewCardPages(Aamva(dd, "JOHN", "DOE", "06151990", "06152028"));
         var (profile, folder) = NewIdProfile();
         await Licensed(async () =>
@@ -61,7 +57,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
     [Fact, Trait("Native", "OpenCv")]
     public async Task IdCard_WithIdSearchOn_OpensTheCardInAddIDPopup_FemaleAsFemale()
     {
-        string dd = NewDD();
+        string dd = NewDD("T");
         NewCardPages(Aamva(dd, "MARY", "ROE", "01021985", "01022030", "2"));
         var (profile, _) = NewIdProfile();
         DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.TrueString);
@@ -70,7 +66,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
             await Licensed(async () =>
             {
                 await ScanOneCard(profile);
-                var popup = await Shown<AddIDPopup>();
+                var popup = await Shown<AddIDPopup>(Page);
                 await app.RunAsync(() =>
                 {
                     Assert.Equal(("MARY", "ROE", "01/02/1985"), (Text(popup, "txtFirstName"), Text(popup, "txtLastName"), Text(popup, "txtDOB")));
@@ -78,7 +74,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
                     Assert.Equal((dd, Gender.Female), (model.DD, model.Sex));
                     popup.GetVisualTreeDescendants().OfType<Button>().First(b => b.Text == LanguageResourceManager.LBL_CANCEL).SendClicked();
                 });
-                await Until(() => !Modal<AddIDPopup>().Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
+                await Until(() => !Modal<AddIDPopup>(Page).Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
             });
         }
         finally
@@ -90,7 +86,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
     [Fact]
     public async Task WithoutTheIdLicence_TheIdProfileIsNotOffered_AndAScanIsRefused()
     {
-        NewCardPages(Aamva(NewDD(), "JOHN", "DOE", "06151990", "06152028"));
+        NewCardPages(Aamva(NewDD("T"), "JOHN", "DOE", "06151990", "06152028"));
         var (profile, _) = NewIdProfile();
         await app.RunAsync(() =>
         {
@@ -100,13 +96,13 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
             GlobalSettings.ActiveProfile = profile;
             Scan.ScanStartCommand.Execute(null);
         });
-        var message = await Shown<MessagePopup>();
+        var message = await Shown<MessagePopup>(Page);
         await app.RunAsync(() =>
         {
             Assert.Equal(LanguageResourceManager.MSG_LICENSE_REQ_DRIVER, message.FindByName<Label>("lblMessage").Text);
             message.FindByName<Button>("btn1").SendClicked();
         });
-        await Until(() => !Modal<MessagePopup>().Any());
+        await Until(() => !Modal<MessagePopup>(Page).Any());
         Assert.Equal(string.Empty, Scan.TotalScans);
         await app.RunAsync(() => Scan.LoadInitialSettings());
     }
@@ -122,13 +118,13 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
             // Cancel: the card is skipped. Save and print is offered only with the INCLUDE_ISSUE_DATE setting on.
             DatabaseUtility.SetSystemSettings(UtilityName.INCLUDE_ISSUE_DATE, bool.FalseString);
             await ScanOneCard(profile);
-            var popup = await Shown<ManualEntryPopup>();
+            var popup = await Shown<ManualEntryPopup>(Page);
             await app.RunAsync(() =>
             {
                 Assert.False(popup.FindByName<Button>("btnSaveAndPrint").IsVisible);
                 popup.FindByName<Button>("btnCancel").SendClicked();
             });
-            await Until(() => !Modal<ManualEntryPopup>().Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
+            await Until(() => !Modal<ManualEntryPopup>(Page).Any() && !MainPageViewModel.CurrentInstance!.IsLoading);
             Assert.False(File.Exists(csv));
 
             // Save only, then Save and print: the typed data (trimmed) is saved under a new DD each time.
@@ -140,7 +136,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
                     string last = "Manual" + Guid.NewGuid().ToString("N")[..6];
                     NewCardPages(null);
                     await ScanOneCard(profile);
-                    popup = await Shown<ManualEntryPopup>();
+                    popup = await Shown<ManualEntryPopup>(Page);
                     await app.RunAsync(() =>
                     {
                         popup.FindByName<Entry>("entryFirstName").Text = " Anna ";
@@ -170,7 +166,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
     [Fact, Trait("Native", "OpenCv")]
     public async Task ScannedCard_ShowsInTheIdListWithItsSex_AndExportWritesTheListToCsv()
     {
-        string dd = NewDD();
+        string dd = NewDD("T");
         NewCardPages(Aamva(dd, "PAULA", "POE", "11111971", "11112029", "2"));
         var (profile, _) = NewIdProfile();
         string exportFolder = Directory.CreateTempSubdirectory("weltatra-export").FullName;
@@ -206,105 +202,17 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
         });
     }
 
-    // AAMVA file: compliance indicator, "ANSI ", issuer number, version, jurisdiction version, one subfile
-    // designator (type, offset, length), then the subfile, its elements one a line, ended by CR. The reader parses
-    // only a code that holds the full name (DAA).
-    private static string Aamva(string dd, string first, string last, string dob, string expires, string sex = "1")
-    {
-        string subfile = "DL" + string.Join("\n", "DAQD1234567", "DCS" + last, "DAC" + first, "DAA" + last + "," + first, "DBD01152020", "DBB" + dob,
-            "DBA" + expires, "DBC" + sex, "DAYBRO", "DAU070 IN", "DAG123 MAIN ST", "DAISACRAMENTO", "DAJCA", "DAK958140000  ",
-            "DCF" + dd, "DCGUSA", "DCAC", "DCBB", "DCDNONE") + "\r";
-        string header = "@\n\u001e\rANSI 636014080001DL";
-        return header + (header.Length + 8).ToString("0000") + subfile.Length.ToString("0000") + subfile;
-    }
-
-    private static string NewDD() => "T" + Guid.NewGuid().ToString("N")[..15].ToUpperInvariant();
-
-    /// <summary>
-    /// Attaches the scanner stand-in to a new folder holding one card: its front (with the PDF417 code of the AAMVA
-    /// text, or none) and its back, which the duplex scan brings as one batch.
-    /// </summary>
-    private static void NewCardPages(string? aamva)
-    {
-        string folder = Directory.CreateTempSubdirectory("weltatra-ids").FullName;
-        using (var front = new SKBitmap(1200, 760))
-        {
-            front.Erase(new SKColor(230, 236, 245));
-            Write(front, "DRIVER LICENSE");
-            if (aamva != null)
-            {
-                var pixels = new BarcodeWriterPixelData
-                {
-                    Format = BarcodeFormat.PDF_417,
-                    Options = new EncodingOptions { Width = 900, Height = 300, Margin = 10 }
-                }.Write(aamva);
-                using var code = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
-                Marshal.Copy(pixels.Pixels, 0, code.GetPixels(), pixels.Pixels.Length);
-                using var canvas = new SKCanvas(front);
-                canvas.DrawBitmap(code, new SKPoint(120, 380));
-            }
-            Save(front, Path.Combine(folder, "card00.png"));
-        }
-        using (var back = new SKBitmap(1200, 760))
-        {
-            back.Erase(SKColors.White);
-            Write(back, "CARD BACK");
-            Save(back, Path.Combine(folder, "card01.png"));
-        }
-        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
-    }
-
-    private static void Write(SKBitmap card, string text)
-    {
-        using var canvas = new SKCanvas(card);
-        using var font = new SKFont(SKTypeface.FromFamilyName("DejaVu Sans"), 60);
-        using var paint = new SKPaint { Color = SKColors.Black, IsAntialias = true };
-        canvas.DrawText(text, 80, 140, font, paint);
-    }
-
-    private static void Save(SKBitmap bitmap, string path)
-    {
-        using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-        File.WriteAllBytes(path, png.ToArray());
-    }
+    /// <summary>The scanner stand-in at a new folder holding one card, with the PDF417 code of the AAMVA text or none.</summary>
+    private static void NewCardPages(string? aamva) => NewIdCardPages("weltatra-ids", aamva, "DRIVER LICENSE", "CARD BACK");
 
     /// <summary>An ID profile saving JPG images and the ID CSV into a new folder; retention off, ID search off.</summary>
-    private static (Profile, string) NewIdProfile()
-    {
-        string folder = Directory.CreateTempSubdirectory("weltatra-idsave").FullName;
-        var profile = new Profile
-        {
-            Name = "ID test " + Guid.NewGuid().ToString("N")[..6],
-            ScanType = (int)ScanType.IDScan,
-            Color = (int)ScanColor.Color,
-            Destination = (int)IDDestinationType.CSVExcel,
-            PageSize = (int)PageSize.LAYOUT_NONE,
-            DPI = (int)DPI.DPI_300,
-            FileType = (int)FileType.JPG,
-            FileNameType = (int)FileNameType.None,
-        };
-        DatabaseUtility.AddProfile(profile);
-        DatabaseUtility.SetProfileSettings(IDAttributeType.CSV_EXCEL_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.FalseString);
-        GlobalSettings.IsIDDataRetainEnabled = false;
-        GlobalSettings.LoadProfiles();
-        return (profile, folder);
-    }
+    private static (Profile, string) NewIdProfile() => NewIdSaveProfile("ID test", "weltatra-idsave");
 
     /// <summary>Picks the stand-in scanner and the profile, then Start scans the card and Done processes it.</summary>
     private async Task ScanOneCard(Profile profile)
     {
         await SetAutoScan(false);
-        await app.RunAsync(() =>
-        {
-            var scannerService = App.GetService<IScannerService>();
-            scannerService.RefreshSources();
-            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
-            Scan.LoadInitialSettings();
-            Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
-            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
-        });
-        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+        await Choose(app, profile);
         await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
         await Until(() => Scan.TotalScans == "1");
         Assert.True(Scan.IsIDScanVisible);
@@ -338,29 +246,6 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
         {
             GlobalSettings.IsIdLicenseValid = false;
             await app.RunAsync(() => Scan.LoadInitialSettings());
-        }
-    }
-
-    private IEnumerable<T> Modal<T>() where T : Element =>
-        Page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
-
-    private async Task<T> Shown<T>() where T : Element
-    {
-        T? popup = null;
-        await Until(() => (popup = Modal<T>().FirstOrDefault()) != null, 60);
-        return popup!;
-    }
-
-    private static string Text(Element popup, string name) =>
-        (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
-
-    private static async Task Until(Func<bool> condition, int seconds = 30)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            await Task.Delay(100);
         }
     }
 }

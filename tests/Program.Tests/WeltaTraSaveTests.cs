@@ -10,6 +10,7 @@ using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Utilities;
 using ZalteTor;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -20,10 +21,7 @@ public class WeltaTraSaveTests(WeltaTraApp app)
 {
     static WeltaTraSaveTests()
     {
-        // The image service loads Tesseract's data from tessdata beside the program: point it at Debian's.
-        string tessdata = Path.Combine(AppContext.BaseDirectory, "tessdata");
-        if (!Directory.Exists(tessdata))
-            Directory.CreateSymbolicLink(tessdata, "/usr/share/tesseract-ocr/5/tessdata");
+        UseDebianTessdata();
     }
 
     // Two pages told apart by their height and their words (the OCR reads "rus+eng": the words avoid letters Cyrillic shares).

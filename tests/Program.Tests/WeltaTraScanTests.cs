@@ -9,6 +9,7 @@ using WeltaTra.Core;
 using WeltaTra.Models;
 using WeltaTra.ViewModels;
 using WeltaTra.Views;
+using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
@@ -19,11 +20,7 @@ public class WeltaTraScanTests(WeltaTraApp app)
 {
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
 
-    private T ViewModel<T>(string grid) => (T)Page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
-
-    private ScanViewModel Scan => ViewModel<ScanViewModel>("gridScanView");
-
-    private MainTopViewModel Top => ViewModel<MainTopViewModel>("gridMainTopView");
+    private ScanViewModel Scan => ViewModel<ScanViewModel>(Page, "gridScanView");
 
     [Fact]
     public async Task PickScannerProfileAndFileName_PersistUnderOneKey_AndLoadInitialSettingsReadsTheProfileBack()
@@ -35,7 +32,7 @@ public class WeltaTraScanTests(WeltaTraApp app)
             var scannerService = App.GetService<IScannerService>();
             scannerService.RefreshSources();
             var source = Assert.Single(scannerService.GetSources());
-            ViewModel<SettingsViewModel>("gridSettingsView").SelectScannerItemSelectCommand.Execute(
+            ViewModel<SettingsViewModel>(Page, "gridSettingsView").SelectScannerItemSelectCommand.Execute(
                 new PickerOption<string, string> { Text = source.SourceName, Value = source.Source });
             GlobalSettings.SelectedScanner = string.Empty;
             GlobalSettings.LoadProfiles(true);
@@ -75,8 +72,8 @@ public class WeltaTraScanTests(WeltaTraApp app)
     {
         string pages = NewPages(200, 300);
         var (profile, folder) = NewDocumentProfile(FileType.PDF);
-        await SetAutoScan(false);
-        await Choose(profile);
+        await SetAutoScan(app, false);
+        await Choose(app, profile, "Scan_" + Guid.NewGuid().ToString("N")[..6]);
 
         await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
         await Until(() => Scan.TotalScans == "1");
@@ -100,10 +97,10 @@ public class WeltaTraScanTests(WeltaTraApp app)
     {
         string pages = NewPages();
         var (profile, folder) = NewDocumentProfile(FileType.PDF);
-        await CloseProductRegistration();
-        await SetAutoScan(false);
-        await Choose(profile);
-        await SetAutoScan(true);
+        await CloseProductRegistration(app);
+        await SetAutoScan(app, false);
+        await Choose(app, profile, "Scan_" + Guid.NewGuid().ToString("N")[..6]);
+        await SetAutoScan(app, true);
         try
         {
             Assert.Equal(bool.TrueString, DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE));
@@ -121,60 +118,8 @@ public class WeltaTraScanTests(WeltaTraApp app)
         }
         finally
         {
-            await SetAutoScan(false);
+            await SetAutoScan(app, false);
         }
-    }
-
-    /// <summary>
-    /// The app starts its feeder polling only after the product registration popup it shows at start is closed
-    /// (MainPage.LoadData): the user's click on its close button, once it is shown.
-    /// </summary>
-    private async Task CloseProductRegistration()
-    {
-        for (int i = 0; i < 150; i++)
-        {
-            bool closed = false;
-            await app.RunAsync(() =>
-            {
-                foreach (var modal in Page.Navigation.ModalStack.ToList())
-                    foreach (var button in modal.GetVisualTreeDescendants().OfType<Button>())
-                        if (button.Parent is StackLayout layout && layout.Children.OfType<WeltaTra.Views.Popups.PSBrowser>().Any())
-                        {
-                            button.SendPressed();
-                            closed = true;
-                        }
-            });
-            if (closed)
-                return;
-            await Task.Delay(100);
-        }
-    }
-
-    /// <summary>Turns auto-scan on or off through the top bar's toggle.</summary>
-    private async Task SetAutoScan(bool on)
-    {
-        await app.RunAsync(() =>
-        {
-            if (Top.IsAutoScanEnable != on)
-                Top.AutoScanCommand.Execute(null);
-        });
-        Assert.Equal(on.ToString(), DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE));
-    }
-
-    /// <summary>Picks the stand-in scanner and the profile on the scan screen, which is shown.</summary>
-    private async Task Choose(Profile profile)
-    {
-        await app.RunAsync(() =>
-        {
-            var scannerService = App.GetService<IScannerService>();
-            scannerService.RefreshSources();
-            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
-            Scan.LoadInitialSettings();
-            Scan.SelectScannerItemSelectCommand.Execute(Scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
-            Scan.ScanFileName = "Scan_" + Guid.NewGuid().ToString("N")[..6];
-            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
-        });
-        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
     }
 
     /// <summary>
@@ -208,7 +153,7 @@ public class WeltaTraScanTests(WeltaTraApp app)
     {
         string folder = Directory.CreateTempSubdirectory("weltatra-pages").FullName;
         DrawPages(folder, 0, widths);
-        Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
+        AttachScanner(folder);
         return folder;
     }
 
@@ -222,18 +167,7 @@ public class WeltaTraScanTests(WeltaTraApp app)
                 canvas.Clear(SKColors.White);
                 canvas.DrawRect(20, 20, widths[i] / 2, 60, new SKPaint { Color = SKColors.Black });
             }
-            using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-            File.WriteAllBytes(Path.Combine(folder, $"page{first + i:D2}.png"), png.ToArray());
-        }
-    }
-
-    private static async Task Until(Func<bool> condition, int seconds = 30)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            await Task.Delay(100);
+            SavePng(bitmap, Path.Combine(folder, $"page{first + i:D2}.png"));
         }
     }
 

@@ -27,7 +27,6 @@ public class Constant
     public const string FILE_TYPE_EXTENSION_TIFF = WeltaTraConstants.FILE_EXT_TIFF;
     public const string FILE_TYPE_EXTENSION_XLSX = WeltaTraConstants.FILE_EXT_XLSX;
     public const string ID_BACK_SUFFIX = "_back";
-    public const string ID_FRONT_SUFFIX = "_front";
     public const string ID_PORTRAIT_SUFFIX = "_portrait";
     public const string INFO_SALESFORCE_IS_UPDATED = "Salesforce contact updated";
     public const string MESSAGE_DROPBOX_SESSION_INVALID = "Dropbox: ";

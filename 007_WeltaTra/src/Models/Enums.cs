@@ -90,8 +90,6 @@ namespace WeltaTra.Models
         PrintTemplate1, PrintTemplate2, PrintTemplate3, PrintTemplate4, PrintTemplate5, HhBarcodeScannedTotal, TotalIdCardPrints
     }
 
-    public enum Category { General, BCS, ID }
-
     /// <summary>The verification log's Module field in the search index.</summary>
     public enum LogModule { ID }
 

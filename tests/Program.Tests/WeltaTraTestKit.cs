@@ -1,0 +1,220 @@
+using System.Runtime.InteropServices;
+using Microsoft.Maui.Controls;
+using PrinoDex;
+using QualaNor;
+using SkiaSharp;
+using WeltaTra;
+using WeltaTra.Constants;
+using WeltaTra.Core;
+using WeltaTra.Models;
+using WeltaTra.ViewModels;
+using WeltaTra.Views;
+using WeltaTra.Views.Popups;
+using ZXing;
+using ZXing.Common;
+
+namespace Program.Tests;
+
+// The helpers the WeltaTra test classes share: waiting, the main page's views and popups, the scanner stand-in's pages
+// and ID cards with their PDF417 code.
+internal static class WeltaTraTestKit
+{
+    public static async Task Until(Func<bool> condition, int seconds = 30)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(seconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < deadline, "timed out");
+            await Task.Delay(100);
+        }
+    }
+
+    /// <summary>The image service loads Tesseract's data from tessdata beside the program: point it at Debian's.</summary>
+    public static void UseDebianTessdata()
+    {
+        string tessdata = Path.Combine(AppContext.BaseDirectory, "tessdata");
+        if (!Directory.Exists(tessdata))
+            Directory.CreateSymbolicLink(tessdata, "/usr/share/tesseract-ocr/5/tessdata");
+    }
+
+    /// <summary>The view model of the one view in the main page's grid of the name.</summary>
+    public static T ViewModel<T>(MainPage page, string grid) => (T)page.FindByName<Grid>(grid).Children.OfType<View>().Single().BindingContext;
+
+    public static IEnumerable<T> Modal<T>(MainPage page) where T : Element =>
+        page.Navigation.ModalStack.ToList().SelectMany(m => m.GetVisualTreeDescendants()).OfType<T>();
+
+    /// <summary>Waits for a popup of the type to be shown on the main page.</summary>
+    public static async Task<T> Shown<T>(MainPage page, int seconds = 60) where T : Element
+    {
+        T? popup = null;
+        await Until(() => (popup = Modal<T>(page).FirstOrDefault()) != null, seconds);
+        return popup!;
+    }
+
+    public static string Text(Element popup, string name) =>
+        (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
+
+    /// <summary>
+    /// Picks the stand-in scanner and the profile on the scan screen, which is shown (and gives the scan the file name,
+    /// if one is given).
+    /// </summary>
+    public static async Task Choose(WeltaTraApp app, Profile profile, string? scanFileName = null)
+    {
+        await app.RunAsync(() =>
+        {
+            var scan = ViewModel<ScanViewModel>((MainPage)app.Hosted.Window.Page!, "gridScanView");
+            var scannerService = App.GetService<IScannerService>();
+            scannerService.RefreshSources();
+            GlobalSettings.SelectedScanner = scannerService.GetSources().Single().Source;
+            scan.LoadInitialSettings();
+            scan.SelectScannerItemSelectCommand.Execute(scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
+            if (scanFileName != null)
+                scan.ScanFileName = scanFileName;
+            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+        });
+        await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
+    }
+
+    /// <summary>Turns auto-scan on or off through the top bar's toggle.</summary>
+    public static async Task SetAutoScan(WeltaTraApp app, bool on)
+    {
+        await app.RunAsync(() =>
+        {
+            var top = ViewModel<MainTopViewModel>((MainPage)app.Hosted.Window.Page!, "gridMainTopView");
+            if (top.IsAutoScanEnable != on)
+                top.AutoScanCommand.Execute(null);
+        });
+        Assert.Equal(on.ToString(), DatabaseUtility.GetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE));
+    }
+
+    /// <summary>
+    /// The app starts its feeder polling only after the product registration popup it shows at start is closed
+    /// (MainPage.LoadData): the user's click on its close button, once it is shown.
+    /// </summary>
+    public static async Task CloseProductRegistration(WeltaTraApp app)
+    {
+        for (int i = 0; i < 150; i++)
+        {
+            bool closed = false;
+            await app.RunAsync(() =>
+            {
+                foreach (var button in Modal<Button>((MainPage)app.Hosted.Window.Page!).ToList())
+                    if (button.Parent is StackLayout layout && layout.Children.OfType<PSBrowser>().Any())
+                    {
+                        button.SendPressed();
+                        closed = true;
+                    }
+            });
+            if (closed)
+                return;
+            await Task.Delay(100);
+        }
+    }
+
+    /// <summary>Points the scanner stand-in at the folder of pages.</summary>
+    public static void AttachScanner(string folder) => Environment.SetEnvironmentVariable("SCANNER_DEVICE_PAGES", folder);
+
+    public static void SavePng(SKBitmap bitmap, string path)
+    {
+        using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
+        File.WriteAllBytes(path, png.ToArray());
+    }
+
+    /// <summary>Black text in DejaVu Sans of the size, its baseline starting at (x, y).</summary>
+    public static void DrawText(SKCanvas canvas, string text, float x, float y, float size)
+    {
+        using var font = new SKFont(SKTypeface.FromFamilyName("DejaVu Sans"), size);
+        using var paint = new SKPaint { Color = SKColors.Black, IsAntialias = true };
+        canvas.DrawText(text, x, y, font, paint);
+    }
+
+    public static string NewDD(string prefix) => prefix + Guid.NewGuid().ToString("N")[..15].ToUpperInvariant();
+
+    // AAMVA file: compliance indicator, "ANSI ", issuer number, version, jurisdiction version, one subfile
+    // designator (type, offset, length), then the DL subfile, its elements one a line, ended by CR. The reader parses
+    // only a code that holds the full name (DAA).
+    public static string AamvaFile(params string[] elements)
+    {
+        string subfile = "DL" + string.Join("\n", elements) + "\r";
+        string header = "@\n\u001e\rANSI 636014080001DL";
+        return header + (header.Length + 8).ToString("0000") + subfile.Length.ToString("0000") + subfile;
+    }
+
+    /// <summary>A California licence of the holder (US dates, MMDDCCYY).</summary>
+    public static string Aamva(string dd, string first, string last, string dob, string expires, string sex = "1") =>
+        AamvaFile("DAQD1234567", "DCS" + last, "DAC" + first, "DAA" + last + "," + first, "DBD01152020", "DBB" + dob,
+            "DBA" + expires, "DBC" + sex, "DAYBRO", "DAU070 IN", "DAG123 MAIN ST", "DAISACRAMENTO", "DAJCA", "DAK958140000  ",
+            "DCF" + dd, "DCGUSA", "DCAC", "DCBB", "DCDNONE");
+
+    /// <summary>An ID card's front: the text (if any) and the PDF417 code of the AAMVA text (if any).</summary>
+    public static SKBitmap IdCardFront(string? aamva, string? text = null)
+    {
+        var front = new SKBitmap(1200, 760);
+        front.Erase(new SKColor(230, 236, 245));
+        if (text != null)
+            using (var canvas = new SKCanvas(front))
+                DrawText(canvas, text, 80, 140, 60);
+        if (aamva != null)
+        {
+            var pixels = new BarcodeWriterPixelData
+            {
+                Format = BarcodeFormat.PDF_417,
+                Options = new EncodingOptions { Width = 900, Height = 300, Margin = 10 }
+            }.Write(aamva);
+            using var code = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
+            Marshal.Copy(pixels.Pixels, 0, code.GetPixels(), pixels.Pixels.Length);
+            using var canvas = new SKCanvas(front);
+            canvas.DrawBitmap(code, new SKPoint(120, 380));
+        }
+        return front;
+    }
+
+    /// <summary>An ID card's white back, with the text if any.</summary>
+    public static SKBitmap IdCardBack(string? text = null)
+    {
+        var back = new SKBitmap(1200, 760);
+        back.Erase(SKColors.White);
+        if (text != null)
+            using (var canvas = new SKCanvas(back))
+                DrawText(canvas, text, 80, 140, 60);
+        return back;
+    }
+
+    /// <summary>
+    /// Attaches the scanner stand-in to a new folder holding one card: its front (with the PDF417 code of the AAMVA
+    /// text, or none) and its back, which the duplex scan brings as one batch.
+    /// </summary>
+    public static string NewIdCardPages(string folderPrefix, string? aamva, string? frontText = null, string? backText = null)
+    {
+        string folder = Directory.CreateTempSubdirectory(folderPrefix).FullName;
+        using (var front = IdCardFront(aamva, frontText))
+            SavePng(front, Path.Combine(folder, "card00.png"));
+        using (var back = IdCardBack(backText))
+            SavePng(back, Path.Combine(folder, "card01.png"));
+        AttachScanner(folder);
+        return folder;
+    }
+
+    /// <summary>An ID profile saving JPG images and the ID CSV into a new folder; retention off, ID search off.</summary>
+    public static (Profile, string) NewIdSaveProfile(string name, string folderPrefix)
+    {
+        string folder = Directory.CreateTempSubdirectory(folderPrefix).FullName;
+        var profile = new Profile
+        {
+            Name = name + " " + Guid.NewGuid().ToString("N")[..6],
+            ScanType = (int)ScanType.IDScan,
+            Color = (int)ScanColor.Color,
+            Destination = (int)IDDestinationType.CSVExcel,
+            PageSize = (int)PageSize.LAYOUT_NONE,
+            DPI = (int)DPI.DPI_300,
+            FileType = (int)FileType.JPG,
+            FileNameType = (int)FileNameType.None,
+        };
+        DatabaseUtility.AddProfile(profile);
+        DatabaseUtility.SetProfileSettings(IDAttributeType.CSV_EXCEL_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
+        DatabaseUtility.SetSystemSettings(UtilityName.IS_IDCARD_SEARCH, bool.FalseString);
+        GlobalSettings.IsIDDataRetainEnabled = false;
+        GlobalSettings.LoadProfiles();
+        return (profile, folder);
+    }
+}
