@@ -131,6 +131,61 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
         }
     }
 
+    [Fact]
+    public async Task TimeRestrictionRule_CustomDays_AlertsOnACheckedDayOnly_AndTheEditorReloadsTheDays()
+    {
+        // The default time-restriction rule, edited: all day on today's weekday alone.
+        DatabaseUtility.SetSystemSettings(StringConstants.NOTIFICATION_RULE_REMOTE, string.Empty);
+        string today = "chk" + DateTime.Now.DayOfWeek, tomorrow = "chk" + DateTime.Now.AddDays(1).DayOfWeek;
+        try
+        {
+            NotificationPopup rules = null!;
+            string title = null!;
+            Task EditDays(Action<EditNotificationRulePopup> choose) => app.RunAsync(() =>
+            {
+                var model = (NotificationViewModel)rules.BindingContext;
+                model.RuleItemEditCommand.Execute(model.Rules.Single(r => r.Title == title));
+                var edit = SubPopup<EditNotificationRulePopup>(rules);
+                choose(edit);
+                edit.FindByName<Button>("btnSaveCustomTime").SendClicked();
+                edit.FindByName<Button>("btnSave").SendClicked();
+                EnableAndSave(rules, title);
+            });
+
+            await app.RunAsync(() =>
+            {
+                rules = new NotificationPopup();
+                var rule = ((NotificationViewModel)rules.BindingContext).Rules.Single(r => r.CustomNotificationType == CustomNotificationType.TimeRestriction);
+                title = rule.Title = "Time restricted " + Guid.NewGuid().ToString("N")[..6];
+            });
+            await EditDays(edit =>
+            {
+                var editor = (EditNotificationRuleViewModel)edit.BindingContext;
+                edit.FindByName<Entry>("entToHr").Text = "11";
+                edit.FindByName<Entry>("entToMin").Text = "59";
+                editor.TimeRestrictionLimitItemSelectCommand.Execute(editor.TimeRestrictionLimitPickerOptions.Single(o => o.Value == TimeLimitFormatType.Custom));
+                foreach (var day in Enum.GetNames<DayOfWeek>())
+                    edit.FindByName<CheckBox>("chk" + day).IsChecked = "chk" + day == today;
+            });
+            var card = ReadCard(Card(NewDD("R"), "CA", Years(-40), Years(5)));
+            Assert.Equal([title], await Alerts(card));
+
+            // Opened again, the editor shows the saved days; unchecking today stops the alert.
+            await EditDays(edit =>
+            {
+                Assert.True(edit.FindByName<CheckBox>(today).IsChecked);
+                Assert.False(edit.FindByName<CheckBox>(tomorrow).IsChecked);
+                edit.FindByName<CheckBox>(today).IsChecked = false;
+                edit.FindByName<CheckBox>(tomorrow).IsChecked = true;
+            });
+            Assert.Empty(await Alerts(card));
+        }
+        finally
+        {
+            DatabaseUtility.SetSystemSettings(StringConstants.NOTIFICATION_RULE_REMOTE, "[]");
+        }
+    }
+
     [Fact, Trait("Native", "OpenCv")]
     public async Task RetentionOn_AScanOpensTheVerification_ApprovedForAnAdult_AndLogsIt()
     {

@@ -214,7 +214,8 @@ public class StringConstants
     public const string THREE = "3";
     public const string TWO = "2";
     public const string ToolTipStatus = nameof(ToolTipStatus);
-    public const string ZERO = "0";
+    // Zero-width space: the rule editor's hour and minute entries strip it before reading the number.
+    public const string ZERO = "\u200B";
 }
 
 public class DatabaseKeyConstants

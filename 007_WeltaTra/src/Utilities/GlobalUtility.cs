@@ -1085,7 +1085,7 @@ namespace WeltaTra.Utilities
                             else if (customNotificationRules[i].CustomNotificationType == CustomNotificationType.TimeRestriction)
                             {
                                 var customDaysFromTimeRestriction = customNotificationRules[i].CustomDaysFromTimeRestriction.Split(',');
-                                var customWeekDays = customDaysFromTimeRestriction.Select(x => bool.Parse(x)).ToArray();
+                                var customWeekDays = customDaysFromTimeRestriction.Select(x => x == "1").ToArray();
                                 TimeSpan fromTime, toTime;
 
                                 var dateTime = DateTime.Now;

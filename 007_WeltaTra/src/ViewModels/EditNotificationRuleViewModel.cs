@@ -456,17 +456,16 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
             // where every day is checked.
             if (TimeRestrictionLimitSelectedItem.Value == TimeLimitFormatType.Custom)
             {
-                // The stored day string needs at least seven comma-separated entries, Monday
-                // first; an entry equal to "True" leaves that day unchecked and any other value
-                // leaves it checked.
+                // The stored day string holds seven comma-separated entries, Monday first, as
+                // the save writes them: "1" checks that day, "0" leaves it unchecked.
                 var daysToDisable = _ruleItem.CustomDaysFromTimeRestriction.ToString().Split(",");
-                IsCheckForMonday = (daysToDisable[0]) == "True" ? false : true;
-                IsCheckForTuesday = daysToDisable[1] == "True" ? false : true;
-                IsCheckForWednesday = daysToDisable[2] == "True" ? false : true;
-                IsCheckForThursday = daysToDisable[3] == "True" ? false : true;
-                IsCheckForFriday = daysToDisable[4] == "True" ? false : true;
-                IsCheckForSaturday = daysToDisable[5] == "True" ? false : true;
-                IsCheckForSunday = daysToDisable[6] == "True" ? false : true;
+                IsCheckForMonday = daysToDisable[0] == "1";
+                IsCheckForTuesday = daysToDisable[1] == "1";
+                IsCheckForWednesday = daysToDisable[2] == "1";
+                IsCheckForThursday = daysToDisable[3] == "1";
+                IsCheckForFriday = daysToDisable[4] == "1";
+                IsCheckForSaturday = daysToDisable[5] == "1";
+                IsCheckForSunday = daysToDisable[6] == "1";
             }
         }
         return;
@@ -524,16 +523,16 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
         }
         else if (TimeRestrictionLimitSelectedItem.Value == TimeLimitFormatType.Custom)
         {
-            // Same day parsing as on load: an entry of "True" clears that day. Choosing Custom
+            // Same day parsing as on load: an entry of "1" checks that day. Choosing Custom
             // also opens the day picker popup.
             var daysToDisable = _ruleItem.CustomDaysFromTimeRestriction.ToString().Split(",");
-            IsCheckForMonday = (daysToDisable[0]) == "True" ? false : true;
-            IsCheckForTuesday = daysToDisable[1] == "True" ? false : true;
-            IsCheckForWednesday = daysToDisable[2] == "True" ? false : true;
-            IsCheckForThursday = daysToDisable[3] == "True" ? false : true;
-            IsCheckForFriday = daysToDisable[4] == "True" ? false : true;
-            IsCheckForSaturday = daysToDisable[5] == "True" ? false : true;
-            IsCheckForSunday = daysToDisable[6] == "True" ? false : true;
+            IsCheckForMonday = daysToDisable[0] == "1";
+            IsCheckForTuesday = daysToDisable[1] == "1";
+            IsCheckForWednesday = daysToDisable[2] == "1";
+            IsCheckForThursday = daysToDisable[3] == "1";
+            IsCheckForFriday = daysToDisable[4] == "1";
+            IsCheckForSaturday = daysToDisable[5] == "1";
+            IsCheckForSunday = daysToDisable[6] == "1";
             IsVisibleCustomTimeRestrictionPoupUp = true;
         }
     }

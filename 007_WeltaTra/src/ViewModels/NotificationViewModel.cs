@@ -310,11 +310,11 @@ public class NotificationViewModel : INotifyPropertyChanged
                 Title = LanguageResourceManager.LBL_TIME_RESTRICTED,
                 Message = LanguageResourceManager.MSG_NOTIF_OUTSIDE_HOURS,
                 TimeLimitInTimeInterval = TimeLimitFormatType.Daily,
-                CustomDaysFromTimeRestriction = "No Restrictions",
-                FromHrTimeRestriction = "00",
+                CustomDaysFromTimeRestriction = "1,1,1,1,1,1,1",
+                FromHrTimeRestriction = "12",
                 FromMinTimeRestriction = "00",
                 FromMeridiemTimeRestriction = TimeFormatType.AM,
-                ToHrTimeRestriction = "00",
+                ToHrTimeRestriction = "12",
                 ToMinTimeRestriction = "00",
                 ToMeridiemTimeRestriction = TimeFormatType.PM
             }
