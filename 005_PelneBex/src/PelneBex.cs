@@ -376,8 +376,8 @@ namespace PelneBex
             var fields = indexFields.Select(field => field.ToString()).ToArray();
 
 
-            // Add 23 hours to EndDate to cover the entire day
-            endDate = endDate.AddHours(23);
+            // Move EndDate to the last moment of its day to cover the entire day
+            endDate = endDate.Date.AddDays(1).AddTicks(-1);
 
 
             // Define search fields and query parser
@@ -841,8 +841,8 @@ namespace PelneBex
             var fields = indexFields.Select(field => field.ToString()).ToArray();
 
 
-            // Add 23 hours to EndDate to cover the entire day
-            endDate = endDate.AddHours(23);
+            // Move EndDate to the last moment of its day to cover the entire day
+            endDate = endDate.Date.AddDays(1).AddTicks(-1);
 
 
             // Define search fields and query parser
@@ -941,8 +941,8 @@ namespace PelneBex
         {
             var fields = indexFields.Select(field => field.ToString()).ToArray();
 
-             // Add 23 hours to EndDate to cover the entire day
-             endDate = endDate.AddHours(23);
+             // Move EndDate to the last moment of its day to cover the entire day
+             endDate = endDate.Date.AddDays(1).AddTicks(-1);
 
             // Define search fields and query parser
             var parser = new MultiFieldQueryParser(LuceneVersion.LUCENE_48, fields, new StandardAnalyzer(LuceneVersion.LUCENE_48))

@@ -41,8 +41,10 @@ public static class Host
         if (current != null)
             throw new InvalidOperationException("The app is already started.");
 
-        // Windows gives every user a Documents folder, where the app keeps its settings.config, log and index.
+        // Windows gives every user a Documents folder, where the app keeps its settings.config, log and index,
+        // and a Downloads folder, where the contacts' QR images and the downloads go.
         Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
+        Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads"));
         var dispatcher = new MainThreadDispatcher();
         SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext(dispatcher));
         DispatcherProvider.SetCurrent(new MainThreadDispatcherProvider(dispatcher));

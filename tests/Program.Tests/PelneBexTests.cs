@@ -134,6 +134,11 @@ public class PelneBexTests : IDisposable
         Assert.Equal(["s1", "s2"], _engine.SearchScanHistories("*", ScanFields).Select(e => e.Id));
         Assert.Equal("s1", Assert.Single(_engine.SearchScanHistoriesByDateRange("*", ScanFields, 7)).Id);
         Assert.Equal("s2", Assert.Single(_engine.SearchScanHistoriesByCustomDate("dear*", ScanFields, DateTime.Now.AddDays(-12), DateTime.Now.AddDays(-9))).Id);
+
+        // A custom range takes the whole of its end day, up to midnight.
+        _engine.PridaLioHistoryIndexDb(Fields("Id", "s3", "SearchType", new SearchModelScanHistory().SearchType, "FileName", "late.pdf",
+            "FileContent", "dear madam", "Destination", "Local", "CreationDate", DateTime.Today.AddDays(-10).AddMinutes(23 * 60 + 30).Ticks.ToString(), "Pages", "1"));
+        Assert.Equal(["s2", "s3"], _engine.SearchScanHistoriesByCustomDate("dear*", ScanFields, DateTime.Today.AddDays(-12), DateTime.Today.AddDays(-10)).Select(e => e.Id).Order());
     }
 
     [Fact]

@@ -74,6 +74,7 @@ namespace WeltaTra.Services
 
                 foreach (var idCard in idCards)
                 {
+                    var stored = string.IsNullOrWhiteSpace(idCard.DD) ? null : SearchUtility.GetIDCardContactById(idCard.DD);
                     var searchModelIDCard = new SearchModelIDCard
                     {
                         FirstName = idCard.FirstName,
@@ -98,10 +99,19 @@ namespace WeltaTra.Services
                         Iss = idCard.Iss,
                         City = idCard.City,
                         DD = idCard.DD,
+                        // The file holds no visit, ban or notes: a stored card keeps its own, a new
+                        // one has no visit yet (0, as the index stores this date as a number).
+                        LastVisit = stored?.LastVisit ?? "0",
+                        Scans = stored?.Scans,
+                        Incidents = stored?.Incidents,
+                        ReasonForBan = stored?.ReasonForBan,
+                        BanDuration = stored?.BanDuration,
+                        AdditionalNotes = stored?.AdditionalNotes,
+                        CustomAlertMessage = stored?.CustomAlertMessage,
                         CreatedDate = DateTime.Now.Ticks.ToString()
                     };
 
-                    if (!string.IsNullOrWhiteSpace(idCard.DD) && SearchUtility.GetIDCardContactById(idCard.DD) != null)
+                    if (stored != null)
                     {
                         SearchUtility.UpdateIDCardIndexFile(searchModelIDCard);
                     }

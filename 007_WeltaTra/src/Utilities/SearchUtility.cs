@@ -25,11 +25,22 @@ namespace WeltaTra.Utilities
         };
 
         /// <summary>
-        /// This list is empty but is still passed as the business card search fields. Searches
-        /// depend on how the engine treats an empty field list.
+        /// The fields that business card searches match against; the contacts screen's filters
+        /// replace them.
         /// </summary>
         public static List<string> BizCardSearchFields =
         [
+            "FirstName",
+            "LastName",
+            "Title",
+            "Company",
+            "Address",
+            "Email",
+            "OfficePhone",
+            "MobilePhone",
+            "Fax",
+            "Website",
+            "Notes"
         ];
 
         /// <summary>
@@ -443,8 +454,6 @@ namespace WeltaTra.Utilities
             {
                 var modifiedSearchTerm = (searchTerm == string.Empty) ? "*" : $"{searchTerm}~";
 
-                // BizCardSearchFields is an empty list, so the searchable fields are whatever the
-                // engine picks when given none.
                 return _pelneBexEngine.SearchBizCardContactsByCustomDate(modifiedSearchTerm, BizCardSearchFields, startDate, endDate, int.MaxValue);
             }
             catch

@@ -240,46 +240,8 @@ namespace WeltaTra.ViewModels
 
             GlobalSettings.ZohoService.UpdateSearchBarUsedCount();
 
-            // The filter key selects the status code passed to the search: -1 for all, otherwise
-            // 0, 1 or 2. Unknown keys fall back to all.
-            string filter = FilterSelectedItem.Text;
-            List<SearchModelIDCard> searchResult = null;
-
-            switch (filter)
-            {
-                case "FilterAll":
-                    searchResult = SearchUtility.SearchIDCards(SearchText, default(SortOption), -1);
-                    break;
-                case "FilterStatus1":
-                    searchResult = SearchUtility.SearchIDCards(SearchText, default(SortOption), 1);
-                    break;
-                case "FilterStatus2":
-                    searchResult = SearchUtility.SearchIDCards(SearchText, default(SortOption), 2);
-                    break;
-                case "FilterStatus0":
-                    searchResult = SearchUtility.SearchIDCards(SearchText, default(SortOption), 0);
-                    break;
-                // "Today" and "This Week" pass 30 and 90 to the date-range search; the number is
-                // passed on as is.
-                case "Today":
-                    searchResult = SearchUtility.SearchIDCardsByDateRange(SearchText, 30);
-                    break;
-                case "This Week":
-                    searchResult = SearchUtility.SearchIDCardsByDateRange(SearchText, 90);
-                    break;
-                case "Custom":
-                    // Custom range dates are read from static properties on CustomSearchPopup, so
-                    // they reflect the last values set there.
-                    searchResult = SearchUtility.SearchIDCardsCustomDate(SearchText, CustomSearchPopup.IDStartDate, CustomSearchPopup.IDEndDate);
-                    break;
-                default:
-                    searchResult = SearchUtility.SearchIDCards(SearchText, default(SortOption), -1);
-                    break;
-            }
-
-            // A null result leaves the current list unchanged.
-            if (searchResult != null)
-                LoadIDCards(searchResult);
+            // The search runs through the filter the picker has chosen.
+            ApplyFilter();
         }
 
         private void ReloadOnSearch(object obj)

@@ -172,7 +172,7 @@ namespace WeltaTra.ViewModels
                         // bound collection.
                         if (_csvService.CreateNewIDCsv(result.FilePath, [.. IDLists]) is true)
                         {
-                            LogHandler.LogInfo($"File Has Not Been Saved!");
+                            LogHandler.LogInfo("Exporting IDCards was successful.");
                         }
                         // After a successful pick this returns without logging result.Exception,
                         // which is only checked when the save failed or gave no path.

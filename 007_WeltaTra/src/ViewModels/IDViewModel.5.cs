@@ -33,9 +33,9 @@ namespace WeltaTra.ViewModels
                     // clicked card is used only if nothing is selected; the file name drops the
                     // person's name because it spans several cards.
                     if (idModelList.Count > 0)
-                        fileName = $"ID_{DateTime.Now:yyyyMMdd}";
+                        fileName = $"ID_{DateTime.Now:yyyyMMdd}.csv";
                     else
-                        fileName = $"ID_{idModel.FirstName}_{idModel.LastName}_{DateTime.Now:yyyyMMdd}";
+                        fileName = $"ID_{idModel.FirstName}_{idModel.LastName}_{DateTime.Now:yyyyMMdd}.csv";
 
                     // The dialog is given an empty stream, so it only creates the target path; the
                     // CSV is written afterwards by the service into result.FilePath.
@@ -79,7 +79,7 @@ namespace WeltaTra.ViewModels
             // created.
             if (VerificationEntries.Any())
             {
-                var result = await FileSaver.Default.SaveAsync(GlobalUtility.GetRootFolderPath(string.Empty), $"LogEntry_{DateTime.Now:yyyyMMdd}", new MemoryStream());
+                var result = await FileSaver.Default.SaveAsync(GlobalUtility.GetRootFolderPath(string.Empty), $"LogEntry_{DateTime.Now:yyyyMMdd}.csv", new MemoryStream());
 
                 if (result.IsSuccessful)
                 {

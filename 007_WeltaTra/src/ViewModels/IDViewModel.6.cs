@@ -19,64 +19,63 @@ namespace WeltaTra.ViewModels
         /// <summary>
         /// Applies the currently selected ID filter and refreshes the ID list.
         /// </summary>
-        public async void ApplyFilter()
+        public void ApplyFilter()
         {
             // Without a selected filter entry the list is left unchanged rather than reloaded with
             // a default search.
             if (FilterSelectedItem == null)
                 return;
 
-            // Stays null when no branch assigns it, so the reload at the end is skipped.
-            List<SearchModelIDCard> results = null!;
+            List<SearchModelIDCard> results;
 
+            // The picker's option names the card field the search text is looked for in.
             switch (FilterSelectedItem.Text)
             {
-                case "Single Search":
-                    results = SearchUtility.SearchIDCards(SearchText, PelneBex.SortOption.Ascending, -1);
-                    break;
-                
-                case "AscToday":
-                    results = SearchUtility.SearchIDCards(SearchText, PelneBex.SortOption.Ascending, 0);
+                case "First Name":
+                    results = SearchField(card => card.FirstName);
                     break;
 
-                case "AscYesterday":
-                    results = SearchUtility.SearchIDCards(SearchText, PelneBex.SortOption.Ascending, 1);
-                    break;
-                    
-                case "AscTwoDaysAgo":
-                    results = SearchUtility.SearchIDCards(SearchText, PelneBex.SortOption.Ascending, 2);
-                    break;
-                    
-                case "30 Days (A-Z)":
-                    results = SearchUtility.SearchIDCardsByDateRange(SearchText, 30);
+                case "Last Name":
+                    results = SearchField(card => card.LastName);
                     break;
 
-                case "90 Days (A-Z)":
-                    results = SearchUtility.SearchIDCardsByDateRange(SearchText, 90);
+                case "Address":
+                    results = SearchField(card => card.Address);
                     break;
 
-                case "Custom Range":
-                    // Show custom search filter popup.
-                    var result = await UIUtility.ShowCustomSearchFilterForSearchPopup(NavigationMenu.ID,
-                        obj => results = SearchUtility.SearchIDCardsCustomDate(SearchText, CustomSearchPopup.IDStartDate, CustomSearchPopup.IDEndDate));
-
-                    // A zero result closes the main page's popup viewer, if one is present.
-                    if (result == 0 && MainPage.popupViewer is { } popup)
-                        popup.HidePopup();
-
+                case "License Number":
+                    results = SearchField(card => card.LIC);
                     break;
 
-                // An unrecognised filter text falls back to the same search as "Single Search".
+                case "D.L. Number":
+                    results = SearchField(card => card.DD);
+                    break;
+
+                case "Status":
+                    // The search text names a status (OK, Accepted, WatchList, Banned); any other
+                    // text is searched in every field.
+                    results = Enum.TryParse(SearchText, true, out IDStatus status) && Enum.IsDefined(status)
+                        ? SearchUtility.SearchIDCards(string.Empty, PelneBex.SortOption.Ascending, (int)status)
+                        : SearchUtility.SearchIDCards(SearchText, PelneBex.SortOption.Ascending, -1);
+                    break;
+
+                // "Scan Type" (a card stores none) and any other text search every field.
                 default:
                     results = SearchUtility.SearchIDCards(SearchText, PelneBex.SortOption.Ascending, -1);
                     break;
             }
 
-            // Reloads only when a search ran, so an unconfirmed custom range leaves the current
-            // list as it is.
-            if (results != null)
-                LoadIDCards(results);
+            LoadIDCards(results);
         }
+
+        /// <summary>
+        /// The cards whose field holds the search text, in any case; every card when there is no
+        /// search text.
+        /// </summary>
+        private List<SearchModelIDCard> SearchField(Func<SearchModelIDCard, string> field) =>
+            SearchUtility.SearchIDCards(string.Empty, PelneBex.SortOption.Ascending, -1)
+                .Where(card => string.IsNullOrWhiteSpace(SearchText) || (field(card) ?? string.Empty).Contains(SearchText.Trim(), StringComparison.OrdinalIgnoreCase))
+                .ToList();
 
         private async Task EditIDCard(IDCardModel idCardModel)
         {
@@ -126,8 +125,8 @@ namespace WeltaTra.ViewModels
                 if (view.BindingContext is not IDCardModel idCardModel)
                     return;
 
-                // Reprint badge popup.
-                var isPrintEnabled = DatabaseUtility.GetSystemSettings(LanreviaStrings.VisualCameraBadgeDisable);
+                // Reprint badge popup, while the profile editor's print switch is on.
+                var isPrintEnabled = DatabaseUtility.GetSystemSettings(ASSettings.KeyPrintEnabled);
 
                 // A missing setting is treated as "False", so reprinting stays off by default.
                 if (isPrintEnabled == null)

@@ -167,10 +167,9 @@ public partial class IDViewModel : INotifyPropertyChanged
                 {
                     ApplyFilter();
                 }
-                // Notifies with the field name "searchText", so bindings on SearchText get no
-                // change event from here. Only an empty or whitespace value reloads the cards; a
-                // non-empty value just stores the text and waits for a separate search.
-                OnPropertyChanged(nameof(searchText));
+                // Only an empty or whitespace value reloads the cards; a non-empty value just
+                // stores the text and waits for a separate search.
+                OnPropertyChanged(nameof(SearchText));
             }
         }
     }

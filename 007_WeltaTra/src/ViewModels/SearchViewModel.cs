@@ -535,10 +535,10 @@ public class SearchViewModel : INotifyPropertyChanged
             var propertySelectors = new Dictionary<string, Func<ScanHistoryModel, object>>
             {
                 { ScanHistoryHeader.Name, x => x.Name },
-                { ScanHistoryHeader.Date, x => x.Date },
+                { ScanHistoryHeader.Date, x => DateTime.Parse(x.Date) },
                 { ScanHistoryHeader.FileSize, x => ConvertToBytes(x.FileSize) },
                 { ScanHistoryHeader.Destination, x => x.Destination },
-                { ScanHistoryHeader.PageCount, x => x.PageCount }
+                { ScanHistoryHeader.PageCount, x => int.Parse(x.PageCount) }
             };
 
             // An unknown column name leaves the list unchanged. The finally block still hides the

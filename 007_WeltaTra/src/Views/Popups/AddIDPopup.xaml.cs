@@ -26,6 +26,8 @@ public partial class AddIDPopup : Popup
 
         pickerStatus.ItemsSource = Enum.GetNames<IDStatus>();
         pickerStatus.SelectedIndex = (int)idCard.Status;
+        pickerBanDuration.ItemsSource = Enum.GetNames<BanDuration>();
+        pickerBanDuration.SelectedIndex = (int)idCard.BanDuration;
 
         if (frontImage != null)
             imgFront.Source = (SKBitmapImageSource)frontImage;
@@ -36,7 +38,7 @@ public partial class AddIDPopup : Popup
     }
 
     /// <summary>
-    /// Shows the status section (status, reason for ban).
+    /// Shows the status section (status, ban duration, reason for ban).
     /// </summary>
     public void OpenIDStatusChangePopup()
     {
@@ -58,6 +60,8 @@ public partial class AddIDPopup : Popup
         {
             if (pickerStatus.SelectedIndex >= 0)
                 idCard.Status = (IDStatus)pickerStatus.SelectedIndex;
+            if (pickerBanDuration.SelectedIndex >= 0)
+                idCard.BanDuration = (BanDuration)pickerBanDuration.SelectedIndex;
 
             if (crudType == CRUDType.Update)
             {
@@ -75,6 +79,7 @@ public partial class AddIDPopup : Popup
                     stored.Expiration = idCard.Expiration;
                     stored.Status = ((int)idCard.Status).ToString();
                     stored.ReasonForBan = idCard.ReasonForBan;
+                    stored.BanDuration = ((int)idCard.BanDuration).ToString();
                     stored.AdditionalNotes = idCard.AdditionalNotes;
                     SearchUtility.UpdateIDCardIndexFile(stored);
                 }

@@ -36,16 +36,16 @@ public partial class CustomFilterPopup : CommunityToolkit.Maui.Views.Popup<int>
     /// </summary>
     private static readonly Dictionary<string, string> translationStringEnglishMap = new Dictionary<string, string>()
     {
-        { LanguageResourceManager.LBL_FIRST_NAME, "firstname"},
-        { LanguageResourceManager.LBL_LAST_NAME, "lastname"},
-        { LanguageResourceManager.LBL_TITLE, "title"},
-        { LanguageResourceManager.LBL_COMPANY, "company"},
-        { LanguageResourceManager.LBL_ADDRESS, "address"},
-        { LanguageResourceManager.LBL_EMAIL, "email"},
-        { LanguageResourceManager.LBL_OFFICE_PHONE, "officephone"},
-        { LanguageResourceManager.LBL_MOBILE_PHONE, "mobilephone"},
-        { LanguageResourceManager.LBL_FAX, "faxnumber"},
-        { LanguageResourceManager.LBL_WEBSITE, "website"}
+        { LanguageResourceManager.LBL_FIRST_NAME, "FirstName"},
+        { LanguageResourceManager.LBL_LAST_NAME, "LastName"},
+        { LanguageResourceManager.LBL_TITLE, "Title"},
+        { LanguageResourceManager.LBL_COMPANY, "Company"},
+        { LanguageResourceManager.LBL_ADDRESS, "Address"},
+        { LanguageResourceManager.LBL_EMAIL, "Email"},
+        { LanguageResourceManager.LBL_OFFICE_PHONE, "OfficePhone"},
+        { LanguageResourceManager.LBL_MOBILE_PHONE, "MobilePhone"},
+        { LanguageResourceManager.LBL_FAX, "Fax"},
+        { LanguageResourceManager.LBL_WEBSITE, "Website"}
     };
     public ObservableCollection<CustomFilterModel> CustomFilters
     {
