@@ -63,6 +63,6 @@ int EnumPrinters(uint32_t flags, const char *name, uint32_t level, uint8_t *buff
         *returned = (uint32_t)printers;
     }
     freeDests(count, dests);
-    dlclose(cups);
+    /* libcups stays loaded: its per-thread data has destructors that run when the calling thread ends. */
     return ok || total == 0;
 }

@@ -193,7 +193,7 @@ public class WeltaTraContactsScreenTests(WeltaTraApp app)
             await Confirm();
             await Until(() => Contacts.ContactLists.Count == 3);
             await app.RunAsync(() => Assert.Null(SearchUtility.GetBizCardContactById(ann.Id)));
-            Assert.False(File.Exists(front));
+            await Until(() => !File.Exists(front));
 
             // Ticked rows are deleted instead of the row whose menu is used.
             await app.RunAsync(() =>

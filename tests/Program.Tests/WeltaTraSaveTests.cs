@@ -146,8 +146,15 @@ public class WeltaTraSaveTests(WeltaTraApp app)
             for (int i = 0; i < 2; i++)
             {
                 Assert.Equal(extension, Path.GetExtension(files[i]));
-                using var image = System.Drawing.Image.FromFile(files[i]);
-                Assert.Equal((900, i == 0 ? 220 : 300), (image.Width, image.Height));
+                // JPEG and BMP are read back with Skia: libgdiplus's libjpeg would bind to the jpeg symbols of
+                // OpenCvSharp's native library once another test has loaded it, and crash.
+                if (extension == ".tiff")
+                {
+                    using var image = System.Drawing.Image.FromFile(files[i]);
+                    Assert.Equal((900, i == 0 ? 220 : 300), (image.Width, image.Height));
+                }
+                else
+                    Assert.Equal((900, i == 0 ? 220 : 300), (SKBitmap.DecodeBounds(files[i]).Width, SKBitmap.DecodeBounds(files[i]).Height));
             }
         }
         Directory.Delete(folder, true);

@@ -22,7 +22,8 @@ public class WeltaTraSearchTests(WeltaTraApp app)
     private SearchView View => (SearchView)Page.FindByName<Grid>("gridSearchView").Children.Single();
     private SearchViewModel Search => ViewModel<SearchViewModel>(Page, "gridSearchView");
 
-    private static string NewWord() => "kestrel" + string.Concat(Guid.NewGuid().ToString("N").Where(char.IsLetter).Take(8));
+    // Sixteen letters drawn from sixteen, far more than the two edits of the history's fuzzy search from any other word.
+    private static string NewWord() => "kestrel" + string.Concat(Guid.NewGuid().ToString("N")[..16].Select(c => (char)('a' + Convert.ToInt32(c.ToString(), 16))));
 
     // A document scan as the save does it (FileUtility.SaveScanData): a DOC file in a new folder, its text in the history.
     private async Task<string> SaveScan(string name, string text, int pages = 1, DocumentDestinationType destination = DocumentDestinationType.LocalFile)

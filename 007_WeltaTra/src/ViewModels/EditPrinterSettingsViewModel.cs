@@ -1015,7 +1015,7 @@ namespace WeltaTra.ViewModels
 
                 var sourceName = _activeTemplate.Name;
                 var result = await UIUtility.ShowEntryMessage(
-                    string.Format(LanguageResourceManager.MSG_ENTER_TEMPLATE_NAME, sourceName), MessageType.PromptFileName, "");
+                    string.Format(LanguageResourceManager.MSG_ENTER_TEMPLATE_NAME, sourceName), MessageType.PromptFileName, sourceName);
                 if (!string.IsNullOrWhiteSpace(result))
                 {
                     DatabaseUtility.AddPrintTemplate(new PrintTemplate
@@ -1076,7 +1076,7 @@ namespace WeltaTra.ViewModels
                 {
                     var sourceName = _activeTemplate.Name;
                     var result = await UIUtility.ShowEntryMessage(
-                        string.Format(LanguageResourceManager.MSG_ENTER_RENAME, sourceName), MessageType.PromptFileName, "");
+                        string.Format(LanguageResourceManager.MSG_ENTER_RENAME, sourceName), MessageType.PromptFileName, sourceName);
                     if (!string.IsNullOrWhiteSpace(result))
                     {
                         _activeTemplate.Name = result.Trim();

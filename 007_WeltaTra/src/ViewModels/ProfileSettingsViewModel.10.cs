@@ -221,9 +221,8 @@ namespace WeltaTra.ViewModels
                     // Name Settings
                     if (SelectedScanType == ScanType.IDScan)
                     {
-                        // This checks the ID destination selection, but the value is read from the
-                        // ID file-name picker. When no destination is selected, numbering is used.
-                        if (IDCardDestinationSelectedItem != null)
+                        // When no file-name type is selected, numbering is used.
+                        if (IDCardFileNameTypeSelectedItem != null)
                             scanProfile.FileNameType = (int)IDCardFileNameTypeSelectedItem.Value;
                         else
                             scanProfile.FileNameType = (int)FileNameType.Numeric;

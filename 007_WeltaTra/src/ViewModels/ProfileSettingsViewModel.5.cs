@@ -412,10 +412,12 @@ namespace WeltaTra.ViewModels
 
                 var color = ScanColors.FirstOrDefault(x => (int)x.Value == profile.Color);
                 if (color != null) ColorSelectedItem = color;
-                var pageSize = ScanPageSizes.FirstOrDefault(x => (int)x.Value == profile.PageSize);
+                // A page size or DPI the scanner doesn't list falls back to its first entry, as
+                // UpdateFileTypes does for file types.
+                var pageSize = ScanPageSizes.FirstOrDefault(x => (int)x.Value == profile.PageSize) ?? ScanPageSizes.FirstOrDefault();
                 if (pageSize != null) ManualPageSizeSelectedItem = pageSize;
                 // ApplyScanTypeSettings rebuilds DpiSources, so the DPI is picked afterwards.
-                var dpi = DpiSources.FirstOrDefault(x => (int)x.Value == profile.DPI);
+                var dpi = DpiSources.FirstOrDefault(x => (int)x.Value == profile.DPI) ?? DpiSources.FirstOrDefault();
                 if (dpi != null) DPISelectedItem = dpi;
 
                 if (profile.ScanType == (int)ScanType.IDScan)

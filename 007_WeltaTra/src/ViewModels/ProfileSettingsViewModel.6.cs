@@ -143,7 +143,7 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
 
                 if (IDDateFormatSelectedItem == null)
                 {
-                    IDDateFormatSelectedItem = DateFormats[0];
+                    IDDateFormatSelectedItem = IDCardDateFormats[0];
                 }
 
                 if (ProfileSelectedItem != null && int.TryParse(ProfileSelectedItem.Value, out var profileId))
@@ -318,23 +318,23 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
         // File Name Settings
         if (profilex.ScanType == 2)
         {
-            profilex.FileNameType = IDCardFileNameTypeSelectedItem != null ? (int)IDCardFileNameTypeSelectedItem.Value! : 1;
+            profilex.FileNameType = IDCardFileNameTypeSelectedItem != null ? (int)IDCardFileNameTypeSelectedItem.Value! : (int)FileNameType.Numeric;
         }
         else
         {
             if (StatusEnableStamp)
             {
-                profilex.FileNameType = 0; //DateTime format
+                profilex.FileNameType = (int)FileNameType.DATE_TIME;
             }
             else
             {
                 if (StatusNumeric)
                 {
-                    profilex.FileNameType = 1; //Numeric
+                    profilex.FileNameType = (int)FileNameType.Numeric;
                 }
                 else
                 {
-                    profilex.FileNameType = 2; //Alphabetical
+                    profilex.FileNameType = (int)FileNameType.None;
                 }
             }
         }

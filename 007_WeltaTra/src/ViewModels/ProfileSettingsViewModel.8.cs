@@ -58,7 +58,7 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
                 {
                     bool isProfileEqual = true;
 
-                    string nameFormatSetting = DatabaseUtility.GetProfileSettings(GlobalStringConstants.NameFormatTypeCommand, currentProfile.ProfileId);
+                    string nameFormatSetting = DatabaseUtility.GetProfileSettings(SystemKey.PROFILE_NAME_FORMAT_TYPE, currentProfile.ProfileId);
                     if (nameFormatSetting is null)
                     {
                         nameFormatSetting = NameFormatType.FIRST_LAST.ToString();

@@ -7,6 +7,7 @@ using QualaNor;
 
 using CommunityToolkit.Maui.Views;
 
+using WeltaTra.Constants;
 using WeltaTra.Core;
 using WeltaTra.Models;
 
@@ -46,12 +47,12 @@ public partial class IDCardDataPopup : Popup<object>
 			this.lblTitle.Text = LanguageResourceManager.MSG_CARD_CAPTURE + ".";
 			this.lblFirstName.Text = LanguageResourceManager.LBL_FIRST_NAME + ":";
 			this.lblLastName.Text = LanguageResourceManager.LBL_LAST_NAME + ":";
-			this.lblDOB.Text = LanguageResourceManager.LBL_CLASS;
+			this.lblDOB.Text = LanguageResourceManager.LBL_DOB;
 			this.lblAddress.Text = LanguageResourceManager.LBL_ADDRESS;
 			this.lblCity.Text = LanguageResourceManager.LBL_CITY;
-			this.lblState.Text = LanguageResourceManager.LBL_WEIGHT;
+			this.lblState.Text = LanguageResourceManager.LBL_STATE;
 			this.lblZip.Text = LanguageResourceManager.LBL_ZIP;
-			this.lblLIC.Text = LanguageResourceManager.LBL_EXPIRATION;
+			this.lblLIC.Text = LanguageResourceManager.LBL_LIC;
 			this.lblExpiration.Text = LanguageResourceManager.LBL_EXPIRATION;
 			this.lblPortrait.Text = LanguageResourceManager.LBL_PORTRAIT;
 			this.lblSex.Text = LanguageResourceManager.LBL_SEX;
@@ -70,7 +71,7 @@ public partial class IDCardDataPopup : Popup<object>
 
 			// A null setting becomes empty, so null, empty and whitespace all keep the XAML
 			// defaults.
-			string setting = DatabaseUtility.GetSystemSettings(LanguageResourceManager.LBL_HEADER_VISIBLE) ?? string.Empty;
+			string setting = DatabaseUtility.GetSystemSettings(RegexConstants.VisibilitySettings) ?? string.Empty;
 
 			if (!string.IsNullOrWhiteSpace(setting))
 			{
@@ -175,7 +176,7 @@ public partial class IDCardDataPopup : Popup<object>
 				// The JSON uses the same key and type that loadDataAsync reads back, so both sides
 				// must change together.
 				string jsonString = JsonSerializer.Serialize(this.viibilitySettings);
-				DatabaseUtility.SetSystemSettings(LanguageResourceManager.LBL_HEADER_VISIBLE, jsonString);
+				DatabaseUtility.SetSystemSettings(RegexConstants.VisibilitySettings, jsonString);
 			}
 		}
 		catch (Exception e)

@@ -20,7 +20,7 @@ namespace WeltaTra.Views.Popups
             // Template lookup falls back in order: the saved id, then the default template, then
             // the first stored template. A missing or non-numeric id skips straight to the
             // default.
-            if (int.TryParse(DatabaseUtility.GetSystemSettings("PrintTemplateId"), out var id))
+            if (int.TryParse(DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_SELECTED_PRINT_TEMPLATE), out var id))
             {
                 printTemplate = DatabaseUtility.GetPrintTemplateById(id);
             }
@@ -43,7 +43,7 @@ namespace WeltaTra.Views.Popups
             }
             
             // Printer
-            var printerName = DatabaseUtility.GetSystemSettings("PrinterName");
+            var printerName = DatabaseUtility.GetSystemSettings(DatabaseKeyConstants.KEY_PRINTER_MODEL_NAME);
             // Uses the saved printer name, or the first listed printer when no entry matches.
             var printerItem = profileSettingsViewModel.PrinterSources.FirstOrDefault(x => x.Value == printerName) ?? profileSettingsViewModel.PrinterSources.FirstOrDefault();
 

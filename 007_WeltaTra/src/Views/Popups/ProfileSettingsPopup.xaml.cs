@@ -177,17 +177,17 @@ namespace WeltaTra.Views.Popups
                     // The selected profile's Value is parsed as an integer id. A non-numeric value
                     // throws here and is caught and logged below.
                     documentDestinationPopup = new DocumentDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    destinationDocumentPopup.HeightRequest = 350;
+                    documentDestinationPopup.HeightRequest = 350;
                 }
                 else if (destinationType.Value == DocumentDestinationType.Email)
                 {
                     documentDestinationPopup = new DocumentDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    destinationDocumentPopup.HeightRequest = 350;
+                    documentDestinationPopup.HeightRequest = 350;
                 }
                 else
                 {
                     documentDestinationPopup = new DocumentDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    destinationDocumentPopup.HeightRequest = 500;
+                    documentDestinationPopup.HeightRequest = 500;
                 }
 
                 // Replacing Content swaps out any editor left from an earlier tap, so only one
@@ -216,29 +216,27 @@ namespace WeltaTra.Views.Popups
                 if (destinationType.Value == BusinessDestinationType.MyContactsOnly)
                 {
                     destinationDocumentPopup = new BusinessDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    // Uses this. to reach the shared host view, because the local variable in this
-                    // method has the same name.
-                    this.destinationDocumentPopup.HeightRequest = 400;
+                    destinationDocumentPopup.HeightRequest = 400;
                 }
                 else if (destinationType.Value == BusinessDestinationType.Outlook)
                 {
                     destinationDocumentPopup = new BusinessDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 450;
+                    destinationDocumentPopup.HeightRequest = 450;
                 }
                 else if (destinationType.Value == BusinessDestinationType.CSVExcel)
                 {
                     destinationDocumentPopup = new BusinessDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 500;
+                    destinationDocumentPopup.HeightRequest = 500;
                 }
                 else if (destinationType.Value == BusinessDestinationType.Salesforce)
                 {
                     destinationDocumentPopup = new BusinessDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 500;
+                    destinationDocumentPopup.HeightRequest = 500;
                 }
                 else
                 {
                     destinationDocumentPopup = new BusinessDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 500;
+                    destinationDocumentPopup.HeightRequest = 500;
                 }
                 // The editor is placed in the same host used for document and ID card
                 // destinations, replacing whatever was shown there.
@@ -267,22 +265,22 @@ namespace WeltaTra.Views.Popups
                     // The profile id passed to the editor comes from parsing the selected
                     // profile's Value; a parse failure is logged by the catch below.
                     destinationDocumentPopup = new IDCardDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 350;
+                    destinationDocumentPopup.HeightRequest = 350;
                 }
                 else if (destinationType.Value == IDDestinationType.CSVExcel)
                 {
                     destinationDocumentPopup = new IDCardDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 450;
+                    destinationDocumentPopup.HeightRequest = 450;
                 }
                 else if (destinationType.Value == IDDestinationType.Zapier)
                 {
                     destinationDocumentPopup = new IDCardDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 500;
+                    destinationDocumentPopup.HeightRequest = 500;
                 }
                 else
                 {
                     destinationDocumentPopup = new IDCardDestinationPopup(destinationType.Value, int.Parse(profileSettingsViewModel.ProfileSelectedItem.Value));
-                    this.destinationDocumentPopup.HeightRequest = 450;
+                    destinationDocumentPopup.HeightRequest = 450;
                 }
 
                 destinationDocumentPopupContent.Content = destinationDocumentPopup;
@@ -359,7 +357,7 @@ namespace WeltaTra.Views.Popups
             // code reading either one sees the same operator name.
             if ((string.IsNullOrWhiteSpace(obj.Text)) is not true)
             {
-                DatabaseUtility.SetSystemSettings(SettingsKey.T_IDSETTINGS_VERIFICATION_LOG_PATH, obj.Text ?? string.Empty);
+                DatabaseUtility.SetSystemSettings(RegexConstants.IDDataRetainOperatorSetting, obj.Text ?? string.Empty);
                 GlobalSettings.IDDataRetainOperator = obj.Text ?? string.Empty;
             }
         }
@@ -380,7 +378,7 @@ namespace WeltaTra.Views.Popups
             // GlobalSettings.IDDataRetainStationName, keeping both in step.
             if ((string.IsNullOrWhiteSpace(obj.Text)) is not true)
             {
-                DatabaseUtility.SetSystemSettings(SettingsKey.T_IDSETTINGS_VERIFICATION_LOG_STATIONNAME, obj.Text ?? string.Empty);
+                DatabaseUtility.SetSystemSettings(RegexConstants.IDDataRetainStationNameSetting, obj.Text ?? string.Empty);
                 GlobalSettings.IDDataRetainStationName = obj.Text ?? string.Empty;
             }
         }
