@@ -22,6 +22,7 @@ namespace WeltaTra.Models
 			// that use the "File Name" header from importing.
 			Map(m => m.ProfileName).Name("Profile Name", "File Name");
 			Map(m => m.ProfileColor).Name("Profile Color");
+			Map(m => m.ScanType).Name("Scan Type").Optional();
 			Map(m => m.Destination).Name("Destination");
 			Map(m => m.PageSize).Name("Page Size");
 			// By default, CsvHelper fails a read when a mapped header is absent from the file, so

@@ -25,7 +25,11 @@ namespace WeltaTra.Utilities
         {
             CustomFilterPopup.ResetCustomFiltersState();
             CustomFilterPopup.SearchFilterOptions.Clear();
-            SearchUtility.BizCardSearchFields = new List<string>();
+            SearchUtility.BizCardSearchFields = new List<string>
+            {
+                "FirstName", "LastName", "Title", "Company", "Address", "Email",
+                "OfficePhone", "MobilePhone", "Fax", "Website", "Notes"
+            };
             return "Custom field filters reset to all fields.";
         }
     }

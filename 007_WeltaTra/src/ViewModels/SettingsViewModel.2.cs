@@ -225,7 +225,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                         if (LanguageSelectedItemText == processItem.Text)
                         {
                             LanguageSelectedItem = processItem ?? languages[0];
-                            DatabaseUtility.SetSystemSettings(SettingConstants.LANGUAGE, LanguageSelectedItem.Value.ToString());
+                            DatabaseUtility.SetSystemSettings(SettingConstants.LANGUAGE, ((int)LanguageSelectedItem.Value).ToString());
                             break;
                         }
                         selectedIndex++;
@@ -253,7 +253,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                             // case-insensitive text, falling back to the first option. An empty
                             // answer leaves the earlier selection in place.
                             LanguageSelectedItem = LanguagePickerOptions.Where(x => !string.IsNullOrWhiteSpace(x.Text) && x.Text.Trim().Equals(language.Trim(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault() ?? LanguagePickerOptions[0];
-                            DatabaseUtility.SetSystemSettings(SettingConstants.LANGUAGE, LanguageSelectedItem.Value.ToString());
+                            DatabaseUtility.SetSystemSettings(SettingConstants.LANGUAGE, ((int)LanguageSelectedItem.Value).ToString());
                             if (profile.TryGetTarget(out ProfileSettingsViewModel? viewmodel2))
                             {
                                 viewmodel2.LanguageSelectedItem = LanguageSelectedItem;
@@ -310,17 +310,13 @@ public partial class SettingsViewModel : INotifyPropertyChanged
     {
         try
         {
-            // IsLoading acts as a reentrancy guard. A parameter that is not a scanner option
-            // returns after the flag is set and leaves IsLoading stuck at true.
-            if (MainPageViewModel.CurrentInstance.IsLoading)
+            // IsLoading acts as a reentrancy guard; a parameter that is not a scanner option
+            // returns before the flag is set.
+            if (MainPageViewModel.CurrentInstance.IsLoading || parameter is not PickerOption<string, string> item)
             {
                 return;
             }
             MainPageViewModel.CurrentInstance.IsLoading = true;
-            if (parameter is not PickerOption<string, string> item)
-            {
-                return;
-            }
             ScannerSourceSelectedItem = item;
             GlobalSettings.SelectedScanner = ScannerSourceSelectedItem.Value;
             // The selection is written to both the global setting and the stored system setting.
@@ -429,7 +425,9 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                 }
                 return;
             }
-            await GlobalUtility.ShowPopupAsync(new ActivateBizLicenseKeyPopup());
+            // A refused online activation goes on to the registration popup: retry, or register by key.
+            if (await ShowLicensePopupAsync(new ActivateBizLicenseKeyPopup()) == LicenseResult.Failure)
+                await ActivateLicense(MessageType.BusinessActivation, BriveRen.LicenseType.Business);
         }
         catch (Exception ex)
         {
@@ -496,7 +494,8 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                 }
                 return;
             }
-            await GlobalUtility.ShowPopupAsync(new ActivateDriverLicenseKeyPopup());
+            if (await ShowLicensePopupAsync(new ActivateDriverLicenseKeyPopup()) == LicenseResult.Failure)
+                await ActivateLicense(MessageType.DriverActivation, BriveRen.LicenseType.Driver);
         }
         catch (Exception ex)
         {
@@ -547,29 +546,39 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                     }
                     var taskCompletionSource = new TaskCompletionSource();
                     LoadingPopup loadingPopup = new(false);
-                    // The handler is added to the shared ScanCompleted event and never removed.
-                    // Each reset adds another handler, and earlier handlers run again on later
-                    // events.
-                    GlobalUtility.ScanCompleted += async (sender, e) =>
+                    // The handler is removed once the reset has finished, so each reset leaves
+                    // the shared ScanCompleted event as it found it.
+                    EventHandler scanCompleted = async (sender, e) =>
                     {
                         await loadingPopup.CloseAsync();
                         taskCompletionSource.TrySetResult();
                     };
+                    GlobalUtility.ScanCompleted += scanCompleted;
                     await GlobalUtility.ShowPopupAsync(loadingPopup);
                     MainPageViewModel.ResetAll();
                     // The custom-filter updates run off the UI thread. Raising ScanCompleted when
-                    // they finish closes the loading popup and completes the awaited task. If
-                    // either update throws, the event is never raised, and the await below never
-                    // finishes.
+                    // they finish, or when one throws, closes the loading popup and completes the
+                    // awaited task.
                     _ = Task.Run(() =>
                     {
-                        string result = CustomFilterHandler.UpdateDefaultSortOptionsForCustomFilters();
-                        LogHandler.Log(result);
-                        result = CustomFilterHandler.UpdateDefaultFilterOptionsForCustomFilters();
-                        LogHandler.Log(result);
-                        GlobalUtility.ScanCompleted?.Invoke(null, EventArgs.Empty);
+                        try
+                        {
+                            string result = CustomFilterHandler.UpdateDefaultSortOptionsForCustomFilters();
+                            LogHandler.Log(result);
+                            result = CustomFilterHandler.UpdateDefaultFilterOptionsForCustomFilters();
+                            LogHandler.Log(result);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHandler.LogError(ex);
+                        }
+                        finally
+                        {
+                            GlobalUtility.ScanCompleted?.Invoke(null, EventArgs.Empty);
+                        }
                     });
                     await taskCompletionSource.Task;
+                    GlobalUtility.ScanCompleted -= scanCompleted;
                 }
                 else
                 {

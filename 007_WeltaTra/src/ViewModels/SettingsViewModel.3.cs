@@ -149,6 +149,7 @@ namespace WeltaTra.ViewModels
                 var passwordOp = result.Result;
                 if(passwordOp == PasswordOperationType.Delete)
                 {
+                    QualaNor.DatabaseUtility.SetSystemSettings(CoreConstant.PASSWORD_IS_ENABLE, false.ToString());
                     PasswordSettingsEnabled = false;
                 }
                 else if(passwordOp == PasswordOperationType.Created)

@@ -217,7 +217,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
 				GlobalSettings.LoadProfiles(false);
 				ActionSingleton.Instance.NavigateMenuFromSideBarAction.Invoke(NavigationMenu.Scan);
 				ActionSingleton.Instance.RefreshProfile?.Invoke();
-				ActionSingleton.Instance.LicenseActivatedAction?.Invoke(licenseType == LicenseType.DriverLicense);
+				ActionSingleton.Instance.LicenseActivatedAction?.Invoke(licenseType == LicenseType.Driver);
 			}
 			else if (licenseResult == LicenseResult.Failure)
 			{

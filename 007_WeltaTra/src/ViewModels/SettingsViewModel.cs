@@ -110,7 +110,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
         {
             bool isSuccess = false;
 
-            if (licenseType == LicenseType.IdCardScan)
+            if (licenseType == LicenseType.Driver)
             {
                 // Activation runs only while the button still offers Activate; when it already
                 // shows Deactivate, nothing happens and isSuccess stays false.
@@ -144,7 +144,7 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                         await App.Current.MainPage.DisplayAlertAsync(LanguageResourceManager.SC_ALERT, msg, LanguageResourceManager.SC_OK);
                 }
             }
-            else if (licenseType == LicenseType.BusinessScan)
+            else if (licenseType == LicenseType.Business)
             {
                 // Both the verification result and a non-blank description are required; a true
                 // result with an empty description is treated as failure.
@@ -337,6 +337,11 @@ public partial class SettingsViewModel : INotifyPropertyChanged
     {
         get => isCheckForNewVersion; set
         {
+            if (isCheckForNewVersion != value)
+            {
+                DatabaseUtility.SetSystemSettings(SettingConstants.IS_NEW_VERSION_CHECK, value.ToString());
+                GlobalSettings.AppAnalytics.AutoUpdate = value;
+            }
             isCheckForNewVersion = value;
             OnPropertyChanged(nameof(IsCheckForNewVersion));
         }

@@ -108,7 +108,7 @@ namespace WeltaTra.ViewModels
                 }
                 else
                 {
-                    await ActivateLicenseKey(MessageType.BusinessActivation, LicenseType.BizCard);
+                    await ActivateLicenseKey(MessageType.BusinessActivation, LicenseType.Business);
                 }
 
                 // The scanner list is rebuilt after both activation and deactivation, and also
@@ -193,7 +193,7 @@ namespace WeltaTra.ViewModels
                 }
                 else
                 {
-                    await ActivateLicenseKey(MessageType.DriverActivation, LicenseType.DriverLicense);
+                    await ActivateLicenseKey(MessageType.DriverActivation, LicenseType.Driver);
                     // The password action is invoked after the activation attempt returns, whether
                     // or not it succeeded, and is skipped when no handler is set.
                     ActionSingleton.Instance.UpdatePasswordAction?.Invoke();

@@ -15,7 +15,7 @@ using LanreviaLogHandler;
 
 namespace WeltaTra.Views.Popups;
 
-public partial class CleanScanPopup : CommunityToolkit.Maui.Views.Popup
+public partial class CleanScanPopup : CommunityToolkit.Maui.Views.Popup<int>
 {
     private bool _isPaperPresent = false;
     public bool IsPaperPresent
@@ -44,8 +44,7 @@ public partial class CleanScanPopup : CommunityToolkit.Maui.Views.Popup
     }
     private readonly IScannerService _scannerService;
     /// <summary>
-    /// 1 means cleaning succeeded and 0 means cancel or failure; it is only set in the handlers,
-    /// never passed to CloseAsync.
+    /// 1 means cleaning succeeded and 0 means cancel or failure; the popup closes with it.
     /// </summary>
     public int PopupResult;
     public CleanScanPopup()
@@ -91,10 +90,9 @@ public partial class CleanScanPopup : CommunityToolkit.Maui.Views.Popup
     {
         try
         {
-            // Close the popup.
-            CloseAsync();
             // Close popup on cancel. No Result
             PopupResult = 0;
+            CloseAsync(PopupResult);
         }
         catch (Exception ex)
         {
@@ -109,7 +107,7 @@ public partial class CleanScanPopup : CommunityToolkit.Maui.Views.Popup
             // Check IsPaperPresent and the clean status and set the visibility of buttons accordingly
             if(IsPaperPresent && CleanScanStatus)
             {
-                CloseAsync();
+                CloseAsync(PopupResult);
                 return;
             }
             lblCleanMsg.Text = LanguageResourceManager.MSG_CLEAN_INSERT_PAPER;
