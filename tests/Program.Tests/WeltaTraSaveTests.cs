@@ -6,6 +6,7 @@ using PelneBex;
 using QualaNor;
 using SkiaSharp;
 using WeltaTra;
+using WeltaTra.Constants;
 using WeltaTra.Models;
 using WeltaTra.Services;
 using WeltaTra.Utilities;
@@ -208,6 +209,30 @@ public class WeltaTraSaveTests(WeltaTraApp app)
         Assert.Equal(Path.Combine(folder, "Scan_8.xlsx"), FileUtility.GetFileName(FileType.XLSX, FileNameType.Numeric, DateFormatType.MM_DD_YYYY, "Scan", folder));
         Assert.Equal(Path.Combine(folder, "Scan.docx"), FileUtility.GetFileName(FileType.DOC, FileNameType.None, DateFormatType.MM_DD_YYYY, "Scan", folder));
         Directory.Delete(folder, true);
+    }
+
+    [Fact]
+    public async Task Save_ICloudDestination_CopiesTheFileIntoTheAppsFolderOfICloudDrive()
+    {
+        // iCloud Drive is the folder under the user's folder that the iCloud client keeps in step.
+        string drive = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "iCloudDrive");
+        bool existed = Directory.Exists(drive);
+        Directory.CreateDirectory(drive);
+        string folder = NewFolder();
+        try
+        {
+            var (files, _) = await Save(NewProfile(folder, FileType.PDF, PageType.MultiPage, DocumentDestinationType.ICloud), "Cloud");
+            string copy = Path.Combine(drive, ICloudDriveConstants.ICLOUD_SERVICE_ICLOUD_PATH, Path.GetFileName(Assert.Single(files)));
+            await Until(() => File.Exists(copy));
+            Assert.Equal(File.ReadAllBytes(files[0]), File.ReadAllBytes(copy));
+            File.Delete(copy);
+        }
+        finally
+        {
+            if (!existed)
+                Directory.Delete(drive, true);
+            Directory.Delete(folder, true);
+        }
     }
 
     [Fact]

@@ -26,7 +26,12 @@ namespace WeltaTra.Services
             new Lazy<ICloudDriveService>(() => new ICloudDriveService());
         public static ICloudDriveService Instance => _instance.Value;
 
-        public static bool IsICloudConfigure() => false;
+        /// <summary>
+        /// iCloud Drive is the folder the iCloud client keeps in step, under the user's folder.
+        /// </summary>
+        private static string ICloudDriveFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "iCloudDrive");
+
+        public static bool IsICloudConfigure() => Directory.Exists(ICloudDriveFolder);
 
         /// <summary>
         /// Files that no longer exist locally are skipped; an empty list ends without copying and
@@ -104,11 +109,14 @@ namespace WeltaTra.Services
 
         private string GetFilePath(string fileNameWithExtn)
         {
-            return string.Empty;
+            string folder = Path.Combine(ICloudDriveFolder, ICloudDriveConstants.ICLOUD_SERVICE_ICLOUD_PATH);
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, fileNameWithExtn);
         }
 
         private async Task CopyLocalFileToCloud(string sourceFilePath, string destinationFilePath)
         {
+            await Task.Run(() => CopyFile(sourceFilePath, destinationFilePath));
         }
 
         private void CopyFile(string sourceFilePath, string destinationFilePath)
@@ -118,7 +126,7 @@ namespace WeltaTra.Services
 
         public bool CheckFileExists(string currentfilePath)
         {
-            return false;
+            return File.Exists(currentfilePath);
         }
     }
 }
