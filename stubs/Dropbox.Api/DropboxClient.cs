@@ -8,14 +8,11 @@ public sealed class DropboxClient : IDisposable
 {
     private readonly HttpClient httpClient = new HttpClient();
 
-    // DROPBOX_API_BASE, when set (e.g. http://127.0.0.1:PORT), is used for both the RPC and the content host.
+    // Dropbox's own RPC and content hosts (a run or test points them at the stand-in server with CLOUD_SERVER, README).
     public DropboxClient(string oauth2AccessToken)
     {
-        string baseAddress = Environment.GetEnvironmentVariable("DROPBOX_API_BASE");
-        string apiBase = string.IsNullOrWhiteSpace(baseAddress) ? "https://api.dropboxapi.com" : baseAddress.TrimEnd('/');
-        string contentBase = string.IsNullOrWhiteSpace(baseAddress) ? "https://content.dropboxapi.com" : baseAddress.TrimEnd('/');
         httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", oauth2AccessToken);
-        Files = new FilesUserRoutes(httpClient, apiBase, contentBase);
+        Files = new FilesUserRoutes(httpClient, "https://api.dropboxapi.com", "https://content.dropboxapi.com");
     }
 
     public FilesUserRoutes Files { get; }

@@ -45,6 +45,7 @@ public static class Host
         // and a Downloads folder, where the contacts' QR images and the downloads go.
         Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
         Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads"));
+        CloudRedirect.Start();
         var dispatcher = new MainThreadDispatcher();
         SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext(dispatcher));
         DispatcherProvider.SetCurrent(new MainThreadDispatcherProvider(dispatcher));

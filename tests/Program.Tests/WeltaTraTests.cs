@@ -16,11 +16,25 @@ public class WeltaTraAppCollection : ICollectionFixture<WeltaTraApp>
 
 public sealed class WeltaTraApp : IDisposable
 {
+    // The cloud services' stand-in, started first: the app's web requests go to it (CLOUD_SERVER, README).
+    public CloudServer.CloudServer Cloud { get; } = StartCloud();
+
     public HostedApp Hosted { get; } = Host.StartOnNewThread();
+
+    private static CloudServer.CloudServer StartCloud()
+    {
+        var cloud = CloudServer.CloudServer.Start(Directory.CreateTempSubdirectory("weltatra-cloud").FullName);
+        Environment.SetEnvironmentVariable("CLOUD_SERVER", cloud.BaseAddress);
+        return cloud;
+    }
 
     public Task RunAsync(Action action) => Hosted.Dispatcher.DispatchAsync(action);
 
-    public void Dispose() => Host.Stop();
+    public void Dispose()
+    {
+        Host.Stop();
+        Cloud.Dispose();
+    }
 }
 
 [Collection("WeltaTra app")]

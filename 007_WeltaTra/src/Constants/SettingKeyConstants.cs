@@ -181,11 +181,8 @@ public class ApiConstant
     public const string def_Document_OD_SelectedFolderID = nameof(def_Document_OD_SelectedFolderID);
     public const string def_Document_SP_DriveId = nameof(def_Document_SP_DriveId);
     public const string def_Document_SP_SelectedFolderID = nameof(def_Document_SP_SelectedFolderID);
-    public const string def_Dropbox_Credential = nameof(def_Dropbox_Credential);
     public const string def_Google_Credential = nameof(def_Google_Credential);
     public const string def_Microsoft_Credential = nameof(def_Microsoft_Credential);
-    public const string def_OneDrive_Credential = nameof(def_OneDrive_Credential);
-    public const string def_SharePoint_Credential = nameof(def_SharePoint_Credential);
 }
 
 public class UIConstants

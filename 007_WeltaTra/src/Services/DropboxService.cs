@@ -37,22 +37,22 @@ namespace WeltaTra.Services
                 {
                     var content = new FormUrlEncodedContent(new[]
                     {
-                        new KeyValuePair<string, string>("<GRANT_TYPE_FIELD>", "<REFRESH_TOKEN_FIELD>"),
-                        new KeyValuePair<string, string>("<REFRESH_TOKEN_FIELD>", tokenInfo.RefreshToken ?? string.Empty),
-                        new KeyValuePair<string, string>("<CLIENT_ID_FIELD>", "<DROPBOX_APP_KEY>"),
-                        new KeyValuePair<string, string>("<CLIENT_SECRET_FIELD>", "<DROPBOX_APP_SECRET>")
+                        new KeyValuePair<string, string>(KeyConstants.ParamGrantType, "refresh_token"),
+                        new KeyValuePair<string, string>("refresh_token", tokenInfo.RefreshToken ?? string.Empty),
+                        new KeyValuePair<string, string>(KeyConstants.ParamClientId, DropboxConstants.DROPBOX_CLIENT_ID),
+                        new KeyValuePair<string, string>("client_secret", DropboxConstants.DROPBOX_CLIENT_SECRET)
                     });
-                    var response = await httpClient.PostAsync("<DROPBOX_TOKEN_ENDPOINT>", content);
+                    var response = await httpClient.PostAsync(DropboxConstants.DROPBOX_TOKEN_URL, content);
                     if (response.IsSuccessStatusCode)
                     {
                         JObject tokenResponse = JObject.Parse(await response.Content.ReadAsStringAsync());
-                        if (!string.IsNullOrWhiteSpace(tokenResponse["<ACCESS_TOKEN_FIELD>"].ToString()))
+                        if (!string.IsNullOrWhiteSpace(tokenResponse["access_token"].ToString()))
                         {
                             tokenInfo = new TokenInfo
                             {
-                                AccessToken = (string)tokenResponse["<ACCESS_TOKEN_FIELD>"],
+                                AccessToken = (string)tokenResponse["access_token"],
                                 RefreshToken = tokenInfo.RefreshToken,
-                                AccessTokenExpiration = DateTime.Now.AddSeconds((int)tokenResponse["<EXPIRES_IN_FIELD>"])
+                                AccessTokenExpiration = DateTime.Now.AddSeconds((int)tokenResponse["expires_in"])
                             };
                             tokenJson = JsonConvert.SerializeObject(tokenInfo);
                             refreshedTokenJson = tokenJson;
@@ -62,7 +62,7 @@ namespace WeltaTra.Services
                             }
                             // The refreshed token is persisted under the same settings key that
                             // CacheDropbox writes, so later calls start from the refreshed value.
-                            QualaNor.DatabaseUtility.SetSystemSettings("DropboxAccessToken", tokenJson);
+                            QualaNor.DatabaseUtility.SetSystemSettings(GeneralSettingType.DROPBOX_ACCESS_TOKEN.ToString(), tokenJson);
                         }
                     }
                 }
@@ -129,7 +129,7 @@ namespace WeltaTra.Services
             // from a failed lookup still counts, because the lookup starts from an empty string.
             if (email is not null)
             {
-                QualaNor.DatabaseUtility.SetSystemSettings("DropboxAccessToken", tokenJson);
+                QualaNor.DatabaseUtility.SetSystemSettings(GeneralSettingType.DROPBOX_ACCESS_TOKEN.ToString(), tokenJson);
                 // Notify services platform
                 MainThread.BeginInvokeOnMainThread(() => WeltaTra.Core.ActionSingleton.Instance.UpdateCloudInformatonAction(4, email));
             }
@@ -141,8 +141,8 @@ namespace WeltaTra.Services
             try
             {
                 var client = new HttpClient();
-                var request = new HttpRequestMessage(HttpMethod.Post, "<ACCOUNT_INFO_ENDPOINT>");
-                request.Headers.Add("<AUTH_HEADER_NAME>", "<AUTH_SCHEME_PREFIX>" + accessToken);
+                var request = new HttpRequestMessage(HttpMethod.Post, DropboxConstants.DROPBOX_GET_EMAIL);
+                request.Headers.Add("Authorization", "Bearer " + accessToken);
                 var response = await client.SendAsync(request);
                 // A failed status throws here and is logged, so the e-mail stays empty rather than
                 // null; the status check below is then always true.
@@ -153,7 +153,7 @@ namespace WeltaTra.Services
                 if (response.IsSuccessStatusCode)
                 {
                     JObject account = JObject.Parse(await response.Content.ReadAsStringAsync());
-                    email = account["<EMAIL_FIELD>"]?.ToString();
+                    email = account["email"]?.ToString();
                 }
             }
             catch (Exception e)
@@ -223,6 +223,9 @@ namespace WeltaTra.Services
 
                 if (await ValidateAccessToken(tokenJson) is not true)
                 {
+                    // A token that can't be renewed is an invalid session, as a refused upload below.
+                    await WeltaTra.Utilities.UIUtility.ShowMessage(
+                        LanguageResourceManager.MSG_OP_FAILURE + " " + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
                     return;
                 }
                 

@@ -219,9 +219,9 @@ namespace WeltaTra.Services
                     {
                         Website.DRefreshToken.ToString() + authCode,
                         Website.DClientID.ToString(),
-                        $"refresh_token={PKCECodeURLSafe}",
+                        $"code_verifier={PKCECodeURLSafe}",
                         Website.DGrantType.ToString(),
-                        Website.DRedirectURI.ToString(),
+                        $"redirect_uri={Website.DRedirectURI.ToString()}",
                         Website.DTokenType.ToString(),
 
                     };
@@ -552,6 +552,7 @@ namespace WeltaTra.Services
             if (!IsGDCredentialOld(credential))
             {
                 UIUtility.HideLoader();
+                await UIUtility.ShowMessage(Constant.MESSAGE_GOOGLE_DRIVE_SESSION_INVALID + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
                 return string.Empty;
             }
 
@@ -590,8 +591,8 @@ namespace WeltaTra.Services
                         PageCount = pageCount,
                         StorageProvider = "Google Drive",
                         UserId = Environment.UserName ?? "Default",
-                        FileUrl= file.ThumbnailLink,
-                        ScanSource = "Business Card"
+                        FileUrl= GoogleDriveConstants.GOOGLE_DRIVE_FILE_URL + file.Id + GoogleDriveConstants.GOOGLE_DRIVE_VIEWS,
+                        ScanSource = "AI Scan"
                     };
                     await ZapierService.Instance.SendDocumentData(webhook, documentData);
                     GlobalSettings.ZohoService.UpdateZapierData(1,0,0,0,0,0);
@@ -600,6 +601,8 @@ namespace WeltaTra.Services
                 if (file?.Id == null)
                 {
                     strResponse = string.Empty;
+                    // A refused (or failed) upload: the account has to be connected again.
+                    await UIUtility.ShowMessage(Constant.MESSAGE_GOOGLE_DRIVE_SESSION_INVALID + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
                 }
                 else
                 {
@@ -653,10 +656,6 @@ namespace WeltaTra.Services
                 {
                     var json = await response.Content.ReadAsStringAsync();
                     var file = JsonConvert.DeserializeObject<File>(json);
-                    var updateMetadataUrl = $"https://www.googleapis.com/drive/v3/files/{file.Id}";
-                    var updateContent = new StringContent(JsonConvert.SerializeObject(new { First = "FIRST_VALUE", Second = "SECOND_VALUE" }), Encoding.UTF8, "application/json");
-                    await client.PostAsync(updateMetadataUrl, updateContent);
-
                     var thumbnailLink= $"https://drive.google.com/thumbnail?id={file.Id}";
                     LanreviaLogHandler.LogHandler.LogInfo("Thumbnail Link= " +thumbnailLink);
                     return new File { Id= file.Id, ThumbnailLink= thumbnailLink, Name=file.Name,MimeType=file.MimeType,Size=file.Size};
@@ -783,7 +782,7 @@ namespace WeltaTra.Services
         {
             try
             {
-                string url = "https://www.googleapis.com/drive/v3/files" + "?q=mimeType='application/vnd.google-apps.folder'+and+'root'+in+parents+and+trashed=false&orderBy=modifiedTime desc&key=xyz";
+                string url = "https://www.googleapis.com/drive/v3/files" + "?q=mimeType='application/vnd.google-apps.folder'+and+'root'+in+parents+and+trashed=false&orderBy=modifiedTime desc";
 
                 using (HttpClient httpClient = new HttpClient())
                 {
@@ -805,14 +804,14 @@ namespace WeltaTra.Services
             }
         }
         /// <summary>
-        /// Matches on the name without its extension and returns true on the first match. A lookup
+        /// Matches, in the upload's folder, on the name without its extension and returns true on the first match. A lookup
         /// error is logged and treated as "no duplicate".
         /// </summary>
         public async Task<bool> CheckIfFileExists(string accesstoken, string fileName, string folderId)
         {
             try
             {
-                var files = await GetDriveFilesAsync(accesstoken);
+                var files = await GetDriveFilesAsync(accesstoken, folderId);
                 var allfile = files.Where(f => f.name == Path.GetFileNameWithoutExtension(fileName)).ToList();
                 if (allfile.Count > 0)
                 {
@@ -828,12 +827,14 @@ namespace WeltaTra.Services
         }
 
         /// <summary>
-        /// Lists non-trashed files of every kind, newest modified first. A failed status throws
+        /// Lists non-trashed files of every kind, newest modified first; with a folder, only that
+        /// folder's (a blank one is the Drive root, as for the upload). A failed status throws
         /// from EnsureSuccessStatusCode.
         /// </summary>
-        public async Task<List<DriveFile>> GetDriveFilesAsync(string accessToken)
+        public async Task<List<DriveFile>> GetDriveFilesAsync(string accessToken, string folderId = null)
         {
-            string url = "https://www.googleapis.com/drive/v3/files" + "?q=trashed=false&orderBy=modifiedTime desc&key=xyz";
+            string parents = folderId == null ? string.Empty : $"'{(string.IsNullOrWhiteSpace(folderId) ? "root" : folderId)}'+in+parents+and+";
+            string url = "https://www.googleapis.com/drive/v3/files" + $"?q={parents}trashed=false&orderBy=modifiedTime desc";
 
             using (HttpClient httpClient = new HttpClient())
             {

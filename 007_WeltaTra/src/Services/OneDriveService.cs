@@ -237,7 +237,8 @@ namespace WeltaTra.Services
         /// <summary>
         /// Uploads each file to {driveRootUrl}:/{folder}/{name}:/content. With IsPromptOverwrite an
         /// existing file asks for a new name (blank keeps the name and overwrites). With a webhook
-        /// URL each upload is sent to Zapier.
+        /// URL each upload is sent to Zapier. When nothing is uploaded (a refused token, no server) the
+        /// OneDrive session-invalid message is shown; SharePoint signs in with the same account.
         /// </summary>
         internal static async Task UploadFilesAsync(string tokenJson, List<string> localFilePaths, string driveRootUrl, string folderName,
             bool IsPromptOverwrite, string webhookUrl, int pageCount, string storageProvider)
@@ -301,13 +302,13 @@ namespace WeltaTra.Services
                 if (!uploaded)
                 {
                     UIUtility.CloseAllOpenPopup();
-                    await UIUtility.ShowMessage(LanguageResourceManager.MSG_OP_FAILURE + " " + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
+                    await UIUtility.ShowMessage(Constant.MESSAGE_ONEDRIVE_SESSION_INVALID + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
                 }
             }
             catch (Exception ex)
             {
                 UIUtility.CloseAllOpenPopup();
-                await UIUtility.ShowMessage(LanguageResourceManager.MSG_OP_FAILURE + " " + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
+                await UIUtility.ShowMessage(Constant.MESSAGE_ONEDRIVE_SESSION_INVALID + LanguageResourceManager.MSG_SESSION_INVALID, MessageType.Information);
                 LogHandler.LogError(ex);
             }
         }

@@ -64,7 +64,7 @@ namespace WeltaTra.Services
 
                 httpListener.Prefixes.Add(KeyConstants.DropLocalHost);
                 httpListener.Start();
-                Launcher.OpenAsync("http://localhost:8051/");
+                Launcher.OpenAsync($"{DropboxConstants.DROPBOX_AUTHORIZE_URL}?client_id={DropboxConstants.DROPBOX_CLIENT_ID}&response_type=code&token_access_type=offline&redirect_uri={Uri.EscapeDataString(KeyConstants.DropboxRedirectUri)}&code_challenge={KeyConstants.DropCodeVerifier}&code_challenge_method=plain");
                 httpListener.BeginGetContext(OnGetContext, httpListener);
             }
             catch (Exception ex)
@@ -122,7 +122,7 @@ namespace WeltaTra.Services
                 {
                     new KeyValuePair<string,string>(KeyConstants.ParamCode, code),
                     new KeyValuePair<string, string>(KeyConstants.ParamGrantType,"authorization_code"),
-                    new KeyValuePair<string, string>(KeyConstants.ParamClientId,"YOUR_DROPBOX_APP_KEY"),
+                    new KeyValuePair<string, string>(KeyConstants.ParamClientId,DropboxConstants.DROPBOX_CLIENT_ID),
                     new KeyValuePair<string, string>(KeyConstants.ParamRedirectUri,KeyConstants.DropboxRedirectUri),
                     new KeyValuePair<string, string>(KeyConstants.ParamCodeVerifier,KeyConstants.DropCodeVerifier),
 
@@ -138,7 +138,7 @@ namespace WeltaTra.Services
                     {
                         AccessToken = result.access_token,
                         RefreshToken = result.refresh_token,
-                        AccessTokenExpiration = result.expires_in
+                        AccessTokenExpiration = DateTime.Now.AddSeconds((double)result.expires_in)
                     };
 
                     var serialisedToken = JsonConvert.SerializeObject(token);

@@ -157,7 +157,7 @@ public partial class SelectFolderPopup : Popup
         {
             case DocumentDestinationType.Dropbox:
                 {
-                    var fileDataStr = DatabaseUtility.GetSystemSettings(ApiConstant.def_Dropbox_Credential);
+                    var fileDataStr = DatabaseUtility.GetSystemSettings(GeneralSettingType.DROPBOX_ACCESS_TOKEN.ToString());
                     if (!string.IsNullOrWhiteSpace(fileDataStr))
                     {
                         List<ASFolder> folders = await DropboxService.Instance.GetAllFolder(fileDataStr);
@@ -206,7 +206,7 @@ public partial class SelectFolderPopup : Popup
                 break;
             case DocumentDestinationType.OneDrive:
                 {
-                    var fileDataStr = DatabaseUtility.GetSystemSettings(ApiConstant.def_OneDrive_Credential);
+                    var fileDataStr = DatabaseUtility.GetSystemSettings(GeneralSettingType.ONEDRIVE_ACCESS_TOKEN.ToString());
                     if (!string.IsNullOrWhiteSpace(fileDataStr))
                     {
                         List<ASFolder> folders = await OneDriveService.Instance.GetAllFoldersAsync(fileDataStr);
@@ -231,7 +231,7 @@ public partial class SelectFolderPopup : Popup
                 break;
             case DocumentDestinationType.SharePoint:
                 {
-                    var fileDataStr = DatabaseUtility.GetSystemSettings(ApiConstant.def_SharePoint_Credential);
+                    var fileDataStr = DatabaseUtility.GetSystemSettings(GeneralSettingType.ONEDRIVE_ACCESS_TOKEN.ToString());
                     var driveId = DatabaseUtility.GetSystemSettings(ApiConstant.def_Document_SP_DriveId);
 
                     // SharePoint needs a drive ID as well as a credential; without both, no
