@@ -27,6 +27,7 @@ public sealed partial class CloudServer : IDisposable
         RegisterGoogle();
         RegisterDropbox();
         RegisterMicrosoft();
+        RegisterSalesforce();
         listener.Prefixes.Add(BaseAddress + "/");
         listener.Start();
         _ = Task.Run(Serve);
@@ -35,6 +36,7 @@ public sealed partial class CloudServer : IDisposable
     partial void RegisterGoogle();
     partial void RegisterDropbox();
     partial void RegisterMicrosoft();
+    partial void RegisterSalesforce();
 
     /// <summary>Starts the server on a free loopback port (or the one given), keeping files under root.</summary>
     public static CloudServer Start(string root, int port = 0)

@@ -17,6 +17,57 @@ public sealed partial class CloudServer
     {
         hosts["oauth2.googleapis.com"] = GoogleToken;
         hosts["www.googleapis.com"] = GoogleApi;
+        hosts["people.googleapis.com"] = GooglePeople;
+    }
+
+    private const string GoogleContactsService = "GoogleContacts";
+
+    /// <summary>
+    /// People API: people:createContact keeps the person as c&lt;id&gt;.json under GoogleContacts/&lt;account&gt;/contacts/;
+    /// contactGroups lists the account's labels (myContacts, friends, family, coworkers); contactGroups/{id}/members:modify
+    /// adds each of resourceNamesToAdd to the label (the person's memberships), 400 when one is not there.
+    /// </summary>
+    private Task GooglePeople(HttpListenerContext context, string path)
+    {
+        string account = Account(context);
+        if (account == null)
+            return Task.CompletedTask;
+        string folder = Folder(GoogleContactsService, account, "contacts");
+        string method = context.Request.HttpMethod;
+        var modify = System.Text.RegularExpressions.Regex.Match(path, "^/v1/(contactGroups/[^/]+)/members:modify$");
+        if (path == "/v1/people:createContact" && method == "POST")
+        {
+            var person = JsonNode.Parse(Body(context))!.AsObject();
+            string id = "c" + Guid.NewGuid().ToString("N");
+            person["resourceName"] = "people/" + id;
+            File.WriteAllText(Path.Combine(folder, id + ".json"), person.ToJsonString());
+            Reply(context, 200, person);
+        }
+        else if (path == "/v1/contactGroups" && method == "GET")
+            Reply(context, 200, new { contactGroups = new[] { "myContacts", "friends", "family", "coworkers" }.Select(g =>
+                new { resourceName = "contactGroups/" + g, groupType = "SYSTEM_CONTACT_GROUP", name = g, formattedName = g }) });
+        else if (modify.Success && method == "POST")
+        {
+            var add = JsonNode.Parse(Body(context))?["resourceNamesToAdd"]?.AsArray().Select(n => n!.ToString()).ToList() ?? [];
+            var files = add.Select(name => Path.Combine(folder, name.Replace("people/", "") + ".json")).ToList();
+            if (files.Any(f => !File.Exists(f)))
+            {
+                Reply(context, 400, new { error = new { code = 400, message = "Person not found", status = "INVALID_ARGUMENT" } });
+                return Task.CompletedTask;
+            }
+            foreach (string file in files)
+            {
+                var person = JsonNode.Parse(File.ReadAllText(file))!.AsObject();
+                if (person["memberships"] is not JsonArray memberships)
+                    person["memberships"] = memberships = [];
+                memberships.Add(new JsonObject { ["contactGroupMembership"] = new JsonObject { ["contactGroupResourceName"] = modify.Groups[1].Value } });
+                File.WriteAllText(file, person.ToJsonString());
+            }
+            Reply(context, 200, new { });
+        }
+        else
+            Reply(context, 404, new { error = new { code = 404, message = "Not Found" } });
+        return Task.CompletedTask;
     }
 
     /// <summary>

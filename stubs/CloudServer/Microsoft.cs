@@ -14,6 +14,7 @@ public sealed partial class CloudServer
 {
     private const string OneDriveService = "OneDrive";
     private const string SharePointService = "SharePoint";
+    private const string OutlookService = "Outlook";
 
     partial void RegisterMicrosoft()
     {
@@ -48,6 +49,8 @@ public sealed partial class CloudServer
         Match match;
         if (path == "/v1.0/me" && context.Request.HttpMethod == "GET")
             Reply(context, 200, new { id = account, displayName = account, mail = account + "@outlook.com", userPrincipalName = account + "@outlook.com" });
+        else if (path == "/v1.0/me/contacts")
+            OutlookContacts(context, Folder(OutlookService, account, "contacts"));
         else if (path.StartsWith("/v1.0/me/drive/"))
             DriveCall(context, Folder(OneDriveService, account, ""), path["/v1.0/me/drive".Length..], $"https://onedrive.live.com/{account}/");
         else if ((match = Regex.Match(path, @"^/v1\.0/(?:sites/([^/:]+)/drive|drives/([^/:]+))(/.*)$")).Success)
@@ -60,6 +63,31 @@ public sealed partial class CloudServer
         else
             GraphNotFound(context, path);
         return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// me/contacts: POST keeps the contact as &lt;id&gt;.json under Outlook/&lt;account&gt;/contacts/; GET lists them, those whose
+    /// given name and surname hold every word of $search ("first last") only, with the fields $select names only.
+    /// </summary>
+    private static void OutlookContacts(HttpListenerContext context, string folder)
+    {
+        if (context.Request.HttpMethod == "POST")
+        {
+            var contact = JsonNode.Parse(Body(context))!.AsObject();
+            contact["id"] = Guid.NewGuid().ToString("N");
+            File.WriteAllText(Path.Combine(folder, contact["id"] + ".json"), contact.ToJsonString());
+            Reply(context, 201, contact);
+            return;
+        }
+        var contacts = Directory.EnumerateFiles(folder, "*.json").Select(f => JsonNode.Parse(File.ReadAllText(f))!.AsObject()).ToList();
+        string? search = context.Request.QueryString["$search"]?.Trim('"');
+        if (search != null)
+            contacts = contacts.Where(c => search.Split(' ', StringSplitOptions.RemoveEmptyEntries).All(word =>
+                $"{c["givenName"]} {c["surname"]}".Contains(word, StringComparison.OrdinalIgnoreCase))).ToList();
+        string? select = context.Request.QueryString["$select"];
+        var value = contacts.Select(c => select == null ? c : new JsonObject(select.Split(',').Where(c.ContainsKey)
+            .Select(f => KeyValuePair.Create(f, c[f]?.DeepClone())).Append(KeyValuePair.Create("id", c["id"]?.DeepClone())))).ToList();
+        Reply(context, 200, new { value });
     }
 
     private static void GraphNotFound(HttpListenerContext context, string what) =>

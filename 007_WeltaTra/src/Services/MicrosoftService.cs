@@ -239,7 +239,7 @@ namespace WeltaTra.Services
                 }
                 using var client = new HttpClient();
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", this.microsoftLoginToken);
-                HttpResponseMessage response = await client.GetAsync("https://graph.microsoft.com/v1.0/me/outlook/masterCategories");
+                HttpResponseMessage response = await client.GetAsync(MicrosoftConstants.MICROSOFT_GET_CATEGORIES);
                 if (response.IsSuccessStatusCode)
                 {
                     string jsonString = await response.Content.ReadAsStringAsync();
@@ -300,9 +300,8 @@ namespace WeltaTra.Services
                             name = $"{bizCardContact.FirstName} {bizCardContact.LastName}"
                         }
                     },
-                    businessPhones = new List<string>() { bizCardContact.MobilePhone, bizCardContact.Fax},
-                    homePhones = new List<string>() { bizCardContact.OfficePhone},
-                    companyName = $"{bizCardContact.Company} {bizCardContact.Title}",
+                    businessPhones = new List<string>() { bizCardContact.OfficePhone},
+                    companyName = bizCardContact.Company,
                     businessAddress = new BusinessAddress
                     {
                         street = bizCardContact.Address,
@@ -321,7 +320,10 @@ namespace WeltaTra.Services
                 using (var client = new HttpClient())
                 {
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", this.microsoftLoginToken);
-                    string jsonString = JsonConvert.SerializeObject(contact);
+                    var contactJson = Newtonsoft.Json.Linq.JObject.FromObject(contact);
+                    contactJson["mobilePhone"] = bizCardContact.MobilePhone;
+                    contactJson["jobTitle"] = bizCardContact.Title;
+                    string jsonString = contactJson.ToString();
                     LogHandler.LogInfo($"microsoft add contact request: {jsonString}");
                     var httpContent = new StringContent(jsonString, Encoding.UTF8, "application/json");
                     var result = await client.PostAsync("https://graph.microsoft.com/v1.0/me/contacts", httpContent);

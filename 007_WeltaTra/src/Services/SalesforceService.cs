@@ -141,7 +141,7 @@ public partial class SalesforceService
         {
             var httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var method = "services/oauth2/userinfo";
+            var method = SalesforceConstants.SALESFORCE_GET_USER_INFO;
             var result = await httpClient.GetAsync(method);
             var resultContent = await result.Content.ReadAsStringAsync();
             var jsonObject = JObject.Parse(resultContent);
@@ -286,6 +286,7 @@ public partial class SalesforceService
             {
                 return false;
             }
+            salesforceCredential.AccessToken = AccessToken;
 
             var httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AccessToken);
@@ -424,7 +425,7 @@ public partial class SalesforceService
             var compositeRequest = new
             {
                 allOrNone = true,
-                records = contacts.Select((contact, index) => new
+                compositeRequest = contacts.Select((contact, index) => new
                 {
                     method = "POST",
                     url = "/services/data/v54.0/sobjects/Contact",
@@ -448,7 +449,7 @@ public partial class SalesforceService
             };
 
             var compositeContent = new StringContent(JsonConvert.SerializeObject(compositeRequest), Encoding.UTF8, "application/json");
-            var method = $"{salesforceCredential.InstanceUrl}/services/data/v54.0/composite/sobjects/Contact";
+            var method = $"{salesforceCredential.InstanceUrl}/services/data/v54.0/composite";
 
             var response = await httpClient.PostAsync(method, compositeContent);
             // Only the overall status is checked. Per-record results in the body are not inspected
@@ -473,7 +474,7 @@ public partial class SalesforceService
 
     public static string GetAuthorizationURL()
     {
-        var method = "https://login.salesforce.com/services/oauth2/authorize";
+        var method = "https://login.salesforce.com/services/oauth2/authorize?client_id={0}&redirect_uri={1}&scope={2}&response_type={3}";
         return String.Format(method, APIConstants.SFCLIENT_ID, APIConstants.SFREDIRECT_URI, "api%20refresh_token%20offline_access", "token");
     }
 }

@@ -1235,7 +1235,7 @@ namespace WeltaTra.Utilities
                         }
                         else if (profile.Destination == (int)BusinessDestinationType.Google)
                         {
-                            var defaultGoogleAccessToken = DatabaseUtility.GetSystemSettings(BizCardAttributeType.GOOGLE_ACCESS_TOKEN.ToString());
+                            var defaultGoogleAccessToken = DatabaseUtility.GetSystemSettings(Website.SGDriveCredentials);
                             if (!string.IsNullOrWhiteSpace(defaultGoogleAccessToken))
                             {
                                 var gCred = Newtonsoft.Json.JsonConvert.DeserializeObject<Services.GDCredential>(defaultGoogleAccessToken);
