@@ -28,6 +28,7 @@ public sealed partial class CloudServer : IDisposable
         RegisterDropbox();
         RegisterMicrosoft();
         RegisterSalesforce();
+        RegisterZapier();
         listener.Prefixes.Add(BaseAddress + "/");
         listener.Start();
         _ = Task.Run(Serve);
@@ -37,6 +38,7 @@ public sealed partial class CloudServer : IDisposable
     partial void RegisterDropbox();
     partial void RegisterMicrosoft();
     partial void RegisterSalesforce();
+    partial void RegisterZapier();
 
     /// <summary>Starts the server on a free loopback port (or the one given), keeping files under root.</summary>
     public static CloudServer Start(string root, int port = 0)

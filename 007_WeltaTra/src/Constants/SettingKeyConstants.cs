@@ -69,7 +69,8 @@ public class SettingsKey
     public const string Zapier_AutoOpenFileFlag = nameof(Zapier_AutoOpenFileFlag);
     public const string Zapier_AutoOpenFolderFlag = nameof(Zapier_AutoOpenFolderFlag);
     public const string Zapier_SelectedFolderPath = nameof(Zapier_SelectedFolderPath);
-    public const string Zapier_WebHookURL = nameof(Zapier_WebHookURL);
+    // The business panel writes the webhook under the key AddContactPopup's save reads.
+    public const string Zapier_WebHookURL = "ZapierURL";
 }
 
 public class SettingConstants
@@ -495,7 +496,7 @@ public class AppName
 
 public class AppKey
 {
-    public const string ZAPIER_URL_KEY = nameof(ZAPIER_URL_KEY);
+    public const string ZAPIER_URL_KEY = DatabaseKeys.ZapierToken;
 }
 
 public class ErrorMessage
@@ -533,7 +534,7 @@ public class ZapierPrefix
 
 public class ZapierIdentifier
 {
-    public const string ScanBusinessCard = nameof(ScanBusinessCard);
+    public const string ScanBusinessCard = SettingsKey.Zapier_WebHookURL;
 }
 
 public class SettingsConstants

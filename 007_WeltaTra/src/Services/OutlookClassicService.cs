@@ -5,8 +5,8 @@ namespace WeltaTra.Services
 {
     /// <summary>
     /// Desktop Outlook ("Outlook.Application" over COM automation). Where Outlook is not
-    /// registered (any system but Windows with Outlook installed) there is no instance: contacts
-    /// are not created (false) and no folder is picked (null).
+    /// registered (any system but Windows with Outlook installed) the stand-in in stubs/Outlook
+    /// answers instead.
     /// </summary>
     public class OutlookClassicService
     {
@@ -14,15 +14,15 @@ namespace WeltaTra.Services
         private const int OL_CONTACT_ITEM = 2;
 
         /// <summary>
-        /// The running or newly started Outlook application object, or null when Outlook is not
-        /// there.
+        /// The running or newly started Outlook application object (the stand-in where COM has no
+        /// Outlook), or null when it can't be started.
         /// </summary>
         public object? CheckForOutlookInstance()
         {
             try
             {
                 var outlookType = OperatingSystem.IsWindows() ? Type.GetTypeFromProgID("Outlook.Application") : null;
-                return outlookType == null ? null : Activator.CreateInstance(outlookType);
+                return outlookType == null ? new Microsoft.Office.Interop.Outlook.Application() : Activator.CreateInstance(outlookType);
             }
             catch (Exception ex)
             {

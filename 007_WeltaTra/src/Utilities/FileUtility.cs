@@ -1023,7 +1023,7 @@ namespace WeltaTra.Utilities
                             var gCred = Newtonsoft.Json.JsonConvert.DeserializeObject<Services.GDCredential>(gsettingsString);
                             var googleDriveFolderName = DatabaseUtility.GetProfileSettings(OutputAttributeType.GOOGLEDRIVE_FOLDER_NAME.ToString(), profile.ProfileId);
 
-                            await GoogleDriveService.Instance.AuthorizeAndUpload(gCred, filePath, GlobalUtility.GetMimeType(filePath), googleDriveFolderName, profile.IsPromptOverwrite, string.Empty, pageCount);
+                            await GoogleDriveService.Instance.AuthorizeAndUpload(gCred, filePath, GlobalUtility.GetMimeType(filePath), googleDriveFolderName, profile.IsPromptOverwrite, DatabaseUtility.GetProfileSettings(DocumentDestinationConstants.GOOGLE_DRIVE_EMAIL_RECIPIENTS_PROFILE_KEY, profile.ProfileId), pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.GoogleDrive);
                         }
                         else
@@ -1037,7 +1037,7 @@ namespace WeltaTra.Utilities
                         if (!string.IsNullOrWhiteSpace(dropboxkey))
                         {
                             var dropboxfoldername = DatabaseUtility.GetProfileSettings(OutputAttributeType.DROPBOX_FOLDER_NAME.ToString(), profile.ProfileId);
-                            await WeltaTra.Services.DropboxService.Instance.UploadFileAsync(dropboxkey, [filePath], dropboxfoldername, profile.IsPromptOverwrite, string.Empty, pageCount);
+                            await WeltaTra.Services.DropboxService.Instance.UploadFileAsync(dropboxkey, [filePath], dropboxfoldername, profile.IsPromptOverwrite, DatabaseUtility.GetProfileSettings(DocumentDestinationConstants.DROPBOX_EMAIL_RECIPIENTS_PROFILE_KEY, profile.ProfileId), pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.Dropbox);
                         }
                         else
@@ -1051,7 +1051,7 @@ namespace WeltaTra.Utilities
                         if (!string.IsNullOrWhiteSpace(cloudkey))
                         {
                             var onedrivefoldername = DatabaseUtility.GetProfileSettings(OutputAttributeType.ONEDRIVE_FOLDER_NAME.ToString(), profile.ProfileId);
-                            await WeltaTra.Services.OneDriveService.Instance.UploadFileAsync(cloudkey, [filePath], onedrivefoldername, profile.IsPromptOverwrite, string.Empty, pageCount);
+                            await WeltaTra.Services.OneDriveService.Instance.UploadFileAsync(cloudkey, [filePath], onedrivefoldername, profile.IsPromptOverwrite, DatabaseUtility.GetProfileSettings(DocumentDestinationConstants.ONEDRIVE_EMAIL_RECIPIENTS_PROFILE_KEY, profile.ProfileId), pageCount);
                             GlobalSettings.ZohoService.UpdateDocumentScanDestinationCounts(DocumentDestinationType.OneDrive);
                         }
                         else
@@ -1162,9 +1162,9 @@ namespace WeltaTra.Utilities
                     {
                         if (profile.Destination == (int)BusinessDestinationType.Outlook)
                         {
-                            var defaultContact = DatabaseUtility.GetSystemSettings(BizCardAttributeType.DEFAULT_CONTACT_LIST.ToString());
+                            var defaultContact = DatabaseUtility.GetSystemSettings(SettingKey.OutlookContactFolder);
 
-                            // Without a default contact list, no Outlook contact is made and no
+                            // Without a chosen Outlook folder, no Outlook contact is made and no
                             // message is shown.
                             if (!string.IsNullOrEmpty(defaultContact))
                             {

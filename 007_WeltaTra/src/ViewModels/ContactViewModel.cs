@@ -967,7 +967,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
                 return;
             }
 
-            var outlookPath = QualaNor.DatabaseUtility.GetSystemSettings(SettingFieldData.OutlookExePath);
+            var outlookPath = QualaNor.DatabaseUtility.GetSystemSettings(SettingKey.OutlookContactFolder);
             OutlookClassicService outlookService = new();
             // A null instance means no client was found, and the method returns without a message.
             if (outlookService.CheckForOutlookInstance() is null)

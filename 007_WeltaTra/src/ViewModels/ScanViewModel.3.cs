@@ -520,7 +520,7 @@ namespace WeltaTra.ViewModels
                                                     ScanId = ZapierPrefix.SCAN_LICENSE + id,
                                                     FirstName = idCardData.FirstName,
                                                     LastName = idCardData.LastName,
-                                                    DateOfBirth = idCardData.CreatedDate,
+                                                    DateOfBirth = idCardData.DOB,
                                                     Address = idCardData.Address,
                                                     State = idCardData.State,
                                                     Zip = idCardData.Zip,
