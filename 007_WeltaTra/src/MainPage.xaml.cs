@@ -94,7 +94,7 @@ public partial class MainPage : ContentPage
     private async Task RegisterProductAsync()
     {
         // A missing setting falls back to false, so an unset product is treated as unregistered.
-        var isRegistered = DatabaseUtility.GetSystemSettings("ProductRegistered") ?? bool.FalseString;
+        var isRegistered = DatabaseUtility.GetSystemSettings(WeltaTra.Constants.SettingConstants.ProductStatusUpdateKey) ?? bool.FalseString;
         if (!GlobalUtility.StringToBool(isRegistered, false))
         {
             ProductService productService = new();

@@ -29,6 +29,8 @@ public sealed partial class CloudServer : IDisposable
         RegisterMicrosoft();
         RegisterSalesforce();
         RegisterZapier();
+        RegisterAppInfo();
+        RegisterZoho();
         listener.Prefixes.Add(BaseAddress + "/");
         listener.Start();
         _ = Task.Run(Serve);
@@ -39,6 +41,8 @@ public sealed partial class CloudServer : IDisposable
     partial void RegisterMicrosoft();
     partial void RegisterSalesforce();
     partial void RegisterZapier();
+    partial void RegisterAppInfo();
+    partial void RegisterZoho();
 
     /// <summary>Starts the server on a free loopback port (or the one given), keeping files under root.</summary>
     public static CloudServer Start(string root, int port = 0)

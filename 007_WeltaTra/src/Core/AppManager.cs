@@ -119,7 +119,7 @@ namespace WeltaTra.Core
                             progressAction(value);
                         }
 
-                        if (value == 1)
+                        if (value == 1 && !DownloadFailed)
                         {
                             try
                             {
@@ -224,18 +224,19 @@ namespace WeltaTra.Core
                 }
             });
 
-            return result == 1;
+            return result == 1 && !DownloadFailed;
         }
 
         public static async Task DownloadFile(string url, string filePath, IProgress<double> progress)
         {
             try
             {
+                DownloadFailed = false;
                 var finalUrl = url;
 
                 if (url.Contains("drive.google.com"))
                 {
-                    finalUrl = $"https://drive.usercontent.google.com/download?id={finalUrl}&confirm=yes";
+                    finalUrl = $"https://drive.usercontent.google.com/download?id={System.Text.RegularExpressions.Regex.Match(url, @"(?:/d/|[?&]id=)([\w-]+)").Groups[1].Value}&confirm=yes";
                 }
                 else if (url.Contains("amazonaws.com"))
                 {
@@ -267,15 +268,20 @@ namespace WeltaTra.Core
                     await fileStream.WriteAsync(buffer.AsMemory(0, readBytes));
                     totalReadBytes += readBytes;
 
-                    if (totalBytes > 0)
+                    if (totalBytes > 0 && totalReadBytes < totalBytes)
                     {
                         progress?.Report((double)totalReadBytes / totalBytes);
                     }
                 }
+
+                await fileStream.DisposeAsync();
+                progress?.Report(1);
             }
             catch (Exception ex)
             {
+                DownloadFailed = true;
                 LogHandler.LogError(ex);
+                progress?.Report(1);
             }
         }
 
@@ -362,7 +368,7 @@ namespace WeltaTra.Core
                 }
             });
 
-            return result == 1;
+            return result == 1 && !DownloadFailed;
         }
 
         #endregion

@@ -72,7 +72,7 @@ namespace WeltaTra.Services
                 // comparison is false, so the interval check is skipped and the upload goes ahead.
                 if ((now - lastUpload).TotalMinutes < analyticsUploadTimer)
                 {
-                    LogHandler.LogInfo($"Analytics upload skipped. Upload interval has not elapsed (Current timer value is {analyticsUploadTimer} secs)");
+                    LogHandler.LogInfo($"Analytics upload skipped. Upload interval has not elapsed (Current timer value is {analyticsUploadTimer} mins)");
                     return false;
                 }
 

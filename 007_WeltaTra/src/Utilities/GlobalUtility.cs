@@ -1258,7 +1258,7 @@ namespace WeltaTra.Utilities
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string line = lines[i].Replace("<add key=\"", "");
-                    if (!line.StartsWith(settingKey + "\" value=\"", StringComparison.OrdinalIgnoreCase))
+                    if (!line.StartsWith(settingKey + "=", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
