@@ -92,7 +92,8 @@ public class SettingConstants
     public const string GROUP_DUPLEX_PAGES = nameof(GROUP_DUPLEX_PAGES);
     public const string ID_CARD_ORIENTATION = nameof(ID_CARD_ORIENTATION);
     public const string ID_MERGE_FRONT_AND_BACK = nameof(ID_MERGE_FRONT_AND_BACK);
-    public const string IS_NEW_VERSION_CHECK = nameof(IS_NEW_VERSION_CHECK);
+    // The update-check switch, read by the start (MainPage.LoadData) under this key.
+    public const string IS_NEW_VERSION_CHECK = "CheckUpdates";
     public const string LANGUAGE = SystemSettingNames.PreferredLanguage;
     public const string MULTI_PAGE_TYPE = nameof(MULTI_PAGE_TYPE);
     public const string ProductStatusUpdateKey = "ProductRegistered";
