@@ -12,7 +12,7 @@ public sealed partial class CloudServer
     private readonly HashSet<string> zohoTokens = [];
 
     /// <summary>The folder the analytics rows are kept in.</summary>
-    public string ZohoRowsFolder => Path.Combine(Root, ZohoService, "rows");
+    private string ZohoRowsFolder => Path.Combine(Root, ZohoService, "rows");
 
     /// <summary>The bodies of the analytics rows posted so far, oldest first.</summary>
     public List<string> ZohoRows() => Directory.Exists(ZohoRowsFolder)

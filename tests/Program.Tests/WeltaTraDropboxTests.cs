@@ -53,35 +53,12 @@ public class WeltaTraDropboxTests(WeltaTraApp app)
     }
 
     /// <summary>Runs the save as the scan does on the app's thread, answering the message popups it shows (their text).</summary>
-    private async Task<List<string>> Save(Profile profile, string file)
+    private Task<List<string>> Save(Profile profile, string file) => AnswerMessages(app, Page, () =>
     {
-        var messages = new List<string>();
-        Task save = null!;
-        await app.RunAsync(() =>
-        {
-            FileUtility.GetDestinationSettings(profile, out _, out bool openFile, out bool openFolder, out bool keepLocal);
-            Assert.True(keepLocal);
-            save = FileUtility.SaveScanData(profile, file, keepLocal, openFile, openFolder, 1);
-        });
-        var deadline = DateTime.UtcNow.AddSeconds(60);
-        while (!save.IsCompleted)
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            var message = Modal<MessagePopup>(Page).FirstOrDefault();
-            if (message != null)
-            {
-                await app.RunAsync(() =>
-                {
-                    messages.Add(message.FindByName<Label>("lblMessage").Text);
-                    message.FindByName<Button>("btn1").SendClicked();
-                });
-                await Until(() => !Modal<MessagePopup>(Page).Contains(message));
-            }
-            await Task.Delay(100);
-        }
-        await save;
-        return messages;
-    }
+        FileUtility.GetDestinationSettings(profile, out _, out bool openFile, out bool openFolder, out bool keepLocal);
+        Assert.True(keepLocal);
+        return FileUtility.SaveScanData(profile, file, keepLocal, openFile, openFolder, 1);
+    });
 
     [Fact]
     public async Task Upload_SignedInByTheRedirect_LandsInTheProfilesFolder_TheHistoryRecordsIt_AndAnOldTokenIsRenewed()

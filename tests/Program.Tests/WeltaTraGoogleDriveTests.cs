@@ -53,36 +53,11 @@ public class WeltaTraGoogleDriveTests(WeltaTraApp app)
 
     /// <summary>Starts the save as the scan does on the app's thread, answering the message popups it shows (their
     /// text, and the entry typed into an overwrite prompt).</summary>
-    private async Task<List<string>> Save(Profile profile, string file, string renameTo = null)
+    private Task<List<string>> Save(Profile profile, string file, string renameTo = null) => AnswerMessages(app, Page, () =>
     {
-        var messages = new List<string>();
-        Task save = null!;
-        await app.RunAsync(() =>
-        {
-            FileUtility.GetDestinationSettings(profile, out _, out bool openFile, out bool openFolder, out bool keepLocal);
-            save = FileUtility.SaveScanData(profile, file, keepLocal, openFile, openFolder, 1);
-        });
-        var deadline = DateTime.UtcNow.AddSeconds(60);
-        while (!save.IsCompleted)
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            var message = Modal<MessagePopup>(Page).FirstOrDefault();
-            if (message != null)
-            {
-                await app.RunAsync(() =>
-                {
-                    messages.Add(message.FindByName<Label>("lblMessage").Text);
-                    if (renameTo != null)
-                        message.FindByName<Entry>("txtEntry").Text = renameTo;
-                    message.FindByName<Button>("btn1").SendClicked();
-                });
-                await Until(() => !Modal<MessagePopup>(Page).Contains(message));
-            }
-            await Task.Delay(100);
-        }
-        await save;
-        return messages;
-    }
+        FileUtility.GetDestinationSettings(profile, out _, out bool openFile, out bool openFolder, out bool keepLocal);
+        return FileUtility.SaveScanData(profile, file, keepLocal, openFile, openFolder, 1);
+    }, renameTo);
 
     [Fact]
     public async Task Upload_SignedInByTheRedirect_LandsInTheProfilesFolder_AndAsksBeforeOverwritingThere()

@@ -53,34 +53,14 @@ public class WeltaTraOneDriveSharePointTests(WeltaTraApp app)
     /// <summary>Saves as the scan does and gives the messages shown meanwhile (each closed with OK).</summary>
     private async Task<List<string>> Save(Profile profile, string file)
     {
-        var messages = new List<string>();
-        Task save = null!;
-        await app.RunAsync(() => save = FileUtility.SaveScanData(profile, file, false, false, false));
         try
         {
-            var deadline = DateTime.UtcNow.AddSeconds(30);
-            while (!save.IsCompleted)
-            {
-                Assert.True(DateTime.UtcNow < deadline, "timed out");
-                var message = Modal<MessagePopup>(Page).FirstOrDefault();
-                if (message != null)
-                {
-                    await app.RunAsync(() =>
-                    {
-                        messages.Add(message.FindByName<Label>("lblMessage").Text);
-                        message.FindByName<Button>("btn1").SendClicked();
-                    });
-                    await Until(() => !Modal<MessagePopup>(Page).Contains(message));
-                }
-                await Task.Delay(100);
-            }
-            await save;
+            return await AnswerMessages(app, Page, () => FileUtility.SaveScanData(profile, file, false, false, false), seconds: 30);
         }
         finally
         {
             DatabaseUtility.DeleteProfile(profile.ProfileId);
         }
-        return messages;
     }
 
     private static void AssertInHistory(string file, DocumentDestinationType destination) =>

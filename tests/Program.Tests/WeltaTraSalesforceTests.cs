@@ -140,30 +140,8 @@ public class WeltaTraSalesforceTests(WeltaTraApp app)
     };
 
     /// <summary>Saves the card as the scan does on the app's thread, answering the message popups it shows (their text).</summary>
-    private async Task<List<string>> Save(Profile profile, BizCardContactModel card)
-    {
-        var messages = new List<string>();
-        Task save = null!;
-        await app.RunAsync(() => save = FileUtility.SaveBusinessScanData(profile, card, string.Empty, string.Empty, BizCardOperationType.Scan));
-        var deadline = DateTime.UtcNow.AddSeconds(60);
-        while (!save.IsCompleted)
-        {
-            Assert.True(DateTime.UtcNow < deadline, "timed out");
-            var message = Modal<MessagePopup>(Page).FirstOrDefault();
-            if (message != null)
-            {
-                await app.RunAsync(() =>
-                {
-                    messages.Add(message.FindByName<Label>("lblMessage").Text);
-                    message.FindByName<Button>("btn1").SendClicked();
-                });
-                await Until(() => !Modal<MessagePopup>(Page).Contains(message));
-            }
-            await Task.Delay(100);
-        }
-        await save;
-        return messages;
-    }
+    private Task<List<string>> Save(Profile profile, BizCardContactModel card) =>
+        AnswerMessages(app, Page, () => FileUtility.SaveBusinessScanData(profile, card, string.Empty, string.Empty, BizCardOperationType.Scan));
 
     private async Task Licensed(Func<Task> test)
     {

@@ -51,6 +51,37 @@ internal static class WeltaTraTestKit
         return popup!;
     }
 
+    /// <summary>
+    /// Runs the work on the app's thread and, until it ends, answers each message popup it shows with its first button
+    /// (typing entry into the popup's entry first, when given); gives the messages' texts.
+    /// </summary>
+    public static async Task<List<string>> AnswerMessages(WeltaTraApp app, MainPage page, Func<Task> work, string entry = null, int seconds = 60)
+    {
+        var messages = new List<string>();
+        Task running = null!;
+        await app.RunAsync(() => running = work());
+        var deadline = DateTime.UtcNow.AddSeconds(seconds);
+        while (!running.IsCompleted)
+        {
+            Assert.True(DateTime.UtcNow < deadline, "timed out");
+            var message = Modal<MessagePopup>(page).FirstOrDefault();
+            if (message != null)
+            {
+                await app.RunAsync(() =>
+                {
+                    messages.Add(message.FindByName<Label>("lblMessage").Text);
+                    if (entry != null)
+                        message.FindByName<Entry>("txtEntry").Text = entry;
+                    message.FindByName<Button>("btn1").SendClicked();
+                });
+                await Until(() => !Modal<MessagePopup>(page).Contains(message));
+            }
+            await Task.Delay(100);
+        }
+        await running;
+        return messages;
+    }
+
     public static string Text(Element popup, string name) =>
         (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
 

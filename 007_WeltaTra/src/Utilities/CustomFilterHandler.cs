@@ -25,11 +25,7 @@ namespace WeltaTra.Utilities
         {
             CustomFilterPopup.ResetCustomFiltersState();
             CustomFilterPopup.SearchFilterOptions.Clear();
-            SearchUtility.BizCardSearchFields = new List<string>
-            {
-                "FirstName", "LastName", "Title", "Company", "Address", "Email",
-                "OfficePhone", "MobilePhone", "Fax", "Website", "Notes"
-            };
+            SearchUtility.BizCardSearchFields = [.. SearchUtility.ContactSearchFields];
             return "Custom field filters reset to all fields.";
         }
     }

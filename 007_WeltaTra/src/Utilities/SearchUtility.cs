@@ -25,10 +25,10 @@ namespace WeltaTra.Utilities
         };
 
         /// <summary>
-        /// The fields that business card searches match against; the contacts screen's filters
-        /// replace them.
+        /// The contact fields that business card searches match against until the contacts screen's
+        /// filters replace them, and again after a reset.
         /// </summary>
-        public static List<string> BizCardSearchFields =
+        public static readonly string[] ContactSearchFields =
         [
             "FirstName",
             "LastName",
@@ -42,6 +42,8 @@ namespace WeltaTra.Utilities
             "Website",
             "Notes"
         ];
+
+        public static List<string> BizCardSearchFields = [.. ContactSearchFields];
 
         /// <summary>
         /// The activity search also uses these field names, even though activity documents store
