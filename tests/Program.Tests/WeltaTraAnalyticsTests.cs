@@ -76,6 +76,51 @@ public class WeltaTraAnalyticsTests(WeltaTraApp app)
     }
 
     [Fact]
+    public async Task Start_UploadsTheElapsedAnalytics_UnlessUploadAppAnalyticsIsFalse()
+    {
+        await CloseProductRegistration(app);
+        string[] keys = ["UploadAppAnalytics", "CheckUpdates", SettingConstants.ProductStatusUpdateKey, AppConstants.SYSTEM_ANALYTICS_LAST_UPLOAD_TXT];
+        var kept = keys.ToDictionary(key => key, DatabaseUtility.GetSystemSettings);
+        var loadData = typeof(MainPage).GetMethod("LoadData", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        try
+        {
+            // The start's other steps stay quiet: registered, no update check; the upload timer ran out long ago.
+            DatabaseUtility.SetSystemSettings("CheckUpdates", bool.FalseString);
+            DatabaseUtility.SetSystemSettings(SettingConstants.ProductStatusUpdateKey, bool.TrueString);
+            foreach (var upload in new[] { false, true })
+            {
+                DatabaseUtility.SetSystemSettings("UploadAppAnalytics", upload.ToString());
+                DatabaseUtility.SetSystemSettings(AppConstants.SYSTEM_ANALYTICS_LAST_UPLOAD_TXT, DateTime.Now.AddDays(-30).ToString());
+                int before = app.Cloud.ZohoRows().Count;
+                await OnMain(() =>
+                {
+                    var start = new StartEnded(SynchronizationContext.Current!);
+                    SynchronizationContext.SetSynchronizationContext(start);
+                    loadData.Invoke(Page, null);
+                    SynchronizationContext.SetSynchronizationContext(start.Inner);
+                    return start.Ended.Task;
+                }).WaitAsync(TimeSpan.FromSeconds(60));
+                Assert.Equal(before + (upload ? 1 : 0), app.Cloud.ZohoRows().Count);
+            }
+        }
+        finally
+        {
+            foreach (var (key, value) in kept)
+                DatabaseUtility.SetSystemSettings(key, value ?? string.Empty);
+        }
+    }
+
+    // LoadData is async void: its builder tells the context it started on when it ends.
+    private sealed class StartEnded(SynchronizationContext inner) : SynchronizationContext
+    {
+        public SynchronizationContext Inner => inner;
+        public TaskCompletionSource<bool> Ended { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
+        public override void Post(SendOrPostCallback d, object? state) => inner.Post(d, state);
+        public override void Send(SendOrPostCallback d, object? state) => inner.Send(d, state);
+        public override void OperationCompleted() => Ended.TrySetResult(true);
+    }
+
+    [Fact]
     public async Task Registration_ReachingTheFormsSuccessPage_IsNotAskedAgain()
     {
         await CloseProductRegistration(app);

@@ -91,6 +91,45 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         }
     }
 
+    [Fact, Trait("Native", "OpenCv")]
+    public async Task AiCardReading_OnTheNpu_DownloadsAndExtractsTheGpuZip()
+    {
+        // The card model is in place; the GPU zip named by the app information is served by the stand-in.
+        string common = GlobalUtility.GetCommonFolderPath(), bcs = $"bcs-{Guid.NewGuid():N}", llm = $"llm-{Guid.NewGuid():N}";
+        foreach (var file in new[] { "model.pt", "interpreterModel.bin", "training_BC.txt" })
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(common, bcs)).FullName, file), "placeholder");
+        string models = Directory.CreateDirectory(Path.Combine(app.Cloud.AppInfoFolder, "scanx", "models")).FullName;
+        string[] gpuFiles = ["network_server.pyc", "OCR_GPU_server.pyc", "detect_merge_edge_py.pyc", "LanreviaAddXMP.exe", "detect_merge_edge_py.exe", "easyocr_server.exe"];
+        using (var zip = System.IO.Compression.ZipFile.Open(Path.Combine(models, llm + ".zip"), System.IO.Compression.ZipArchiveMode.Create))
+            foreach (var file in gpuFiles)
+                using (var writer = new StreamWriter(zip.CreateEntry($"{llm}/{file}").Open()))
+                    writer.Write("placeholder " + file);
+        File.WriteAllText(Path.Combine(app.Cloud.AppInfoFolder, "scanx", "appinfo"), "version=\"1.0\"\nmacCatalystPath=\"https://downloads.example/scanx/none.exe\"\n" +
+            $"changelogsNotes=https://downloads.example/scanx/notes\nbizCardModelPath=https://downloads.example/scanx/models/{bcs}.zip\nLLMGPUUrl=https://downloads.example/scanx/models/{llm}.zip\n");
+        await app.Hosted.Dispatcher.DispatchAsync(AppManager.GetAppData);
+        DatabaseUtility.SetSystemSettings("USE_BIZ", bool.TrueString);
+        DatabaseUtility.SetSystemSettings("USE_NPU", bool.TrueString);
+        try
+        {
+            Task<BizCardContactModel> read = null!;
+            await app.RunAsync(() => read = GlobalUtility.ReadBizCardData([Card(John)]));
+            var offer = await Shown<MessagePopup>(Page, 120);
+            await app.RunAsync(() => offer.FindByName<Button>("btn1").SendClicked());
+            await read.WaitAsync(TimeSpan.FromSeconds(120));
+            Assert.Equal(Path.Combine(common, llm), AppManager.LLMGPUFolder);
+            Assert.All(gpuFiles, file => Assert.True(File.Exists(Path.Combine(AppManager.LLMGPUFolder, file))));
+            Assert.False(File.Exists(Path.Combine(common, llm + ".zip")));
+        }
+        finally
+        {
+            DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
+            DatabaseUtility.SetSystemSettings("USE_NPU", bool.FalseString);
+            foreach (var folder in new[] { bcs, llm })
+                if (Directory.Exists(Path.Combine(common, folder)))
+                    Directory.Delete(Path.Combine(common, folder), true);
+        }
+    }
+
     [Fact]
     public async Task WithoutTheBusinessLicence_TheBusinessProfileIsNotOffered_AndAScanIsRefused()
     {
