@@ -1,4 +1,3 @@
-using System.IO.Compression;
 using System.Security.Cryptography;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
@@ -23,16 +22,6 @@ public class WeltaTraAppUpdateTests(WeltaTraApp app)
 {
     private MainPage Page => (MainPage)app.Hosted.Window.Page!;
 
-    /// <summary>Serves the app-information text and re-runs the start's reading of it.</summary>
-    private async Task ServeAppInfo(string version, string installerUrl, string bcsUrl = "https://downloads.example/scanx/models/bcs.zip")
-    {
-        string folder = Directory.CreateDirectory(Path.Combine(app.Cloud.AppInfoFolder, "scanx")).FullName;
-        File.WriteAllText(Path.Combine(folder, "appinfo"), $"version=\"{version}\"\nmacCatalystPath=\"{installerUrl}\"\n" +
-            $"changelogsNotes=https://downloads.example/scanx/notes\npurchaseURL=https://downloads.example/buy\nbizCardModelPath={bcsUrl}\n");
-        await app.Hosted.Dispatcher.DispatchAsync(AppManager.GetAppData);
-        Assert.Equal(version, AppManager.UpdateVersion);
-    }
-
     private MessagePopup UpdateOffer() =>
         Modal<MessagePopup>(Page).FirstOrDefault(p => p.FindByName<Label>("lblUpdateNotes").IsVisible);
 
@@ -45,7 +34,7 @@ public class WeltaTraAppUpdateTests(WeltaTraApp app)
         string target = Path.Combine(Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads")).FullName, name);
         try
         {
-            await ServeAppInfo("99.0.0.0", $"https://downloads.example/scanx/{name}");
+            await ServeAppInfo(app, "99.0.0.0", $"https://downloads.example/scanx/{name}");
             Assert.Equal("https://downloads.example/buy", AppManager.PurchaseUrl);
             bool offered = await app.Hosted.Dispatcher.DispatchAsync(AppManager.CheckAppUpdate);
             Assert.True(offered);
@@ -66,7 +55,7 @@ public class WeltaTraAppUpdateTests(WeltaTraApp app)
     [Fact]
     public async Task SameVersion_OffersNoUpdate()
     {
-        await ServeAppInfo(VersionTracking.CurrentVersion, "https://downloads.example/scanx/none.exe");
+        await ServeAppInfo(app, VersionTracking.CurrentVersion, "https://downloads.example/scanx/none.exe");
         Assert.False(await app.Hosted.Dispatcher.DispatchAsync(AppManager.CheckAppUpdate));
         await Task.Delay(500);
         Assert.Null(UpdateOffer());
@@ -76,15 +65,11 @@ public class WeltaTraAppUpdateTests(WeltaTraApp app)
     public async Task AIReadingSwitchedOn_DownloadsAndExtractsTheModelZip_SentWithNoLength()
     {
         string model = $"bcs-{Guid.NewGuid():N}";
-        string zipPath = Path.Combine(Directory.CreateDirectory(Path.Combine(app.Cloud.AppInfoFolder, "scanx", "models")).FullName, model + ".zip");
-        using (var zip = ZipFile.Open(zipPath, ZipArchiveMode.Create))
-            foreach (var entry in new[] { "model.pt", "interpreterModel.bin", "training_BC.txt" })
-                using (var writer = new StreamWriter(zip.CreateEntry($"{model}/{entry}").Open()))
-                    writer.Write("placeholder " + entry);
+        ServeModelZip(app, model, "model.pt", "interpreterModel.bin", "training_BC.txt");
         app.Cloud.SendChunked = true;
         try
         {
-            await ServeAppInfo("1.0", "https://downloads.example/scanx/none.exe", $"https://downloads.example/scanx/models/{model}.zip");
+            await ServeAppInfo(app, "1.0", "https://downloads.example/scanx/none.exe", $"https://downloads.example/scanx/models/{model}.zip");
             await OpenEditor();
             var vm = (ProfileSettingsViewModel)Editor.BindingContext;
             var aiSwitch = Editor.FindByName<Switch>("switchAIPoweredCardReading");

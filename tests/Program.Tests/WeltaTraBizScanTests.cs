@@ -98,15 +98,10 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         string common = GlobalUtility.GetCommonFolderPath(), bcs = $"bcs-{Guid.NewGuid():N}", llm = $"llm-{Guid.NewGuid():N}";
         foreach (var file in new[] { "model.pt", "interpreterModel.bin", "training_BC.txt" })
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(common, bcs)).FullName, file), "placeholder");
-        string models = Directory.CreateDirectory(Path.Combine(app.Cloud.AppInfoFolder, "scanx", "models")).FullName;
         string[] gpuFiles = ["network_server.pyc", "OCR_GPU_server.pyc", "detect_merge_edge_py.pyc", "LanreviaAddXMP.exe", "detect_merge_edge_py.exe", "easyocr_server.exe"];
-        using (var zip = System.IO.Compression.ZipFile.Open(Path.Combine(models, llm + ".zip"), System.IO.Compression.ZipArchiveMode.Create))
-            foreach (var file in gpuFiles)
-                using (var writer = new StreamWriter(zip.CreateEntry($"{llm}/{file}").Open()))
-                    writer.Write("placeholder " + file);
-        File.WriteAllText(Path.Combine(app.Cloud.AppInfoFolder, "scanx", "appinfo"), "version=\"1.0\"\nmacCatalystPath=\"https://downloads.example/scanx/none.exe\"\n" +
-            $"changelogsNotes=https://downloads.example/scanx/notes\nbizCardModelPath=https://downloads.example/scanx/models/{bcs}.zip\nLLMGPUUrl=https://downloads.example/scanx/models/{llm}.zip\n");
-        await app.Hosted.Dispatcher.DispatchAsync(AppManager.GetAppData);
+        ServeModelZip(app, llm, gpuFiles);
+        await ServeAppInfo(app, "1.0", "https://downloads.example/scanx/none.exe", $"https://downloads.example/scanx/models/{bcs}.zip",
+            $"https://downloads.example/scanx/models/{llm}.zip");
         DatabaseUtility.SetSystemSettings("USE_BIZ", bool.TrueString);
         DatabaseUtility.SetSystemSettings("USE_NPU", bool.TrueString);
         try

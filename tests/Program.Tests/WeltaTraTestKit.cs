@@ -19,6 +19,27 @@ namespace Program.Tests;
 // and ID cards with their PDF417 code.
 internal static class WeltaTraTestKit
 {
+    /// <summary>Serves the app-information text from the stand-in's download host and re-runs the start's reading of it.</summary>
+    public static async Task ServeAppInfo(WeltaTraApp app, string version, string installerUrl,
+        string bcsUrl = "https://downloads.example/scanx/models/bcs.zip", string llmUrl = "https://downloads.example/scanx/models/llmgpu.zip")
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(app.Cloud.AppInfoFolder, "scanx")).FullName;
+        File.WriteAllText(Path.Combine(folder, "appinfo"), $"version=\"{version}\"\nmacCatalystPath=\"{installerUrl}\"\n" +
+            $"changelogsNotes=https://downloads.example/scanx/notes\npurchaseURL=https://downloads.example/buy\nbizCardModelPath={bcsUrl}\nLLMGPUUrl={llmUrl}\n");
+        await app.Hosted.Dispatcher.DispatchAsync(AppManager.GetAppData);
+        Assert.Equal(version, AppManager.UpdateVersion);
+    }
+
+    /// <summary>Puts a model zip (the files in a folder of its name) on the download host at scanx/models/NAME.zip.</summary>
+    public static void ServeModelZip(WeltaTraApp app, string name, params string[] files)
+    {
+        string models = Directory.CreateDirectory(Path.Combine(app.Cloud.AppInfoFolder, "scanx", "models")).FullName;
+        using var zip = System.IO.Compression.ZipFile.Open(Path.Combine(models, name + ".zip"), System.IO.Compression.ZipArchiveMode.Create);
+        foreach (var file in files)
+            using (var writer = new StreamWriter(zip.CreateEntry($"{name}/{file}").Open()))
+                writer.Write("placeholder " + file);
+    }
+
     public static async Task Until(Func<bool> condition, int seconds = 30)
     {
         var deadline = DateTime.UtcNow.AddSeconds(seconds);
