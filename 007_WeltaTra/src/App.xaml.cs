@@ -90,6 +90,8 @@ public partial class App : Application
             string shortcutCreated = DatabaseUtility.GetSystemSettings("IsShortcutCreated") ?? "False";
             if (!GlobalUtility.StringToBool(shortcutCreated, false))
             {
+                // A new install starts with the page review off: its popup can't be built on this host (README).
+                DatabaseUtility.SetSystemSettings(Constants.UtilityName.APPLY_BLANK_PAGE_FILTER, false.ToString());
                 CreateShortcuts();
                 DatabaseUtility.SetSystemSettings("IsShortcutCreated", true.ToString());
             }

@@ -257,7 +257,7 @@ namespace ScannerDevice
         }
 
         /// <summary>
-        /// Scans one file as a sheet: at the paper size set (else the file's own size at its own resolution), at the
+        /// Scans one file as a sheet: on the paper size set (else the file's own size at its own resolution), at the
         /// resolution set, in the colour mode set.
         /// </summary>
         private static Bitmap Render(string file)
@@ -271,7 +271,9 @@ namespace ScannerDevice
             using (Graphics graphics = Graphics.FromImage(page))
             {
                 graphics.Clear(Color.White);
-                graphics.DrawImage(sheet, 0, 0, page.Width, page.Height);
+                // Paper in a feeder keeps its shape: a page of another shape lies on the paper at the paper's width,
+                // white below.
+                graphics.DrawImage(sheet, 0, 0, page.Width, page.Width * sheet.Height / sheet.Width);
             }
             if (pixelType < 2)
                 ToGray(page, pixelType == 0);

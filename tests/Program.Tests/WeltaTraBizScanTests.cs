@@ -155,7 +155,7 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
     public async Task AiCardQueue_CountsTheCards_ScanMoreAddsCards_AndEachReadCardOpensTheContactPopup()
     {
         string cards = NewCards(John);
-        DrawCard(cards, 1, "Name: Ulf Lindgren", "Email: ulf@lindgren.se");
+        DrawCard(cards, 1, "Name: Lars Lindgren", "Email: lars@lindgren.se");
         var profile = NewBusinessProfile();
         DatabaseUtility.SetSystemSettings("USE_BIZ", bool.FalseString);
         await CloseProductRegistration(app);
@@ -176,17 +176,19 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
                 // Each card read opens the contact popup, one at a time.
                 var first = await Shown<AddContactPopup>(Page, 120);
                 await Until(() => Text(first, "FirstNameEntry") != "");
-                Assert.Contains(Text(first, "FirstNameEntry"), new[] { "John", "Ulf" });
+                string firstName = Text(first, "FirstNameEntry");
+                Assert.Contains(firstName, new[] { "John", "Lars" });
                 await Until(() => queue.ProcessingCards[0].Progress == 1.0);
                 await Close(first);
                 var second = await Shown<AddContactPopup>(Page, 120);
+                await Until(() => Text(second, "FirstNameEntry") != "");
+                Assert.Equal(firstName == "John" ? "Lars" : "John", Text(second, "FirstNameEntry"));
                 await Close(second);
                 await Until(() => queue.ProcessingCount == 0 && queue.IsCloseEnable);
 
                 // Scan more: one more card from the scanner, read into a contact popup.
                 await SetAutoScan(app, false);
-                // Scan more scans A4 at 600 DPI: the card is drawn as an A4 sheet with half-size text.
-                DrawCard(cards, 2, true, "Name: Sigrid Wulff", "Email: sigrid@wulff.se");
+                DrawCard(cards, 2, "Name: Sigrid Wulff", "Email: sigrid@wulff.se");
                 await app.RunAsync(() => view.FindByName<Button>("btnScanMore").Command.Execute(null));
                 await Until(() => queue.ScannedCount == 1 || queue.ScannedCount == 3);
                 var third = await Shown<AddContactPopup>(Page, 120);
@@ -262,25 +264,20 @@ public class WeltaTraBizScanTests(WeltaTraApp app)
         return folder;
     }
 
-    private static void DrawCard(string folder, int index, params string[] lines) => DrawCard(folder, index, false, lines);
-
-    private static void DrawCard(string folder, int index, bool a4Sheet, params string[] lines)
+    private static void DrawCard(string folder, int index, params string[] lines)
     {
-        using var card = Card(a4Sheet, lines);
+        using var card = Card(lines);
         SavePng(card, Path.Combine(folder, $"card{index:D2}.png"));
     }
 
-    /// <summary>A white card (or A4 sheet with half-size text) with black lines of text, big enough for Tesseract.</summary>
-    private static SKBitmap Card(params string[] lines) => Card(false, lines);
-
-    private static SKBitmap Card(bool a4Sheet, string[] lines)
+    /// <summary>A white card with black lines of text, big enough for Tesseract.</summary>
+    private static SKBitmap Card(params string[] lines)
     {
-        var card = a4Sheet ? new SKBitmap(827, 1169) : new SKBitmap(1200, 100 + 70 * lines.Length);
-        float scale = a4Sheet ? 0.5f : 1;
+        var card = new SKBitmap(1200, 100 + 70 * lines.Length);
         card.Erase(SKColors.White);
         using var canvas = new SKCanvas(card);
         for (int i = 0; i < lines.Length; i++)
-            DrawText(canvas, lines[i], 50 * scale, (90 + 70 * i) * scale, 44 * scale);
+            DrawText(canvas, lines[i], 50, 90 + 70 * i, 44);
         return card;
     }
 }

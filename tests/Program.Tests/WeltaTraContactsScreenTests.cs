@@ -355,7 +355,7 @@ public class WeltaTraContactsScreenTests(WeltaTraApp app)
             await app.RunAsync(() =>
             {
                 Search(string.Empty);
-                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scan);
             });
         }
     }

@@ -195,7 +195,7 @@ public class WeltaTraCrmContactTests(WeltaTraApp app)
             {
                 if (Page.FindByName<Grid>("gridContactsView").Children.Count > 0)
                     Search(string.Empty);
-                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scan);
             });
         }
     }

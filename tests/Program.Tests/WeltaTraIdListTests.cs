@@ -403,7 +403,7 @@ public class WeltaTraIdListTests(WeltaTraApp app)
             {
                 Ids.FilterSelectedItem = Ids.IDFilterPickerOptions[0];
                 Ids.SearchText = string.Empty;
-                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scan);
             });
         }
     }

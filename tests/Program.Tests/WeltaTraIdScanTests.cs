@@ -197,7 +197,7 @@ public class WeltaTraIdScanTests(WeltaTraApp app)
             finally
             {
                 Environment.SetEnvironmentVariable("FOLDER_PICKER_PATH", null);
-                await app.RunAsync(() => MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner));
+                await app.RunAsync(() => MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scan));
             }
         });
     }

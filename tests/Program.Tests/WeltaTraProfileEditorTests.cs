@@ -323,7 +323,7 @@ public class WeltaTraProfileEditorTests(WeltaTraApp app)
 
     private static void Click(Button button) => button.SendClicked();
 
-    /// <summary>A document profile saving into a new local folder, with no prompt and no page review.</summary>
+    /// <summary>A document profile saving into a new local folder, with no prompt.</summary>
     private static (Profile, string) NewDocumentProfile(FileType fileType, Action<Profile>? change = null)
     {
         string folder = Directory.CreateTempSubdirectory("weltatra-editor").FullName;
@@ -342,7 +342,6 @@ public class WeltaTraProfileEditorTests(WeltaTraApp app)
         change?.Invoke(profile);
         DatabaseUtility.AddProfile(profile);
         DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        DatabaseUtility.SetSystemSettings(UtilityName.APPLY_BLANK_PAGE_FILTER, bool.FalseString);
         GlobalSettings.LoadProfiles();
         return (profile, folder);
     }

@@ -162,7 +162,7 @@ public class WeltaTraSalesforceTests(WeltaTraApp app)
                     bar.Text = string.Empty;
                     bar.OnSearchButtonPressed();
                 }
-                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+                MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scan);
             });
         }
     }

@@ -123,8 +123,8 @@ public class WeltaTraScanTests(WeltaTraApp app)
     }
 
     /// <summary>
-    /// A document profile saving one file of the type into a new local folder, with no prompt; the blank-page
-    /// filter setting is off, so no review popup (DocumentProcessingPopup, built from hidden strings) is shown.
+    /// A document profile saving one file of the type into a new local folder, with no prompt. No setting is stored:
+    /// a new install starts with the page review (DocumentProcessingPopup, built from hidden strings) off.
     /// </summary>
     private static (Profile, string) NewDocumentProfile(FileType fileType)
     {
@@ -143,7 +143,6 @@ public class WeltaTraScanTests(WeltaTraApp app)
         };
         DatabaseUtility.AddProfile(profile);
         DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        DatabaseUtility.SetSystemSettings(UtilityName.APPLY_BLANK_PAGE_FILTER, bool.FalseString);
         GlobalSettings.LoadProfiles();
         return (profile, folder);
     }

@@ -66,7 +66,7 @@ public class WeltaTraSettingsTests(WeltaTraApp app)
             scan.LoadInitialSettings();
             scan.SelectScannerItemSelectCommand.Execute(scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
             scan.ScanFileName = "Settings_" + Guid.NewGuid().ToString("N")[..6];
-            MainPageViewModel.CurrentInstance.NavigateView(NavigationMenu.Scanner);
+            MainPageViewModel.CurrentInstance.NavigateView(NavigationMenu.Scan);
             scan.ScanStartCommand.Execute(null);
         });
         var scanView = ViewModel<ScanViewModel>(Page, "gridScanView");
@@ -111,6 +111,12 @@ public class WeltaTraSettingsTests(WeltaTraApp app)
         {
             Environment.SetEnvironmentVariable("FILE_PICKER_PATH", null);
         }
+        // Offered at once: the document profile on the scan screen (the business one waits for its licence).
+        await app.RunAsync(() =>
+        {
+            Assert.Equal(2, GlobalSettings.ScanProfiles.Count(p => p.Name == business.Name || p.Name == document.Name));
+            Assert.Contains(ViewModel<ScanViewModel>(Page, "gridScanView").ScanProfiles, p => p.Text == document.Name);
+        });
         foreach (var original in new[] { business, document })
         {
             var imported = DatabaseUtility.GetScanProfiles().Single(p => p.Name == original.Name);
@@ -299,7 +305,6 @@ public class WeltaTraSettingsTests(WeltaTraApp app)
         };
         DatabaseUtility.AddProfile(profile);
         DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        DatabaseUtility.SetSystemSettings(UtilityName.APPLY_BLANK_PAGE_FILTER, bool.FalseString);
         GlobalSettings.LoadProfiles();
         return (profile, folder);
     }

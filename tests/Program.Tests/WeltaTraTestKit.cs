@@ -107,8 +107,8 @@ internal static class WeltaTraTestKit
         (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
 
     /// <summary>
-    /// Picks the stand-in scanner and the profile on the scan screen, which is shown (and gives the scan the file name,
-    /// if one is given).
+    /// Picks the stand-in scanner and the profile on the scan screen, which is shown from the side menu (and gives the
+    /// scan the file name, if one is given).
     /// </summary>
     public static async Task Choose(WeltaTraApp app, Profile profile, string? scanFileName = null)
     {
@@ -122,7 +122,9 @@ internal static class WeltaTraTestKit
             scan.SelectScannerItemSelectCommand.Execute(scan.ScanProfiles.Single(p => p.Value == $"{profile.ProfileId}"));
             if (scanFileName != null)
                 scan.ScanFileName = scanFileName;
-            MainPageViewModel.CurrentInstance!.NavigateView(NavigationMenu.Scanner);
+            var side = ((MainPage)app.Hosted.Window.Page!).FindByName<Border>("frameSideView").Content;
+            var tap = side.FindByName<Border>("frameScanMenu").GestureRecognizers.OfType<TapGestureRecognizer>().Single();
+            tap.Command.Execute(tap.CommandParameter);
         });
         await Until(() => !MainPageViewModel.CurrentInstance!.IsLoading);
     }

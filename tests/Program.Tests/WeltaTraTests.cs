@@ -19,7 +19,17 @@ public sealed class WeltaTraApp : IDisposable
     // The cloud services' stand-in, started first: the app's web requests go to it (CLOUD_SERVER, README).
     public CloudServer.CloudServer Cloud { get; } = StartCloud();
 
-    public HostedApp Hosted { get; } = Host.StartOnNewThread();
+    public HostedApp Hosted { get; } = StartAsNewInstall();
+
+    // Every run starts as a new user's first start: no database from an earlier run.
+    private static HostedApp StartAsNewInstall()
+    {
+        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "LanreviaTechnology");
+        if (Directory.Exists(folder))
+            foreach (var file in Directory.GetFiles(folder, "WeltaTra*"))
+                File.Delete(file);
+        return Host.StartOnNewThread();
+    }
 
     private static CloudServer.CloudServer StartCloud()
     {

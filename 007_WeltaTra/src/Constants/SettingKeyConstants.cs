@@ -485,7 +485,8 @@ public class MenuImage
 
 public class UtilityName
 {
-    public const string APPLY_BLANK_PAGE_FILTER = nameof(APPLY_BLANK_PAGE_FILTER);
+    // The page review before a document is saved: the profile editor's "Show document preview" switch writes it.
+    public const string APPLY_BLANK_PAGE_FILTER = "ShowDocumentPreview";
     public const string INCLUDE_ISSUE_DATE = nameof(INCLUDE_ISSUE_DATE);
     public const string IS_IDCARD_SEARCH = nameof(IS_IDCARD_SEARCH);
 }

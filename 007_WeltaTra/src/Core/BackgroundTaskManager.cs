@@ -48,7 +48,7 @@ namespace WeltaTra.Core
                         continue;
                     }
 
-                    if (_isAutoScanStarted && _scannerService.IsFeederLoaded() && MainPageViewModel.CurrentInstance.ActiveNavigationMenu == NavigationMenu.Scanner)
+                    if (_isAutoScanStarted && _scannerService.IsFeederLoaded() && MainPageViewModel.CurrentInstance.ActiveNavigationMenu == NavigationMenu.Scan)
                     {
                         var cardScanning = GlobalSettings.ActiveProfile;
 

@@ -89,6 +89,8 @@ namespace WeltaTra.ViewModels
                     }
 
                     csvService.ReadProfileCsvFile(path);
+                    GlobalSettings.LoadProfiles(false);
+                    ActionSingleton.Instance.RefreshProfile?.Invoke();
                 }
             }
             catch (Exception ex)
