@@ -1,4 +1,5 @@
-// Microsoft's calls: the token endpoint (login.microsoftonline.com/common/oauth2/v2.0/token) and, on graph.microsoft.com,
+// Microsoft's calls: the token endpoint (login.microsoftonline.com/common/oauth2/v2.0/token), the maker's login service
+// for Microsoft contacts (login.example:8001/login-service/social/login/microsoft) and, on graph.microsoft.com,
 // v1.0/me and the drive calls: OneDrive's (me/drive/...) and SharePoint's (the site lookup sites/{host}:/{path}, a site's
 // default library sites/{site}/drive/... and a library by id drives/{drive}/...). OneDrive files are kept under
 // OneDrive/<account>/, SharePoint's under SharePoint/<account>/<site or drive id>/ (a site's id is also the id of its
@@ -19,6 +20,7 @@ public sealed partial class CloudServer
     partial void RegisterMicrosoft()
     {
         hosts["login.microsoftonline.com"] = MicrosoftToken;
+        hosts["login.example"] = MicrosoftLoginService;
         hosts["graph.microsoft.com"] = MicrosoftGraph;
     }
 
@@ -32,10 +34,27 @@ public sealed partial class CloudServer
     {
         var form = HttpUtility.ParseQueryString(Text(Body(context)));
         string account = GrantedAccount(form);
-        if (path != "/common/oauth2/v2.0/token" || context.Request.HttpMethod != "POST" || account == null)
+        if (path is not ("/common/oauth2/v2.0/token" or MicrosoftLogin + "/token") || context.Request.HttpMethod != "POST" || account == null)
             Reply(context, 400, new { error = "invalid_grant" });
         else
             Reply(context, 200, new { token_type = "Bearer", scope = form["scope"] ?? "", expires_in = 3599, access_token = TokenFor(account), refresh_token = "refresh-" + account });
+        return Task.CompletedTask;
+    }
+
+    private const string MicrosoftLogin = "/login-service/social/login/microsoft";
+
+    /// <summary>
+    /// The maker's login service for Microsoft (login.example:8001): its sign-in page sends the browser on to its callback
+    /// page with a new code (no sign-in form: each sign-in is a new account); its token call is answered as Microsoft's.
+    /// </summary>
+    private Task MicrosoftLoginService(HttpListenerContext context, string path)
+    {
+        if (path == MicrosoftLogin && context.Request.HttpMethod == "GET")
+            context.Response.Redirect($"http://login.example:8001{MicrosoftLogin}/callback?code=ms{Guid.NewGuid().ToString("N")[..8]}");
+        else if (path == MicrosoftLogin + "/callback")
+            Reply(context, 200, new { signed_in = true });
+        else
+            return MicrosoftToken(context, path);
         return Task.CompletedTask;
     }
 

@@ -1,5 +1,5 @@
-// Salesforce's calls: on login.salesforce.com the token endpoint (services/oauth2/token, refresh_token grant) and
-// services/oauth2/userinfo; on the instance (https://example.my.salesforce.com, the instance_url the token answer gives)
+// Salesforce's calls: on login.salesforce.com the sign-in page (services/oauth2/authorize), the token endpoint
+// (services/oauth2/token, refresh_token grant) and services/oauth2/userinfo; on the instance (https://example.my.salesforce.com, the instance_url the token answer gives)
 // REST API's sobjects/Contact create, the query of contacts by first and last name, and the composite request of
 // Contact creates. Contacts are kept as JSON files under Salesforce/<account>/contacts/<id>.json.
 using System.Net;
@@ -25,6 +25,14 @@ public sealed partial class CloudServer
     /// <summary>A refresh token "refresh-&lt;code&gt;" gives the account's token again unless that token was expired.</summary>
     private Task SalesforceLogin(HttpListenerContext context, string path)
     {
+        if (path == "/services/oauth2/authorize")
+        {
+            // No sign-in form: each sign-in is a new account, sent to the redirect_uri with its token (response_type=token).
+            string account = "sf" + Guid.NewGuid().ToString("N")[..8];
+            context.Response.Redirect(context.Request.QueryString["redirect_uri"] + $"#access_token={TokenFor(account)}&refresh_token=refresh-{account}" +
+                $"&instance_url={Uri.EscapeDataString(SalesforceInstance)}&id={Uri.EscapeDataString("https://login.salesforce.com/id/00D/" + account)}&issued_at=0&signature=sig&token_type=Bearer");
+            return Task.CompletedTask;
+        }
         if (path == "/services/oauth2/token")
         {
             var form = HttpUtility.ParseQueryString(Text(Body(context)));

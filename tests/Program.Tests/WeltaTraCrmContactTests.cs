@@ -20,7 +20,8 @@ namespace Program.Tests;
 // Issue 21, job 1 (Microsoft and Google contacts): a business card sent to Outlook.com contacts through Graph and to
 // Google contacts through the People API, from a scanned card's save (FileUtility's business save path) and from the
 // Contacts screen's row menu. The sign-in panels can't be built here, so each test stores the token / credential
-// under the keys the sends read and the category / label the panel would choose. The stand-in server keeps what it is
+// under the keys the sends read and the category / label the panel would choose; issue 28: Microsoft's sign-in through
+// the app's own popup against the maker's login service (stubs/CloudServer). The stand-in server keeps what it is
 // sent under Outlook/<account>/contacts/ and GoogleContacts/<account>/contacts/.
 [Collection("WeltaTra app")]
 public class WeltaTraCrmContactTests(WeltaTraApp app)
@@ -54,6 +55,37 @@ public class WeltaTraCrmContactTests(WeltaTraApp app)
             Assert.Equal(new[] { "Customers" }, categories.Select(c => c.FolderName));
             var labels = await GoogleContactsService.Instance.GetAllsLabelFromContacts(JsonConvert.DeserializeObject<GDCredential>(DatabaseUtility.GetSystemSettings(Website.SGDriveCredentials)));
             Assert.Contains(labels, l => l.FolderID == "contactGroups/coworkers");
+        });
+    }
+
+    [Fact]
+    public async Task MicrosoftSignIn_ThroughTheAppsPopup_StoresTheToken_ASavedCardArrives_AndAnExpiredTokenIsRenewed()
+    {
+        await Connected(Word(), async () =>
+        {
+            DatabaseUtility.SetSystemSettings(SettingsConstants.MicrosoftServiceToken, string.Empty);
+            Task signIn = null!;
+            await app.RunAsync(() => signIn = MicrosoftService.Instance.ConfigureMicrosoft());
+            await SignIn(app, Page);
+            await signIn.WaitAsync(TimeSpan.FromSeconds(60));
+            var token = JsonConvert.DeserializeObject<TokenInfo>(DatabaseUtility.GetSystemSettings(SettingsConstants.MicrosoftServiceToken))!;
+            string account = token.AccessToken["token-".Length..];
+            Assert.Equal("refresh-" + account, token.RefreshToken);
+
+            foreach (var expires in new[] { token.AccessTokenExpiration, DateTime.Now.AddMinutes(-1) })
+            {
+                DatabaseUtility.SetSystemSettings(SettingsConstants.MicrosoftServiceToken, JsonConvert.SerializeObject(new TokenInfo
+                {
+                    AccessToken = expires > DateTime.Now ? token.AccessToken : "expired", RefreshToken = token.RefreshToken, AccessTokenExpiration = expires,
+                }));
+                Task save = null!;
+                await app.RunAsync(() => save = FileUtility.SaveBusinessScanData(NewProfile(BusinessDestinationType.Microsoft), NewCard(), string.Empty, string.Empty));
+                await save.WaitAsync(TimeSpan.FromSeconds(60));
+            }
+            var sent = Sent("Outlook", account);
+            Assert.Equal(2, sent.Count);
+            sent.ForEach(c => AssertOutlook(account, c));
+            Assert.True(JsonConvert.DeserializeObject<TokenInfo>(DatabaseUtility.GetSystemSettings(SettingsConstants.MicrosoftServiceToken))!.AccessTokenExpiration > DateTime.Now);
         });
     }
 

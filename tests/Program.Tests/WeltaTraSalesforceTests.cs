@@ -17,8 +17,8 @@ using static Program.Tests.WeltaTraTestKit;
 namespace Program.Tests;
 
 // Issue 21: a contact sent to Salesforce (stand-in server, app.Cloud) from the Contacts screen's row menu and from a
-// business-card save whose profile's destination is Salesforce. The panel's sign-in can't run here (PSBrowser), so the
-// test stores the credential JSON under the key the sends read, as the sign-in saves it.
+// business-card save whose profile's destination is Salesforce. Issue 28: the sign-in through the app's own popup; the
+// other tests store the credential JSON under the key the sends read, as the sign-in saves it.
 [Collection("WeltaTra app")]
 public class WeltaTraSalesforceTests(WeltaTraApp app)
 {
@@ -64,14 +64,31 @@ public class WeltaTraSalesforceTests(WeltaTraApp app)
     }
 
     [Fact]
+    public async Task SignIn_ThroughTheAppsPopup_StoresTheCredential_AndASavedCardArrives()
+    {
+        var profile = NewProfile();
+        await Licensed(async () =>
+        {
+            await app.RunAsync(() => SalesforceService.Instance.ConfigureSalesforce());
+            await SignIn(app, Page);
+            await Until(() => !string.IsNullOrEmpty(DatabaseUtility.GetSystemSettings(SalesforceService.SALESFORCE_CLOUD_SETTINGS)));
+            await Until(() => !Modal<PSBrowser>(Page).Any());
+            var stored = JsonConvert.DeserializeObject<AccessCodes>(DatabaseUtility.GetSystemSettings(SalesforceService.SALESFORCE_CLOUD_SETTINGS))!;
+            Assert.Equal(CloudServer.CloudServer.SalesforceInstance, stored.InstanceUrl);
+            Assert.Equal("refresh-" + stored.AccessToken["token-".Length..], stored.RefreshToken);
+
+            var bob = Contact();
+            await Save(profile, bob);
+            var c = (await Arrived(stored.AccessToken["token-".Length..], 1)).Single();
+            Assert.Equal((bob.FirstName, bob.LastName, bob.Email, bob.MobilePhone),
+                ((string?)c["FirstName"], (string?)c["LastName"], (string?)c["Email"], (string?)c["MobilePhone"]));
+        });
+    }
+
+    [Fact]
     public async Task BusinessSave_RefreshesAnExpiredSessionAndSendsOnce_ARefusedSessionSendsNothing()
     {
-        var profile = new Profile
-        {
-            Name = "Salesforce test " + Guid.NewGuid().ToString("N")[..6], ScanType = (int)ScanType.BusinessScan,
-            Destination = (int)BusinessDestinationType.Salesforce, FileType = (int)FileType.JPG, PageType = (int)PageType.SinglePage,
-        };
-        DatabaseUtility.AddProfile(profile);
+        var profile = NewProfile();
         string account = "sf" + Guid.NewGuid().ToString("N")[..8];
         await Licensed(async () =>
         {
@@ -105,6 +122,17 @@ public class WeltaTraSalesforceTests(WeltaTraApp app)
             DatabaseUtility.SetSystemSettings(SalesforceService.SALESFORCE_CLOUD_SETTINGS, string.Empty);
             Assert.Contains(await Save(profile, Contact()), m => m == Constant.MESSAGE_SALESFORCE_SESSION_INVALID + LanguageResourceManager.MSG_SESSION_INVALID);
         });
+    }
+
+    private static Profile NewProfile()
+    {
+        var profile = new Profile
+        {
+            Name = "Salesforce test " + Guid.NewGuid().ToString("N")[..6], ScanType = (int)ScanType.BusinessScan,
+            Destination = (int)BusinessDestinationType.Salesforce, FileType = (int)FileType.JPG, PageType = (int)PageType.SinglePage,
+        };
+        DatabaseUtility.AddProfile(profile);
+        return profile;
     }
 
     /// <summary>Stores the credential as the sign-in does (SalesforceService's JSON of AccessCodes).</summary>

@@ -103,6 +103,26 @@ internal static class WeltaTraTestKit
         return messages;
     }
 
+    /// <summary>
+    /// Plays the web view of the sign-in popup shown (no renderer here): loads its page, follows the web redirects and
+    /// reports the address it ends at as the web view's Navigated event.
+    /// </summary>
+    public static async Task SignIn(WeltaTraApp app, MainPage page)
+    {
+        var browser = await Shown<PSBrowser>(page);
+        string url = ((UrlWebViewSource)browser.Source).Url;
+        using var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        while (url.StartsWith("http"))
+        {
+            using var response = await client.GetAsync(url);
+            if (response.Headers.Location == null)
+                break;
+            url = response.Headers.Location.OriginalString;
+        }
+        await app.RunAsync(() => ((IWebViewController)browser).SendNavigated(
+            new WebNavigatedEventArgs(WebNavigationEvent.NewPage, browser.Source, url, WebNavigationResult.Success)));
+    }
+
     public static string Text(Element popup, string name) =>
         (popup.FindByName(name) as InputView)?.Text ?? string.Empty;
 

@@ -336,7 +336,8 @@ public class DBSettingConstants
 public class APIConstants
 {
     public const string SFCLIENT_ID = SalesforceConstants.SALESFORCE_CLIENT_ID;
-    public const string SFREDIRECT_URI = SalesforceConstants.SALESFORCE_CALLBACK_URL;
+    // The sign-in's redirect: ConfigureSalesforceReceived takes the redirect whose address holds "sf4salesconcierge".
+    public const string SFREDIRECT_URI = "sf4salesconcierge://oauth2/success";
 }
 
 public class SystemConfiguration
