@@ -42,8 +42,10 @@ public static class Host
             throw new InvalidOperationException("The app is already started.");
 
         // Windows gives every user a Documents folder, where the app keeps its settings.config, log and index,
-        // and a Downloads folder, where the contacts' QR images and the downloads go.
+        // a local application-data folder, where the licence files and the preferences go, and a Downloads folder,
+        // where the contacts' QR images and the downloads go.
         Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
+        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
         Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads"));
         CloudRedirect.Start();
         var dispatcher = new MainThreadDispatcher();

@@ -36,6 +36,8 @@ public class WeltaTraContactTests(WeltaTraApp app)
         await Licensed(async () =>
         {
             await Choose(profile);
+            // No file name on the scan screen: the images take the default scan name, numbered within the save.
+            await app.RunAsync(() => ViewModel<ScanViewModel>(Page, "gridScanView").ScanFileName = string.Empty);
             var (popup, shown) = await Show([Card(first, 300), Card(second, 400)], BizCardOperationType.Scan);
 
             await app.RunAsync(() =>
@@ -50,6 +52,7 @@ public class WeltaTraContactTests(WeltaTraApp app)
                     Assert.Equal(caption, ((Label)stack.Children[at - 1]).Text);
                 }
                 AssertForm(popup, first);
+                Assert.Equal("1 of 2", popup.FindByName<Label>("lblPaginateCount").Text);
                 // Save is offered on the last card only, once every card has been seen.
                 Assert.False(popup.FindByName<Button>("btnBack").IsEnabled);
                 Assert.False(popup.FindByName<Button>("btnSaveContact").IsEnabled);
@@ -59,6 +62,7 @@ public class WeltaTraContactTests(WeltaTraApp app)
             await app.RunAsync(() =>
             {
                 AssertForm(popup, second);
+                Assert.Equal("2 of 2", popup.FindByName<Label>("lblPaginateCount").Text);
                 popup.FindByName<Button>("btnBack").SendClicked();
             });
             await Until(() => Text(popup, "FirstNameEntry") == first.FirstName);
@@ -72,12 +76,12 @@ public class WeltaTraContactTests(WeltaTraApp app)
         Assert.Equal("First Name,Last Name,Title,Company,Address,E-mail,Office Phone,Mobile Phone,FAX,Website,Notes", csv[0]);
         Assert.Equal([Row(first), Row(second)], csv[1..]);
 
-        foreach (var (contact, width) in new[] { (first, 300), (second, 400) })
+        foreach (var (contact, width, name) in new[] { (first, 300, "Scan.jpg"), (second, 400, "Scan_1.jpg") })
         {
             var found = Assert.Single(await Search(contact.LastName));
             Assert.Equal(Row(contact), Row(found));
             // The card image is saved with the contact, in the profile's file type, and the contact names it.
-            Assert.Equal(folder, Path.GetDirectoryName(found.PathFront));
+            Assert.Equal(Path.Combine(folder, name), found.PathFront);
             using var image = SKBitmap.Decode(found.PathFront);
             Assert.Equal(width, image.Width);
         }

@@ -45,7 +45,7 @@ public class WeltaTraOutlookTests(WeltaTraApp app)
             var message = await Shown<MessagePopup>(Page);
             await app.RunAsync(() =>
             {
-                Assert.Equal(LanguageResourceManager.MSG_OUTLOOK_CONTACT_SUCCESS, message.FindByName<Label>("lblMessage").Text);
+                Assert.Equal(string.Format(LanguageResourceManager.MSG_OUTLOOK_CONTACT_SUCCESS, card.FirstName, card.LastName), message.FindByName<Label>("lblMessage").Text);
                 message.FindByName<Button>("btn1").SendClicked();
             });
             await save.WaitAsync(TimeSpan.FromSeconds(60));

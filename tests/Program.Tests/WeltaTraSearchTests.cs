@@ -209,7 +209,8 @@ public class WeltaTraSearchTests(WeltaTraApp app)
         await app.RunAsync(() => Row(Item("Missing")).FindByName<Button>("btnOpenScan").SendClicked());
         await Click(await Message(LanguageResourceManager.MSG_FILE_NOT_EXISTS), "btn1");
         await app.RunAsync(() => Row(Item("Mailed")).FindByName<Button>("btnOpenScan").SendClicked());
-        await Click(await Message(LanguageResourceManager.MSG_OPEN_SCAN_FILE), "btn1");
+        var mailed = Item("Mailed");
+        await Click(await Message(string.Format(LanguageResourceManager.MSG_OPEN_SCAN_FILE, mailed.Name, mailed.Destination, mailed.Destination)), "btn1");
     }
 
     [Fact]
