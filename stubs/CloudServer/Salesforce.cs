@@ -1,7 +1,8 @@
 // Salesforce's calls: on login.salesforce.com the sign-in page (services/oauth2/authorize), the token endpoint
-// (services/oauth2/token, refresh_token grant) and services/oauth2/userinfo; on the instance (https://example.my.salesforce.com, the instance_url the token answer gives)
-// REST API's sobjects/Contact create, the query of contacts by first and last name, and the composite request of
-// Contact creates. Contacts are kept as JSON files under Salesforce/<account>/contacts/<id>.json.
+// (services/oauth2/token, refresh_token grant) and services/oauth2/userinfo; on the instance
+// (https://example.my.salesforce.com, the instance_url the token answer gives) REST API's sobjects/Contact create, the
+// query of contacts by first and last name, and the composite request of Contact creates. Contacts are kept as JSON
+// files under Salesforce/<account>/contacts/<id>.json.
 using System.Net;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;

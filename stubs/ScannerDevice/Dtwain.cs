@@ -257,7 +257,7 @@ namespace ScannerDevice
         }
 
         /// <summary>
-        /// Scans one file as a sheet: on the paper size set (else the file's own size at its own resolution), at the
+        /// Scans one file as a sheet: at the paper size set (else the file's own size at its own resolution), at the
         /// resolution set, in the colour mode set.
         /// </summary>
         private static Bitmap Render(string file)
