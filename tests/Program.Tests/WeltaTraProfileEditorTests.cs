@@ -323,26 +323,11 @@ public class WeltaTraProfileEditorTests(WeltaTraApp app)
 
     private static void Click(Button button) => button.SendClicked();
 
-    /// <summary>A document profile saving into a new local folder, with no prompt.</summary>
-    private static (Profile, string) NewDocumentProfile(FileType fileType, Action<Profile>? change = null)
-    {
-        string folder = Directory.CreateTempSubdirectory("weltatra-editor").FullName;
-        var profile = new Profile
+    /// <summary>The kit's document profile on A4 paper.</summary>
+    private static (Profile, string) NewDocumentProfile(FileType fileType, Action<Profile>? change = null) =>
+        WeltaTraTestKit.NewDocumentProfile(fileType, p =>
         {
-            Name = "Editor test " + Guid.NewGuid().ToString("N")[..6],
-            ScanType = (int)ScanType.DocumentScan,
-            Color = (int)ScanColor.Grayscale,
-            Destination = (int)DocumentDestinationType.LocalFile,
-            PageSize = (int)PageSize.LAYOUT_A4,
-            DPI = (int)DPI.DPI_100,
-            FileType = (int)fileType,
-            PageType = (int)PageType.MultiPage,
-            FileNameType = (int)FileNameType.None,
-        };
-        change?.Invoke(profile);
-        DatabaseUtility.AddProfile(profile);
-        DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        GlobalSettings.LoadProfiles();
-        return (profile, folder);
-    }
+            p.PageSize = (int)PageSize.LAYOUT_A4;
+            change?.Invoke(p);
+        });
 }

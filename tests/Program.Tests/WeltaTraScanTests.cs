@@ -122,31 +122,6 @@ public class WeltaTraScanTests(WeltaTraApp app)
         }
     }
 
-    /// <summary>
-    /// A document profile saving one file of the type into a new local folder, with no prompt. No setting is stored:
-    /// a new install starts with the page review (DocumentProcessingPopup, built from hidden strings) off.
-    /// </summary>
-    private static (Profile, string) NewDocumentProfile(FileType fileType)
-    {
-        string folder = Directory.CreateTempSubdirectory("weltatra-scans").FullName;
-        var profile = new Profile
-        {
-            Name = "Scan test " + Guid.NewGuid().ToString("N")[..6],
-            ScanType = (int)ScanType.DocumentScan,
-            Color = (int)ScanColor.Grayscale,
-            Destination = (int)DocumentDestinationType.LocalFile,
-            PageSize = (int)PageSize.LAYOUT_NONE,
-            DPI = (int)DPI.DPI_100,
-            FileType = (int)fileType,
-            PageType = (int)PageType.MultiPage,
-            FileNameType = (int)FileNameType.None,
-        };
-        DatabaseUtility.AddProfile(profile);
-        DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        GlobalSettings.LoadProfiles();
-        return (profile, folder);
-    }
-
     /// <summary>Attaches the scanner stand-in to a new folder holding pages of the given widths.</summary>
     private static string NewPages(params int[] widths)
     {

@@ -39,7 +39,7 @@ public class WeltaTraSettingsTests(WeltaTraApp app)
             SavePng(page, Path.Combine(pages, "page00.png"));
         }
         AttachScanner(pages);
-        var (profile, folder) = NewDocumentProfile();
+        var (profile, folder) = NewDocumentProfile(FileType.PDF);
         await OpenSettings();
         await app.RunAsync(() =>
         {
@@ -286,26 +286,5 @@ public class WeltaTraSettingsTests(WeltaTraApp app)
         DrawText(document.BeginPage(612, 792), text, 72, 100, 24);
         document.EndPage();
         return path;
-    }
-
-    private static (Profile, string) NewDocumentProfile()
-    {
-        string folder = Directory.CreateTempSubdirectory("weltatra-settings-scans").FullName;
-        var profile = new Profile
-        {
-            Name = "Settings scan " + Guid.NewGuid().ToString("N")[..6],
-            ScanType = (int)ScanType.DocumentScan,
-            Color = (int)ScanColor.Grayscale,
-            Destination = (int)DocumentDestinationType.LocalFile,
-            PageSize = (int)PageSize.LAYOUT_NONE,
-            DPI = (int)DPI.DPI_100,
-            FileType = (int)FileType.PDF,
-            PageType = (int)PageType.MultiPage,
-            FileNameType = (int)FileNameType.None,
-        };
-        DatabaseUtility.AddProfile(profile);
-        DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
-        GlobalSettings.LoadProfiles();
-        return (profile, folder);
     }
 }

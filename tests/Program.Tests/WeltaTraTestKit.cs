@@ -291,4 +291,31 @@ internal static class WeltaTraTestKit
         GlobalSettings.LoadProfiles();
         return (profile, folder);
     }
+
+    /// <summary>
+    /// A document profile saving one file of the type into a new local folder, with no prompt (changed as given). No
+    /// setting is stored: a new install starts with the page review (DocumentProcessingPopup, built from hidden strings)
+    /// off.
+    /// </summary>
+    public static (Profile, string) NewDocumentProfile(FileType fileType, Action<Profile>? change = null)
+    {
+        string folder = Directory.CreateTempSubdirectory("weltatra-scans").FullName;
+        var profile = new Profile
+        {
+            Name = "Scan test " + Guid.NewGuid().ToString("N")[..6],
+            ScanType = (int)ScanType.DocumentScan,
+            Color = (int)ScanColor.Grayscale,
+            Destination = (int)DocumentDestinationType.LocalFile,
+            PageSize = (int)PageSize.LAYOUT_NONE,
+            DPI = (int)DPI.DPI_100,
+            FileType = (int)fileType,
+            PageType = (int)PageType.MultiPage,
+            FileNameType = (int)FileNameType.None,
+        };
+        change?.Invoke(profile);
+        DatabaseUtility.AddProfile(profile);
+        DatabaseUtility.SetProfileSettings(OutputAttributeType.LOCAL_DESTINATION_LOCAL_FOLDER.ToString(), folder, profile.ProfileId);
+        GlobalSettings.LoadProfiles();
+        return (profile, folder);
+    }
 }
