@@ -119,6 +119,8 @@ namespace ZalteTor
 
                 // Inpaint the regions indicated by the mask
                 CvInvoke.Inpaint(inputMat, processedLinesOverlay, inputMastImg, 5.0, InpaintType.NS);
+                if (inputMastImg.NumberOfChannels == 1)
+                    CvInvoke.CvtColor(inputMastImg, inputMastImg, ColorConversion.Gray2Bgr); // Colored denoising expects 3 channels
 
                 CvInvoke.FastNlMeansDenoisingColored(inputMastImg, inputMastImg, 3, 3, 3, 3);
 
