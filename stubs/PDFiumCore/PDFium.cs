@@ -41,6 +41,7 @@ namespace PDFiumCore
         [DllImport(Lib, EntryPoint = "FPDF_LoadDocument")] static extern IntPtr LoadDocument([MarshalAs(UnmanagedType.LPUTF8Str)] string path, [MarshalAs(UnmanagedType.LPUTF8Str)] string password);
         [DllImport(Lib, EntryPoint = "FPDF_GetPageCount")] static extern int GetPageCount(IntPtr doc);
         [DllImport(Lib, EntryPoint = "FPDF_LoadPage")] static extern IntPtr LoadPage(IntPtr doc, int index);
+        [DllImport(Lib, EntryPoint = "FPDF_ClosePage")] static extern void ClosePage(IntPtr page);
         [DllImport(Lib, EntryPoint = "FPDF_CloseDocument")] static extern void CloseDocument(IntPtr doc);
         [DllImport(Lib, EntryPoint = "FPDFBitmap_CreateEx")] static extern IntPtr BitmapCreateEx(int width, int height, int format, IntPtr firstScan, int stride);
         [DllImport(Lib, EntryPoint = "FPDFBitmap_Destroy")] static extern void BitmapDestroy(IntPtr bitmap);
@@ -48,6 +49,7 @@ namespace PDFiumCore
         public static FpdfDocumentT FPDF_LoadDocument(string filePath, string password) => FpdfHandle.Wrap<FpdfDocumentT>(LoadDocument(filePath, password));
         public static int FPDF_GetPageCount(FpdfDocumentT document) => GetPageCount(H.P(document));
         public static FpdfPageT FPDF_LoadPage(FpdfDocumentT document, int pageIndex) => FpdfHandle.Wrap<FpdfPageT>(LoadPage(H.P(document), pageIndex));
+        public static void FPDF_ClosePage(FpdfPageT page) => ClosePage(H.P(page));
         public static void FPDF_CloseDocument(FpdfDocumentT document) => CloseDocument(H.P(document));
         /// <summary>A bitmap over first_scan (rows of stride bytes) in format 1 gray, 2 BGR, 3 BGRx or 4 BGRA.</summary>
         public static FpdfBitmapT FPDFBitmapCreateEx(int width, int height, int format, IntPtr first_scan, int stride) => FpdfHandle.Wrap<FpdfBitmapT>(BitmapCreateEx(width, height, format, first_scan, stride));
@@ -61,11 +63,13 @@ namespace PDFiumCore
         [DllImport(Lib, EntryPoint = "FPDFText_LoadPage")] static extern IntPtr LoadPage(IntPtr page);
         [DllImport(Lib, EntryPoint = "FPDFText_CountChars")] static extern int CountChars(IntPtr textPage);
         [DllImport(Lib, EntryPoint = "FPDFText_GetText")] static extern int GetText(IntPtr textPage, int startIndex, int count, ref ushort result);
+        [DllImport(Lib, EntryPoint = "FPDFText_ClosePage")] static extern void ClosePage(IntPtr textPage);
 
         public static FpdfTextpageT FPDFTextLoadPage(FpdfPageT page) => FpdfHandle.Wrap<FpdfTextpageT>(LoadPage(H.P(page)));
         public static int FPDFTextCountChars(FpdfTextpageT text_page) => CountChars(H.P(text_page));
         /// <summary>Writes count UTF-16 units from start_index, then a terminating zero, into result.</summary>
         public static int FPDFTextGetText(FpdfTextpageT text_page, int start_index, int count, ref ushort result) => GetText(H.P(text_page), start_index, count, ref result);
+        public static void FPDFTextClosePage(FpdfTextpageT text_page) => ClosePage(H.P(text_page));
     }
 
     public static class fpdf_edit

@@ -52,6 +52,8 @@ namespace ZalteTor
                         Buffer.BlockCopy(buffer, 0, byteArray, 0, byteArray.Length);
                         string pageText = Encoding.Unicode.GetString(byteArray);
                         resultText += pageText;
+                        fpdf_text.FPDFTextClosePage(textPage);
+                        fpdfview.FPDF_ClosePage(page);
                     }
 
                     // This turns the trailing null of each page and any CR or LF into spaces.
