@@ -52,12 +52,14 @@ public partial class ImageEditingService : IImageEditingService
             }
 
             fpdf_edit.FPDFPageGenerateContent(pdfPage);
+            fpdfview.FPDF_ClosePage(pdfPage);
 
             // The page keeps no need for this copy after content generation.
             bitmap.Dispose();
         }
         MyFileWriter writer = new MyFileWriter(fileName);
         writer.SaveAs(document);
+        fpdfview.FPDF_CloseDocument(document);
         fpdfview.FPDF_DestroyLibrary();
     }
 }
