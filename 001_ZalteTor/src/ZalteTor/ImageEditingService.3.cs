@@ -122,6 +122,8 @@ public partial class ImageEditingService: IImageEditingService
             IntersectSegments(srcPts[2], srcPts[3], new PointF(0, src2.Height - 1), new PointF(src2.Width, src2.Height - 1),
                 out linesIntersect, out segmentsIntersect, out corners[2], out closeP1, out closeP2);
 
+            for (int k = 0; k < corners.Length; k++)
+                corners[k] = new PointF(corners[k].X / size + shag, corners[k].Y / size + shag);
             VectorOfPointF region = new VectorOfPointF(corners);
             double mainArea = CvInvoke.ContourArea(contours[cntI], false);
             bool bResult = false;
