@@ -129,7 +129,7 @@ namespace ZalteTor
         {
             var cosRadians = Math.Cos(radians);
             var sinRadians = Math.Sin(radians);
-            float width2 = (float)((Math.Abs(cosRadians) * width) + (Math.Abs(sinRadians) * input));
+            float width2 = (float)((Math.Abs(cosRadians) * input) + (Math.Abs(sinRadians) * width));
             return width2;
         }
 
@@ -137,7 +137,7 @@ namespace ZalteTor
         {
             var cosRadians = Math.Cos(radians);
             var sinRadians = Math.Sin(radians);
-            float height2 = (float)((Math.Abs(sinRadians) * height) + (Math.Abs(cosRadians) * input));
+            float height2 = (float)((Math.Abs(sinRadians) * input) + (Math.Abs(cosRadians) * height));
             return height2;
         }
     }
