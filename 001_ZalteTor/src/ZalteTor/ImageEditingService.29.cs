@@ -58,8 +58,14 @@ public partial class ImageEditingService : IImageEditingService
             bitmap.Dispose();
         }
         MyFileWriter writer = new MyFileWriter(fileName);
-        writer.SaveAs(document);
-        fpdfview.FPDF_CloseDocument(document);
-        fpdfview.FPDF_DestroyLibrary();
+        try
+        {
+            writer.SaveAs(document);
+        }
+        finally
+        {
+            fpdfview.FPDF_CloseDocument(document);
+            fpdfview.FPDF_DestroyLibrary();
+        }
     }
 }

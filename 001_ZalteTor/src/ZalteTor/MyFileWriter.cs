@@ -9,13 +9,13 @@ namespace ZalteTor;
 /// </summary>
 public class MyFileWriter : FPDF_FILEWRITE_
 {
-    static FileStream fileStream;
+    FileStream fileStream;
 
     public MyFileWriter(string path)
     {
         // PDFium requires Version to be 1.
         Version = 1;
-        fileStream = new FileStream(path, FileMode.OpenOrCreate);
+        fileStream = new FileStream(path, FileMode.Create);
     }
 
     public void SaveAs(FpdfDocumentT doc)
@@ -31,16 +31,22 @@ public class MyFileWriter : FPDF_FILEWRITE_
                 // Returning 1 tells PDFium the chunk was written; zero would abort the save.
                 return 1;
             };
-            fpdf_save.FPDF_SaveAsCopy(doc, this, flags: 1);
+            var result = fpdf_save.FPDF_SaveAsCopy(doc, this, flags: 1);
             if (fileStream != null)
             {
-                fileStream.Close();
                 fileStream.Flush();
+                fileStream.Close();
                 fileStream.Dispose();
+            }
+            if (result == 0)
+            {
+                throw new IOException("PDFium failed to save the document.");
             }
         }
         catch
         {
+            fileStream?.Dispose();
+            throw;
         }
     }
 }
