@@ -350,9 +350,16 @@ internal sealed class Inflater {
         }
 
         internal void ReadBytes(byte[] target, int offset, int count) {
-            int read = this.stream.Read(target, offset, count);
-            // Advances bitCount by the bytes actually returned times 8.
-            this.bitCount += read << 3;
+            while (count > 0) {
+                int read = this.stream.Read(target, offset, count);
+                if (read <= 0) {
+                    throw new EndOfStreamException();
+                }
+                // Advances bitCount by the bytes actually returned times 8.
+                this.bitCount += read << 3;
+                offset += read;
+                count -= read;
+            }
         }
     }
 
