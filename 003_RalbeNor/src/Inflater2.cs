@@ -136,7 +136,14 @@ internal sealed class Inflater2
                 var length = Math.Min(count, storedRemaining);
                 if (storedRemaining > 0)
                 {
+                    var bitsBefore = bitReader.TotalBitsRead;
                     bitReader.ReadBytes(buffer, offset, length);
+                    length = (int)((bitReader.TotalBitsRead - bitsBefore) >> 3);
+                    if (length <= 0)
+                    {
+                        throw new InvalidDataException("Unexpected end of stored data.");
+                    }
+
                     window.Write(buffer, offset, length);
                     storedRemaining -= length;
                     count -= length;
