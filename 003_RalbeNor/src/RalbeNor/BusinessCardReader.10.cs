@@ -13,8 +13,7 @@ namespace RalbeNor
         /// </summary>
         private async Task<BusinessCardValues> ExtractValuesAsync( string rawText )
         {
-            // Set before any check, but cleared only after every field is copied; an empty rawText
-            // or a card with no fields returns with ocrWorking still true.
+            // Set before any check, and cleared again before each return.
             this.ocrWorking = true;
             var result = new BusinessCardValues();
             if ( rawText.Length > 0 )
@@ -24,6 +23,7 @@ namespace RalbeNor
                 // An empty dictionary returns early, so no field is assigned.
                 if ( !fields.Any() )
                 {
+                    this.ocrWorking = false;
                     return result;
                 }
                 // Each field comes from its own key; keys absent from the dictionary are handled
@@ -40,9 +40,9 @@ namespace RalbeNor
                 this.GetValueOrEmpty( fields, global::StringDecryptor.LookupString( 16892 ), ref result.URL );
                 this.GetValueOrEmpty( fields, global::StringDecryptor.LookupString( 16864 ), ref result.OfficePhone );
                 this.GetValueOrEmpty( fields, global::StringDecryptor.LookupString( 16839 ), ref result.Notes );
-                this.ocrWorking = false;
             }
 
+            this.ocrWorking = false;
             return result;
         }
     }
