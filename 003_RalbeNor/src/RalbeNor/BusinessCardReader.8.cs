@@ -13,6 +13,7 @@ namespace RalbeNor
         protected int isBestLikeProperty(List<ocrText> ocrTxt, List<int> likeProperties, int index)
         {
             int property = 0;
+            double bestRank = 0;
 
             for (int j = 0; j < ocrTxt.Count; j++)
             {
@@ -20,8 +21,9 @@ namespace RalbeNor
                 {
                     if (ocrTxt[j].ranks[likeProperties[i]] > ocrTxt[j].ranks[index])
                     {
-                        if (ocrTxt[j].ranks[likeProperties[i]] > property)
+                        if (ocrTxt[j].ranks[likeProperties[i]] > bestRank)
                         {
+                            bestRank = ocrTxt[j].ranks[likeProperties[i]];
                             property = likeProperties[i];
                         }
 
