@@ -88,8 +88,8 @@ public static class CardParser
 
         var remaining = lines.Where((_, i) => !usedLines.Contains(i)).ToList();
 
-        // The first remaining line containing any keyword wins. The match ignores case and can
-        // fall inside a word.
+        // The first remaining line holding any keyword as a word wins; a keyword of four letters
+        // or more may also begin a word, as Corp in Corporation. The match ignores case.
         card.Company = ExtractByKeyword(remaining, "Ltd", "Inc", "GmbH", "Corp", "LLC", "AG", "SA", "AB", "SRL", "Group", "Company");
 
         card.FullName = FindPersonName(remaining.Where(l => l != card.Company).ToList());
@@ -130,7 +130,7 @@ public static class CardParser
         {
             foreach (var kw in keywords)
             {
-                if (line.Contains(kw, StringComparison.OrdinalIgnoreCase))
+                if (Regex.IsMatch(line, $@"\b{kw}" + (kw.Length > 3 ? "" : @"\b"), RegexOptions.IgnoreCase))
                     return line;
             }
         }
