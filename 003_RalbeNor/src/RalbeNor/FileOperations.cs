@@ -57,6 +57,7 @@ namespace RalbeNor
                 // Each comma- or line-separated entry becomes a case-insensitive key mapped to itself
                 var result = fileContent
                     .Split(new[] { TextStrings.commaToken, TextStrings.lineFeed }, StringSplitOptions.RemoveEmptyEntries)
+                    .Distinct(StringComparer.InvariantCultureIgnoreCase)
                     .ToDictionary(entry => entry, StringComparer.InvariantCultureIgnoreCase);
                 return result;
             }
@@ -64,8 +65,7 @@ namespace RalbeNor
             {
             }
 
-            // Any exception lands here, including a missing asset or entries repeated with
-            // different case, and gives an empty list.
+            // Any exception lands here, including a missing asset, and gives an empty list.
             return new Dictionary<string, string>();
         }
 
