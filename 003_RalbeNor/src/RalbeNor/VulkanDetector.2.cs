@@ -172,6 +172,9 @@ namespace RalbeNor
                 if (!process.Start())
                     return "";
 
+                var outputTask = process.StandardOutput.ReadToEndAsync();
+                var errorTask = process.StandardError.ReadToEndAsync();
+
                 // Waits at most 3 seconds; if vulkaninfo has not exited by then, it is killed and
                 // an empty string is returned, which makes callers use the next detection method.
                 if (!process.WaitForExit(3000))
@@ -186,10 +189,11 @@ namespace RalbeNor
                     return "";
                 }
 
-                // Output is read only after the process exits, so a tool that fills the stdout
-                // pipe buffer before exiting blocks until the timeout and ends up treated as no
-                // output.
-                return process.StandardOutput.ReadToEnd();
+                // Both streams are drained while the process runs, so a full pipe buffer does not
+                // block the tool before it exits.
+                process.WaitForExit();
+                errorTask.Wait();
+                return outputTask.Result;
             }
             catch
             {
