@@ -11,7 +11,7 @@ internal sealed partial class StreamCopier
 
             if (count >= blockSize)
             {
-                Array.Copy(buffer, offset, window, 0, blockSize);
+                Array.Copy(buffer, offset + count - blockSize, window, 0, blockSize);
                 bufferPosition = 0;
                 return;
             }
