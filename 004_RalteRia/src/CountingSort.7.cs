@@ -1,4 +1,4 @@
-internal sealed class CountingSort
+internal sealed partial class CountingSort
 {
 	internal static int[] Decode(int[] values, int offset, int count)
 	{
