@@ -99,7 +99,7 @@ internal sealed partial class DeflateDecoder
             TotalWritten += n;
             if (n >= ReadPosition)
             {
-                Array.Copy(buff, pos, window, 0, ReadPosition);
+                Array.Copy(buff, pos + n - ReadPosition, window, 0, ReadPosition);
                 writePos = 0;
                 return;
             }
