@@ -76,7 +76,7 @@ internal sealed partial class DeflateDecoder
                 {
                     do
                     {
-                        int symbol = this.Descend(this.baseStream, this.header.Primary);
+                        int symbol = Descend(this.baseStream, this.header.Primary);
                         // Symbol 256 ends the block, and the flag stops further decoding until
                         // AdvanceChunk reads a new header.
                         this.hasHeader = symbol == 256;
@@ -92,8 +92,8 @@ internal sealed partial class DeflateDecoder
                         }
                         else if (symbol <= 285)
                         {
-                            int length = this.ReadExtra(this.baseStream, symbol);
-                            int distance = this.ReadIndexedSum(this.baseStream, this.header.Secondary);
+                            int length = ReadExtra(this.baseStream, symbol);
+                            int distance = ReadIndexedSum(this.baseStream, this.header.Secondary);
                             // Distance and length are kept in fields so ReadInto can copy from the
                             // history window across several calls.
                             this.blockSize = distance;
