@@ -409,7 +409,16 @@ internal sealed class DeflateDecoder2
 
         internal void ReadStored(byte[] target, int offset, int count)
         {
-            int read = this.stream.Read(target, offset, count);
+            int read = 0;
+            while (read < count)
+            {
+                int got = this.stream.Read(target, offset + read, count - read);
+                if (got <= 0)
+                {
+                    throw new System.IO.EndOfStreamException();
+                }
+                read += got;
+            }
             // Stored bytes bypass the bit buffer. This is valid only after AlignToByte has emptied
             // it.
             this.totalBits += read << 3;
@@ -444,7 +453,7 @@ internal sealed class DeflateDecoder2
             this.totalWritten += count;
             if (count >= this.size)
             {
-                System.Array.Copy(data, offset, history, 0, this.size);
+                System.Array.Copy(data, offset + count - this.size, history, 0, this.size);
                 position = 0;
             }
             else if (position + count > this.size)
