@@ -57,6 +57,8 @@ namespace PrinoDex
             }
             catch (Exception)
             {
+                if (scannerState == SCANNER_STATE.SCANNER_SCANNING)
+                    scannerState = SCANNER_STATE.SCANNER_READY;
                 // Callers must treat null as failure, distinct from an empty list meaning nothing
                 // was scanned.
                 return null;
