@@ -21,7 +21,7 @@ namespace RalteRia
                 // together and no other caller sees a half-switched source.
                 lock (_lockObject)
                 {
-                    if (_isInitialized || _dsmState != DSMState.B2)
+                    if (!_isInitialized || _dsmState == DSMState.B2)
                     {
                         var res = InitializeTwain();
                         if (res.rc != TWRC.SUCCESS)
