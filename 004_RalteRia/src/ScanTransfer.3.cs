@@ -4,20 +4,20 @@ internal sealed partial class ScanTransfer
 	{
 		public int ReadBlock(byte[] buffer, int offset, int count)
 		{
-			if (count == 0 || BlockReader.hasPendingValue)
+			if (count == 0 || this.hasPendingValue)
 			{
 				return 0;
 			}
 			int total = 0;
 			while (total < count)
 			{
-				while (BlockReader.bufferIndex < 0 && !BlockReader.hasPendingValue)
+				while (this.bufferIndex < 0 && !this.hasPendingValue)
 				{
 					// A false Validate result sets hasPendingValue, ending this loop and later
 					// reads; a negative bufferIndex means the current block is used up.
-					BlockReader.hasPendingValue = !this.Validate();
+					this.hasPendingValue = !this.Validate();
 				}
-				if (BlockReader.hasPendingValue)
+				if (this.hasPendingValue)
 				{
 					break;
 				}
@@ -29,14 +29,10 @@ internal sealed partial class ScanTransfer
 				else
 				{
 					// A zero read marks the block exhausted so the next pass refills.
-					BlockReader.bufferIndex = -1;
+					this.bufferIndex = -1;
 				}
 			}
 			return total;
 		}
-
-		private static int bufferIndex;
-
-		private static bool hasPendingValue;
 	}
 }
