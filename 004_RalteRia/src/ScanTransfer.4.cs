@@ -17,7 +17,7 @@ internal sealed partial class ScanTransfer
             this.isEmpty = this.source.ReadBits(1) > 0;
             this.bufferIndex = this.source.ReadBits(2);
 
-            if (this.bufferIndex == 5)
+            if (this.bufferIndex == 0)
             {
                 this.source.AlignToByte();
                 int length = this.source.ReadBits(16) ^ 27150;

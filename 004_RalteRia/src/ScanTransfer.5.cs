@@ -12,7 +12,7 @@ internal sealed partial class ScanTransfer
 
             // In this state bytes are copied raw and also pushed into the history buffer, so later
             // back-references in following blocks can still reach them.
-            if (bufferIndex == 5)
+            if (bufferIndex == 0)
             {
                 if (bitCount > 0)
                 {
