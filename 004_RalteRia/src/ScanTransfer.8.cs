@@ -11,7 +11,7 @@ internal sealed partial class ScanTransfer
 
             if (count >= Size)
             {
-                Array.Copy(source, offset, buffer, 0, Size);
+                Array.Copy(source, offset + count - Size, buffer, 0, Size);
                 writePosition = 0;
                 return;
             }
