@@ -331,11 +331,18 @@ internal sealed class StreamCopier {
         }
 
         internal void ReadBytes(byte[] target, int offset, int count) {
-            // A single Read call may return fewer bytes than asked for, and only the returned
-            // count is added to bitCount.
-            int read = this.stream.Read(target, offset, count);
+            // A single Read call may return fewer bytes than asked for, so Read is repeated until
+            // count bytes arrive, and only the returned counts are added to bitCount.
+            while (count > 0) {
+                int read = this.stream.Read(target, offset, count);
+                if (read <= 0) {
+                    throw new EndOfStreamException();
+                }
 
-            this.bitCount += read << 3;
+                this.bitCount += read << 3;
+                offset += read;
+                count -= read;
+            }
         }
     }
 
