@@ -43,7 +43,7 @@ public partial class App : Application
         App.serviceProvider = serviceProvider;
 
         // Non-blocking ownership test: the mutex was created with initiallyOwned true, so only the
-        // first process holding the name gets through; a second copy returns here and does no
+        // first process holding the name gets through; a second copy exits here and does no
         // startup work.
         if (mutex!.WaitOne(TimeSpan.Zero, true) == false)
         {
@@ -74,6 +74,7 @@ public partial class App : Application
             }
             catch { }
 
+            Environment.Exit(0);
             return;
         }
 
@@ -179,6 +180,6 @@ public partial class App : Application
         IPersistFile persistFile = (IPersistFile)shellLink;
         string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
 
-        persistFile.Save(Path.Combine(desktopPath, shortcutName), false);
+        persistFile.Save(Path.Combine(desktopPath, shortcutName + ".lnk"), false);
     }
 }
