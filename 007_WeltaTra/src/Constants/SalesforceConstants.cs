@@ -27,7 +27,7 @@ namespace WeltaTra.Constants
         /// {0} must end with an ampersand or question mark, as SALESFORCE_AUTH_URL does, because no
         /// separator is added before client_id.
         /// </summary>
-        public const String AUTH_URL = "{0}client_id={1}&client_secret={2}&redirect_uri={3}";
+        public const String AUTH_URL = "{0}client_id={1}&redirect_uri={3}";
         /// <summary>
         /// This path and ADD_CONTACTS_API name different API versions; changing one does not change
         /// the other.
