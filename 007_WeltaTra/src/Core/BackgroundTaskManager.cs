@@ -31,8 +31,8 @@ namespace WeltaTra.Core
 
         private async Task StartScanCheckerTask()
         {
-            // Any exception is swallowed by the empty catch, so this loop only ends with the
-            // process; a failing pass restarts at once without the 2-second delay.
+            // Any exception is swallowed by the catch, so this loop only ends with the
+            // process; a failing pass waits 2 seconds before it restarts.
             while (true)
             {
                 try
@@ -102,19 +102,27 @@ namespace WeltaTra.Core
                         // stop this pass.
                         MainPageViewModel.CurrentInstance.IsLoading = true;
 
-                        var scannedBitmaps = await taskBackground;
-                        MainPageViewModel.CurrentInstance.IsLoading = false;
+                        try
+                        {
+                            var scannedBitmaps = await taskBackground;
+                            MainPageViewModel.CurrentInstance.IsLoading = false;
 
-                        if (scannedBitmaps.Any() && ActionSingleton.Instance.AutoScanProcessAction != null)
-                            await ActionSingleton.Instance.AutoScanProcessAction(scannedBitmaps);
-
-                        // Repeated so IsLoading also ends false after the processing action.
-                        MainPageViewModel.CurrentInstance.IsLoading = false;
+                            if (scannedBitmaps.Any() && ActionSingleton.Instance.AutoScanProcessAction != null)
+                                await ActionSingleton.Instance.AutoScanProcessAction(scannedBitmaps);
+                        }
+                        finally
+                        {
+                            // Repeated so IsLoading also ends false after the processing action or a failure.
+                            MainPageViewModel.CurrentInstance.IsLoading = false;
+                        }
                     }
 
                     await Task.Delay(TimeSpan.FromSeconds(2));
                 }
-                catch { }
+                catch
+                {
+                    await Task.Delay(TimeSpan.FromSeconds(2));
+                }
             }
         }
 
