@@ -226,6 +226,7 @@ namespace WeltaTra.CustomViews
                 Grid.SetColumn(imgPickerIcon, 0);
                 Grid.SetColumn(imgLabelIcon, 1);
                 Grid.SetColumn(pickerLabel, 2);
+                Grid.SetColumnSpan(pickerLabel, 1);
                 Grid.SetColumn(imgLabelProfileTypeICon, 3);
             }
             else
