@@ -27,7 +27,7 @@ public class ZoomableSKCanvasView : SKCanvasView
                             });
 
     public static readonly BindableProperty ZoomProperty =
-                        BindableProperty.Create(nameof(Zoom), typeof(float), typeof(ZoomableSKCanvasView), (float)1.0, propertyChanged: (bindable, oldValue, newValue) =>
+                        BindableProperty.Create(nameof(Zoom), typeof(float), typeof(ZoomableSKCanvasView), (float)100.0, propertyChanged: (bindable, oldValue, newValue) =>
                         {
                             var canvasView = (ZoomableSKCanvasView)bindable;
                             // This clamp uses Zoom as a factor (0.5 to 5), while drawing and
@@ -86,6 +86,7 @@ public class ZoomableSKCanvasView : SKCanvasView
             case SkiaSharp.Views.Maui.SKTouchAction.Pressed:
                 previousTouchPoint = e.Location;
                 isPanning = true;
+                e.Handled = true;
                 break;
             case SkiaSharp.Views.Maui.SKTouchAction.Moved:
                 // Panning only happens above 100; at 100 or below the image stays centred, yet
