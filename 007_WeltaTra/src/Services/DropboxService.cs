@@ -125,9 +125,8 @@ namespace WeltaTra.Services
 
             string? email = await GetDropboxEmailAsync(tokenInfo.AccessToken ?? string.Empty);
 
-            // The token is saved only when the e-mail lookup did not produce null; an empty e-mail
-            // from a failed lookup still counts, because the lookup starts from an empty string.
-            if (email is not null)
+            // The token is saved only when the e-mail lookup produced a non-empty e-mail.
+            if (!string.IsNullOrWhiteSpace(email))
             {
                 QualaNor.DatabaseUtility.SetSystemSettings(GeneralSettingType.DROPBOX_ACCESS_TOKEN.ToString(), tokenJson);
                 // Notify services platform
