@@ -25,7 +25,7 @@ namespace WeltaTra.Services
         {
             try
             {
-                Regex regex = new Regex(@"^[a-zA-Z_\-\.0-9]+@[*[a-zA-Z_\- ]+\.com$", RegexOptions.IgnoreCase);
+                Regex regex = new Regex(@"^[a-zA-Z_\-\.0-9]+@[a-zA-Z0-9_\-]+(\.[a-zA-Z0-9_\-]+)*\.[a-zA-Z]{2,}$", RegexOptions.IgnoreCase);
                 return regex.IsMatch(emailAddress.Trim(' ')) ? true : false;
             }
             catch (Exception ex)
