@@ -250,6 +250,9 @@ public class OcrDocumentService
             ws.Columns().AdjustToContents();
         }
 
+        if (wb.Worksheets.Count == 0)
+            wb.AddWorksheet("Sheet1");
+
         wb.SaveAs(outputPath);
     }
 
