@@ -77,6 +77,7 @@ namespace WeltaTra.Services
         {
             System.Net.HttpListenerResponse response = null;
             var listener = (System.Net.HttpListener)result.AsyncState;
+            string code = null;
 
             try
             {
@@ -85,7 +86,7 @@ namespace WeltaTra.Services
                 response = context.Response;
 
                 var queryParams = System.Web.HttpUtility.ParseQueryString(request.Url.Query);
-                var code = queryParams.Get(KeyConstants.ParamCode);
+                code = queryParams.Get(KeyConstants.ParamCode);
 
                 if (!string.IsNullOrEmpty(code))
                 {
@@ -107,6 +108,12 @@ namespace WeltaTra.Services
             finally
             {
                 response = null;
+            }
+
+            if (string.IsNullOrEmpty(code) && listener.IsListening)
+            {
+                listener.BeginGetContext(OnGetContext, listener);
+                return;
             }
 
             httpListener.Stop();
