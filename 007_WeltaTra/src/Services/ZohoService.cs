@@ -477,7 +477,7 @@ namespace WeltaTra.Services
             // ScannersUsed is persisted as one string joined with ", ". A blank value starts an
             // empty list.
             List<string> scannersUsed = string.IsNullOrWhiteSpace(GlobalSettings.AppAnalytics.ScannersUsed) ? [] :
-                GlobalSettings.AppAnalytics.ScannersUsed.Split(',').ToList();
+                GlobalSettings.AppAnalytics.ScannersUsed.Split(',').Select(s => s.Trim()).ToList();
 
             // The string is rewritten only when the selected scanner is new, so repeated scans
             // with the same scanner leave it unchanged.
