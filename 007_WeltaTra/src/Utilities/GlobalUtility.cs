@@ -979,6 +979,7 @@ namespace WeltaTra.Utilities
                     var dobDate = DateTime.ParseExact(dob, "MM/dd/yyyy", null);
                     var todayDateDate = DateTime.ParseExact(today, "yyyy-MM-dd", null);
                     age = todayDateDate.Year - dobDate.Year;
+                    if (dobDate.Date > todayDateDate.AddYears(-age)) age--;
                 }
 
                 if (!string.IsNullOrWhiteSpace(expired))
@@ -987,7 +988,7 @@ namespace WeltaTra.Utilities
                     var today = todayDate.ToString("yyyy-MM-dd");
                     var expiredDate = DateTime.ParseExact(expired, "MM/dd/yyyy", null);
                     var todayDateDate = DateTime.ParseExact(today, "yyyy-MM-dd", null);
-                    expiredCount = todayDateDate.Year - expiredDate.Year;
+                    expiredCount = (todayDateDate - expiredDate).Days;
                 }
 
                 var messages = new List<(string Title, string Message)>();
@@ -1221,8 +1222,8 @@ namespace WeltaTra.Utilities
         {
             using var image = SkiaSharp.SKImage.FromBitmap(bitmap);
             using var data = image.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100);
-            var stream = new MemoryStream(data.ToArray());
-            return ImageSource.FromStream(() => stream);
+            var bytes = data.ToArray();
+            return ImageSource.FromStream(() => new MemoryStream(bytes));
         }
 
         public static string GetDateTimeFromTimeStamp(DateTime dateTime)
