@@ -1021,7 +1021,7 @@ namespace WeltaTra.Utilities
 
                 // Any failure is swallowed with no logging, so DeleteIDCards continues with the
                 // next card.
-                _pelneBexEngine.DeleteDocumentsFromIndex("IDActivityDd", id);
+                _pelneBexEngine.DeleteDocumentsFromIndex("IDActivityDD", id);
 
             }
             catch
@@ -1036,9 +1036,9 @@ namespace WeltaTra.Utilities
             try
             {
 
-                // Deletes by the generic "Id" field. Activities are written with IDActivityGuid
-                // and no "Id" field, so this matches only documents that carry an "Id".
-                _pelneBexEngine.DeleteDocumentsFromIndex("Id", id);
+                // Deletes by the IDActivityGuid field that AddIDCardActivityIndexFile writes on
+                // each activity.
+                _pelneBexEngine.DeleteDocumentsFromIndex("IDActivityGuid", id);
 
             }
             catch
@@ -1048,7 +1048,7 @@ namespace WeltaTra.Utilities
         }
 
         /// <summary>
-        /// Adds an activity linked to its ID card through IDActivityDd. DeleteIDCardActivitiesByDD
+        /// Adds an activity linked to its ID card through IDActivityDD. DeleteIDCardActivitiesByDD
         /// removes activities by that same field.
         /// </summary>
         public static void AddIDCardActivityIndexFile(IDActivity activity)
@@ -1075,7 +1075,7 @@ namespace WeltaTra.Utilities
                 },
                 new AsField()
                 {
-                    Name = "IDActivityDd",
+                    Name = "IDActivityDD",
                     Value = activity.IDActivityDD,
                     FieldStore = true,
                 },
@@ -1160,7 +1160,7 @@ namespace WeltaTra.Utilities
                 },
                 new AsField()
                 {
-                    Name = "IDActivityDd",
+                    Name = "IDActivityDD",
                     Value = activity.IDActivityDD,
                     FieldStore = true,
                 },
