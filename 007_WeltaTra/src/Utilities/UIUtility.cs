@@ -81,6 +81,7 @@ public class UIUtility
             {
                 CanBeDismissedByTappingOutsideOfPopup = false
             };
+            var shownLoader = loaderPopup;
 
             loaderPopup.BackgroundColor = Colors.Transparent;
             image.IsRunning = true;
@@ -93,7 +94,9 @@ public class UIUtility
             // HideLoader or a later ShowLoader closes it; as an async void method, the caller
             // never waits for it and exceptions cannot reach the caller, which is why they are
             // caught and logged here.
+            popupStack.Add(shownLoader);
             await App.MainPage.ShowPopupAsync(loaderPopup, new PopupOptions { Shape = null });
+            popupStack.Remove(shownLoader);
         }
         catch (Exception ex)
         {
@@ -123,7 +126,9 @@ public class UIUtility
             if (page is not null)
             {
                 // The result is read as object because the popup may close with a non-int result.
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 // A result that is not an int, including a popup closed without a result, is
                 // treated as 0.
                 return popupResult.Result is int retVal ? retVal : 0;
@@ -149,7 +154,9 @@ public class UIUtility
             var page = Application.Current?.Windows.FirstOrDefault(static window => window.Page is not null)?.Page;
             if (page is not null)
             {
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result is int retVal ? retVal : 0;
             }
         }
@@ -172,7 +179,9 @@ public class UIUtility
             var page = Application.Current?.Windows.FirstOrDefault(static window => window.Page is not null)?.Page;
             if (page is not null)
             {
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result is int retVal ? retVal : 0;
             }
         }
@@ -194,7 +203,9 @@ public class UIUtility
             {
                 // This popup is shown with an int result type, so its Result is returned directly
                 // instead of being checked as in the other dialogs.
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<int>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result;
             }
         }
@@ -214,7 +225,9 @@ public class UIUtility
             var page = Application.Current?.Windows.FirstOrDefault(static window => window.Page is not null)?.Page;
             if (page is not null)
             {
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result is int retVal ? retVal : 0;
             }
         }
@@ -237,7 +250,9 @@ public class UIUtility
             var page = Application.Current?.Windows.FirstOrDefault(static window => window.Page is not null)?.Page;
             if (page is not null)
             {
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result is int retVal ? retVal : 0;
             }
         }
@@ -262,7 +277,9 @@ public class UIUtility
             var page = Application.Current?.Windows.FirstOrDefault(static window => window.Page is not null)?.Page;
             if (page is not null)
             {
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result is int retVal ? retVal : 0;
             }
         }
@@ -287,7 +304,9 @@ public class UIUtility
             var page = Application.Current?.Windows.FirstOrDefault(static window => window.Page is not null)?.Page;
             if (page is not null)
             {
+                popupStack.Add(popup);
                 var popupResult = await page.ShowPopupAsync<object>(popup, new PopupOptions { Shape = null });
+                popupStack.Remove(popup);
                 return popupResult.Result is int retVal ? retVal : 0;
             }
         }
