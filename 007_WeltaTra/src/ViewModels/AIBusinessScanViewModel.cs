@@ -111,6 +111,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
     private readonly IImageEditingService _imageEditingService;
     private readonly ConcurrentQueue<List<List<SKBitmap>>> scanQueue = [];
     private readonly Dictionary<int, BusinessCardQueue> cardList = [];
+    private readonly ConcurrentQueue<int> scanCardNumbers = [];
 
     private int _scannedCount;
     private bool isEnableScan = true;
@@ -218,6 +219,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
         ProcessingCount = 0;
         ConfirmedCount = 0;
         scanQueue.Clear();
+        scanCardNumbers.Clear();
         ProcessingCards.Clear();
         ConfirmedCards.Clear();
         cardNumber = 0;
@@ -287,6 +289,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
             StartBusinessCardProcess(card);
             // Each card's images are wrapped in a one-element list, so ReadViaDocumentAsync
             // receives a list whose first entry holds this card's front and optional back.
+            scanCardNumbers.Enqueue(card.CardNumber);
             scanQueue.Enqueue([document]);
             _ = BeginProcessingCardAsync(card);
         }
@@ -295,7 +298,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
     /// <summary>
     /// Drains scanQueue with a single runner: a call made while the loop is running returns at
     /// once, and that loop picks up the newly queued documents. Every document it dequeues is
-    /// passed with the CardNumber of the card that started the loop.
+    /// passed with the CardNumber of the card it was queued for.
     /// </summary>
     private async Task BeginProcessingCardAsync(BusinessCardQueue card)
     {
@@ -308,7 +311,8 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
         {
             try
             {
-                await ReadViaDocumentAsync(card.CardNumber, document);
+                var number = scanCardNumbers.TryDequeue(out var queuedNumber) ? queuedNumber : card.CardNumber;
+                await ReadViaDocumentAsync(number, document);
             }
             catch (Exception ex)
             {
@@ -387,7 +391,7 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
                 {
                     // With both-sides scanning on a duplex scanner, consecutive images are paired
                     // as front and back. For example, five images give pairs (1,2) and (3,4), and
-                    // the fifth stays in documents without being added to documentPair. Otherwise
+                    // the fifth becomes a single-sided card after the loop. Otherwise
                     // each image becomes its own single-sided card.
                     if (activeProfile.IsScanBothSides && hasDuplexMode)
                     {
@@ -403,6 +407,8 @@ public class AIBusinessScanViewModel : INotifyPropertyChanged
                     else
                         documentPair.Add([doc]);
                 }
+                if (documents.Any())
+                    documentPair.Add(documents);
                 GlobalSettings.ZohoService.UpdateBizCardTotal(1);
                 GlobalSettings.ZohoService.UpdateBizCardAIEnabled(1);
                 AddAIContacts(documentPair);
