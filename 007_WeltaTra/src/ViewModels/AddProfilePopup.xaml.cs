@@ -45,9 +45,9 @@ public partial class SettingsViewModel : INotifyPropertyChanged
                         {
                             var newPasswordPopup = new PasswordProtectionPopup(PasswordOperationType.Created);
                             var lostkeypopup = await App.MainPage.ShowPopupAsync<PasswordOperationType>(newPasswordPopup, new PopupOptions { Shape = null });
-                            // The second clause is what matters here: the value is only persisted
-                            // when a new password was actually created.
-                            if (PasswordSettingsEnabled != toggleArgs.Value || lostkeypopup.Result == PasswordOperationType.Created)
+                            // The value is only persisted when a new password was actually
+                            // created.
+                            if (lostkeypopup.Result == PasswordOperationType.Created)
                             {
                                 // Enabling protection clears the login flag so the next protected
                                 // action asks for the password.
