@@ -486,7 +486,7 @@ public partial class ContactViewModel : INotifyPropertyChanged
                 await Task.Delay(100);
 
                 SKBitmap skBitmap;
-                if (Path.GetExtension(fileResult.FullPath).Equals(Constants.FileConstants.FileExtensionTiff))
+                if (Path.GetExtension(fileResult.FullPath).Equals(Constants.FileConstants.FileExtensionTiff, StringComparison.OrdinalIgnoreCase))
                 {
                     skBitmap = FileUtility.LoadTiffAsSkBitmap(fileResult.FullPath);
                 }
@@ -1348,33 +1348,33 @@ public partial class ContactViewModel : INotifyPropertyChanged
             $"N:{contact.LastName};{contact.FirstName};;;"
         };
 
-        data.Add($"FULL_NAME:{contact.FirstName} {contact.LastName}");
+        data.Add($"FN:{contact.FirstName} {contact.LastName}");
         if (!string.IsNullOrWhiteSpace(contact.MobilePhone))
-            data.Add($"CELL_TEL:{contact.MobilePhone}");
+            data.Add($"TEL;CELL:{contact.MobilePhone}");
 
         if (!string.IsNullOrWhiteSpace(contact.OfficePhone))
-            data.Add($"WORK_TEL:{contact.OfficePhone}");
+            data.Add($"TEL;WORK:{contact.OfficePhone}");
 
         if (!string.IsNullOrWhiteSpace(contact.Fax))
-            data.Add($"FAX_TEL:{contact.Fax}");
+            data.Add($"TEL;FAX:{contact.Fax}");
 
         if (!string.IsNullOrWhiteSpace(contact.Email))
             data.Add($"EMAIL:{contact.Email}");
 
         if (!string.IsNullOrWhiteSpace(contact.Company))
-            data.Add($"COMPANY:{contact.Company}");
+            data.Add($"ORG:{contact.Company}");
 
         if (!string.IsNullOrWhiteSpace(contact.Title))
             data.Add($"TITLE:{contact.Title}");
 
         if (!string.IsNullOrWhiteSpace(contact.Address))
-            data.Add($"ADDRESS:8{contact.Address}:;");
+            data.Add($"ADR:;;{contact.Address};;;;");
 
         if (!string.IsNullOrWhiteSpace(contact.Website))
-            data.Add($"URL_1:{contact.Website}");
+            data.Add($"URL:{contact.Website}");
 
         if (!string.IsNullOrWhiteSpace(contact.Notes))
-            data.Add($"DESCRIPTION:{contact.Notes}");
+            data.Add($"NOTE:{contact.Notes}");
 
         data.Add("END:VCARD");
         // Lines are joined with a bare line feed, and the whole text becomes the payload of one QR
