@@ -286,7 +286,7 @@ namespace WeltaTra.ViewModels
                 var mappings = JsonConvert.DeserializeObject<List<PrintFieldMapping>>(_activeTemplate.FieldMappingsJson)
                                ?? new List<PrintFieldMapping>();
 
-                var slotDefs = BadgeSlotDefinitions.GetSlotDefs(_activeBadgeType);
+                var slotDefs = BadgeSlotDefinitions.GetSlotDefs(_activeTemplate.TemplateType);
                 foreach (var slotDef in slotDefs)
                 {
                     // Mappings are matched by slot name. Slots with no stored mapping get a
