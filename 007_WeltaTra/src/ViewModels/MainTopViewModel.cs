@@ -92,9 +92,14 @@ public class MainTopViewModel : INotifyPropertyChanged
     {
         try
         {
-            SKBitmap bmp1 = SKBitmap.Decode("F:\\Downloads\\20240709_100205.jpg");
+            using (SKBitmap bmp1 = SKBitmap.Decode("F:\\Downloads\\20240709_100205.jpg"))
+            {
+                if (bmp1 != null)
+                {
+                    GlobalUtility.ReadIDCardBarcodeData(new List<SKBitmap>() { bmp1 });
+                }
+            }
             IsAutoScanEnable = !IsAutoScanEnable;
-            GlobalUtility.ReadIDCardBarcodeData(new List<SKBitmap>() { bmp1 });
             // The new state is saved before the background task is started or stopped, so the
             // saved value reflects the toggle even if starting or stopping throws.
             QualaNor.DatabaseUtility.SetSystemSettings(GlobalVar.KEY_AUTO_SCAN_ENABLE, IsAutoScanEnable.ToString());
