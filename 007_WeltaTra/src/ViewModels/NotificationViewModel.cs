@@ -128,7 +128,9 @@ public class NotificationViewModel : INotifyPropertyChanged
             }
             else if (action == NotificationAction.Edit)
             {
-                var index = Rules.ToList().FindIndex(a => a.RuleId == item.RuleId);
+                var index = Rules.IndexOf(item);
+                if (index < 0)
+                    index = Rules.ToList().FindIndex(a => a.RuleId == item.RuleId);
                 // If no rule has this RuleId, the index is -1 and the indexer throws. The
                 // exception is logged and the list is left unchanged.
                 Rules[index] = item;
@@ -136,7 +138,9 @@ public class NotificationViewModel : INotifyPropertyChanged
             }
             else if (action == NotificationAction.Delete)
             {
-                var index = Rules.ToList().FindIndex(a => a.RuleId == item.RuleId);
+                var index = Rules.IndexOf(item);
+                if (index < 0)
+                    index = Rules.ToList().FindIndex(a => a.RuleId == item.RuleId);
                 // A missing RuleId gives -1 here too. RemoveAt then throws, nothing is removed and
                 // the selection stays as it was.
                 Rules.RemoveAt(index);
