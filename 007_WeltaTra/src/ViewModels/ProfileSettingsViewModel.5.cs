@@ -60,7 +60,7 @@ namespace WeltaTra.ViewModels
                 FileTypes.Add(new() { Text = "JPG", Value = FileType.JPG });
                 FileTypes.Add(new() { Text = "JPEG", Value = FileType.JPEG });
                 FileTypes.Add(new() { Text = "TIFF", Value = FileType.TIFF });
-                FileTypes.Add(new() { Text = "ODT", Value = FileType.DOC });
+                FileTypes.Add(new() { Text = "DOC", Value = FileType.DOC });
                 FileTypes.Add(new() { Text = "XLSX", Value = FileType.XLSX });
                 FileTypes.Add(new() { Text = "BMP", Value = FileType.BMP });
 
