@@ -391,7 +391,7 @@ public partial class ProfileSettingsViewModel : INotifyPropertyChanged
             var isEncrypt = DatabaseUtility.GetSystemSettings(UtilityFunctions.db("mKTnHakH"));
             var printer = DatabaseUtility.GetSystemSettings(UtilityFunctions.db("EMPaHJUH"));
 
-            PrintPrinterName = string.IsNullOrEmpty(isEncrypt) ? "" : isEncrypt;
+            PrintPrinterName = string.IsNullOrEmpty(printer) ? "" : printer;
 
             var savedTemplateId = DatabaseUtility.GetSystemSettings(UtilityFunctions.db("RBfTIQMCUbfGWY0R"));
             if (savedTemplateId != null && int.TryParse(savedTemplateId, out int templateId))
