@@ -139,10 +139,16 @@ namespace WeltaTra.ViewModels
             {
                 IsLoading = true;
                 await Task.Delay(10);
-                ApplyScanTypeSettings(ScanType.DocumentScan, false);
-                // Unlike the business and ID toggles, no exception is caught here. If
-                // ApplyScanTypeSettings throws, IsLoading stays true and later toggles are
-                // ignored.
+                try
+                {
+                    ApplyScanTypeSettings(ScanType.DocumentScan, false);
+                }
+                catch (Exception ex)
+                {
+                    LogHandler.LogError(ex);
+                }
+                // As with the business and ID toggles, an exception is logged and IsLoading is
+                // still cleared so later toggles are applied.
                 IsLoading = false;
             }
         }
