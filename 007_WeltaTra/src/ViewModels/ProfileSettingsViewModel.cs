@@ -553,11 +553,11 @@ namespace WeltaTra.ViewModels
                 if (selectedDataRetentionPeriod != value)
                 {
                     selectedDataRetentionPeriod = value;
-                    // A non-null value is required here, because its Text is read without a check.
-                    SelectedDataRetentionPeriodText = selectedDataRetentionPeriod!.Text;
-                    // DataRetentionPeriods must already be filled. An option that is not in that
-                    // list gives index -1, for example a copy made outside the list.
-                    SelectedDataRetentionPeriodIndex = DataRetentionPeriods!.IndexOf(selectedDataRetentionPeriod);
+                    // A null value clears the text.
+                    SelectedDataRetentionPeriodText = selectedDataRetentionPeriod?.Text ?? string.Empty;
+                    // An option that is not in DataRetentionPeriods, or a list not yet loaded,
+                    // gives index -1, for example a copy made outside the list.
+                    SelectedDataRetentionPeriodIndex = DataRetentionPeriods?.IndexOf(selectedDataRetentionPeriod!) ?? -1;
                     OnPropertyChanged(nameof(SelectedDataRetentionPeriod));
                 }
             }
@@ -584,9 +584,9 @@ namespace WeltaTra.ViewModels
         }
 
         /// <summary>
-        /// Same contract as SelectedDataRetentionPeriod: the value must be non-null,
-        /// AgeRequirements must be loaded, and the index is -1 for an option that is not in the
-        /// list.
+        /// Same contract as SelectedDataRetentionPeriod: a null value clears the text, and the
+        /// index is -1 for an option that is not in the list or when AgeRequirements is not
+        /// loaded.
         /// </summary>
         public PickerOption<string, AgeRequirement>? SelectedAgeRequirement
         {
@@ -597,8 +597,8 @@ namespace WeltaTra.ViewModels
                 {
                     selectedAgeRequirement = value;
                     // The text and index are updated before the item's own change is raised.
-                    SelectedAgeRequirementText = selectedAgeRequirement!.Text;
-                    SelectedAgeRequirementIndex = AgeRequirements!.IndexOf(selectedAgeRequirement);
+                    SelectedAgeRequirementText = selectedAgeRequirement?.Text ?? string.Empty;
+                    SelectedAgeRequirementIndex = AgeRequirements?.IndexOf(selectedAgeRequirement!) ?? -1;
                     OnPropertyChanged(nameof(SelectedAgeRequirement));
                 }
             }
