@@ -70,17 +70,32 @@ namespace WeltaTra.ViewModels;
 
                     if (bitmaps.Any())
                         {
-                            // Only the first two pages are merged, into a single-bitmap batch.
-                            // Without merging, all pages form one batch.
+                            // Pages are merged in front/back pairs, and the merged pages form one
+                            // batch. Without merging, all pages form one batch.
                             if (bizProfile.IsScanBothSides && bitmaps.Count > 1 && bizProfile.IsMergeDuplexImages)
                             {
-                                var front = bitmaps[0];
-                                var back = bitmaps[1];
-                                var merged = imageEditingService.Merge2Bitmap(front, back);
-                                if (merged != null)
+                                var mergedPages = new List<SKBitmap>();
+                                for (int i = 0; i < bitmaps.Count; i += 2)
+                                {
+                                    if (i + 1 < bitmaps.Count)
+                                    {
+                                        var front = bitmaps[i];
+                                        var back = bitmaps[i + 1];
+                                        var merged = imageEditingService.Merge2Bitmap(front, back);
+                                        if (merged != null)
+                                            mergedPages.Add(merged);
+                                        else
+                                            mergedPages.AddRange([front, back]);
+                                    }
+                                    else
+                                    {
+                                        mergedPages.Add(bitmaps[i]);
+                                    }
+                                }
+                                if (mergedPages.Count > 0)
                                 {
                                     bitmaps.Clear();
-                                    scanBatches.Add(new List<SKBitmap> { merged });
+                                    scanBatches.Add(mergedPages);
                                 }
                             }
                             else
