@@ -198,19 +198,22 @@ namespace WeltaTra.ViewModels
                         {
                             if (activeProfile is not null && activeProfile.IsScanBothSides && images.Count > 1)
                             {
-                                // Only the first two pages are merged into one image; any further
-                                // pages are dropped. If the merge returns null, nothing is added.
+                                // Pages are merged in front/back pairs; an unpaired last page, or a
+                                // pair whose merge returns null, is added unmerged.
                                 if (activeProfile.IsMergeDuplexImages)
                                 {
-                                    var img1 = images[0];
-                                    var img2 = images[1];
-
-                                    var mergedImage = imageEditingService.Merge2Bitmap(img1, img2);
-                                    if (mergedImage is not null)
+                                    var mergedImages = new List<SKBitmap>();
+                                    for (int i = 0; i < images.Count; i += 2)
                                     {
-                                        images.Clear();
-                                        this.scanBatches.Add(new List<SKBitmap>() { mergedImage });
+                                        var pair = images.GetRange(i, Math.Min(2, images.Count - i));
+                                        var mergedImage = pair.Count == 2 ? imageEditingService.Merge2Bitmap(pair[0], pair[1]) : null;
+                                        if (mergedImage is not null)
+                                            mergedImages.Add(mergedImage);
+                                        else
+                                            mergedImages.AddRange(pair);
                                     }
+                                    images.Clear();
+                                    this.scanBatches.Add(mergedImages);
                                 }
                                 else
                                 {
@@ -356,9 +359,9 @@ namespace WeltaTra.ViewModels
                         }
                     }
 
-                    // Counters and contact extraction run for every scan type when this setting is
-                    // true, with the batch count used for both counters.
-                    if (isShowTWAINInterface)
+                    // Counters and contact extraction run for business-card scans when this setting
+                    // is true, with the batch count used for both counters.
+                    if (isShowTWAINInterface && isBusinessCardMode)
                     {
                         GlobalSettings.ZohoService.UpdateBizCardTotal(scanBatches.Count);
                         GlobalSettings.ZohoService.UpdateBizCardAIEnabled(scanBatches.Count);
