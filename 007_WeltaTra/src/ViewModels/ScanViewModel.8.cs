@@ -238,7 +238,7 @@ namespace WeltaTra.ViewModels
 
                                         MainThread.BeginInvokeOnMainThread(SetBizCardStreamSource);
                                     }
-                                    else if (isBothSideScanned && isDuplexSupported)
+                                    else if (isBothSideScanned)
                                     {
                                         foreach (var item in images)
                                         {
