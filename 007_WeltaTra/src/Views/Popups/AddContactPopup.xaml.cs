@@ -124,7 +124,7 @@ public partial class AddContactPopup : CommunityToolkit.Maui.Views.Popup
 
             // When the space-free text fails the pattern, the previous value is put back and no
             // cleaning is applied.
-            if (!Regex.IsMatch(cleanedText, @"^\d{30,}$"))
+            if (!Regex.IsMatch(cleanedText, @"^\d{0,30}$"))
             {
                 entry.Text = e.OldTextValue;
                 return;
