@@ -888,7 +888,7 @@ public partial class DocumentDestinationPopup : ContentView
             // directly under a BasePage. If it doesn't, nothing is hidden, but the task still
             // completes.
             var ov = Parent as BasePage;
-            ov?.HidePopup(this);
+            ov?.HidePopup(popup);
             tcs.TrySetResult(result);
         }
 
