@@ -283,8 +283,8 @@ public partial class DocumentProcessingPopup : Popup<string>
             {
                 pageBitmaps.Add(model.SKBitmapImageSource.Bitmap.Copy());
             }
-            // The result is the name given at construction, not the text shown in fileNameLabel.
-            CloseAsync(fileName);
+            // The result is the name currently shown in fileNameLabel.
+            CloseAsync(fileNameLabel.Text);
         }
         catch (Exception ex)
         {
