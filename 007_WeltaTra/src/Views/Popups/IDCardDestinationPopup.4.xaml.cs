@@ -73,8 +73,9 @@ namespace WeltaTra.Views.Popups
             try
             {
                 var getFolderPath = (await folderPicker.PickAsync(CancellationToken.None));
-                // Without a folder path, the label falls back to the root folder path.
-                excelPathLabel.Text = getFolderPath.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
+                // A cancelled pick keeps the current path. Without a folder path, the label falls back to the root folder path.
+                if (getFolderPath.IsSuccessful)
+                    excelPathLabel.Text = getFolderPath.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
             }
             catch (Exception ex)
             {
@@ -92,7 +93,7 @@ namespace WeltaTra.Views.Popups
                 var getFolderPath = (await folderPicker.PickAsync(CancellationToken.None));
                 // If no folder comes back, the current path stays as it is. If the result has no
                 // folder path, the label falls back to the root folder path.
-                if(getFolderPath != null)
+                if(getFolderPath.IsSuccessful)
                     pathLabel.Text = getFolderPath.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
             }
             catch (Exception ex)
