@@ -171,7 +171,7 @@ public partial class IDCardDestinationPopup : ContentView
         switch (destinationType)
         {
             case IDDestinationType.LocalFile:
-                DatabaseUtility.SetProfileSettings(DatabaseKeys.LocalFolderPath, pathLabel.Text, profileId);
+                DatabaseUtility.SetProfileSettings(DatabaseKeys.SaveSettings, pathLabel.Text, profileId);
                 break;
             case IDDestinationType.CSVExcel:
                 DatabaseUtility.SetProfileSettings(DatabaseKeys.SaveSettings, pathLabel.Text, profileId);
