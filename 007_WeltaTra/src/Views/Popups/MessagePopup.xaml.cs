@@ -54,6 +54,7 @@ public partial class MessagePopup : Popup<object>
 
                 case MessageType.PromptFileName:
                     txtEntry.Text = Path.GetFileNameWithoutExtension(_filePath);
+                    lblMessage.Text = _msgText;
                     lblSubTitle.Text = LanguageResourceManager.LBL_PLEASE_ENTER_FILENAME;
                     lblSubTitle.IsVisible = true;
                     txtEntry.MaxLength = 30;
