@@ -35,9 +35,19 @@ public partial class SelectFolderPopup : Popup
         this.fromBiz = fromBiz;
         this.documentDestinationType = documentDestinationType;
         this.businessDestinationType = businessDestinationType;
-        // Blocks until every folder list has loaded, so the popup opens already filled. The load
-        // touches UI elements from a thread-pool thread.
-        Task.Run(async () => await LoadFolders()).GetAwaiter().GetResult();
+        // Loads the folder lists on the main thread without blocking, so the popup fills in once
+        // the providers respond.
+        MainThread.BeginInvokeOnMainThread(async () =>
+        {
+            try
+            {
+                await LoadFolders();
+            }
+            catch (Exception ex)
+            {
+                LanreviaLogHandler.LogHandler.LogError(ex);
+            }
+        });
     }
 
     private async Task LoadFolders()
