@@ -66,7 +66,8 @@ namespace NorroBex
                 CvInvoke.Resize(matImage, resizeImg, new System.Drawing.Size(dstWidth, dstHeight), 0, 0, Inter.Cubic);//resizeImage
                 // Imdecode with Unchanged keeps the alpha channel from the PNG bytes, but the
                 // detector expects 3 channels.
-                CvInvoke.CvtColor(resizeImg, resizeImg, ColorConversion.Bgra2Bgr); //convert to correct format 4~>3
+                if (resizeImg.NumberOfChannels == 4)
+                    CvInvoke.CvtColor(resizeImg, resizeImg, ColorConversion.Bgra2Bgr); //convert to correct format 4~>3
 
                 // The input size must match the Mat passed to Detect, or box coordinates are
                 // scaled wrongly.
