@@ -136,7 +136,7 @@ internal sealed class InflateUtil
 				int num2 = Math.Min(count, storedRemaining);
 				if (storedRemaining > 0)
 				{
-					// ReadRaw may return fewer bytes than asked, but storedRemaining is reduced by
+					// ReadRaw fills the whole request or throws, so storedRemaining is reduced by
 					// the full request.
 					input.ReadRaw(buffer, offset, num2);
 					window.Write(buffer, offset, num2);
@@ -413,8 +413,17 @@ internal sealed class InflateUtil
 
 		internal void ReadRaw(byte[] buffer, int offset, int count)
 		{
-			int num = stream.Read(buffer, offset, count);
-			totalBitsRead += num << 3;
+			int total = 0;
+			while (total < count)
+			{
+				int num = stream.Read(buffer, offset + total, count - total);
+				if (num <= 0)
+				{
+					throw new EndOfStreamException();
+				}
+				total += num;
+				totalBitsRead += num << 3;
+			}
 		}
 	}
 
