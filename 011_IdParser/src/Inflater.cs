@@ -562,7 +562,16 @@ internal sealed class Inflater
 		/// </summary>
 		internal void ReadBytes(byte[] buffer, int offset, int length)
 		{
-			int read = inputStream.Read(buffer, offset, length);
+			int read = 0;
+			while (read < length)
+			{
+				int n = inputStream.Read(buffer, offset + read, length - read);
+				if (n <= 0)
+				{
+					throw new EndOfStreamException();
+				}
+				read += n;
+			}
 			// Bytes bypass the bit buffer. This is only consistent after AlignToByte has emptied
 			// it.
 			totalBits += read << 3;
