@@ -53,9 +53,9 @@ namespace ZenmeRen
                     sb.AppendLine(barcode.Value);
                 }
 
-                // The decoded text must include the "DAA" element; without it there is no point
-                // parsing, so the method returns null early.
-                if (!sb.ToString().Contains("DAA"))
+                // The decoded text must include a name element ("DAA", or "DCS" in newer versions);
+                // without it there is no point parsing, so the method returns null early.
+                if (!sb.ToString().Contains("DAA") && !sb.ToString().Contains("DCS"))
                     return null;
                 // Strict validation is used, and any card that is not a driver's licence gives
                 // null.
