@@ -94,10 +94,12 @@ namespace WeltaTra.ViewModels
                                     var bitmap2 = rawBitmapList[i + 1];
 
                                     var combined = imageEditingService.Merge2Bitmap(bitmap1, bitmap2);
-                                    // When a merge returns null, both pages of that pair are left
-                                    // out of the output.
+                                    // When a merge returns null, both pages of that pair are kept
+                                    // unmerged.
                                     if (combined != null)
                                         bitmapList.Add(combined);
+                                    else
+                                        bitmapList.AddRange([bitmap1, bitmap2]);
                                 }
                                 else
                                 {

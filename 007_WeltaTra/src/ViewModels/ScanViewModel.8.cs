@@ -133,22 +133,25 @@ namespace WeltaTra.ViewModels
                             {
                                 IsScanUIVisible = true;
                                 IsScanDoneButtonEnabled = true;
-                                // Merging needs at least two images; only the first two are
-                                // combined, and if the merge returns null nothing is added for
-                                // this scan.
+                                // Merging needs at least two images; pages are merged in
+                                // front/back pairs, and an unpaired last page, or a pair whose
+                                // merge returns null, is added unmerged.
                                 if (activeProfile.IsScanBothSides && images.Count > 1 && activeProfile.IsMergeDuplexImages) //Merge duplex scanned images if the option is enabled
                                 {
-                                    var skBitmap1 = images[0];
-                                    var skBitmap2 = images[1];
-                                    var mergedImage = imageEditingService.Merge2Bitmap(skBitmap1, skBitmap2);
-                                    if (mergedImage != null)
+                                    var mergedImages = new List<SKBitmap>();
+                                    for (int i = 0; i < images.Count; i += 2)
                                     {
-                                        // The caller's list is emptied once the merged bitmap
-                                        // holds its content, so the separate sides are not batched
-                                        // a second time.
-                                        images.Clear();// Clear the list to avoid duplication
-                                        scanBatches.Add(new List<SKBitmap> { mergedImage });
+                                        var pair = images.GetRange(i, Math.Min(2, images.Count - i));
+                                        var mergedImage = pair.Count == 2 ? imageEditingService.Merge2Bitmap(pair[0], pair[1]) : null;
+                                        if (mergedImage != null)
+                                            mergedImages.Add(mergedImage);
+                                        else
+                                            mergedImages.AddRange(pair);
                                     }
+                                    // The caller's list is emptied once the merged bitmaps hold its
+                                    // content, so the separate sides are not batched a second time.
+                                    images.Clear();// Clear the list to avoid duplication
+                                    scanBatches.Add(mergedImages);
                                 }
                                 else
                                 {
