@@ -102,12 +102,12 @@ public partial class BusinessDestinationPopup : ContentView
     {
         try
         {
-            // A cancelled pick leaves Folder null, so the label falls back to the root folder
-            // path.
+            // A cancelled pick keeps the current path.
             var result = await this.folderPicker.PickAsync();
 
             // Set folder full path as text
-            this.folderPathLabel.Text = result.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
+            if (result.IsSuccessful)
+                this.folderPathLabel.Text = result.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
         }
         catch (Exception ex)
         {
@@ -122,7 +122,8 @@ public partial class BusinessDestinationPopup : ContentView
             var result = await this.folderPicker.PickAsync();
 
             // Set folder full path as text
-            this.secondaryPathLabel.Text = result.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
+            if (result.IsSuccessful)
+                this.secondaryPathLabel.Text = result.Folder?.Path.ToString() ?? GlobalUtility.GetRootFolderPath(string.Empty);
         }
         catch (Exception ex)
         {

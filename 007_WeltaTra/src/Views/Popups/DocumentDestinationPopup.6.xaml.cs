@@ -103,7 +103,8 @@ public partial class DocumentDestinationPopup : ContentView
         try
         {
             var picker = await folderPicker.PickAsync(default);
-            nameLabel.Text = picker.Folder?.Path ?? GlobalUtility.GetRootFolderPath(string.Empty);
+            if (picker.IsSuccessful)
+                nameLabel.Text = picker.Folder?.Path ?? GlobalUtility.GetRootFolderPath(string.Empty);
         }
         catch (Exception ex)
         {
