@@ -559,8 +559,8 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
                 // still written back and the popup still closes.
                 if (notificationList.Count > 0)
                 {
-                    // Stored rules are matched to the edited rule only by RuleId, through
-                    // IsItemExist.
+                    // Stored rules are matched to the edited rule by RuleId and age, through
+                    // IsItemExist, as the two default age rules share one RuleId.
                     int index = notificationList.ToList().FindIndex(IsItemExist);
                     if (isSave)
                     {
@@ -793,6 +793,6 @@ public class EditNotificationRuleViewModel : INotifyPropertyChanged
     /// <summary>
     /// RuleId is compared as a string, so "1" and "01" are different rules.
     /// </summary>
-    bool IsItemExist(RuleItem a) => a.RuleId == _ruleItem.RuleId;
+    bool IsItemExist(RuleItem a) => a.RuleId == _ruleItem.RuleId && a.Age == _ruleItem.Age;
     #endregion
 }
