@@ -19,10 +19,12 @@ public partial class ImageEditingService : IImageEditingService
         {
             Mat mat = BitmapToMat(src);
 
-            // Four-channel input is reduced to BGR because the HSV conversion and colour denoising
-            // below expect three channels.
+            // Four-channel and one-channel input is brought to BGR because the HSV conversion and
+            // colour denoising below expect three channels.
             if (mat.NumberOfChannels > 3)
                 CvInvoke.CvtColor(mat, mat, ColorConversion.Bgra2Bgr);
+            else if (mat.NumberOfChannels == 1)
+                CvInvoke.CvtColor(mat, mat, ColorConversion.Gray2Bgr);
 
             MCvScalar mean = new();
             double meanValue, stdDevValue;
