@@ -242,8 +242,8 @@ public class AIPoweredCardReader
                 using var process = new Process { StartInfo = psi };
                 process.Start();
 
-                process.WaitForExit();
                 string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
 
                 // Success means only that llama-server exited with code 0. The device list it
                 // prints is not examined.
