@@ -61,14 +61,21 @@ internal sealed partial class DeflateDecoder
 
         internal void ReadBytes(byte[] buff, int pos, int n)
         {
-            // Stream.Read may return fewer than n bytes, so only the bytes actually read are
-            // counted.
-            var nRead = input.Read(buff, pos, n);
-            TotalBits += (nRead * 8);
+            // Stream.Read may return fewer than n bytes, so it is repeated until n bytes arrive,
+            // and only the bytes actually read are counted.
+            while (n > 0)
+            {
+                var nRead = input.Read(buff, pos, n);
+                if (nRead <= 0)
+                    throw new System.IO.EndOfStreamException();
+                TotalBits += (nRead * 8);
+                pos += nRead;
+                n -= nRead;
+            }
         }
     }
 
-    private sealed class ChunkWriter
+    private sealed partial class ChunkWriter
     {
         byte [] window;
         int writePos;
