@@ -20,28 +20,39 @@ public class IdParserTests
         return header + (header.Length + 8).ToString("0000") + subfile.Length.ToString("0000") + subfile;
     }
 
-    private static readonly string UsLicense = Aamva("636014", "DL",
+    private static readonly string[] UsLicenseElements =
+    [
         "DAQD1234567", "DCSDOE", "DACJOHN", "DADQUINCY", "DAADOE,JOHN,QUINCY", "DBD01152020", "DBB06151990",
         "DBA06152028", "DBC1", "DAYBRO", "DAU070 IN", "DAW180", "DAZBLK", "DAG123 MAIN ST", "DAHAPT 4",
-        "DAISACRAMENTO", "DAJCA", "DAK958140000  ", "DCF0123456789ABCD", "DCGUSA", "DCAC", "DCBB", "DCDNONE");
+        "DAISACRAMENTO", "DAJCA", "DAK958140000  ", "DCF0123456789ABCD", "DCGUSA", "DCAC", "DCBB", "DCDNONE"
+    ];
 
-    [Fact]
-    public void ReadPdf417DriversLicenseBarcode_ReadsEveryFieldTheAppUses()
+    private static readonly string UsLicense = Aamva("636014", "DL", UsLicenseElements);
+
+    /// <summary>A card with the PDF417 code of the text on it.</summary>
+    private static SKBitmap Pdf417Card(string text)
     {
         var writer = new BarcodeWriterPixelData
         {
             Format = BarcodeFormat.PDF_417,
             Options = new EncodingOptions { Width = 900, Height = 300, Margin = 10 }
         };
-        var pixels = writer.Write(UsLicense);
+        var pixels = writer.Write(text);
         using var code = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
         Marshal.Copy(pixels.Pixels, 0, code.GetPixels(), pixels.Pixels.Length);
-        using var card = new SKBitmap(1200, 760);
+        var card = new SKBitmap(1200, 760);
         using (var canvas = new SKCanvas(card))
         {
             canvas.Clear(new SKColor(230, 236, 245));
             canvas.DrawBitmap(code, new SKPoint(120, 380));
         }
+        return card;
+    }
+
+    [Fact]
+    public void ReadPdf417DriversLicenseBarcode_ReadsEveryFieldTheAppUses()
+    {
+        using var card = Pdf417Card(UsLicense);
 
         DriversLicense license = IDCardReader.ReadPdf417DriversLicenseBarcode(card);
 
@@ -66,6 +77,12 @@ public class IdParserTests
         Assert.Equal(new DateTime(2020, 1, 15), license.IssueDate.Value);
         Assert.Equal("SACRAMENTO", license.City.RawValue);
         Assert.Equal("BLK", license.HairColor.RawValue);
+
+        // A licence of AAMVA version 2 or later names its holder in DCS and DAC only, with no DAA.
+        using var newer = Pdf417Card(Aamva("636014", "DL", UsLicenseElements.Where(e => !e.StartsWith("DAA")).ToArray()));
+        DriversLicense newerLicense = IDCardReader.ReadPdf417DriversLicenseBarcode(newer);
+        Assert.Equal("DOE", newerLicense?.LastName.RawValue);
+        Assert.Equal("JOHN", newerLicense?.FirstName.RawValue);
     }
 
     [Fact]

@@ -40,6 +40,11 @@ public class RalbeNorTests
         Assert.Equal("Acme Widgets GmbH", card.Company);
         Assert.Equal("John Smith", card.FullName);
         Assert.Equal("Senior Engineer", card.Title);
+
+        // A keyword counts as a word in any case, not inside another word ("sa" in Sales, "ag" in Manager).
+        var upper = CardParser.Parse("Jane Doe\nSales Manager\nACME INC\njane@acme.com");
+        Assert.Equal("ACME INC", upper.Company);
+        Assert.Equal("Sales Manager", upper.Title);
     }
 
     [Fact]
@@ -87,11 +92,11 @@ public class RalbeNorTests
     }
 
     [Fact]
-    public async Task IsTermInList_FindsCommaAndLineSeparatedTermsIgnoringCase_AndAMissingListHoldsNone()
+    public async Task IsTermInList_FindsCommaAndLineSeparatedTermsIgnoringCase_EvenWithATermRepeated_AndAMissingListHoldsNone()
     {
         string folder = Directory.CreateTempSubdirectory("ralbenor-").FullName;
         string list = Guid.NewGuid().ToString("N") + ".csv";
-        File.WriteAllText(Path.Combine(folder, list), "Manager,Engineer\nDirector");
+        File.WriteAllText(Path.Combine(folder, list), "Manager,Engineer\nDirector\nmanager");
         var setCurrent = typeof(FileSystem).GetMethod("SetCurrent", BindingFlags.NonPublic | BindingFlags.Static)!;
         setCurrent.Invoke(null, new object[] { new FolderFileSystem(folder) });
         try

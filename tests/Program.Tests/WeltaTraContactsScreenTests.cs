@@ -277,6 +277,8 @@ public class WeltaTraContactsScreenTests(WeltaTraApp app)
             Assert.NotNull(text);
             Assert.StartsWith($"BEGIN:VCARD\nVERSION:2.1\nN:{ann.LastName};{ann.FirstName};;;\n", text);
             Assert.Contains($"EMAIL:{ann.Email}\n", text);
+            Assert.Contains($"TEL;CELL:{ann.MobilePhone}\nTEL;WORK:{ann.OfficePhone}\n", text);
+            Assert.Contains($"ORG:{ann.Company}\n", text);
             Assert.EndsWith("END:VCARD", text);
             File.Delete(file!);
         });

@@ -96,6 +96,43 @@ public class WeltaTraIdRulesTests(WeltaTraApp app)
     }
 
     [Fact]
+    public async Task DefaultRules_AgeCountsTheBirthday_ExpiryTheDay_AndDeletingTheSecondAgeRuleKeepsTheFirst()
+    {
+        DatabaseUtility.SetSystemSettings(StringConstants.NOTIFICATION_RULE_REMOTE, string.Empty);
+        try
+        {
+            NotificationPopup rules = null!;
+            NotificationViewModel model = null!;
+            await app.RunAsync(() =>
+            {
+                rules = new NotificationPopup();
+                model = (NotificationViewModel)rules.BindingContext;
+                model.Rules.Single(r => r.Age == "21").IsEnabled = true;
+                model.Rules.Single(r => r.RuleId == "ITEM_EXPIRED_CARD").IsEnabled = true;
+                rules.FindByName<Button>("btnSave").SendClicked();
+            });
+
+            // Twenty-one tomorrow, expired yesterday.
+            var card = ReadCard(Card(NewDD("R"), "CA", DateTime.Today.AddYears(-21).AddDays(1), DateTime.Today.AddDays(-1)));
+            Assert.Equal([LanguageResourceManager.LBL_FORBIDDEN_BY_AGE, LanguageResourceManager.LBL_EXPIRED_CARD], await Alerts(card));
+
+            // The two default age rules share one RuleId.
+            await app.RunAsync(() =>
+            {
+                model.RuleItemEditCommand.Execute(model.Rules.Single(r => r.Age == "21"));
+                SubPopup<EditNotificationRulePopup>(rules).FindByName<Button>("btnDelete").SendClicked();
+                Assert.Equal(["18"], model.Rules.Where(r => r.RuleId == "ITEM_MIN_AGE").Select(r => r.Age));
+            });
+            var stored = System.Text.Json.JsonSerializer.Deserialize<List<RuleItem>>(DatabaseUtility.GetSystemSettings(StringConstants.NOTIFICATION_RULE_REMOTE))!;
+            Assert.Equal(["18"], stored.Where(r => r.RuleId == "ITEM_MIN_AGE").Select(r => r.Age));
+        }
+        finally
+        {
+            DatabaseUtility.SetSystemSettings(StringConstants.NOTIFICATION_RULE_REMOTE, "[]");
+        }
+    }
+
+    [Fact]
     public async Task AntiPassbackRule_EditedAndEnabled_AlertsForACardScannedWithinItsTimeFrame()
     {
         // A blank store gives the default rules, among them the anti-passback rule (0 minutes, off).

@@ -93,6 +93,20 @@ public class WeltaTraScanTests(WeltaTraApp app)
     }
 
     [Fact]
+    public async Task DocumentScan_BothSidesMerged_KeepsEverySheetsFrontAndBackAsOnePage()
+    {
+        NewPages(200, 300, 400, 500);
+        var (profile, folder) = NewDocumentProfile(FileType.PDF, p => { p.IsScanBothSides = true; p.IsMergeDuplexImages = true; });
+        await SetAutoScan(app, false);
+        await Choose(app, profile, "Scan_" + Guid.NewGuid().ToString("N")[..6]);
+
+        await app.RunAsync(() => Scan.ScanStartCommand.Execute(null));
+        await Until(() => Scan.TotalScans == "1");
+        await app.RunAsync(() => Scan.ScanDoneCommand.Execute(null));
+        Assert.Equal(2, PdfPageWidths(await SavedFile(folder, "*.pdf")).Length);
+    }
+
+    [Fact]
     public async Task AutoScan_On_FeederLoaded_CollectsThePagesWithNoClick_AndDoneSavesThem()
     {
         string pages = NewPages();

@@ -206,7 +206,7 @@ internal static class WeltaTraTestKit
 
     // AAMVA file: compliance indicator, "ANSI ", issuer number, version, jurisdiction version, one subfile
     // designator (type, offset, length), then the DL subfile, its elements one a line, ended by CR. The reader parses
-    // only a code that holds the full name (DAA).
+    // only a code that holds a name (DAA or DCS).
     public static string AamvaFile(params string[] elements)
     {
         string subfile = "DL" + string.Join("\n", elements) + "\r";
