@@ -13,7 +13,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 22, jobs 3 and 4: the usage analytics upload (token from the token call, one row per elapsed timer, the timer
+// The usage analytics upload (token from the token call, one row per elapsed timer, the timer
 // read from appanalytics.config in minutes) reaches the stand-in server (app.Cloud keeps the rows); product
 // registration, once the form's success page is reached, is not asked again at the next start.
 [Collection("WeltaTra app")]

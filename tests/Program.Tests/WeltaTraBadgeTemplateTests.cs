@@ -12,7 +12,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 18, job 5: the badge template editor (EditPrinterSettingsPopup), opened as the app opens it: Settings' profile
+// The badge template editor (EditPrinterSettingsPopup), opened as the app opens it: Settings' profile
 // editor (OpenProfileSettingCommand), then its print settings button. Templates are made in the test under unique
 // names through QualaNor's own calls; the built-in ones are only read. The printer is CUPS's PDF queue "PDF"
 // (cups-pdf, set up and started by .ci/run), its prints landing as PDF files in ~/PDF.

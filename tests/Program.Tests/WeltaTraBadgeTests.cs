@@ -13,7 +13,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 16, job 5: the badge after an ID scan, as the print-after-scan behaviour chooses. The print settings are set
+// The badge after an ID scan, as the print-after-scan behaviour chooses. The print settings are set
 // under the keys their editors write (EditPrinterSettings, the profile editor's print switch). The printer is CUPS's
 // PDF queue "PDF" (cups-pdf, set up and started by .ci/run), listed through the winspool stand-in; its prints land as
 // PDF files in ~/PDF. ID scanning sits behind the ID licence: each test sets the flag itself and sets it back.

@@ -15,7 +15,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 15, jobs 1 and 5: business cards scanned on the scan screen and in the AI card queue, each card OCR'd and read
+// Business cards scanned on the scan screen and in the AI card queue, each card OCR'd and read
 // into the contact popup. Business scanning sits behind the business licence: each test sets the flag itself and sets
 // it back in finally.
 [Collection("WeltaTra app")]

@@ -15,7 +15,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 17, Contacts: the side menu's Contacts screen (ContactsView + ContactViewModel) driven through the commands its
+// The side menu's Contacts screen (ContactsView + ContactViewModel) driven through the commands its
 // XAML binds: the search bar, the filter picker and CustomFilterPopup, the column headers' sort buttons, the add
 // button, the header's select-all box and each row's menu (export, edit, delete, create QR). Contacts are stored
 // through the app's own save call with a word of their own, which the screen's search lists alone. The screen sits

@@ -17,10 +17,10 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 21, job 1 (Microsoft and Google contacts): a business card sent to Outlook.com contacts through Graph and to
+// Microsoft and Google contacts: a business card sent to Outlook.com contacts through Graph and to
 // Google contacts through the People API, from a scanned card's save (FileUtility's business save path) and from the
 // Contacts screen's row menu. The sign-in panels can't be built here, so each test stores the token / credential
-// under the keys the sends read and the category / label the panel would choose; issue 28: Microsoft's sign-in through
+// under the keys the sends read and the category / label the panel would choose; Microsoft's sign-in through
 // the app's own popup against the maker's login service (stubs/CloudServer). The stand-in server keeps what it is
 // sent under Outlook/<account>/contacts/ and GoogleContacts/<account>/contacts/.
 [Collection("WeltaTra app")]

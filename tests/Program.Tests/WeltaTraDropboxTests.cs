@@ -17,7 +17,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 20: a document scanned with a Dropbox profile is uploaded into the profile's Dropbox folder on the stand-in
+// A document scanned with a Dropbox profile is uploaded into the profile's Dropbox folder on the stand-in
 // server (app.Cloud), through FileUtility.SaveScanData as the scan calls it. The account is connected through
 // WebAuthService's loopback listener as the destination panel starts it (the panel can't be built here), the test
 // sending the redirect the sign-in page would send.

@@ -17,7 +17,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 20: a document scanned with a Google Drive profile is uploaded into the profile's Drive folder on the stand-in
+// A document scanned with a Google Drive profile is uploaded into the profile's Drive folder on the stand-in
 // server (app.Cloud), through FileUtility.SaveScanData as the scan calls it. The account is connected by sending the
 // sign-in redirect to GoogleDriveService (the panel that shows the sign-in page can't be built here).
 [Collection("WeltaTra app")]

@@ -13,7 +13,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 17, the ID list and verification log (IDView, IDViewModel): list, search, filter, sort, view, edit and status,
+// The ID list and verification log (IDView, IDViewModel): list, search, filter, sort, view, edit and status,
 // delete, export (list, selected cards, log), import, reprint. The cards are made through the app's own save call
 // (SearchUtility.AddIDCardIndexFile) under names of their own; the index is shared, so nothing else is touched. The ID
 // screen sits behind the ID licence: each test sets the flag itself and sets it back in finally.

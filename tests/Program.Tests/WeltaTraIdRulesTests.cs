@@ -15,7 +15,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 16, jobs 3 and 4: alert rules made in the rule editor and checked on each ID card read; ID data retention's
+// Alert rules made in the rule editor and checked on each ID card read; ID data retention's
 // verification popup (Approved / UnderAge / Expired) and its log. ID scanning sits behind the ID licence: the scan test
 // sets the flag itself and sets it back in finally.
 [Collection("WeltaTra app")]

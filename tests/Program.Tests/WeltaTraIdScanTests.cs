@@ -14,7 +14,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 16, jobs 1, 2 and 6: ID cards scanned on the scan screen from an ID profile, their PDF417 code read, saved to
+// ID cards scanned on the scan screen from an ID profile, their PDF417 code read, saved to
 // the ID index, the profile's folder and CSV; manual entry for a card whose code can't be read; the ID list's export.
 // ID scanning sits behind the ID licence: each test sets the flag itself and sets it back in finally.
 [Collection("WeltaTra app")]

@@ -15,7 +15,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 19, the licences (Settings' business and driver licence buttons; the licence server stand-in refuses) and the
+// The licences (Settings' business and driver licence buttons; the licence server stand-in refuses) and the
 // Help screen, through the commands and controls as the XAML binds them.
 [Collection("WeltaTra app")]
 public class WeltaTraLicenceHelpTests(WeltaTraApp app)

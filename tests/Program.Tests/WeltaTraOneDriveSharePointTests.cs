@@ -14,7 +14,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 20, jobs 1 and 4 for OneDrive and SharePoint: a document saved by the scan's save path (FileUtility.SaveScanData)
+// OneDrive and SharePoint: a document saved by the scan's save path (FileUtility.SaveScanData)
 // for a profile with that destination is uploaded through Microsoft Graph to the stand-in server (app.Cloud). The
 // destination panel can't be built here, so the tests store the Microsoft token JSON (as OneDriveService keeps the token
 // endpoint's answer) and the SharePoint site and library under the keys the save reads.

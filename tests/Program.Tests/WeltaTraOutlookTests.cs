@@ -14,7 +14,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 21, job 2 (Outlook classic): desktop Outlook is reached through stubs/Outlook, which keeps each folder's
+// Outlook classic: desktop Outlook is reached through stubs/Outlook, which keeps each folder's
 // contacts in <OUTLOOK_STORE>/<EntryID>.json and picks the folder OUTLOOK_PICK_FOLDER names. The destination panel
 // can't be built here, so the test runs the panel's folder pick (OutlookClassicService.GetOutlookContactFolder) and
 // stores its answer under the key the panel writes. The Contacts row's "Send to Outlook classic" is offered on

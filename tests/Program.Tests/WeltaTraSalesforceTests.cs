@@ -16,8 +16,8 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 21: a contact sent to Salesforce (stand-in server, app.Cloud) from the Contacts screen's row menu and from a
-// business-card save whose profile's destination is Salesforce. Issue 28: the sign-in through the app's own popup; the
+// A contact sent to Salesforce (stand-in server, app.Cloud) from the Contacts screen's row menu and from a
+// business-card save whose profile's destination is Salesforce. The sign-in through the app's own popup; the
 // other tests store the credential JSON under the key the sends read, as the sign-in saves it.
 [Collection("WeltaTra app")]
 public class WeltaTraSalesforceTests(WeltaTraApp app)

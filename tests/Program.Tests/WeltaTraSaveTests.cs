@@ -15,7 +15,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 14, jobs 4-6: a document scan saved in the profile's file type, into its folder, by its naming rule; the e-mail
+// A document scan saved in the profile's file type, into its folder, by its naming rule; the e-mail
 // destination; the scan history. The saves run the program's own code as ScanViewModel.AfterScanSuccess calls it.
 [Collection("WeltaTra app")]
 public class WeltaTraSaveTests(WeltaTraApp app)

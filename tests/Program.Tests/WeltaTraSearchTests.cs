@@ -13,7 +13,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 17, the Search screen: the scan history the app's save made, listed, searched, filtered, sorted, opened and
+// The Search screen: the scan history the app's save made, listed, searched, filtered, sorted, opened and
 // deleted through the commands as SearchView's XAML binds them, on the screen the side menu shows.
 [Collection("WeltaTra app")]
 public class WeltaTraSearchTests(WeltaTraApp app)

@@ -18,7 +18,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 19, Settings jobs 1, 3, 4 and 5: the Settings screen, reached through the side menu, and its buttons, switches
+// The Settings screen, reached through the side menu, and its buttons, switches
 // and pickers as SettingsView.xaml binds them.
 [Collection("WeltaTra app")]
 public class WeltaTraSettingsTests(WeltaTraApp app)

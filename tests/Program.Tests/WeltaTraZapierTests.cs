@@ -18,7 +18,7 @@ using static Program.Tests.WeltaTraTestKit;
 
 namespace Program.Tests;
 
-// Issue 21, job 3 (Zapier): a document, a business card and an ID card scan each post their payload (document_scan,
+// Zapier: a document, a business card and an ID card scan each post their payload (document_scan,
 // contact_scan, license_scan) to the profile's webhook. The destination panels that connect a webhook can't be built
 // here, so each test stores a hooks.zapier.com address under the key the scan's post reads; the stand-in server
 // (app.Cloud) answers the hook and keeps each post under Root/Zapier/<hook path>/.
