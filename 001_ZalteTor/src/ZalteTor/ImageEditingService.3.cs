@@ -42,7 +42,7 @@ public partial class ImageEditingService: IImageEditingService
                 size = (int)f2;
             }
             if (size < 1) size = 1;
-            int shag = 50;
+            int margin = 50;
 
             Mat image = src2.Clone();
             CvInvoke.CvtColor(image, image, ColorConversion.Rgba2Bgr);
@@ -68,9 +68,9 @@ public partial class ImageEditingService: IImageEditingService
             orientation.Dispose();
 
             nms.ConvertTo(nms, Emgu.CV.CvEnum.DepthType.Cv8U, 255);
-            // A black margin of shag pixels keeps outlines that touch the image edge from being
-            // cut open. MapRotatedRectCorners is given shag so it can remove this offset again.
-            CvInvoke.CopyMakeBorder(nms, nms, shag, shag, shag, shag, BorderType.Constant, new MCvScalar(0));
+            // A black border of margin pixels keeps outlines that touch the image edge from being
+            // cut open. MapRotatedRectCorners is given margin so it can remove this offset again.
+            CvInvoke.CopyMakeBorder(nms, nms, margin, margin, margin, margin, BorderType.Constant, new MCvScalar(0));
             Mat binary = new Mat();
             CvInvoke.Threshold(nms, binary, 25, 255, ThresholdType.Binary);
             nms.Dispose();
@@ -105,7 +105,7 @@ public partial class ImageEditingService: IImageEditingService
             int si = 15 + 2 * size;
             PointF[] corners = new PointF[4];
             RotatedRect rect = CvInvoke.MinAreaRect(contours[cntI]);
-            MapRotatedRectCorners(rect, ref srcPts, shag, si, size, size);
+            MapRotatedRectCorners(rect, ref srcPts, margin, si, size, size);
 
             bool linesIntersect = false;
             bool segmentsIntersect = false;
@@ -123,7 +123,7 @@ public partial class ImageEditingService: IImageEditingService
                 out linesIntersect, out segmentsIntersect, out corners[2], out closeP1, out closeP2);
 
             for (int k = 0; k < corners.Length; k++)
-                corners[k] = new PointF(corners[k].X / size + shag, corners[k].Y / size + shag);
+                corners[k] = new PointF(corners[k].X / size + margin, corners[k].Y / size + margin);
             VectorOfPointF region = new VectorOfPointF(corners);
             double mainArea = CvInvoke.ContourArea(contours[cntI], false);
             bool bResult = false;
@@ -145,7 +145,7 @@ public partial class ImageEditingService: IImageEditingService
             if (bResult)
             {
                 rect = CvInvoke.MinAreaRect(contours[cntI]);
-                MapRotatedRectCorners(rect, ref srcPts, shag, si, size, size);
+                MapRotatedRectCorners(rect, ref srcPts, margin, si, size, size);
             }
 
             binary.Dispose();

@@ -135,7 +135,7 @@ namespace WeltaTra.ViewModels
 
                     // An unparsable setting defaults to true; the built-in scan UI is shown only
                     // when this is false.
-                    bool isShowTWAINInterface = bool.TryParse(QualaNor.DatabaseUtility.GetSystemSettings("isAutoScanModeEnabled"), out isShowTWAINInterface) ? isShowTWAINInterface : true;
+                    bool isAutoScanModeEnabled = bool.TryParse(QualaNor.DatabaseUtility.GetSystemSettings("isAutoScanModeEnabled"), out isAutoScanModeEnabled) ? isAutoScanModeEnabled : true;
                     isBusinessCardMode = (activeProfile!=null && activeProfile.ScanType == (int)ScanType.BusinessScan) ? true : false;
 
                     if (isBusinessCardMode)
@@ -183,7 +183,7 @@ namespace WeltaTra.ViewModels
                             LblScanMessageText = IsAutoScanEnabled ? LanguageResourceManager.MSG_DOC_SCAN_AUTO : LanguageResourceManager.MSG_DOC_SCAN_MANUAL;
                         }
                     }
-                    IsScanUIVisible = !isShowTWAINInterface;
+                    IsScanUIVisible = !isAutoScanModeEnabled;
 
                     // Short pause so the visibility and message changes above can render before
                     // the scan blocks.
@@ -263,12 +263,12 @@ namespace WeltaTra.ViewModels
                         bool isScannerTwainShown = activeProfile.IsShowTWAINInterface;
                         // When the setting shows the built-in UI, the driver's own TWAIN dialog is
                         // suppressed.
-                        if (isShowTWAINInterface)
+                        if (isAutoScanModeEnabled)
                             isScannerTwainShown = false;
 
                         // Both sides are paired only if the driver UI is in use or the scanner has
                         // duplex; otherwise each image is its own card.
-                        var ispostiveEndoresement = (isShowTWAINInterface == false || IsDuplexSupported) ? activeProfile.IsScanBothSides : false;
+                        var ispostiveEndoresement = (isAutoScanModeEnabled == false || IsDuplexSupported) ? activeProfile.IsScanBothSides : false;
 
                         IsScanDoneButtonEnabled = true;
                         var fixedScanCapture = new FixedScanCapture { IsBizCardDuplex = ispostiveEndoresement, IsShowTwainInterface = isScannerTwainShown, ParentCapture = profileScanCapture };
@@ -361,7 +361,7 @@ namespace WeltaTra.ViewModels
 
                     // Counters and contact extraction run for business-card scans when this setting
                     // is true, with the batch count used for both counters.
-                    if (isShowTWAINInterface && isBusinessCardMode)
+                    if (isAutoScanModeEnabled && isBusinessCardMode)
                     {
                         GlobalSettings.ZohoService.UpdateBizCardTotal(scanBatches.Count);
                         GlobalSettings.ZohoService.UpdateBizCardAIEnabled(scanBatches.Count);

@@ -66,7 +66,7 @@ namespace WeltaTra.ViewModels
                         else
                         {
                             // A missing or unparsable setting counts as auto scan mode on.
-                            bool isAutoScanModeEnabled = bool.TryParse(DatabaseUtility.GetSystemSettings("isAutoScanModeEnabled"), out bool isAutoScFSn) ? isAutoScFSn : true;
+                            bool isAutoScanModeEnabled = bool.TryParse(DatabaseUtility.GetSystemSettings("isAutoScanModeEnabled"), out bool parsed) ? parsed : true;
                             GlobalSettings.ZohoService.UpdateScanOperationsCount(ZohoAnalyticsScanOperation.ScanSessions);
                             // The guidance and the batch reset run only when the scan panel is not
                             // yet shown, so later scans in the same session keep adding to the
