@@ -219,8 +219,8 @@ public class StringConstants
 
 public class DatabaseKeyConstants
 {
-    // The print settings share the keys ScanViewModel.9 reads (its literals), so that EditPrinterSettings, the scan's
-    // print flows (ASSettingKeys, ScanViewModel.7) and ReprintBadgePopup use one set.
+    // The print settings share the keys ScanViewModel.BadgePrint reads (its literals), so that EditPrinterSettings, the scan's
+    // print flows (ASSettingKeys, ScanViewModel.PrintAfterScan) and ReprintBadgePopup use one set.
     public const string KEY_AGE_FLAGGING_ENABLED = "9ca6b2fe";
     public const string KEY_AMENDMENT_18_21_RULES = "9ca6a235";
     public const string KEY_BARCODE_COPIES_PER_SCAN = "9ca6ae11";

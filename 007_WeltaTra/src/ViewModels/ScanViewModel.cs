@@ -23,7 +23,7 @@ namespace WeltaTra.ViewModels
         IImageEditingService imageEditingService;
 
         /// <summary>
-        /// Prefix of the card id sent to Zapier for a business card (AddContactPopup.4 uses the same).
+        /// Prefix of the card id sent to Zapier for a business card (AddContactPopup.CardSaving uses the same).
         /// </summary>
         public static string ZapierCardidOcr = "Robin_BizScanX_";
 
