@@ -13,7 +13,7 @@ namespace WeltaTra.Services
                 Regex regex = new Regex("^[0-9 ()+-]{3,25}$");
                 // Only spaces are trimmed. A null input throws here and is logged, and the method
                 // returns false.
-                return regex.IsMatch(phoneNumber.Trim(' ')) ? true : false;
+                return regex.IsMatch(phoneNumber.Trim(' '));
             }
             catch (Exception ex)
             {
@@ -26,7 +26,7 @@ namespace WeltaTra.Services
             try
             {
                 Regex regex = new Regex(@"^[a-zA-Z_\-\.0-9]+@[a-zA-Z0-9_\-]+(\.[a-zA-Z0-9_\-]+)*\.[a-zA-Z]{2,}$", RegexOptions.IgnoreCase);
-                return regex.IsMatch(emailAddress.Trim(' ')) ? true : false;
+                return regex.IsMatch(emailAddress.Trim(' '));
             }
             catch (Exception ex)
             {

@@ -136,7 +136,7 @@ namespace WeltaTra.ViewModels
                     // An unparsable setting defaults to true; the built-in scan UI is shown only
                     // when this is false.
                     bool isAutoScanModeEnabled = bool.TryParse(QualaNor.DatabaseUtility.GetSystemSettings("isAutoScanModeEnabled"), out isAutoScanModeEnabled) ? isAutoScanModeEnabled : true;
-                    isBusinessCardMode = (activeProfile!=null && activeProfile.ScanType == (int)ScanType.BusinessScan) ? true : false;
+                    isBusinessCardMode = activeProfile!=null && activeProfile.ScanType == (int)ScanType.BusinessScan;
 
                     if (isBusinessCardMode)
                     {
