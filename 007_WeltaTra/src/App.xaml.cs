@@ -75,7 +75,6 @@ public partial class App : Application
             catch { }
 
             Environment.Exit(0);
-            return;
         }
 
         LanguageResourceManager.SetCurrentUICulture();
