@@ -152,6 +152,7 @@ public partial class AddContactPopup : Popup
                 if (item.CardOperationType != CardOperationType.Update && item.CardOperationType != CardOperationType.None && item.CardOperationType != CardOperationType.New)
                     continue;
 
+                scanPath = string.Empty;
                 if (item.FrontImage != null)
                 {
                     // The scan options run on a copy that is disposed at the end of this block, so
@@ -192,8 +193,8 @@ public partial class AddContactPopup : Popup
                             return saveBackImages;
                         });
 
-                        // scanPath changes only when the back save succeeds. Otherwise it keeps
-                        // the value from an earlier card, or stays empty.
+                        // scanPath is set only when the back save succeeds. Otherwise it stays
+                        // empty.
                         if (isSaveBackScan == true)
                         {
                             scanPath = backScanPath;
@@ -208,11 +209,11 @@ public partial class AddContactPopup : Popup
                 }
 
                 // The old record is deleted first and then saved again from the card model. The
-                // lookup uses the current email entry, so dbData is null when no stored contact
+                // lookup uses the card's own email, so dbData is null when no stored contact
                 // matches it.
                 if (item.CardOperationType == CardOperationType.Update)
                 {
-                    var dbData = SearchUtility.GetBizCardContactByEmail(AddressEntry.Text);
+                    var dbData = SearchUtility.GetBizCardContactByEmail(item.BizCardContactModel?.Email);
                     var data = new BizCardContactModel()
                     {
                         PathFront = dbData?.PathFront ?? string.Empty,
@@ -258,7 +259,6 @@ public partial class AddContactPopup : Popup
                         filePath,
                         scanPath,
                         BizCardOperationType);
-                    continue;
                 }
                 else if (item.CardOperationType == CardOperationType.New || item.CardOperationType == CardOperationType.None)
                 {
@@ -285,9 +285,8 @@ public partial class AddContactPopup : Popup
                     }
                 }
 
-                // Not reached for Update cards, because that branch uses continue. Each suffix is
-                // added to the previous path, so "Card.jpg" becomes "Card_1.jpg" and then
-                // "Card_1_2.jpg".
+                // Each suffix is added to the previous path, so "Card.jpg" becomes "Card_1.jpg"
+                // and then "Card_1_2.jpg".
                 count++;
                 filePath = Path.Combine(destinationPath,
                     $"{Path.GetFileNameWithoutExtension(filePath)}_{count}{Path.GetExtension(filePath)}");
