@@ -131,6 +131,11 @@ public class WeltaTraBadgeTemplateTests(WeltaTraApp app)
         var unflagged = await Preview(model);
         Assert.NotEqual(standard, under21);
         Assert.Equal(standard, unflagged);
+
+        // Saved with flagging off, the rules keep their own switches for when flagging is turned back on.
+        await app.RunAsync(() => Click(editor, "Save"));
+        model = (EditPrinterSettingsViewModel)(await OpenEditor()).BindingContext;
+        Assert.Equal((false, true, true), (model.IsAgeFlaggingEnabled, model.Under21Enabled, model.Under18Enabled));
         await Close();
     }
 

@@ -439,7 +439,10 @@ namespace WeltaTra.ViewModels
 
                 DatabaseUtility.SetSystemSettings(DatabaseKeyConstants.KEY_PRINTER_MODEL_NAME, PrinterModelName ?? "");
                 DatabaseUtility.SetSystemSettings(DatabaseKeyConstants.KEY_BARCODE_COPIES_PER_SCAN, CopiesPerScan ?? "1");
-                string rulesJson = BadgePrintService.SerializeAgeRules(BuildAgeRulesFromUI());
+                // The rules keep their own switches; the readers apply the flagging switch.
+                var savedRules = BuildAgeRulesFromUI();
+                savedRules.ForEach(r => r.Enabled = r.AgeThreshold == 21 ? Under21Enabled : Under18Enabled);
+                string rulesJson = BadgePrintService.SerializeAgeRules(savedRules);
                 DatabaseUtility.SetSystemSettings(DatabaseKeyConstants.KEY_AMENDMENT_18_21_RULES, rulesJson);
                 // Enabled is written as "1" and disabled as "False". The load step compares only
                 // against "False", so both values read back correctly.
