@@ -225,6 +225,18 @@ public class WeltaTraProfileEditorTests(WeltaTraApp app)
         Assert.Contains(Scan.ScanProfiles, p => p.Text == renamed && p.Value == $"{added.ProfileId}");
         Assert.DoesNotContain(Scan.ScanProfiles, p => p.Text == name);
 
+        // A case-only rename of the same profile is saved: its own name is no other profile's.
+        await app.RunAsync(() => Click(Editor.FindByName<Button>("lblEditProfile")));
+        rename = await Shown<AddProfilePopup>(Page);
+        renamed = renamed.ToUpper();
+        await app.RunAsync(() =>
+        {
+            rename.FindByName<Entry>("txtProfileName").Text = renamed;
+            Click(rename.FindByName<Button>("btnSave"));
+        });
+        await Until(() => Vm.ProfileSelectedItemText == renamed);
+        Assert.Equal(renamed, DatabaseUtility.GetScanProfileById(added.ProfileId)!.Name);
+
         await app.RunAsync(() => Click(Editor.FindByName<Button>("lblDeleteProfile")));
         var delete = await Shown<DeleteProfilePopup>(Page);
         await app.RunAsync(() => Click(delete.FindByName<Button>("btnDelete")));

@@ -102,9 +102,9 @@ public partial class AddProfilePopup : Popup<int>
             {
                 return;
             }
-            // An unchanged or case-only rename of this profile matches its own stored name, so it
-            // is refused here and falls through to the "name exists" message.
-            if (!existingProfiles.Any((QualaNor.Profile a) => a.Name.ToLower() == txtProfileName.Text.ToLower()))
+            // Only another profile's name counts as taken, so an unchanged or case-only rename of
+            // this profile is saved.
+            if (!existingProfiles.Any((QualaNor.Profile a) => a.ProfileId != profileId && a.Name.ToLower() == txtProfileName.Text.ToLower()))
             {
                 p = existingProfiles.Where((QualaNor.Profile a) => a.ProfileId == profileId).FirstOrDefault();
                 if (p != null)
