@@ -107,8 +107,9 @@ namespace PelneBex
         {
             if (_indexSearcher != null)
             {
-                // Clearing the reference makes the next Search open a new reader over the latest
-                // commit.
+                // The reader is closed and the reference cleared, so the next Search opens a new
+                // reader over the latest commit.
+                _indexSearcher.IndexReader.Dispose();
                 _indexSearcher = null;
             }
         }

@@ -57,12 +57,21 @@ public class PelneBexTests : IDisposable
     }
 
     [Fact]
-    public void Contact_Update_ReplacesTheDocumentWithThatId()
+    public void Contact_Update_ReplacesTheDocumentWithThatId_AndTheReplacedReaderIsClosed()
     {
         _engine.AddBizCardContactIndexDb(Contact("c1", "Anna", "anna@x.com"));
         _engine.UpdateBizCardContactData(Contact("c1", "Hanna", "hanna@x.com"), "Id", "c1");
 
         Assert.Equal("Hanna", Assert.Single(_engine.SearchBizCardContacts("*", ContactFields)).FirstName);
+
+        // Each write drops the searcher and releases the index file its reader mapped: only the live one stays mapped.
+        int OpenIndexFiles() => File.ReadAllLines("/proc/self/maps").Count(l => l.Contains(_dir));
+        for (int i = 0; i < 5; i++)
+        {
+            _engine.UpdateBizCardContactData(Contact("c1", "Hanna" + i, "hanna@x.com"), "Id", "c1");
+            Assert.Single(_engine.SearchBizCardContacts("*", ContactFields));
+        }
+        Assert.Equal(1, OpenIndexFiles());
     }
 
     [Fact]
