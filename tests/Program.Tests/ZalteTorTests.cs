@@ -115,6 +115,9 @@ public class ZalteTorTests
         Assert.Equal(SKColors.Black, service.FlipImage(1, image).GetPixel(10, 44));
         var turned = service.RotateImage(90, image);
         Assert.Equal((50, 100), (turned.Width, turned.Height));
+        // Deskew at an ordinary scale turns the page too: by 90 degrees it fills the upright canvas to its top.
+        var deskewed = service.RotateImageWithDeskew(90, image, 1f);
+        Assert.Equal(((50, 100), SKColors.White), ((deskewed.Width, deskewed.Height), deskewed.GetPixel(25, 5)));
         var resized = service.GetResizedBitmap(image, 25, 40, "px");
         Assert.Equal((40, 25), (resized.Width, resized.Height));
     }

@@ -39,11 +39,10 @@ public partial class ImageEditingService : IImageEditingService
         using (var canvas = new SKCanvas(rotatedBitmap))
         {
             canvas.Translate(rotatedWidth / 2, rotatedHeight / 2);
-            // Rotation and scaling are applied only when scale exceeds 1.5; otherwise the page is
-            // only centred on the enlarged canvas, unrotated.
+            // The page is always turned by angle; scaling is applied only when scale exceeds 1.5.
+            canvas.RotateDegrees((float)angle);
             if (scale > 1.5)
             {
-                canvas.RotateDegrees((float)angle);
                 canvas.Scale(scale);
             }
 
