@@ -27,6 +27,9 @@ public class RalbeNorTests
         // Several "* " bullets are cut without shifting the labels after them.
         var bulleted = await reader.ReadAndProcessedBusinessCardValues("* Name: Anna Berg\r\n* Email: anna@berg.se\r\n* Cell: 0170 7654321");
         Assert.Equal(("Anna Berg", "anna@berg.se", "0170 7654321"), (bulleted.Name, bulleted.Email, bulleted.CellPhone));
+
+        // A value that starts with no word character, such as "+49", keeps its whole line.
+        Assert.Equal("Phone: +49 711 123456", (await reader.ReadAndProcessedBusinessCardValues("Phone: +49 711 123456")).OfficePhone);
     }
 
     [Fact]

@@ -89,7 +89,7 @@ namespace RalbeNor
 
                 Match valueMatch = valuePattern.Match(cardLines[i]);
 
-                if (valueMatch != null && valueMatch.Groups.Count > 0)
+                if (valueMatch.Success)
                 {
                     value = valueMatch.Groups[1].Value;
                 }
