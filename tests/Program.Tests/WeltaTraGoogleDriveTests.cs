@@ -73,10 +73,13 @@ public class WeltaTraGoogleDriveTests(WeltaTraApp app)
         try
         {
             // Sign-in: the redirect the sign-in page sends carries the code and the state of the authorisation address.
+            // It comes under a culture whose date text the invariant culture can't read; the issue time is still read.
             await app.RunAsync(() =>
             {
-                var state = HttpUtility.ParseQueryString(new Uri(GoogleDriveService.Instance.GetAuthorizationURL()).Query)["state"];
-                GoogleDriveService.Instance.ConfigureGoogleDriveReceived(new Uri($"{CloudConstants.REDIRECT_URL}?state={state}&code={account}"), EventArgs.Empty);
+                var (culture, state) = (CultureInfo.CurrentCulture, HttpUtility.ParseQueryString(new Uri(GoogleDriveService.Instance.GetAuthorizationURL()).Query)["state"]);
+                CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+                try { GoogleDriveService.Instance.ConfigureGoogleDriveReceived(new Uri($"{CloudConstants.REDIRECT_URL}?state={state}&code={account}"), EventArgs.Empty); }
+                finally { CultureInfo.CurrentCulture = culture; }
             });
             await Until(() => DatabaseUtility.GetSystemSettings(CredentialKey)?.Contains("token-" + account) == true);
             var credential = JsonConvert.DeserializeObject<GDCredential>(DatabaseUtility.GetSystemSettings(CredentialKey));

@@ -235,7 +235,7 @@ namespace WeltaTra.Services
                         {
                             AccessToken = tokenToken.ToString(),
                             RefreshToken = refreshTokenToken.ToString(),
-                            Issued = System.DateTime.Now.AddMinutes(5).ToString(),
+                            Issued = System.DateTime.Now.AddMinutes(5).ToString(CultureInfo.InvariantCulture),
                         };
 
                         string serializedJson = JsonConvert.SerializeObject(PSGDriveCredential);
@@ -357,7 +357,7 @@ namespace WeltaTra.Services
                 if (!string.IsNullOrWhiteSpace(tokenToken))
                 {
                     PSGDCredential.AccessToken = tokenToken;
-                    PSGDCredential.Issued = System.DateTime.Now.ToString();
+                    PSGDCredential.Issued = System.DateTime.Now.ToString(CultureInfo.InvariantCulture);
                     string strdGDSettings = JsonConvert.SerializeObject(PSGDCredential);
 
                     DatabaseUtility.SetSystemSettings(Website.SGDriveCredentials, strdGDSettings);
@@ -386,7 +386,7 @@ namespace WeltaTra.Services
                 {
                     try
                     {
-                        ReturnValue = DateTime.Parse(strDate);
+                        ReturnValue = DateTime.Parse(strDate, CultureInfo.InvariantCulture);
                     }
                     catch (FormatException ex)
                     {
