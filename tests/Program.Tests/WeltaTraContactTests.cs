@@ -136,25 +136,27 @@ public class WeltaTraContactTests(WeltaTraApp app)
     }
 
     [Fact]
-    public async Task UpdateOnTheFirstOfTwoCards_ReplacesTheContactWithItsEmail_AndEachCardKeepsItsOwnImages()
+    public async Task UpdateOnTheFirstOfThreeCards_ReplacesTheContactWithItsEmail_AndEachCardKeepsItsOwnImages()
     {
         var (profile, folder) = NewBusinessProfile(BusinessDestinationType.CSVExcel);
         var stored = NewContact();
         var updated = NewContact(email: stored.Email);
-        var added = NewContact();
+        var (unscanned, added) = (NewContact(), NewContact());
         await Licensed(async () =>
         {
             await Choose(profile);
             await app.RunAsync(() => ViewModel<ScanViewModel>(Page, "gridScanView").ScanFileName = string.Empty);
             await FileUtility.SaveBusinessScanData(profile, stored, string.Empty, string.Empty, BizCardOperationType.Manual);
-            var first = Card(updated, 300);
-            first.BackImage = new SKBitmap(300, 200);
-            var (popup, shown) = await Show([first, Card(added, 400)], BizCardOperationType.Scan);
-            // Next asks about the first card's e-mail; Update is chosen, then the second card is saved with it.
+            var (first, second) = (Card(updated, 300), Card(unscanned, 300));
+            (first.BackImage, second.FrontImage) = (new SKBitmap(300, 200), null);
+            var (popup, shown) = await Show([first, second, Card(added, 400)], BizCardOperationType.Scan);
+            // Next asks about the first card's e-mail; Update is chosen, then the other cards are saved with it.
             await app.RunAsync(() => popup.FindByName<Button>("btnNext").SendClicked());
             await Until(() => Visible(popup));
             await app.RunAsync(() => ((Layout)((Layout)popup.FindByName<Label>("lblDuplicateMessage").Parent).Children[1])
                 .Children.OfType<Button>().ElementAt(1).SendClicked());
+            await Until(() => Text(popup, "FirstNameEntry") == unscanned.FirstName);
+            await app.RunAsync(() => popup.FindByName<Button>("btnNext").SendClicked());
             await Until(() => Text(popup, "FirstNameEntry") == added.FirstName);
             await app.RunAsync(() => popup.FindByName<Button>("btnSaveContact").SendClicked());
             await shown.WaitAsync(TimeSpan.FromSeconds(60));
@@ -163,7 +165,9 @@ public class WeltaTraContactTests(WeltaTraApp app)
         Assert.Equal(updated.FirstName, Assert.Single((await Search("")).Where(c => c.Email == stored.Email)).FirstName);
         var (saved, next) = (Assert.Single(await Search(updated.LastName)), Assert.Single(await Search(added.LastName)));
         Assert.Equal((Path.Combine(folder, "Scan.jpg"), Path.Combine(folder, "Scan_BackSide.jpg")), (saved.PathFront, saved.PathBack));
-        Assert.Equal((Path.Combine(folder, "Scan_1.jpg"), ""), (next.PathFront, next.PathBack));
+        // The card with no front image stores no path and passes the numbered name on.
+        Assert.Equal("", Assert.Single(await Search(unscanned.LastName)).PathFront);
+        Assert.Equal((Path.Combine(folder, "Scan_1_2.jpg"), ""), (next.PathFront, next.PathBack));
     }
 
     [Fact]

@@ -153,6 +153,7 @@ public partial class AddContactPopup : Popup
                     continue;
 
                 scanPath = string.Empty;
+                var cardPath = filePath;
                 if (item.FrontImage != null)
                 {
                     // The scan options run on a copy that is disposed at the end of this block, so
@@ -286,10 +287,10 @@ public partial class AddContactPopup : Popup
                 }
 
                 // Each suffix is added to the previous path, so "Card.jpg" becomes "Card_1.jpg"
-                // and then "Card_1_2.jpg".
+                // and then "Card_1_2.jpg"; a card without a front image passes its path on unused.
                 count++;
                 filePath = Path.Combine(destinationPath,
-                    $"{Path.GetFileNameWithoutExtension(filePath)}_{count}{Path.GetExtension(filePath)}");
+                    $"{Path.GetFileNameWithoutExtension(cardPath)}_{count}{Path.GetExtension(cardPath)}");
             }
 
             // The webhook is sent once per save, not per card, and only for this destination value
