@@ -608,25 +608,21 @@ public partial class SettingsViewModel : INotifyPropertyChanged
     }
 
     /// <summary>
-    /// Imports settings from the CSV and reloads them without confirming first. The popup is shown
-    /// from a task that is never awaited, so it may appear after the import has already finished.
+    /// Imports settings from the CSV and reloads them without confirming first. The wait popup is
+    /// shown before the import starts.
     /// </summary>
     private async void UpdateVisibilityAsync(object? parameter)
     {
         try
         {
             LoadingPopup popup = new(LanguageResourceManager.MSG_PLEASE_WAIT);
-            var task = Task.Run(async () =>
-            {
-                await GlobalUtility.ShowPopupAsync(popup);
-            });
+            await GlobalUtility.ShowPopupAsync(popup);
             await AuthenticationAndSettingsHandler.LoadCSVSettingsAsync();
             LoadSettings();
             GlobalUtility.CloseLocalBackUpFile();
             GlobalUtility.ChangeApplicationTheme();
             MainPage mainPage = BindingConverters.VisibilityMapConverter.Main;
-            // Closes whatever popup MainPopup refers to at this point, whether or not the wait
-            // popup above has opened yet.
+            // Closes whatever popup MainPopup refers to at this point.
             var popup2 = GlobalUtility.MainPopup;
             if (popup2 != null)
             {
